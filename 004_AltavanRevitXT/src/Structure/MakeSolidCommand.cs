@@ -1,0 +1,57 @@
+namespace Altavan.RevitXT.Structure
+{
+	using System;
+	using System.Reflection;
+
+	using Autodesk.Revit.Attributes;
+	using Autodesk.Revit.DB;
+	using Autodesk.Revit.UI;
+	using Altavan.Library;
+	using Altavan.Library.Extensions;
+	using Altavan.RevitXT.Library;
+	using Altavan.RevitXT.Library.Extensions;
+	using Altavan.RevitXT.Structure.Controllers;
+
+	[Obfuscation(Feature = "renaming", ApplyToMembers = false)]
+	[Regeneration(RegenerationOption.Manual)]
+	[Transaction(TransactionMode.Manual)]
+	internal class MakeSolidCommand : IExternalCommand
+	{
+		public Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements)
+		{
+			// Same licence gate as the other rebar visibility commands.
+			if (!Msg.License)
+			{
+				message = Msg.NoLicenseMsg();
+				return Result.Failed;
+			}
+
+			var uiapp = commandData.Application;
+			var doc = uiapp.ActiveUIDocument.Document;
+			var h = ProcessFocus.GetCurrentProcessHandle();
+
+			using (var t = new Transaction(doc))
+			{
+				// Solid display is applied only when the active view is a 3D view; other views
+				// commit an empty transaction.
+				t.Start(Msg.ProductName.ConcatWith(": Empty Command"));
+
+				try
+				{
+					var controller = new RebarVisibilityController(uiapp) { Method = VisibilityMethod.MakeSolid };
+					controller.Execute();
+					controller.Cleanup();
+					t.Commit();
+				}
+				catch (Exception ex)
+				{
+					t.RollBack();
+					message = ex.Message;
+					return Result.Failed;
+				}
+			}
+
+			return Result.Succeeded;
+		}
+	}
+}

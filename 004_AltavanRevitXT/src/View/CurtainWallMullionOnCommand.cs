@@ -1,0 +1,32 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Altavan.RevitXT.Library.Extensions;
+using Autodesk.Revit.Attributes;
+using Altavan.RevitXT.Library;
+
+namespace Altavan.RevitXT.View
+{
+  /// <summary>
+  /// Turn curtain wall mullion visible on active view.
+  /// </summary>
+  [Transaction(TransactionMode.Manual)]
+  [Regeneration(RegenerationOption.Manual)]
+  class CurtainWallMullionOnCommand : IExternalCommand
+  {
+    /// <summary>
+    /// Shows only curtain wall mullions; panels have their own command. The helper refuses when
+    /// unlicensed or when a view template drives the view, changing nothing.
+    /// </summary>
+    public Result Execute(
+      ExternalCommandData commandData,
+      ref string message,
+      ElementSet elements)
+    {
+      return Toggle.ToggleBIC(commandData, ref message, elements,
+        new BuiltInCategory[] {
+              BuiltInCategory.OST_CurtainWallMullions
+        },
+        true);
+    }
+  }
+}

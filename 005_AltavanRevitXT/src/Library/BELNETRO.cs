@@ -1,0 +1,9 @@
+namespace Altavan.RevitXT.Library
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    internal class BELNETRO
+    {
+    }
+}

@@ -1,0 +1,5 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+[assembly: System.CLSCompliant(true)]
+[assembly: AssemblyTitle("melrorio")]
+[assembly: AssemblyProduct("melrorio.Office")]
