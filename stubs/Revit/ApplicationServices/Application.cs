@@ -1,0 +1,99 @@
+// Stand-in for the Revit API (Autodesk.Revit.ApplicationServices): the application opens JSON model files and raises the document events.
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Events;
+
+namespace Autodesk.Revit.ApplicationServices
+{
+    public enum LanguageType { Unknown = -1, English_USA = 0, German, Spanish, French, Italian, Dutch, Chinese_Simplified, Chinese_Traditional, Japanese, Korean, Russian, Czech, Polish, Hungarian, Brazilian_Portuguese, English_GB }
+
+    public class Application
+    {
+        readonly List<Document> _docs = new List<Document>();
+        /// <summary>Stand-in's own: a new application session (the host runner and tests make one).</summary>
+        public Application() { }
+
+        public string VersionNumber { get; set; } = "2021";
+        public string VersionName => "Revit " + VersionNumber;
+        public string VersionBuild => VersionNumber + "0000_0000";
+        public string SubVersionNumber => VersionNumber + ".0";
+        public LanguageType Language { get; set; } = LanguageType.English_USA;
+        public string Username { get; set; } = Environment.UserName;
+        public string SharedParametersFilename { get; set; } = "";
+        public DocumentSet Documents { get { var s = new DocumentSet(); foreach (var d in _docs) s.Insert(d); return s; } }
+
+        public event EventHandler<DocumentChangedEventArgs> DocumentChanged;
+        public event EventHandler<DocumentOpenedEventArgs> DocumentOpened;
+        public event EventHandler<DocumentCreatedEventArgs> DocumentCreated;
+        public event EventHandler<DocumentClosedEventArgs> DocumentClosed;
+        public event EventHandler<DocumentClosingEventArgs> DocumentClosing;
+        public event EventHandler<DocumentSavingEventArgs> DocumentSaving;
+        public event EventHandler<DocumentSavedEventArgs> DocumentSaved;
+        public event EventHandler<DocumentSavingAsEventArgs> DocumentSavingAs;
+        public event EventHandler<DocumentPrintingEventArgs> DocumentPrinting;
+        public event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral;
+
+        public Document OpenDocumentFile(string path)
+        {
+            var doc = ModelFile.Load(this, path);
+            _docs.Add(doc);
+            DocumentOpened?.Invoke(this, new DocumentOpenedEventArgs(doc));
+            return doc;
+        }
+        public Document NewProjectDocument(string template)
+        {
+            var doc = new Document(this) { Title = "Project" + (_docs.Count + 1) };
+            doc._loaded = true;
+            _docs.Add(doc);
+            DocumentCreated?.Invoke(this, new DocumentCreatedEventArgs(doc));
+            return doc;
+        }
+        internal void CloseDocument(Document doc)
+        {
+            DocumentClosing?.Invoke(this, new DocumentClosingEventArgs(doc));
+            var id = _docs.IndexOf(doc);
+            _docs.Remove(doc);
+            DocumentClosed?.Invoke(this, new DocumentClosedEventArgs(id));
+        }
+        internal void Raise(Document doc, EventArgs e)
+        {
+            if (e is DocumentChangedEventArgs c) DocumentChanged?.Invoke(this, c);
+            else if (e is DocumentSavingEventArgs s) DocumentSaving?.Invoke(this, s);
+        }
+        /// <summary>Stand-in's own: the host raises this before a synchronise-with-central request.</summary>
+        public void RaiseSynchronizing(Document doc) => DocumentSynchronizingWithCentral?.Invoke(this, new DocumentSynchronizingWithCentralEventArgs(doc));
+    }
+
+    /// <summary>The application events as seen from an add-in's startup; they are the session's own.</summary>
+    public class ControlledApplication
+    {
+        readonly Application _app;
+        internal ControlledApplication(Application app) { _app = app; }
+        public string VersionNumber => _app.VersionNumber;
+        public string VersionName => _app.VersionName;
+        public string VersionBuild => _app.VersionBuild;
+        public LanguageType Language => _app.Language;
+        public event EventHandler<DocumentChangedEventArgs> DocumentChanged { add { _app.DocumentChanged += value; } remove { _app.DocumentChanged -= value; } }
+        public event EventHandler<DocumentOpenedEventArgs> DocumentOpened { add { _app.DocumentOpened += value; } remove { _app.DocumentOpened -= value; } }
+        public event EventHandler<DocumentCreatedEventArgs> DocumentCreated { add { _app.DocumentCreated += value; } remove { _app.DocumentCreated -= value; } }
+        public event EventHandler<DocumentClosedEventArgs> DocumentClosed { add { _app.DocumentClosed += value; } remove { _app.DocumentClosed -= value; } }
+        public event EventHandler<DocumentClosingEventArgs> DocumentClosing { add { _app.DocumentClosing += value; } remove { _app.DocumentClosing -= value; } }
+        public event EventHandler<DocumentSavingEventArgs> DocumentSaving { add { _app.DocumentSaving += value; } remove { _app.DocumentSaving -= value; } }
+        public event EventHandler<DocumentSavedEventArgs> DocumentSaved { add { _app.DocumentSaved += value; } remove { _app.DocumentSaved -= value; } }
+        public event EventHandler<DocumentPrintingEventArgs> DocumentPrinting { add { _app.DocumentPrinting += value; } remove { _app.DocumentPrinting -= value; } }
+        public event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral { add { _app.DocumentSynchronizingWithCentral += value; } remove { _app.DocumentSynchronizingWithCentral -= value; } }
+    }
+}
+
+namespace Autodesk.Revit.DB
+{
+    public class DocumentSet : System.Collections.IEnumerable
+    {
+        readonly List<Document> _items = new List<Document>();
+        public int Size => _items.Count;
+        public bool IsEmpty => _items.Count == 0;
+        public bool Insert(Document d) { _items.Add(d); return true; }
+        public System.Collections.IEnumerator GetEnumerator() => _items.GetEnumerator();
+    }
+}

@@ -1,0 +1,144 @@
+// Stand-in for the Revit API: reads and writes the in-memory model as a small JSON file (the stand-in's one model format).
+//
+// Model file format:
+// {
+//   "title": "Demo",                 document title (default: file name without extension)
+//   "activeView": 10,                id of the view that is active when the model opens
+//   "elements": [
+//     { "id": 10, "class": "ViewPlan", "name": "Level 1", "viewType": "FloorPlan",
+//       "hiddenCategories": ["OST_Doors"], "hiddenElements": [21], "isolated": [20],
+//       "overrides": { "20": [255, 0, 0] } },                     view: projection line colour per element
+//     { "id": 20, "class": "Wall", "category": "OST_Walls", "name": "Wall A", "typeId": 30, "levelId": 5,
+//       "ownerViewId": 10,                                        only for view-specific elements
+//       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
+//       "location": [[0,0,0],[4,0,0]],                            a point [x,y,z] or a line [[x,y,z],[x,y,z]]
+//       "box": [[0,0,0],[4,0.2,3]] },                             bounding box min and max
+//     { "id": 40, "class": "Material", "name": "Concrete", "color": [128,128,128] }
+//   ]
+// }
+// "class" is a class name of Autodesk.Revit.DB (or .Architecture); unknown names load as Element.
+// Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
+// {"id": n} an element id; a parameter named like a BuiltInParameter member answers get_Parameter(that member).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    internal static class ModelFile
+    {
+        internal static Document Load(ApplicationServices.Application app, string path)
+        {
+            if (!File.Exists(path)) throw new Exceptions.InvalidOperationException("The model file does not exist: " + path);
+            var root = JObject.Parse(File.ReadAllText(path));
+            var doc = new Document(app)
+            {
+                PathName = Path.GetFullPath(path),
+                Title = (string)root["title"] ?? Path.GetFileNameWithoutExtension(path),
+            };
+            foreach (JObject je in (JArray)root["elements"] ?? new JArray())
+            {
+                var e = Create((string)je["class"] ?? "Element");
+                e.Name = (string)je["name"] ?? "";
+                BuiltInCategory bic;
+                var cat = (string)je["category"];
+                if (cat != null && Enum.TryParse(cat, out bic)) e.Category = Category.Get(bic);
+                e.TypeId = Id(je["typeId"]);
+                e.LevelId = Id(je["levelId"]);
+                e.OwnerViewId = Id(je["ownerViewId"]);
+                var pars = je["parameters"] as JObject;
+                if (pars != null)
+                    foreach (var p in pars.Properties()) e.AddParameter(p.Name, Value(p.Value));
+                var loc = je["location"] as JArray;
+                if (loc != null)
+                    e.Location = loc.Count == 2 && loc[0] is JArray ? (Location)new LocationCurve(Line.CreateBound(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
+                var box = je["box"] as JArray;
+                if (box != null) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
+                if (e is Material m && je["color"] is JArray mc) m.Color = Rgb(mc);
+                if (e is View v)
+                {
+                    ViewType vt;
+                    if (Enum.TryParse((string)je["viewType"] ?? "", out vt)) v.ViewType = vt;
+                    else if (v is View3D) v.ViewType = ViewType.ThreeD;
+                    else if (v is ViewSheet) v.ViewType = ViewType.DrawingSheet;
+                    foreach (var c in (JArray)je["hiddenCategories"] ?? new JArray())
+                        if (Enum.TryParse((string)c, out bic)) v.HiddenCategories.Add((int)bic);
+                    foreach (var i in (JArray)je["hiddenElements"] ?? new JArray()) v.HiddenElements.Add(Id(i));
+                    if (je["isolated"] is JArray iso) v.Isolated = new HashSet<ElementId>(iso.Select(Id));
+                    if (je["overrides"] is JObject ov)
+                        foreach (var p in ov.Properties())
+                            v.Overrides[new ElementId(int.Parse(p.Name))] = new OverrideGraphicSettings().SetProjectionLineColor(Rgb((JArray)p.Value)).SetSurfaceForegroundPatternColor(Rgb((JArray)p.Value));
+                }
+                doc.AddElement(e, (int)je["id"]);
+            }
+            doc.ActiveView = doc.GetElement(Id(root["activeView"])) as View ?? doc.Elements.OfType<View>().FirstOrDefault();
+            doc._loaded = true;
+            return doc;
+        }
+
+        internal static void Save(Document doc, string path)
+        {
+            var elements = new JArray();
+            foreach (var e in doc.Elements)
+            {
+                var je = new JObject { ["id"] = e.Id.IntegerValue, ["class"] = e.GetType().Name, ["name"] = e.Name };
+                if (e.Category != null) je["category"] = ((BuiltInCategory)e.Category.Id.IntegerValue).ToString();
+                if (e.TypeId != ElementId.InvalidElementId) je["typeId"] = e.TypeId.IntegerValue;
+                if (e.LevelId != ElementId.InvalidElementId) je["levelId"] = e.LevelId.IntegerValue;
+                if (e.OwnerViewId != ElementId.InvalidElementId) je["ownerViewId"] = e.OwnerViewId.IntegerValue;
+                if (e._params.Count > 0)
+                {
+                    var ps = new JObject();
+                    foreach (var p in e._params)
+                        ps[p.Definition.Name] = p.Raw is ElementId id ? new JObject { ["id"] = id.IntegerValue } : p.Raw == null ? JValue.CreateNull() : new JValue(p.Raw);
+                    je["parameters"] = ps;
+                }
+                if (e.Location is LocationPoint lp) je["location"] = Arr(lp.Point);
+                else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
+                if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
+                if (e is Material m) je["color"] = new JArray(m.Color.Red, m.Color.Green, m.Color.Blue);
+                if (e is View v)
+                {
+                    je["viewType"] = v.ViewType.ToString();
+                    if (v.HiddenCategories.Count > 0) je["hiddenCategories"] = new JArray(v.HiddenCategories.Select(c => ((BuiltInCategory)c).ToString()));
+                    if (v.HiddenElements.Count > 0) je["hiddenElements"] = new JArray(v.HiddenElements.Select(i => i.IntegerValue));
+                    if (v.Isolated != null) je["isolated"] = new JArray(v.Isolated.Select(i => i.IntegerValue));
+                    var ov = new JObject();
+                    foreach (var kv in v.Overrides)
+                        if (kv.Value.ProjectionLineColor.IsValid) ov[kv.Key.IntegerValue.ToString()] = new JArray(kv.Value.ProjectionLineColor.Red, kv.Value.ProjectionLineColor.Green, kv.Value.ProjectionLineColor.Blue);
+                    if (ov.Count > 0) je["overrides"] = ov;
+                }
+                elements.Add(je);
+            }
+            var root = new JObject { ["title"] = doc.Title, ["activeView"] = doc.ActiveView?.Id.IntegerValue ?? -1, ["elements"] = elements };
+            File.WriteAllText(path, root.ToString(Formatting.Indented));
+        }
+
+        static Element Create(string cls)
+        {
+            var asm = typeof(Element).Assembly;
+            var t = asm.GetType("Autodesk.Revit.DB." + cls) ?? asm.GetType("Autodesk.Revit.DB.Architecture." + cls) ?? asm.GetType("Autodesk.Revit.DB.Structure." + cls);
+            if (t == null || !typeof(Element).IsAssignableFrom(t) || t.IsAbstract) t = typeof(Element);
+            return (Element)Activator.CreateInstance(t, true);
+        }
+        static ElementId Id(JToken t) => t == null || t.Type == JTokenType.Null ? ElementId.InvalidElementId : new ElementId((int)t);
+        static XYZ Xyz(JToken t) => new XYZ((double)t[0], (double)t[1], (double)t[2]);
+        static JArray Arr(XYZ p) => new JArray(p.X, p.Y, p.Z);
+        static Color Rgb(JArray a) => new Color((byte)(int)a[0], (byte)(int)a[1], (byte)(int)a[2]);
+        static object Value(JToken t)
+        {
+            switch (t.Type)
+            {
+                case JTokenType.Integer: return (int)t;
+                case JTokenType.Float: return (double)t;
+                case JTokenType.Object: return Id(t["id"]);
+                case JTokenType.Null: return null;
+                case JTokenType.Boolean: return (bool)t ? 1 : 0;
+                default: return (string)t;
+            }
+        }
+    }
+}

@@ -1,0 +1,43 @@
+// Stand-in for Autodesk.Windows (the host's ribbon control) and UIFramework.RevitRibbonControl: tabs and tooltips only.
+using System;
+using System.Collections.Generic;
+
+namespace Autodesk.Windows
+{
+    // Images are typed object: Mono has no WPF (see the Revit ribbon stand-in).
+    public class RibbonControl
+    {
+        internal static readonly RibbonControl Shared = new RibbonControl();
+        public List<RibbonTab> Tabs { get; } = new List<RibbonTab>();
+    }
+    public class RibbonTab
+    {
+        public string Title { get; set; }
+        public string Id { get; set; }
+        public string Name { get; set; }
+        public bool IsVisible { get; set; } = true;
+    }
+    public class RibbonItem
+    {
+        public string Id { get; set; }
+        public string Text { get; set; }
+        public object ToolTip { get; set; }
+    }
+    public class RibbonToolTip
+    {
+        public string Title { get; set; }
+        public object Content { get; set; }
+        public object ExpandedContent { get; set; }
+        public Uri ExpandedVideo { get; set; }
+        object _image;
+        public object ExpandedImage { get { return _image; } set { _image = value; } }
+        public bool IsHelpEnabled { get; set; }
+        public bool IsProgressive { get; set; }
+    }
+    public static class ComponentManager { public static RibbonControl Ribbon => RibbonControl.Shared; }
+}
+
+namespace UIFramework
+{
+    public static class RevitRibbonControl { public static Autodesk.Windows.RibbonControl RibbonControl => Autodesk.Windows.RibbonControl.Shared; }
+}
