@@ -21,6 +21,15 @@ namespace Autodesk.Revit.ApplicationServices
         public LanguageType Language { get; set; } = LanguageType.English_USA;
         public string Username { get; set; } = Environment.UserName;
         public string SharedParametersFilename { get; set; } = "";
+        readonly Dictionary<string, DefinitionFile> _sharedFiles = new Dictionary<string, DefinitionFile>();
+        /// <summary>The shared parameter file named by SharedParametersFilename, or null when none is set.</summary>
+        public DefinitionFile OpenSharedParameterFile()
+        {
+            if (string.IsNullOrEmpty(SharedParametersFilename)) return null;
+            DefinitionFile f;
+            if (!_sharedFiles.TryGetValue(SharedParametersFilename, out f)) _sharedFiles[SharedParametersFilename] = f = new DefinitionFile(SharedParametersFilename);
+            return f;
+        }
         public DocumentSet Documents { get { var s = new DocumentSet(); foreach (var d in _docs) s.Insert(d); return s; } }
 
         public event EventHandler<DocumentChangedEventArgs> DocumentChanged;

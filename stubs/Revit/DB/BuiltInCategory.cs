@@ -132,6 +132,8 @@ namespace Autodesk.Revit.DB
         OST_VolumeOfInterest = -2000126,
         OST_Walls = -2000127,
         OST_Windows = -2000128,
-        OST_Wire = -2000129
+        OST_Wire = -2000129,
+        OST_ProjectBasePoint = -2000130,
+        OST_SharedBasePoint = -2000131
     }
 }

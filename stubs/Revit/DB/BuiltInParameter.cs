@@ -56,6 +56,8 @@ namespace Autodesk.Revit.DB
         VIEW_DISCIPLINE = -1000050,
         VIEW_NAME = -1000051,
         WINDOW_HEIGHT = -1000052,
-        WINDOW_WIDTH = -1000053
+        WINDOW_WIDTH = -1000053,
+        PHASE_CREATED = -1000054,
+        ELEM_PARTITION_PARAM = -1000055
     }
 }

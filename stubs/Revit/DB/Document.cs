@@ -14,7 +14,7 @@ namespace Autodesk.Revit.DB
         internal readonly HashSet<ElementId> Added = new HashSet<ElementId>(), Deleted = new HashSet<ElementId>(), Modified = new HashSet<ElementId>();
         int _nextId = 1;
 
-        internal Document(ApplicationServices.Application app) { Application = app; }
+        internal Document(ApplicationServices.Application app) { Application = app; ParameterBindings = new BindingMap(this); }
 
         public ApplicationServices.Application Application { get; }
         public string PathName { get; internal set; } = "";
@@ -26,6 +26,8 @@ namespace Autodesk.Revit.DB
         public bool IsModifiable => OpenTransaction != null;
         public bool IsLinked => false;
         public Settings Settings { get; } = new Settings();
+        public BindingMap ParameterBindings { get; }
+        public PhaseArray Phases { get { var a = new PhaseArray(); foreach (var p in _elements.Values.OfType<Phase>()) a.Append(p); return a; } }
         public View ActiveView { get; set; }
         public ProjectInfo ProjectInformation => _elements.Values.OfType<ProjectInfo>().FirstOrDefault();
 

@@ -24,6 +24,7 @@ namespace Autodesk.Revit.DB
         internal BoundingBoxXYZ Box { get; set; }
         public bool IsValidObject => Document != null;
         public bool Pinned { get; set; }
+        public WorksetId WorksetId => new WorksetId(LookupParameter("Workset")?.AsInteger() ?? 0);
         public bool ViewSpecific => OwnerViewId != ElementId.InvalidElementId;
 
         public ElementId GetTypeId() => TypeId;
@@ -77,6 +78,14 @@ namespace Autodesk.Revit.DB
         public XYZ FacingOrientation { get; set; } = XYZ.BasisY;
         public XYZ HandOrientation { get; set; } = XYZ.BasisX;
         public Transform GetTransform() => new Transform { Origin = (Location as LocationPoint)?.Point ?? XYZ.Zero };
+        /// <summary>The room whose box holds the instance's location point.</summary>
+        public Architecture.Room Room => Around<Architecture.Room>();
+        public Mechanical.Space Space => Around<Mechanical.Space>();
+        T Around<T>() where T : SpatialElement
+        {
+            var p = (Location as LocationPoint)?.Point;
+            return p == null || Document == null ? null : Document.Elements.OfType<T>().FirstOrDefault(r => r.Contains(p));
+        }
     }
     public class HostObject : Element { }
     public class Wall : HostObject
@@ -121,9 +130,29 @@ namespace Autodesk.Revit.DB
         public string Number { get { return LookupParameter("Number")?.AsString() ?? ""; } set { AddParameter("Number", value); Touch(); } }
         public double Area => LookupParameter("Area")?.AsDouble() ?? 0;
         public Level Level => Document?.GetElement(LevelId) as Level;
+        internal bool Contains(XYZ p) { var b = Box; return b != null && p.X >= b.Min.X && p.X <= b.Max.X && p.Y >= b.Min.Y && p.Y <= b.Max.Y && p.Z >= b.Min.Z && p.Z <= b.Max.Z; }
     }
     public class AssemblyInstance : Element { }
-    public class Group : Element { }
+    public class Group : Element
+    {
+        public IList<ElementId> GetMemberIds() => Document.Elements.Where(e => e.GroupId == Id).Select(e => e.Id).ToList();
+    }
+    public class Phase : Element { }
+    public class PhaseArray : System.Collections.IEnumerable
+    {
+        readonly List<Phase> _items = new List<Phase>();
+        public int Size => _items.Count;
+        public bool IsEmpty => _items.Count == 0;
+        public Phase get_Item(int i) => _items[i];
+        public void Append(Phase p) => _items.Add(p);
+        public System.Collections.IEnumerator GetEnumerator() => _items.GetEnumerator();
+    }
+    /// <summary>The project base point (IsShared false) or the survey point (IsShared true), at its location point.</summary>
+    public class BasePoint : Element
+    {
+        public bool IsShared => Category?.Id.IntegerValue == (int)BuiltInCategory.OST_SharedBasePoint;
+        public XYZ Position => (Location as LocationPoint)?.Point ?? XYZ.Zero;
+    }
     public class RevitLinkInstance : Element { }
     public class Viewport : Element
     {
@@ -164,6 +193,8 @@ namespace Autodesk.Revit.DB
         public XYZ GetEndPoint(int i) => i == 0 ? _a : _b;
         public double Length => _a.DistanceTo(_b);
         public bool IsBound => true;
+        public IList<XYZ> Tessellate() => new List<XYZ> { _a, _b };
+        public double ApproximateLength => Length;
         public XYZ Evaluate(double p, bool normalized) => _a + (_b - _a) * (normalized ? p : p / Math.Max(Length, 1e-12));
     }
     public class Line : Curve

@@ -9,14 +9,14 @@
 //       "hiddenCategories": ["OST_Doors"], "hiddenElements": [21], "isolated": [20],
 //       "overrides": { "20": [255, 0, 0] } },                     view: projection line colour per element
 //     { "id": 20, "class": "Wall", "category": "OST_Walls", "name": "Wall A", "typeId": 30, "levelId": 5,
-//       "ownerViewId": 10,                                        only for view-specific elements
+//       "ownerViewId": 10, "groupId": 50,                         only for view-specific / grouped elements
 //       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
 //       "location": [[0,0,0],[4,0,0]],                            a point [x,y,z] or a line [[x,y,z],[x,y,z]]
 //       "box": [[0,0,0],[4,0.2,3]] },                             bounding box min and max
 //     { "id": 40, "class": "Material", "name": "Concrete", "color": [128,128,128] }
 //   ]
 // }
-// "class" is a class name of Autodesk.Revit.DB (or .Architecture); unknown names load as Element.
+// "class" is a class name of Autodesk.Revit.DB (or .Architecture, .Structure, .Mechanical); unknown names load as Element.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
 // {"id": n} an element id; a parameter named like a BuiltInParameter member answers get_Parameter(that member).
 using System;
@@ -49,6 +49,7 @@ namespace Autodesk.Revit.DB
                 e.TypeId = Id(je["typeId"]);
                 e.LevelId = Id(je["levelId"]);
                 e.OwnerViewId = Id(je["ownerViewId"]);
+                e.GroupId = Id(je["groupId"]);
                 var pars = je["parameters"] as JObject;
                 if (pars != null)
                     foreach (var p in pars.Properties()) e.AddParameter(p.Name, Value(p.Value));
@@ -89,6 +90,7 @@ namespace Autodesk.Revit.DB
                 if (e.TypeId != ElementId.InvalidElementId) je["typeId"] = e.TypeId.IntegerValue;
                 if (e.LevelId != ElementId.InvalidElementId) je["levelId"] = e.LevelId.IntegerValue;
                 if (e.OwnerViewId != ElementId.InvalidElementId) je["ownerViewId"] = e.OwnerViewId.IntegerValue;
+                if (e.GroupId != ElementId.InvalidElementId) je["groupId"] = e.GroupId.IntegerValue;
                 if (e._params.Count > 0)
                 {
                     var ps = new JObject();
@@ -120,7 +122,7 @@ namespace Autodesk.Revit.DB
         static Element Create(string cls)
         {
             var asm = typeof(Element).Assembly;
-            var t = asm.GetType("Autodesk.Revit.DB." + cls) ?? asm.GetType("Autodesk.Revit.DB.Architecture." + cls) ?? asm.GetType("Autodesk.Revit.DB.Structure." + cls);
+            var t = asm.GetType("Autodesk.Revit.DB." + cls) ?? asm.GetType("Autodesk.Revit.DB.Architecture." + cls) ?? asm.GetType("Autodesk.Revit.DB.Structure." + cls) ?? asm.GetType("Autodesk.Revit.DB.Mechanical." + cls);
             if (t == null || !typeof(Element).IsAssignableFrom(t) || t.IsAbstract) t = typeof(Element);
             return (Element)Activator.CreateInstance(t, true);
         }

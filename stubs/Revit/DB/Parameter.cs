@@ -117,6 +117,16 @@ namespace Autodesk.Revit.DB
         public void Reset() => _e.Reset();
     }
 
+    public class CategorySet : System.Collections.IEnumerable
+    {
+        readonly List<Category> _items = new List<Category>();
+        public int Size => _items.Count;
+        public bool IsEmpty => _items.Count == 0;
+        public bool Insert(Category c) { if (_items.Contains(c)) return false; _items.Add(c); return true; }
+        public bool Contains(Category c) => _items.Contains(c);
+        public System.Collections.IEnumerator GetEnumerator() => _items.GetEnumerator();
+    }
+
     public class ElementSet : IEnumerable
     {
         readonly List<Element> _items = new List<Element>();

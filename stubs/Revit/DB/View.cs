@@ -66,6 +66,7 @@ namespace Autodesk.Revit.DB
         public ISet<ElementId> GetAllViewports() => new HashSet<ElementId>(Document.Elements.OfType<Viewport>().Where(v => v.OwnerViewId == Id).Select(v => v.Id));
     }
     public class ViewFamilyType : ElementType { }
+    public class ViewSchedule : View { }
 
     public class OverrideGraphicSettings
     {

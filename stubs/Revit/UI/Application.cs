@@ -13,16 +13,6 @@ namespace Autodesk.Revit.UI
     public interface IExternalApplication { Result OnStartup(UIControlledApplication application); Result OnShutdown(UIControlledApplication application); }
     public interface IExternalCommandAvailability { bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories); }
 
-    public class CategorySet : System.Collections.IEnumerable
-    {
-        readonly List<Category> _items = new List<Category>();
-        public int Size => _items.Count;
-        public bool IsEmpty => _items.Count == 0;
-        public bool Insert(Category c) { if (_items.Contains(c)) return false; _items.Add(c); return true; }
-        public bool Contains(Category c) => _items.Contains(c);
-        public System.Collections.IEnumerator GetEnumerator() => _items.GetEnumerator();
-    }
-
     public class ExternalCommandData
     {
         /// <summary>Stand-in's own: the host makes one for each command it runs.</summary>
