@@ -129,7 +129,7 @@ namespace Altavan.RevitXT.Analysis
                                 ProjectLocation projlocation = _uidoc.Document.ActiveProjectLocation;
                                 XYZ pOrigin = new XYZ(0, 0, 0);
                                 ProjectPosition pp = projlocation.get_ProjectPosition(pOrigin);
-                                foreach(BasePoint bp in Altavan.RevitXT.Library.Document.get_BasePoints(_uidoc.Document))
+                                foreach(BasePoint bp in Altavan.RevitXT.Library.Selection.GetByClass<BasePoint>(_uidoc.Document))
                                 {
                                     if(!bp.IsShared)
                                     {

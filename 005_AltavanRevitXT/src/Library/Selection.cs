@@ -337,17 +337,17 @@ namespace Altavan.RevitXT.Library
         /// <summary>
         /// This will get families
         /// </summary>
-        public static List<Family> GetFamilies(Document doc)
+        public static List<Autodesk.Revit.DB.Family> GetFamilies(Document doc)
         {
-            List<Family> list = new List<Family>();
+            List<Autodesk.Revit.DB.Family> list = new List<Autodesk.Revit.DB.Family>();
 
             // Every Family in the document is returned, including ones that have no instances
             // placed.
-            using (var fec = new FilteredElementCollector(doc).OfClass(typeof(Family)).GetElementIterator())
+            using (var fec = new FilteredElementCollector(doc).OfClass(typeof(Autodesk.Revit.DB.Family)).GetElementIterator())
             {
                 while (fec.MoveNext())
                 {
-                    Family fam = fec.Current as Family;
+                    Autodesk.Revit.DB.Family fam = fec.Current as Autodesk.Revit.DB.Family;
                     list.Add(fam);
                 }
             }
@@ -436,12 +436,12 @@ namespace Altavan.RevitXT.Library
             var lof = new LogicalOrFilter(instances);
 
             using (var fec = new FilteredElementCollector(doc).
-                OfClass(typeof(Family)).
+                OfClass(typeof(Autodesk.Revit.DB.Family)).
                 GetElementIterator())
             {
                 while (fec.MoveNext())
                 {
-                    Family fam = fec.Current as Family;
+                    Autodesk.Revit.DB.Family fam = fec.Current as Autodesk.Revit.DB.Family;
 
                     foreach (BuiltInCategory bic in bics)
                     {

@@ -29,6 +29,8 @@ namespace Autodesk.Revit.DB
         public BindingMap ParameterBindings { get; }
         public PhaseArray Phases { get { var a = new PhaseArray(); foreach (var p in _elements.Values.OfType<Phase>()) a.Append(p); return a; } }
         public View ActiveView { get; set; }
+        public ProjectLocation ActiveProjectLocation => _elements.Values.OfType<ProjectLocation>().FirstOrDefault() ?? (_location ?? (_location = new ProjectLocation { Document = this, Name = "Internal" }));
+        ProjectLocation _location;
         public ProjectInfo ProjectInformation => _elements.Values.OfType<ProjectInfo>().FirstOrDefault();
 
         internal IEnumerable<Element> Elements => _elements.Values;

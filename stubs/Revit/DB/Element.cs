@@ -39,6 +39,9 @@ namespace Autodesk.Revit.DB
         public Parameter get_Parameter(Guid guid) => _params.FirstOrDefault(p => p.GUID == guid);
         public Parameter get_Parameter(Definition def) => _params.FirstOrDefault(p => p.Definition.Name == def.Name);
         public virtual GeometryElement get_Geometry(Options options) => null;
+        public Structure.AnalyticalModel GetAnalyticalModel() => Category != null && Category.Name.StartsWith("Structural") ? new Structure.AnalyticalModel(this) : null;
+        public ElementId CreatedPhaseId => get_Parameter(BuiltInParameter.PHASE_CREATED)?.AsElementId() ?? ElementId.InvalidElementId;
+        public ElementId DemolishedPhaseId => LookupParameter("Phase Demolished")?.AsElementId() ?? ElementId.InvalidElementId;
         public void Dispose() { }
 
         /// <summary>Stand-in's own: adds or replaces a parameter (used by the model loader and tests).</summary>
@@ -95,10 +98,10 @@ namespace Autodesk.Revit.DB
         public XYZ Orientation { get; set; } = XYZ.BasisY;
     }
     public class Floor : HostObject { public FloorType FloorType => Document?.GetElement(TypeId) as FloorType; }
-    public class RoofBase : HostObject { }
+    public partial class RoofBase : HostObject { }
     public class Ceiling : HostObject { }
-    public class HostObjAttributes : ElementType { }
-    public class WallType : HostObjAttributes { public double Width => LookupParameter("Width")?.AsDouble() ?? 0; }
+    public partial class HostObjAttributes : ElementType { }
+    public partial class WallType : HostObjAttributes { public double Width => LookupParameter("Width")?.AsDouble() ?? 0; }
     public class FloorType : HostObjAttributes { }
     public class Level : Element
     {

@@ -99,7 +99,18 @@ namespace Autodesk.Revit.DB
         public int GetElementCount() => _items.Count();
         public IEnumerator<Element> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(_items.ToList());
         public FilteredElementIdIterator GetElementIdIterator() => new FilteredElementIdIterator(ToElementIds());
+    }
+    public class FilteredElementIterator : IEnumerator<Element>
+    {
+        readonly IEnumerator<Element> _e;
+        internal FilteredElementIterator(IEnumerable<Element> items) { _e = items.GetEnumerator(); }
+        public Element Current => _e.Current;
+        object IEnumerator.Current => _e.Current;
+        public bool MoveNext() => _e.MoveNext();
+        public void Reset() => _e.Reset();
+        public void Dispose() { }
     }
     public class FilteredElementIdIterator : IEnumerator<ElementId>
     {

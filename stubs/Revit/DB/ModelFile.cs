@@ -13,6 +13,7 @@
 //       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
 //       "location": [[0,0,0],[4,0,0]],                            a point [x,y,z] or a line [[x,y,z],[x,y,z]]
 //       "box": [[0,0,0],[4,0.2,3]] },                             bounding box min and max
+//     { "id": 30, "class": "WallType", "name": "Basic 200", "layers": [{ "width": 0.2, "material": 40 }] },
 //     { "id": 40, "class": "Material", "name": "Concrete", "color": [128,128,128] }
 //   ]
 // }
@@ -59,6 +60,8 @@ namespace Autodesk.Revit.DB
                 var box = je["box"] as JArray;
                 if (box != null) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
                 if (e is Material m && je["color"] is JArray mc) m.Color = Rgb(mc);
+                if (e is HostObjAttributes ha && je["layers"] is JArray ls)
+                    ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], MaterialFunctionAssignment.Structure, Id(l["material"]))).ToList());
                 if (e is View v)
                 {
                     ViewType vt;
@@ -102,6 +105,8 @@ namespace Autodesk.Revit.DB
                 else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
                 if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
                 if (e is Material m) je["color"] = new JArray(m.Color.Red, m.Color.Green, m.Color.Blue);
+                if (e is HostObjAttributes ha && ha.Structure != null)
+                    je["layers"] = new JArray(ha.Structure.GetLayers().Select(l => new JObject { ["width"] = l.Width, ["material"] = l.MaterialId.IntegerValue }));
                 if (e is View v)
                 {
                     je["viewType"] = v.ViewType.ToString();

@@ -26,7 +26,7 @@ namespace Autodesk.Revit.DB
         public string TypeId { get; }
     }
     public enum ParameterType { Invalid, Text, Integer, Number, Length, Area, Volume, Angle, YesNo, Material, FamilyType, Image, URL, MultilineText }
-    public enum BuiltInParameterGroup { INVALID = -1, PG_IDENTITY_DATA, PG_DATA, PG_TEXT, PG_GEOMETRY, PG_CONSTRAINTS, PG_GRAPHICS, PG_MATERIALS, PG_GENERAL }
+    public enum BuiltInParameterGroup { INVALID = -1, PG_IDENTITY_DATA, PG_DATA, PG_TEXT, PG_GEOMETRY, PG_CONSTRAINTS, PG_GRAPHICS, PG_MATERIALS, PG_GENERAL, PG_ENERGY_ANALYSIS, PG_ANALYTICAL_MODEL }
 
     public class Parameter
     {

@@ -76,8 +76,13 @@ namespace Autodesk.Revit.UI
     public class RibbonItem
     {
         internal RibbonPanel Panel;
+        Autodesk.Windows.RibbonItem _host;
+        /// <summary>The host ribbon's own item behind this one.</summary>
+        internal Autodesk.Windows.RibbonItem getRibbonItem() => _host;
         internal void Init(RibbonItemData d, RibbonPanel panel, RibbonItemType type)
         {
+            _host = new Autodesk.Windows.RibbonItem { Id = d.Name, Text = d.Text, AutomationName = d.Name };
+            panel.Host?.Source.Items.Add(_host);
             Name = d.Name; ItemText = d.Text; ToolTip = d.ToolTip; LongDescription = d.LongDescription; Panel = panel; ItemType = type;
             if (d is ButtonData bd && this is RibbonButton rb) { rb.Image = bd.Image; rb.LargeImage = bd.LargeImage; }
         }
@@ -122,7 +127,15 @@ namespace Autodesk.Revit.UI
     public class RibbonPanel
     {
         readonly List<RibbonItem> _items = new List<RibbonItem>();
-        internal RibbonPanel(string tab, string name) { Tab = tab; Name = name; Title = name; }
+        internal RibbonPanel(string tab, string name)
+        {
+            Tab = tab; Name = name; Title = name;
+            var t = Autodesk.Windows.RibbonControl.Shared.Tabs.FirstOrDefault(x => x.Title == tab);
+            if (t == null) Autodesk.Windows.RibbonControl.Shared.Tabs.Add(t = new Autodesk.Windows.RibbonTab { Title = tab, Id = tab, Name = tab });
+            Host = new Autodesk.Windows.RibbonPanel { Source = new Autodesk.Windows.RibbonPanelSource { Title = name } };
+            t.Panels.Add(Host);
+        }
+        internal Autodesk.Windows.RibbonPanel Host { get; }
         internal string Tab { get; }
         public string Name { get; set; }
         public string Title { get; set; }

@@ -16,11 +16,22 @@ namespace Autodesk.Windows
         public string Id { get; set; }
         public string Name { get; set; }
         public bool IsVisible { get; set; } = true;
+        public List<RibbonPanel> Panels { get; } = new List<RibbonPanel>();
+    }
+    public class RibbonPanel
+    {
+        public RibbonPanelSource Source { get; set; } = new RibbonPanelSource();
+    }
+    public class RibbonPanelSource
+    {
+        public string Title { get; set; }
+        public List<RibbonItem> Items { get; } = new List<RibbonItem>();
     }
     public class RibbonItem
     {
         public string Id { get; set; }
         public string Text { get; set; }
+        public string AutomationName { get; set; }
         public object ToolTip { get; set; }
     }
     public class RibbonToolTip

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace Altavan.RevitXT.Analysis
+{
+    public static class AnalysisUpdateCommand
+    {
+        /// <summary>
+        /// Refreshes the analysis values (insertion points, lengths, thicknesses) of every element that
+        /// already carries them, in one transaction.
+        /// </summary>
+        public static void UpdateAnalysis(Document doc)
+        {
+            var uiapp = new UIApplication(doc.Application);
+            uiapp.Activate(doc);
+            List<Element> elements = new FilteredElementCollector(doc).WhereElementIsNotElementType().ToList();
+            using (var t = new Transaction(doc, Msg.GetTranssactionName("Update analysis")))
+            {
+                t.Start();
+                new ElementInsertionPoint(uiapp, 0, elements).Calculate(true);
+                new ElementLength(uiapp, elements).Calculate(true);
+                new ElementThickness(uiapp, 0, elements).Calculate(true);
+                t.Commit();
+            }
+        }
+    }
+}

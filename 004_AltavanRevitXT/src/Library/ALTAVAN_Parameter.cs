@@ -1,0 +1,40 @@
+using Autodesk.Revit.DB;
+
+namespace Altavan.RevitXT.Library
+{
+    /// <summary>
+    /// A parameter the add-in reads or writes: a built-in one, one found by name, or a shared parameter
+    /// of the add-in with its group in the shared parameter file, type, category and parameter group.
+    /// </summary>
+    public class ALTAVAN_Parameter
+    {
+        public ALTAVAN_Parameter(string name)
+        {
+            Name = name;
+        }
+
+        public ALTAVAN_Parameter(BuiltInParameter builtIn)
+        {
+            Name = builtIn.ToString();
+            BuiltIn = builtIn;
+        }
+
+        public ALTAVAN_Parameter(string name, string group, ParameterType type, BuiltInCategory category, BuiltInParameterGroup parameterGroup, bool instance = false)
+        {
+            Name = name;
+            Group = group;
+            Type = type;
+            Category = category;
+            ParameterGroup = parameterGroup;
+            Instance = instance;
+        }
+
+        public string Name { get; }
+        public BuiltInParameter BuiltIn { get; } = BuiltInParameter.INVALID;
+        public string Group { get; }
+        public ParameterType Type { get; } = ParameterType.Text;
+        public BuiltInCategory Category { get; } = BuiltInCategory.INVALID;
+        public BuiltInParameterGroup ParameterGroup { get; } = BuiltInParameterGroup.INVALID;
+        public bool Instance { get; }
+    }
+}

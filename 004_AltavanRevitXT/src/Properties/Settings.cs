@@ -1,0 +1,56 @@
+using System.Configuration;
+
+namespace Altavan.RevitXT.Properties
+{
+    /// <summary>
+    /// User settings of the add-in, with their defaults.
+    /// </summary>
+    internal sealed class Settings : ApplicationSettingsBase
+    {
+        static readonly Settings _default = (Settings)Synchronized(new Settings());
+
+        public static Settings Default => _default;
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool CheckForNewVersionOnStartup { get { return (bool)this[nameof(CheckForNewVersionOnStartup)]; } set { this[nameof(CheckForNewVersionOnStartup)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("True")]
+        public bool DismissAttachFloorDialog { get { return (bool)this[nameof(DismissAttachFloorDialog)]; } set { this[nameof(DismissAttachFloorDialog)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool UpdateValuesOnSave { get { return (bool)this[nameof(UpdateValuesOnSave)]; } set { this[nameof(UpdateValuesOnSave)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool UpdateValuesOnSync { get { return (bool)this[nameof(UpdateValuesOnSync)]; } set { this[nameof(UpdateValuesOnSync)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiModelessModel { get { return (string)this[nameof(UiModelessModel)]; } set { this[nameof(UiModelessModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiBIMQLModel { get { return (string)this[nameof(UiBIMQLModel)]; } set { this[nameof(UiBIMQLModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string FormLayoutSettings { get { return (string)this[nameof(FormLayoutSettings)]; } set { this[nameof(FormLayoutSettings)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("ABCDEFGHIJKLMNOPQRSTUVWXYZ")]
+        public string AlphabeticSequence { get { return (string)this[nameof(AlphabeticSequence)]; } set { this[nameof(AlphabeticSequence)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("True")]
+        public bool BQReportPhase { get { return (bool)this[nameof(BQReportPhase)]; } set { this[nameof(BQReportPhase)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("True")]
+        public bool BQReportSpace { get { return (bool)this[nameof(BQReportSpace)]; } set { this[nameof(BQReportSpace)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("True")]
+        public bool BQReportRoom { get { return (bool)this[nameof(BQReportRoom)]; } set { this[nameof(BQReportRoom)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool BQExportNumbersAsText { get { return (bool)this[nameof(BQExportNumbersAsText)]; } set { this[nameof(BQExportNumbersAsText)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("True")]
+        public bool BQReportYesNo { get { return (bool)this[nameof(BQReportYesNo)]; } set { this[nameof(BQReportYesNo)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool BQViewProperties { get { return (bool)this[nameof(BQViewProperties)]; } set { this[nameof(BQViewProperties)] = value; } }
+    }
+}

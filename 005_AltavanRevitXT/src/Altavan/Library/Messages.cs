@@ -1,0 +1,58 @@
+using System;
+using System.Windows.Forms;
+using Telerik.WinControls.UI;
+
+namespace Altavan.Library
+{
+    /// <summary>
+    /// Message boxes of the add-in. The texts are logged as well.
+    /// </summary>
+    public static class Messages
+    {
+        public static DialogResult ShowWarning(string message)
+        {
+            TalnenixLog.LogWarn(message);
+            return MessageBox.Show(message, Locale._T("Warning"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        public static DialogResult ShowInfo(string title, string message)
+        {
+            TalnenixLog.LogInfo(message);
+            return MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        public static DialogResult ShowError(string title, string message)
+        {
+            TalnenixLog.LogError(message);
+            return MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        public static DialogResult ShowClose(string title, string message)
+        {
+            return MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+        }
+
+        /// <summary>
+        /// Yes gives DialogResult.OK, No gives DialogResult.No.
+        /// </summary>
+        public static DialogResult ShowYesNo(string title, string message)
+        {
+            return MessageBox.Show(message, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes ? DialogResult.OK : DialogResult.No;
+        }
+
+        public static DialogResult ShowYesNoCancel(string title, string message)
+        {
+            return MessageBox.Show(message, title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+        }
+
+        /// <summary>
+        /// A desktop alert that closes itself after the given milliseconds.
+        /// </summary>
+        public static void ShowInfoToast(IWin32Window owner, string message, int milliseconds)
+        {
+            TalnenixLog.LogInfo(message);
+            var alert = new RadDesktopAlert { CaptionText = (owner as Control)?.Text ?? "", ContentText = message, AutoCloseDelay = Math.Max(1, milliseconds / 1000) };
+            alert.Show();
+        }
+    }
+}

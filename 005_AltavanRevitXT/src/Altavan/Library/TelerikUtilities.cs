@@ -1,0 +1,17 @@
+using Telerik.WinControls.UI;
+
+namespace Altavan.Library
+{
+    public static class TelerikUtilities
+    {
+        /// <summary>
+        /// The theme every Telerik control of the add-in uses.
+        /// </summary>
+        public const string THEME = "Windows8";
+
+        public static void SetTheme(RadColorBox control)
+        {
+            control.ThemeName = THEME;
+        }
+    }
+}
