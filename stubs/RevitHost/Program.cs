@@ -5,6 +5,7 @@
 //   run <button|class>          run a command by button name, button text or full class name; prints Result and message
 //   idle [n]                    raise the Idling event n times (default 1), letting open windows work in between
 //   dialog <id> <message>       show a host task dialog: prints what the add-ins' DialogBoxShowing handlers answered
+//   answer <OK|Cancel|Yes|No>   how the next modal dialogs are closed (they are printed; default OK; needs a display)
 //   sync                        raise DocumentSynchronizingWithCentral for the active document
 //   save <model.json>           save the active document to a model file
 //   quit                        call OnShutdown and exit
@@ -27,13 +28,29 @@ namespace RevitHost
         static UIApplication _ui;
         static UIControlledApplication _uic;
         static bool _gui;
+        static readonly List<string> AddInFolders = new List<string>();
+
+        /// <summary>An assembly asked for by name alone is looked for in the add-ins' folders, whatever its version.</summary>
+        static Assembly Resolve(object sender, ResolveEventArgs e)
+        {
+            var name = new AssemblyName(e.Name).Name;
+            var loaded = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == name);
+            if (loaded != null) return loaded;
+            foreach (var dir in AddInFolders)
+            {
+                var file = Path.Combine(dir, name + ".dll");
+                if (File.Exists(file)) return Assembly.LoadFrom(file);
+            }
+            return null;
+        }
 
         [STAThread]
         public static int Main(string[] args)
         {
             if (args.Length < 1) { Console.WriteLine("usage: RevitHost.exe <file.addin>"); return 2; }
-            try { System.Windows.Forms.Application.EnableVisualStyles(); _gui = true; }
+            try { System.Windows.Forms.Application.EnableVisualStyles(); _gui = true; StartDialogWatch(); }
             catch (Exception) { Console.WriteLine("No display: windows cannot be shown (run under xvfb-run)."); }
+            AppDomain.CurrentDomain.AssemblyResolve += Resolve;
             _ui = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
             _uic = new UIControlledApplication(_ui);
             LoadManifest(Path.GetFullPath(args[0]));
@@ -91,6 +108,9 @@ namespace RevitHost
                     var answer = _ui.RaiseDialogBoxShowing(e);
                     Console.WriteLine("Dialog " + e.DialogId + ": " + (answer == 0 ? "shown to the user" : "answered " + (TaskDialogResult)answer));
                     break;
+                case "answer":
+                    _answer = (System.Windows.Forms.DialogResult)Enum.Parse(typeof(System.Windows.Forms.DialogResult), rest, true);
+                    break;
                 case "sync":
                     _ui.Application.RaiseSynchronizing(doc);
                     Console.WriteLine("Synchronized " + doc.Title);
@@ -114,6 +134,30 @@ namespace RevitHost
             }
         }
 
+        static System.Windows.Forms.DialogResult _answer = System.Windows.Forms.DialogResult.OK;
+
+        /// <summary>
+        /// Stands in for the user at modal dialogs: each one is printed (title and message) and closed with the
+        /// answer set by `answer` (default OK).
+        /// </summary>
+        static void StartDialogWatch()
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                {
+                    if (!f.Modal || !f.Visible) continue;
+                    var text = f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(x => x.FieldType == typeof(string))
+                        .Select(x => x.GetValue(f) as string).FirstOrDefault(x => !string.IsNullOrEmpty(x) && x != f.Text)
+                        ?? string.Join(" ", f.Controls.OfType<System.Windows.Forms.Label>().Select(l => l.Text));
+                    Console.WriteLine("[Dialog] " + f.Text + ": " + text + " -> " + _answer);
+                    f.DialogResult = _answer;
+                }
+            };
+            timer.Start();
+        }
+
         static void DoEvents() { if (_gui) System.Windows.Forms.Application.DoEvents(); }
 
         static void LoadManifest(string path)
@@ -129,6 +173,7 @@ namespace RevitHost
                 var kind = addIn.GetAttribute("Type");
                 try
                 {
+                    if (!AddInFolders.Contains(Path.GetDirectoryName(asmPath))) AddInFolders.Add(Path.GetDirectoryName(asmPath));
                     var asm = Assembly.LoadFrom(asmPath);
                     if (kind == "Command") { Commands[cls] = asmPath; Console.WriteLine("Command " + cls); continue; }
                     var app = (IExternalApplication)Activator.CreateInstance(asm.GetType(cls, true));
