@@ -1,0 +1,394 @@
+// Stand-in for AutoCAD's entities (Autodesk.AutoCAD.DatabaseServices): layer, colour, linetype,
+// line weight and plain geometry only. Not the real AutoCAD.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.Geometry;
+
+namespace Autodesk.AutoCAD.DatabaseServices
+{
+    public abstract class Entity : DBObject
+    {
+        internal string m_layer = "0";
+        private int m_colorIndex = 256;
+        private string m_linetype = "ByLayer";
+        private LineWeight m_lineWeight = LineWeight.ByLayer;
+
+        /// <summary>The layer must exist in the entity's database (or the working one).</summary>
+        public string Layer
+        {
+            get { return m_layer; }
+            set
+            {
+                Database db = Database ?? HostApplicationServices.WorkingDatabase;
+                if (db != null && !db.LayerTableRecords.Any(l => string.Equals(l.Name, value, StringComparison.OrdinalIgnoreCase)))
+                    throw new ArgumentException("eKeyNotFound: layer '" + value + "'");
+                Modify(); m_layer = value;
+            }
+        }
+
+        public ObjectId LayerId
+        {
+            get
+            {
+                Database db = Database ?? HostApplicationServices.WorkingDatabase;
+                var l = db == null ? null : db.LayerTableRecords.FirstOrDefault(r => string.Equals(r.Name, m_layer, StringComparison.OrdinalIgnoreCase));
+                return l == null ? ObjectId.Null : l.ObjectId;
+            }
+            set
+            {
+                var l = value.Target as LayerTableRecord;
+                if (l == null) throw new ArgumentException("eNotThatKindOfClass: not a layer");
+                Modify(); m_layer = l.Name;
+            }
+        }
+
+        /// <summary>256 is ByLayer, 0 ByBlock, 1..255 the colour index.</summary>
+        public int ColorIndex
+        {
+            get { return m_colorIndex; }
+            set { if (value < 0 || value > 256) throw new ArgumentOutOfRangeException("value"); Modify(); m_colorIndex = value; }
+        }
+
+        public Color Color
+        {
+            get { return Color.FromColorIndex(m_colorIndex == 256 ? ColorMethod.ByLayer : m_colorIndex == 0 ? ColorMethod.ByBlock : ColorMethod.ByAci, (short)m_colorIndex); }
+            set { ColorIndex = value.ColorIndex; }
+        }
+
+        public string Linetype { get { return m_linetype; } set { Modify(); m_linetype = value; } }
+        public LineWeight LineWeight { get { return m_lineWeight; } set { Modify(); m_lineWeight = value; } }
+
+        public void SetPropertiesFrom(Entity other)
+        {
+            Modify();
+            m_layer = other.m_layer; m_colorIndex = other.m_colorIndex; m_linetype = other.m_linetype; m_lineWeight = other.m_lineWeight;
+        }
+
+        /// <summary>Current layer (CLAYER, here "0"), ByLayer colour, linetype and weight.</summary>
+        public void SetDatabaseDefaults()
+        {
+            Modify();
+            m_layer = "0"; m_colorIndex = 256; m_linetype = "ByLayer"; m_lineWeight = LineWeight.ByLayer;
+        }
+
+        public void TransformBy(Matrix3d transform) { Modify(); Transform(transform); }
+
+        /// <summary>Moves the entity's geometry; an entity without geometry stays as it is.</summary>
+        internal virtual void Transform(Matrix3d m) { }
+
+        internal static double AngleAfter(double angle, Matrix3d m)
+        {
+            Vector3d d = new Vector3d(Math.Cos(angle), Math.Sin(angle), 0).TransformBy(m);
+            return Math.Atan2(d.Y, d.X);
+        }
+    }
+
+    public class Line : Entity
+    {
+        private Point3d m_start, m_end;
+        public Line() { }
+        public Line(Point3d start, Point3d end) { m_start = start; m_end = end; }
+        public Point3d StartPoint { get { return m_start; } set { Modify(); m_start = value; } }
+        public Point3d EndPoint { get { return m_end; } set { Modify(); m_end = value; } }
+        public double Length { get { return m_start.DistanceTo(m_end); } }
+        internal override void Transform(Matrix3d m) { m_start = m_start.TransformBy(m); m_end = m_end.TransformBy(m); }
+    }
+
+    public class DBText : Entity
+    {
+        private Point3d m_position;
+        private string m_text = "";
+        private double m_height = 2.5, m_rotation, m_widthFactor = 1.0;
+        private ObjectId m_textStyle;
+
+        public Point3d Position { get { return m_position; } set { Modify(); m_position = value; } }
+        public string TextString { get { return m_text; } set { Modify(); m_text = value ?? ""; } }
+        public double Height { get { return m_height; } set { Modify(); m_height = value; } }
+        public double Rotation { get { return m_rotation; } set { Modify(); m_rotation = value; } }
+        public double WidthFactor { get { return m_widthFactor; } set { Modify(); m_widthFactor = value; } }
+        public ObjectId TextStyleId { get { return m_textStyle; } set { Modify(); m_textStyle = value; } }
+
+        internal override void Transform(Matrix3d m) { m_rotation = AngleAfter(m_rotation, m); m_position = m_position.TransformBy(m); }
+    }
+
+    public class AttributeDefinition : DBText
+    {
+        private string m_tag = "", m_prompt = "";
+        private int m_fieldLength;
+        public AttributeDefinition() { }
+        public string Tag { get { return m_tag; } set { Modify(); m_tag = (value ?? "").ToUpperInvariant(); } }
+        public string Prompt { get { return m_prompt; } set { Modify(); m_prompt = value; } }
+        public int FieldLength { get { return m_fieldLength; } set { Modify(); m_fieldLength = value; } }
+    }
+
+    public class AttributeReference : DBText
+    {
+        private string m_tag = "";
+        private int m_fieldLength;
+        public AttributeReference() { }
+        public string Tag { get { return m_tag; } set { Modify(); m_tag = (value ?? "").ToUpperInvariant(); } }
+        public int FieldLength { get { return m_fieldLength; } set { Modify(); m_fieldLength = value; } }
+
+        /// <summary>Takes the definition's tag, text and text properties, placed by the block transform.</summary>
+        public void SetAttributeFromBlock(AttributeDefinition definition, Matrix3d blockTransform)
+        {
+            Tag = definition.Tag; TextString = definition.TextString; Height = definition.Height;
+            WidthFactor = definition.WidthFactor; TextStyleId = definition.TextStyleId; FieldLength = definition.FieldLength;
+            Position = definition.Position.TransformBy(blockTransform);
+            Rotation = AngleAfter(definition.Rotation, blockTransform);
+            SetPropertiesFrom(definition);
+        }
+    }
+
+    /// <summary>The attribute references that a block reference owns.</summary>
+    public class AttributeCollection : IEnumerable
+    {
+        private readonly BlockReference m_owner;
+        internal AttributeCollection(BlockReference owner) { m_owner = owner; }
+        public int Count { get { return m_owner.m_attributes.Count; } }
+        public ObjectId this[int index] { get { return m_owner.m_attributes[index]; } }
+
+        /// <summary>The reference must be in a database; the attribute joins it, owned by the reference.</summary>
+        public ObjectId AppendAttribute(AttributeReference attribute)
+        {
+            if (m_owner.Database == null) throw new InvalidOperationException("eNoDatabase");
+            m_owner.UpgradeOpen();
+            ObjectId id = m_owner.Database.AddObject(attribute, m_owner.ObjectId);
+            m_owner.m_attributes.Add(id);
+            return id;
+        }
+
+        public IEnumerator GetEnumerator() { return m_owner.m_attributes.ToList().GetEnumerator(); }
+    }
+
+    public class BlockReference : Entity
+    {
+        private Point3d m_position;
+        private double m_rotation;
+        private Scale3d m_scale = new Scale3d(1, 1, 1);
+        private ObjectId m_block;
+        internal List<ObjectId> m_attributes = new List<ObjectId>();
+        private List<DynamicBlockReferenceProperty> m_dynamic;
+
+        /// <summary>The dynamic properties start with the values of the block definition.</summary>
+        public BlockReference(Point3d position, ObjectId blockTableRecord)
+        {
+            m_position = position;
+            m_block = blockTableRecord;
+            var btr = blockTableRecord.Target as BlockTableRecord;
+            m_dynamic = btr == null ? new List<DynamicBlockReferenceProperty>() : btr.m_dynamic.Select(p => p.Clone(this)).ToList();
+        }
+
+        public Point3d Position { get { return m_position; } set { Modify(); m_position = value; } }
+        public double Rotation { get { return m_rotation; } set { Modify(); m_rotation = value; } }
+        public Scale3d ScaleFactors { get { return m_scale; } set { Modify(); m_scale = value; } }
+        public ObjectId BlockTableRecord { get { return m_block; } set { Modify(); m_block = value; } }
+        public string Name { get { var b = m_block.Target as BlockTableRecord; return b == null ? "" : b.Name; } }
+        public AttributeCollection AttributeCollection { get { return new AttributeCollection(this); } }
+        public bool IsDynamicBlock { get { return m_dynamic.Count > 0; } }
+        public ObjectId DynamicBlockTableRecord { get { return m_block; } }
+        internal List<DynamicBlockReferenceProperty> DynamicProperties { get { return m_dynamic; } }
+
+        public DynamicBlockReferencePropertyCollection DynamicBlockReferencePropertyCollection
+        {
+            get { return new DynamicBlockReferencePropertyCollection(this, m_dynamic); }
+        }
+
+        /// <summary>Position, then rotation about Z, then scale.</summary>
+        public Matrix3d BlockTransform
+        {
+            get
+            {
+                var s = new Matrix3d(new double[] { m_scale.X, 0, 0, 0, 0, m_scale.Y, 0, 0, 0, 0, m_scale.Z, 0, 0, 0, 0, 1 });
+                return Matrix3d.Displacement(m_position.GetAsVector()) * Matrix3d.Rotation(m_rotation, Vector3d.ZAxis, Point3d.Origin) * s;
+            }
+            set
+            {
+                Modify();
+                m_position = new Point3d(value[0, 3], value[1, 3], value[2, 3]);
+                m_rotation = Math.Atan2(value[1, 0], value[0, 0]);
+                m_scale = new Scale3d(Len(value, 0), Len(value, 1), Len(value, 2));
+            }
+        }
+
+        private static double Len(Matrix3d m, int c) { return Math.Sqrt(m[0, c] * m[0, c] + m[1, c] * m[1, c] + m[2, c] * m[2, c]); }
+
+        internal override void Transform(Matrix3d m)
+        {
+            BlockTransform = m * BlockTransform;
+            foreach (ObjectId id in m_attributes)
+            {
+                var a = id.Target as AttributeReference;
+                if (a != null) a.TransformBy(m);
+            }
+        }
+    }
+
+    public struct Scale3d
+    {
+        public Scale3d(double x, double y, double z) { X = x; Y = y; Z = z; }
+        public double X { get; }
+        public double Y { get; }
+        public double Z { get; }
+    }
+
+    /// <summary>One dynamic property of a block: name, value, allowed values.</summary>
+    public class DynamicBlockReferenceProperty : ICloneable
+    {
+        private readonly BlockReference m_owner;
+        private object m_value;
+
+        public DynamicBlockReferenceProperty(string propertyName, object value, object[] allowedValues, bool show, bool readOnly)
+            : this(null, propertyName, value, allowedValues, show, readOnly) { }
+
+        private DynamicBlockReferenceProperty(BlockReference owner, string propertyName, object value, object[] allowedValues, bool show, bool readOnly)
+        {
+            m_owner = owner; PropertyName = propertyName; m_value = value;
+            AllowedValues = allowedValues ?? new object[0]; Show = show; ReadOnly = readOnly;
+        }
+
+        public string PropertyName { get; }
+        public bool Show { get; }
+        public bool ReadOnly { get; }
+        private object[] AllowedValues { get; }
+
+        /// <summary>A value must be of the property's type and, where values are listed, one of them.</summary>
+        public object Value
+        {
+            get { return m_value; }
+            set
+            {
+                if (ReadOnly) throw new InvalidOperationException("eNotApplicable: " + PropertyName + " is read-only");
+                if (m_value != null && value != null && value.GetType() != m_value.GetType()) throw new ArgumentException("eInvalidInput: type of " + PropertyName);
+                if (AllowedValues.Length > 0 && !AllowedValues.Contains(value)) throw new ArgumentException("eInvalidInput: " + value + " not allowed for " + PropertyName);
+                if (m_owner != null) m_owner.UpgradeOpen();
+                m_value = value;
+            }
+        }
+
+        public object[] GetAllowedValues() { return (object[])AllowedValues.Clone(); }
+
+        object ICloneable.Clone() { return Clone(m_owner); }
+
+        internal DynamicBlockReferenceProperty Clone(BlockReference owner = null)
+        {
+            return new DynamicBlockReferenceProperty(owner, PropertyName, m_value, AllowedValues, Show, ReadOnly);
+        }
+    }
+
+    public class DynamicBlockReferencePropertyCollection : IEnumerable, IDisposable
+    {
+        private readonly List<DynamicBlockReferenceProperty> m_items;
+        internal DynamicBlockReferencePropertyCollection(BlockReference owner, List<DynamicBlockReferenceProperty> items)
+        {
+            m_items = items;
+        }
+        public int Count { get { return m_items.Count; } }
+        public DynamicBlockReferenceProperty this[int index] { get { return m_items[index]; } }
+        public IEnumerator GetEnumerator() { return m_items.ToList().GetEnumerator(); }
+        public void Dispose() { }
+    }
+
+    internal struct PolylineVertex
+    {
+        internal Point2d Point; internal double Bulge, StartWidth, EndWidth;
+    }
+
+    public class Polyline : Entity
+    {
+        private List<PolylineVertex> m_vertices = new List<PolylineVertex>();
+        private bool m_closed;
+        private double m_elevation;
+        private Vector3d m_normal = Vector3d.ZAxis;
+
+        public Polyline() { }
+        public int NumberOfVertices { get { return m_vertices.Count; } }
+        public bool Closed { get { return m_closed; } set { Modify(); m_closed = value; } }
+        public double Elevation { get { return m_elevation; } set { Modify(); m_elevation = value; } }
+        public Vector3d Normal { get { return m_normal; } set { Modify(); m_normal = value; } }
+
+        public void AddVertexAt(int index, Point2d point, double bulge, double startWidth, double endWidth)
+        {
+            if (index < 0 || index > m_vertices.Count) throw new ArgumentOutOfRangeException("index");
+            Modify();
+            m_vertices.Insert(index, new PolylineVertex { Point = point, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
+        }
+
+        public void RemoveVertexAt(int index) { Check(index); Modify(); m_vertices.RemoveAt(index); }
+
+        public void SetPointAt(int index, Point2d point)
+        {
+            Check(index); Modify();
+            var v = m_vertices[index]; v.Point = point; m_vertices[index] = v;
+        }
+
+        public Point2d GetPoint2dAt(int index) { Check(index); return m_vertices[index].Point; }
+        public Point3d GetPoint3dAt(int index) { Check(index); var p = m_vertices[index].Point; return new Point3d(p.X, p.Y, m_elevation); }
+        public double GetBulgeAt(int index) { Check(index); return m_vertices[index].Bulge; }
+        public double GetStartWidthAt(int index) { Check(index); return m_vertices[index].StartWidth; }
+        public double GetEndWidthAt(int index) { Check(index); return m_vertices[index].EndWidth; }
+
+        private void Check(int index) { if (index < 0 || index >= m_vertices.Count) throw new ArgumentOutOfRangeException("index"); }
+
+        /// <summary>Takes the vertices of a Polyline2d (its Z becomes the elevation).</summary>
+        public void ConvertFrom(Entity entity, bool transferId)
+        {
+            var p2 = entity as Polyline2d;
+            if (p2 == null) throw new ArgumentException("eNotThatKindOfClass");
+            Modify();
+            m_vertices = p2.Points.Select(p => new PolylineVertex { Point = new Point2d(p.X, p.Y) }).ToList();
+            m_elevation = p2.Points.Count > 0 ? p2.Points[0].Z : 0;
+            m_closed = p2.Closed;
+            SetPropertiesFrom(p2);
+        }
+
+        internal override void Transform(Matrix3d m)
+        {
+            for (int i = 0; i < m_vertices.Count; i++)
+            {
+                var v = m_vertices[i];
+                Point3d p = new Point3d(v.Point.X, v.Point.Y, m_elevation).TransformBy(m);
+                v.Point = new Point2d(p.X, p.Y);
+                m_vertices[i] = v;
+            }
+        }
+    }
+
+    /// <summary>The older 2D polyline: its vertices as points.</summary>
+    public class Polyline2d : Entity
+    {
+        private List<Point3d> m_points = new List<Point3d>();
+        private bool m_closed;
+        public Polyline2d() { }
+        internal List<Point3d> Points { get { return m_points; } }
+        public bool Closed { get { return m_closed; } set { Modify(); m_closed = value; } }
+        internal override void Transform(Matrix3d m) { m_points = m_points.Select(p => p.TransformBy(m)).ToList(); }
+    }
+
+    public enum HatchPatternType { UserDefined = 0, PreDefined = 1, CustomDefined = 2 }
+
+    /// <summary>A hatch: its pattern, scale, angle and colours (no boundary geometry here).</summary>
+    public class Hatch : Entity
+    {
+        private string m_patternName = "SOLID";
+        private HatchPatternType m_patternType = HatchPatternType.PreDefined;
+        private double m_scale = 1.0, m_angle;
+        private Color m_background = Color.FromColorIndex(ColorMethod.None, 257);
+
+        public Hatch() { }
+        public string PatternName { get { return m_patternName; } }
+        public HatchPatternType PatternType { get { return m_patternType; } }
+        public double PatternScale { get { return m_scale; } set { if (value <= 0) throw new ArgumentOutOfRangeException("value"); Modify(); m_scale = value; } }
+        public double PatternAngle { get { return m_angle; } set { Modify(); m_angle = value; } }
+        public Color BackgroundColor { get { return m_background; } set { Modify(); m_background = value; } }
+
+        public void SetHatchPattern(HatchPatternType type, string name)
+        {
+            if (string.IsNullOrEmpty(name)) throw new ArgumentException("eInvalidInput: pattern name");
+            Modify(); m_patternType = type; m_patternName = name.ToUpperInvariant();
+        }
+    }
+}

@@ -1,0 +1,231 @@
+// Stand-in for AutoCAD's Autodesk.AutoCAD.EditorInput (not the real AutoCAD): the command line.
+// Messages go to standard output; each prompt reads its answer from the next line of
+// Editor.Input (standard input unless set): a point as "x,y[,z]", an entity as its id (handle),
+// a keyword by name, an empty line for Enter, "*Cancel*" or the end of input to cancel.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+
+namespace Autodesk.AutoCAD.EditorInput
+{
+    public enum PromptStatus { None = 5000, Modeless = 5027, Other = 5028, OK = 5100, Keyword = -5005, Cancel = -5002, Error = -5001 }
+
+    [Flags]
+    public enum UserInputControls
+    {
+        Accept3dCoordinates = 0x80, NullResponseAccepted = 0x1, NoNegativeResponseAccepted = 0x4, NoZeroResponseAccepted = 0x2
+    }
+
+    public enum SamplerStatus { OK = 0, NoChange = 1, Cancel = 2 }
+
+    public class PromptResult
+    {
+        internal PromptResult(PromptStatus status, string stringResult) { Status = status; StringResult = stringResult; }
+        public PromptStatus Status { get; }
+        public string StringResult { get; }
+    }
+
+    public class PromptPointResult : PromptResult
+    {
+        internal PromptPointResult(PromptStatus status, string s, Point3d value) : base(status, s) { Value = value; }
+        public Point3d Value { get; }
+    }
+
+    public class PromptEntityResult : PromptResult
+    {
+        internal PromptEntityResult(PromptStatus status, ObjectId id) : base(status, null) { ObjectId = id; }
+        public ObjectId ObjectId { get; }
+    }
+
+    public class SelectedObject
+    {
+        internal SelectedObject(ObjectId id) { ObjectId = id; }
+        public ObjectId ObjectId { get; }
+    }
+
+    public class SelectionSet : IEnumerable
+    {
+        private readonly List<SelectedObject> m_items;
+        internal SelectionSet(IEnumerable<ObjectId> ids) { m_items = ids.Select(i => new SelectedObject(i)).ToList(); }
+        public int Count { get { return m_items.Count; } }
+        public SelectedObject this[int index] { get { return m_items[index]; } }
+        public ObjectId[] GetObjectIds() { return m_items.Select(i => i.ObjectId).ToArray(); }
+        public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
+    }
+
+    public class PromptSelectionResult : PromptResult
+    {
+        internal PromptSelectionResult(PromptStatus status, SelectionSet value) : base(status, null) { Value = value; }
+        public SelectionSet Value { get; }
+    }
+
+    public class Keyword
+    {
+        internal Keyword(string global, string local) { GlobalName = global; LocalName = local; }
+        public string GlobalName { get; }
+        public string LocalName { get; }
+    }
+
+    public class KeywordCollection : IEnumerable
+    {
+        private readonly List<Keyword> m_items = new List<Keyword>();
+        public void Add(string globalName) { Add(globalName, globalName); }
+        public void Add(string globalName, string localName) { m_items.Add(new Keyword(globalName, localName)); }
+        public int Count { get { return m_items.Count; } }
+
+        /// <summary>The keyword whose global or local name the answer is, or starts, without case.</summary>
+        internal Keyword Match(string answer)
+        {
+            return m_items.FirstOrDefault(k => string.Equals(k.GlobalName, answer, StringComparison.OrdinalIgnoreCase) || string.Equals(k.LocalName, answer, StringComparison.OrdinalIgnoreCase))
+                ?? m_items.FirstOrDefault(k => k.GlobalName.StartsWith(answer, StringComparison.OrdinalIgnoreCase) || k.LocalName.StartsWith(answer, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
+    }
+
+    public class JigPromptPointOptions
+    {
+        public KeywordCollection Keywords { get; } = new KeywordCollection();
+        public UserInputControls UserInputControls { get; set; }
+        public string Message { get; set; } = "";
+        public Point3d BasePoint { get; set; }
+        public bool UseBasePoint { get; set; }
+    }
+
+    /// <summary>Answers a jig's prompts from the editor's input.</summary>
+    public class JigPrompts
+    {
+        private readonly Editor m_editor;
+        internal JigPrompts(Editor editor) { m_editor = editor; }
+        internal PromptPointResult Last { get; private set; }
+
+        public PromptPointResult AcquirePoint(JigPromptPointOptions options)
+        {
+            return Last = m_editor.ReadPoint(options.Message, options.Keywords, (options.UserInputControls & UserInputControls.NullResponseAccepted) != 0);
+        }
+    }
+
+    public abstract class Jig
+    {
+        protected abstract SamplerStatus Sampler(JigPrompts prompts);
+        protected abstract bool Update();
+        internal SamplerStatus RunSampler(JigPrompts p) { return Sampler(p); }
+        internal bool RunUpdate() { return Update(); }
+    }
+
+    /// <summary>A jig that drags one entity; Update changes it after each accepted sample.</summary>
+    public abstract class EntityJig : Jig
+    {
+        protected EntityJig(Entity entity) { Entity = entity; }
+        protected Entity Entity { get; }
+    }
+
+    public class Editor
+    {
+        private readonly Document m_document;
+        private ObjectId[] m_implied = new ObjectId[0];
+
+        internal Editor(Document document) { m_document = document; }
+
+        /// <summary>Where prompts read their answers; standard input unless set.</summary>
+        public static TextReader Input { get; set; } = Console.In;
+
+        public Document Document { get { return m_document; } }
+        public Matrix3d CurrentUserCoordinateSystem { get; set; } = Matrix3d.Identity;
+
+        public void WriteMessage(string message) { Console.Write(message); }
+        public void WriteMessage(string message, params object[] parameter) { Console.Write(message, parameter); }
+
+        /// <summary>Nothing to redraw here.</summary>
+        public void Regen() { }
+
+        /// <summary>The pickfirst selection; Error when it is empty.</summary>
+        public PromptSelectionResult SelectImplied()
+        {
+            var ids = m_implied.Where(i => i.IsValid).ToList();
+            return new PromptSelectionResult(ids.Count > 0 ? PromptStatus.OK : PromptStatus.Error, ids.Count > 0 ? new SelectionSet(ids) : null);
+        }
+
+        public void SetImpliedSelection(ObjectId[] selectedObjects) { m_implied = (ObjectId[])selectedObjects.Clone(); }
+
+        private string ReadAnswer(string message)
+        {
+            Console.Write(message);
+            string line = Input.ReadLine();
+            Console.WriteLine(line ?? "");
+            return line == null ? null : line.Trim();
+        }
+
+        /// <summary>Reads an entity by its id (handle) in this drawing.</summary>
+        public PromptEntityResult GetEntity(string message)
+        {
+            string a = ReadAnswer(message);
+            if (a == null || a == "*Cancel*") return new PromptEntityResult(PromptStatus.Cancel, ObjectId.Null);
+            if (a.Length == 0) return new PromptEntityResult(PromptStatus.None, ObjectId.Null);
+            long h;
+            ObjectId id = long.TryParse(a, out h) ? m_document.Database.GetObjectId(false, new Handle(h), 0) : ObjectId.Null;
+            if (!id.IsValid || !(id.Target is Entity))
+            {
+                Console.WriteLine("*Invalid selection*");
+                return new PromptEntityResult(PromptStatus.Error, ObjectId.Null);
+            }
+            return new PromptEntityResult(PromptStatus.OK, id);
+        }
+
+        internal PromptPointResult ReadPoint(string message, KeywordCollection keywords, bool nullAccepted)
+        {
+            while (true)
+            {
+                string a = ReadAnswer(message);
+                if (a == null || a == "*Cancel*") return new PromptPointResult(PromptStatus.Cancel, null, Point3d.Origin);
+                if (a.Length == 0)
+                {
+                    if (nullAccepted) return new PromptPointResult(PromptStatus.None, "", Point3d.Origin);
+                    continue;
+                }
+                string[] parts = a.Split(',');
+                double[] v = new double[3];
+                if (parts.Length >= 2 && parts.Length <= 3 && parts.Select((p, i) => double.TryParse(p, NumberStyles.Float, CultureInfo.InvariantCulture, out v[i])).All(ok => ok))
+                    return new PromptPointResult(PromptStatus.OK, null, new Point3d(v[0], v[1], v[2]).TransformBy(CurrentUserCoordinateSystem));
+                Keyword k = keywords.Match(a);
+                if (k != null) return new PromptPointResult(PromptStatus.Keyword, k.GlobalName, Point3d.Origin);
+                Console.WriteLine("Point or option keyword required.");
+            }
+        }
+
+        /// <summary>One sample from the input; when the jig takes it, Update runs.</summary>
+        public PromptResult Drag(Jig jig)
+        {
+            var prompts = new JigPrompts(this);
+            SamplerStatus s = jig.RunSampler(prompts);
+            PromptPointResult r = prompts.Last;
+            if (s == SamplerStatus.Cancel) return new PromptResult(r != null && r.Status == PromptStatus.None ? PromptStatus.None : PromptStatus.Cancel, null);
+            if (s == SamplerStatus.OK) jig.RunUpdate();
+            return new PromptResult(r == null ? PromptStatus.OK : r.Status, r == null ? null : r.StringResult);
+        }
+
+        /// <summary>
+        /// Runs a built-in command with its answers. Known here: UNDO with Mark, Back, BEgin, End
+        /// (the changes since the last mark are undone by Back).
+        /// </summary>
+        public void Command(params object[] parameter)
+        {
+            var words = parameter.Select(p => Convert.ToString(p, CultureInfo.InvariantCulture).TrimStart('_', '.').ToUpperInvariant()).ToList();
+            if (words.Count == 0) return;
+            if (words[0] != "UNDO") throw new InvalidOperationException("eInvalidInput: unknown command " + words[0]);
+            Database db = m_document.Database;
+            string option = words.Count > 1 ? words[1] : "";
+            if (option == "M" || option == "MARK") db.Undo.Mark();
+            else if (option == "B" || option == "BACK") db.Undo.Back();
+            else if (option == "BE" || option == "BEGIN") db.Undo.GroupDepth++;
+            else if (option == "E" || option == "END") db.Undo.GroupDepth = Math.Max(0, db.Undo.GroupDepth - 1);
+            else throw new InvalidOperationException("eInvalidInput: UNDO " + option);
+        }
+    }
+}

@@ -1,0 +1,74 @@
+// Stand-in for AutoCAD's automation (COM) entity types that melrorio_acad (008) uses
+// (Autodesk.AutoCAD.Interop.Common), not the real AutoCAD: DBObject.AcadObject gives one of
+// these for each database object, so callers can tell entity kinds by interface.
+using Autodesk.AutoCAD.DatabaseServices;
+
+namespace Autodesk.AutoCAD.Interop.Common
+{
+    public interface IAcadObject
+    {
+        string ObjectName { get; }
+        long Handle { get; }
+    }
+
+    public interface IAcadEntity : IAcadObject
+    {
+        string Layer { get; set; }
+    }
+
+    public interface IAcadText : IAcadEntity
+    {
+        string TextString { get; set; }
+    }
+
+    public interface IAcadBlockReference : IAcadEntity
+    {
+        string Name { get; }
+    }
+
+    public interface IAcadLine : IAcadEntity { }
+
+    internal class AcadObjectWrapper : IAcadObject
+    {
+        protected readonly DBObject m_obj;
+        internal AcadObjectWrapper(DBObject obj) { m_obj = obj; }
+        public string ObjectName { get { return Runtime.RXObject.GetClass(m_obj.GetType()).Name; } }
+        public long Handle { get { return m_obj.Handle; } }
+    }
+
+    internal class AcadEntityWrapper : AcadObjectWrapper, IAcadEntity
+    {
+        internal AcadEntityWrapper(Entity e) : base(e) { }
+        public string Layer { get { return ((Entity)m_obj).Layer; } set { ((Entity)m_obj).Layer = value; } }
+    }
+
+    internal class AcadTextWrapper : AcadEntityWrapper, IAcadText
+    {
+        internal AcadTextWrapper(DBText e) : base(e) { }
+        public string TextString { get { return ((DBText)m_obj).TextString; } set { ((DBText)m_obj).TextString = value; } }
+    }
+
+    internal class AcadBlockReferenceWrapper : AcadEntityWrapper, IAcadBlockReference
+    {
+        internal AcadBlockReferenceWrapper(BlockReference e) : base(e) { }
+        public string Name { get { return ((BlockReference)m_obj).Name; } }
+    }
+
+    internal class AcadLineWrapper : AcadEntityWrapper, IAcadLine
+    {
+        internal AcadLineWrapper(Line e) : base(e) { }
+    }
+
+    internal static class AcadObjectFactory
+    {
+        /// <summary>Text (not attributes), block references, lines, other entities, other objects.</summary>
+        internal static object Create(DBObject o)
+        {
+            if (o is DBText && !(o is AttributeReference) && !(o is AttributeDefinition)) return new AcadTextWrapper((DBText)o);
+            if (o is BlockReference) return new AcadBlockReferenceWrapper((BlockReference)o);
+            if (o is Line) return new AcadLineWrapper((Line)o);
+            if (o is Entity) return new AcadEntityWrapper((Entity)o);
+            return new AcadObjectWrapper(o);
+        }
+    }
+}
