@@ -64,9 +64,9 @@ namespace melrorio.Settings
         /// <summary>
         /// True when values were put or changed since the source was read or saved.
         /// </summary>
-        public bool Modified { get; internal set; }
+        internal bool Modified { get; set; }
 
-        public xx_Section FindSection(string name)
+        internal xx_Section FindSection(string name)
         {
             name = name ?? string.Empty;
             return m_sections.Find(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));

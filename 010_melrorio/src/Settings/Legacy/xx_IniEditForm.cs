@@ -54,8 +54,10 @@ namespace melrorio.Settings.Legacy
             gridValues.CellValueChanged += gridValues_CellValueChanged;
 
             SplitContainer split = new SplitContainer();
-            split.Dock = DockStyle.Fill;
+            split.Size = ClientSize;
+            split.FixedPanel = FixedPanel.Panel1;
             split.SplitterDistance = 220;
+            split.Dock = DockStyle.Fill;
             split.Panel1.Controls.Add(listSections);
             split.Panel2.Controls.Add(gridValues);
 
