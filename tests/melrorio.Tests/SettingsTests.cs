@@ -120,6 +120,34 @@ namespace melrorio.Tests
             Assert.Equal("3", settings.QueryValue<string>("B", ""));
         }
 
+        /// <summary>
+        /// Adds a project file before the ini, as the AutoCAD settings add their ipr and drawing sources.
+        /// </summary>
+        private class ProjectSettings : xx_Settings
+        {
+            public readonly xx_IprDataSource Ipr;
+
+            public ProjectSettings(string iniFile, string iprFile) : base(iniFile, 0)
+            {
+                Ipr = AddDataSource(FirstDataSource, new xx_IprDataSource(m_iniSource, iprFile));
+            }
+        }
+
+        [Fact]
+        public void AddedSourceIsAskedFirstAndSavedAlone()
+        {
+            string ini = Ini("main.ini", "A=1", "B=2");
+            string ipr = Ini("main.ipr", "A=3");
+            ProjectSettings settings = new ProjectSettings(ini, ipr);
+
+            Assert.Equal(3, settings.QueryValue<int>("A", 0));
+            Assert.Equal(2, settings.QueryValue<int>("B", 0));
+            settings.Ipr.Put("", "B", "4");
+            settings.Save();
+            Assert.Equal(new[] { "A=3", "B=4" }, File.ReadAllLines(ipr));
+            Assert.Equal(new[] { "A=1", "B=2" }, File.ReadAllLines(ini));
+        }
+
         [Fact]
         public void OpenRereadsAChangedFileAndFlushBufferAnUnchangedTime()
         {
