@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+
+namespace melrorio
+{
+    /// <summary>
+    /// A 3D point.
+    /// </summary>
+    public struct xx_GePoint3d
+    {
+        public static readonly xx_GePoint3d kOrigin = new xx_GePoint3d(0, 0, 0);
+
+        public xx_GePoint3d(double x, double y, double z) : this()
+        {
+            X = x;
+            Y = y;
+            Z = z;
+        }
+
+        public double X { get; set; }
+        public double Y { get; set; }
+        public double Z { get; set; }
+    }
+
+    public class xx_GePoint3dArray : List<xx_GePoint3d>
+    {
+    }
+}
