@@ -1,0 +1,136 @@
+// Stand-in for the AutoCAD COM automation types (Autodesk.AutoCAD.Interop): a plain in-memory
+// application holding its open drawings; no AutoCAD is started and nothing is registered with COM.
+namespace Autodesk.AutoCAD.Interop
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.IO;
+
+    public class AcadApplication
+    {
+        private readonly AcadDocuments m_documents;
+        private readonly List<string> m_loadedArx = new List<string>();
+
+        public AcadApplication()
+        {
+            m_documents = new AcadDocuments(this);
+            m_documents.Add("");
+        }
+
+        public bool Visible { get; set; }
+
+        public AcadDocument ActiveDocument { get; set; }
+
+        public AcadDocuments Documents
+        {
+            get { return m_documents; }
+        }
+
+        /// <summary>
+        /// Loads an ObjectARX application; a missing file fails as in the host.
+        /// </summary>
+        public void LoadArx(string name)
+        {
+            if (!File.Exists(name))
+                throw new FileNotFoundException("LoadArx failed", name);
+            if (!m_loadedArx.Contains(name))
+                m_loadedArx.Add(name);
+        }
+    }
+
+    public class AcadDocuments : IEnumerable
+    {
+        private readonly AcadApplication m_application;
+        private readonly List<AcadDocument> m_documents = new List<AcadDocument>();
+
+        internal AcadDocuments(AcadApplication application)
+        {
+            m_application = application;
+        }
+
+        public int Count
+        {
+            get { return m_documents.Count; }
+        }
+
+        /// <summary>
+        /// Opens a new drawing (from the template when one is given) and makes it the active one.
+        /// </summary>
+        public AcadDocument Add(object Template)
+        {
+            AcadDocument document = new AcadDocument(m_application, "Drawing" + (m_documents.Count + 1) + ".dwg");
+            m_documents.Add(document);
+            document.Activate();
+            return document;
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return m_documents.GetEnumerator();
+        }
+    }
+
+    public interface IAcadDocument
+    {
+        string Name { get; }
+        void Activate();
+        object GetVariable(string Name);
+        void SetVariable(string Name, object Value);
+        void SendCommand(string Command);
+    }
+
+    public class AcadDocument : IAcadDocument
+    {
+        private readonly AcadApplication m_application;
+        private readonly Dictionary<string, object> m_variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "FILEDIA", 1 },
+            { "TRUSTEDPATHS", "" },
+        };
+
+        internal AcadDocument(AcadApplication application, string name)
+        {
+            m_application = application;
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+
+        public void Activate()
+        {
+            m_application.ActiveDocument = this;
+        }
+
+        public object GetVariable(string Name)
+        {
+            object value;
+            if (!m_variables.TryGetValue(Name, out value))
+                throw new ArgumentException("Unknown system variable " + Name);
+            return value;
+        }
+
+        public void SetVariable(string Name, object Value)
+        {
+            m_variables[Name] = Value;
+        }
+
+        /// <summary>
+        /// The drawing has no command line of its own: the command text is echoed as typed.
+        /// </summary>
+        public void SendCommand(string Command)
+        {
+            Console.WriteLine("Command: " + Command.TrimEnd('\n'));
+        }
+    }
+}
+
+namespace Autodesk.AutoCAD.Interop.Common
+{
+    /// <summary>
+    /// The drawing objects' automation interface.
+    /// </summary>
+    public interface IAcadEntity
+    {
+    }
+}
