@@ -5,17 +5,6 @@ using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Autodesk.AutoCAD.Interop.Common
 {
-    public interface IAcadObject
-    {
-        string ObjectName { get; }
-        long Handle { get; }
-    }
-
-    public interface IAcadEntity : IAcadObject
-    {
-        string Layer { get; set; }
-    }
-
     public interface IAcadText : IAcadEntity
     {
         string TextString { get; set; }
@@ -28,7 +17,8 @@ namespace Autodesk.AutoCAD.Interop.Common
 
     public interface IAcadLine : IAcadEntity { }
 
-    internal class AcadObjectWrapper : IAcadObject
+    /// <summary>The automation object of any database object (IAcadEntity is in AcadInterop.cs).</summary>
+    internal class AcadObjectWrapper
     {
         protected readonly DBObject m_obj;
         internal AcadObjectWrapper(DBObject obj) { m_obj = obj; }
