@@ -1,11 +1,18 @@
-// Stand-in for the AutoCAD host program (not the real AutoCAD): `mono AutoCADHost.exe`
-// reads standard input: NETLOAD <dll> loads an assembly and runs Initialize of each
-// IExtensionApplication in it; any other word runs the [CommandMethod] or [LispFunction]
-// of that name; QUIT runs Terminate of each loaded application and ends.
+// Stand-in for the AutoCAD host program (not the real AutoCAD): `mono AutoCADHost.exe [drawing.json]`
+// opens the drawing (the JSON shape of stubs/AutoCAD/DatabaseServices/Database.cs; a new empty
+// drawing without it), then reads standard input: NETLOAD <dll> loads an assembly and runs
+// Initialize of each IExtensionApplication in it; any other word runs the [CommandMethod] or
+// [LispFunction] of that name (a LISP function gets the rest of the line as its arguments: numbers
+// as Int16/Double, other words or "quoted text" as Text); the Editor's prompts read their answers
+// from the next input lines; QUIT runs Terminate of each loaded application and ends.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using Autodesk.AutoCAD.ApplicationServices.Core;
+using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
 
 namespace AutoCADHost
@@ -18,6 +25,13 @@ namespace AutoCADHost
 
         public static int Main(string[] args)
         {
+            if (args.Length > 0)
+            {
+                Application.DocumentManager.Open(args[0]);
+                Console.WriteLine("Opened " + Application.DocumentManager.MdiActiveDocument.Name);
+            }
+            else
+                Application.DocumentManager.Add(null);
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -31,7 +45,7 @@ namespace AutoCADHost
                     if (word.Equals("NETLOAD", StringComparison.OrdinalIgnoreCase))
                         NetLoad(line.Substring(word.Length).Trim().Trim('"'));
                     else
-                        RunCommand(word);
+                        RunCommand(word, line.Substring(word.Length).Trim());
                 }
                 catch (System.Exception ex)
                 {
@@ -56,7 +70,7 @@ namespace AutoCADHost
             }
         }
 
-        static void RunCommand(string name)
+        static void RunCommand(string name, string arguments)
         {
             foreach (Assembly assembly in s_assemblies)
                 foreach (Type type in assembly.GetTypes())
@@ -68,11 +82,34 @@ namespace AutoCADHost
                         object target = null;
                         if (!method.IsStatic && !s_commandObjects.TryGetValue(type, out target))
                             s_commandObjects[type] = target = s_applications.FirstOrDefault(a => a.GetType() == type) ?? Activator.CreateInstance(type);
-                        object result = method.Invoke(target, new object[method.GetParameters().Length]);
+                        var parameters = new object[method.GetParameters().Length];
+                        if (parameters.Length == 1 && method.GetParameters()[0].ParameterType == typeof(ResultBuffer))
+                            parameters[0] = LispArguments(arguments);
+                        object result = method.Invoke(target, parameters);
                         Console.WriteLine(name + " done" + (result != null ? ": " + result : ""));
                         return;
                     }
             Console.WriteLine("Unknown command \"" + name + "\".");
+        }
+
+        /// <summary>Numbers as Int16 (or Double), everything else as Text; "..." keeps spaces.</summary>
+        static ResultBuffer LispArguments(string arguments)
+        {
+            if (arguments.Length == 0) return null;
+            var rb = new ResultBuffer();
+            foreach (Match m in Regex.Matches(arguments, "\"([^\"]*)\"|(\\S+)"))
+            {
+                string a = m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value;
+                short i;
+                double d;
+                if (!m.Groups[1].Success && short.TryParse(a, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
+                    rb.Add(new TypedValue((int)LispDataType.Int16, i));
+                else if (!m.Groups[1].Success && double.TryParse(a, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+                    rb.Add(new TypedValue((int)LispDataType.Double, d));
+                else
+                    rb.Add(new TypedValue((int)LispDataType.Text, a));
+            }
+            return rb;
         }
 
         static void Quit()

@@ -15,7 +15,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get { return m_name; }
             set
             {
-                if (string.IsNullOrEmpty(value) || value.IndexOfAny("<>/\\\":;?*|,=`".ToCharArray()) >= 0)
+                // A leading '*' marks the program's own records (*Model_Space).
+                if (string.IsNullOrEmpty(value) || value.IndexOfAny("<>/\\\":;?*|,=`".ToCharArray(), 1) >= 0 || "<>/\\\":;?|,=`".IndexOf(value[0]) >= 0)
                     throw new ArgumentException("eInvalidInput: symbol name '" + value + "'");
                 Modify(); m_name = value;
             }

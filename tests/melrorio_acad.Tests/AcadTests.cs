@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.AutoCAD.ApplicationServices.Core;
+using Autodesk.AutoCAD.Colors;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.Interop.Common;
+using melrorio.Acad;
+using melrorio.DataTransformation;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace melrorio_acad.Tests
+{
+    // One class: the tests share the host's active drawing, so they run one after another.
+    public class AcadTests : IDisposable
+    {
+        private readonly string m_dir = Path.Combine(Path.GetTempPath(), "acadtests_" + Guid.NewGuid().ToString("N"));
+
+        private const string Door = @"{ ""layers"": [ {""name"":""DOORLAYER"",""color"":3} ],
+            ""entities"": [ {""class"":""Line"",""start"":[0,0,0],""end"":[1,0,0],""layer"":""DOORLAYER""},
+                            {""class"":""AttributeDefinition"",""tag"":""NR"",""text"":""?"",""position"":[1,0,0]},
+                            {""class"":""AttributeDefinition"",""tag"":""TYPE"",""text"":""T"",""position"":[0,1,0]} ] }";
+
+        public AcadTests() { Directory.CreateDirectory(m_dir); }
+        public void Dispose() { Directory.Delete(m_dir, true); }
+
+        private Database Open(string json)
+        {
+            string file = Path.Combine(m_dir, "drawing.json");
+            File.WriteAllText(file, json);
+            return Application.DocumentManager.Open(file).Database;
+        }
+
+        private T Get<T>(ObjectId id) where T : DBObject
+        {
+            using (Transaction t = id.Database.TransactionManager.StartTransaction())
+                return (T)t.GetObject(id, OpenMode.ForRead);
+        }
+
+        [Fact]
+        public void Database_helpers_place_a_block_from_its_file_and_save_the_drawing()
+        {
+            File.WriteAllText(Path.Combine(m_dir, "DOOR.dwg"), Door);
+            Database db = Open(@"{ ""entities"": [ {""id"":101,""class"":""Line"",""start"":[0,0,0],""end"":[5,0,0]} ] }");
+
+            ObjectId btr = xx_Database.GetBlockRecordId("DOOR");
+            ObjectId br = xx_Database.CreateBlockReference(btr, new Point3d(10, 5, 0), 0);
+            Assert.True(xx_Database.SetEntityOnLayer(br, "DOORS"));
+            xx_BlockReference.FillAttributes("DOOR", "NR", "D1");
+            ObjectId group = xx_Database.CreateGroup(new ObjectIdCollection(new[] { br }), "G1");
+            xx_Database.MoveToBottom(new ObjectIdCollection(new[] { br }));
+            string saved = Path.Combine(m_dir, "saved.json");
+            xx_Database.Save(saved);
+
+            JObject j = JObject.Parse(File.ReadAllText(saved));
+            JToken placed = j["entities"][0];
+            Assert.Equal("BlockReference", (string)placed["class"]);
+            Assert.Equal("DOORS", (string)placed["layer"]);
+            JToken nr = placed["attributes"].First(a => (string)a["tag"] == "NR");
+            Assert.Equal("D1", (string)nr["text"]);
+            Assert.Equal(new[] { 11.0, 5.0, 0.0 }, nr["position"].Select(v => (double)v));
+            Assert.Contains(j["layers"], l => (string)l["name"] == "DOORLAYER");
+            Assert.Equal((long)placed["id"], (long)j["groups"].Single(g => (string)g["name"] == "G1")["entities"][0]);
+            Assert.Equal(group, xx_Database.GetGroup("G1"));
+        }
+
+        [Fact]
+        public void Block_file_is_read_once_unless_the_name_starts_with_dollar()
+        {
+            string file = Path.Combine(m_dir, "DOOR.dwg");
+            File.WriteAllText(file, Door);
+            Open("{}");
+            Assert.True(xx_Database.GetBlockRecordId("NOSUCHBLOCK").IsNull);
+
+            ObjectId first = xx_Database.GetBlockRecordId("DOOR");
+            Assert.Equal(3, Get<BlockTableRecord>(first).Cast<ObjectId>().Count());
+            File.WriteAllText(file, @"{ ""entities"": [ {""class"":""Line"",""start"":[0,0,0],""end"":[2,0,0]} ] }");
+            Assert.Equal(first, xx_Database.GetBlockRecordId("DOOR"));
+            Assert.Equal(3, Get<BlockTableRecord>(first).Cast<ObjectId>().Count());
+
+            Assert.Equal(first, xx_Database.GetBlockRecordId("$DOOR"));
+            Assert.Single(Get<BlockTableRecord>(first).Cast<ObjectId>());
+        }
+
+        [Fact]
+        public void Attribute_update_changes_only_the_tag_named_on_every_reference()
+        {
+            File.WriteAllText(Path.Combine(m_dir, "DOOR.dwg"), Door);
+            Open("{}");
+            ObjectId btr = xx_Database.GetBlockRecordId("DOOR");
+            ObjectId a = xx_Database.CreateBlockReference(btr, new Point3d(0, 0, 0), 0);
+            ObjectId b = xx_Database.CreateBlockReference(btr, new Point3d(5, 0, 0), 1.0);
+
+            xx_BlockReference.FillAttributes(HostApplicationServices.WorkingDatabase, "DOOR", "NR", "7");
+
+            foreach (ObjectId id in new[] { a, b })
+            {
+                var values = new Dictionary<string, object>();
+                xx_BlockReference.ReadAttributes(id, values);
+                Assert.Equal("7", values["NR"]);
+                Assert.Equal("T", values["TYPE"]);
+            }
+        }
+
+        [Fact]
+        public void Dynamic_properties_read_from_the_definition_and_set_on_a_reference()
+        {
+            Open(@"{ ""blocks"": [ {""name"":""DYN"",""dynamic"":[ {""name"":""Width"",""value"":900.0,""allowed"":[800.0,900.0]} ],
+                     ""entities"":[ {""class"":""Line"",""start"":[0,0,0],""end"":[1,0,0]} ] } ] }");
+            ObjectId btr = xx_Database.GetBlockRecordId("DYN");
+            Assert.Equal(900.0, xx_BlockReference.GetDynamicProperties(btr).GetVariable("Width").Value);
+            Assert.Equal(new object[] { 800.0, 900.0 }, xx_BlockReference.GetOptionsFromParameter(btr, "Width"));
+
+            ObjectId br = xx_Database.CreateBlockReference(btr, Point3d.Origin);
+            var values = new xx_VariableCollection();
+            values.Add("Width", 800, true);
+            xx_BlockReference.EditDynamicProperties(br, values);
+
+            Assert.Equal(800.0, Get<BlockReference>(br).DynamicBlockReferencePropertyCollection[0].Value);
+        }
+
+        [Fact]
+        public void Undo_back_to_the_marker_removes_what_was_added_after_it()
+        {
+            Open("{}");
+            xx_Layer.Add("KEEP");
+            xx_Undo.SetMarker();
+            xx_Undo.StartGroup();
+            xx_Layer.Add("TEMP");
+            xx_Database.AddEntityToModelSpace(new Line(Point3d.Origin, new Point3d(1, 1, 0)));
+            xx_Undo.EndGroup();
+
+            xx_Undo.RollBack();
+
+            Assert.Equal(new[] { "0", "KEEP" }, xx_Layer.Layers());
+            Assert.Empty(xx_EntityBase.AllEntities<IAcadEntity>().Cast<ObjectId>());
+        }
+
+        [Fact]
+        public void Layer_lock_and_unlock_report_whether_the_layer_ends_as_asked()
+        {
+            Open(@"{ ""layers"": [ {""name"":""WALLS"",""locked"":true} ] }");
+            Assert.True(xx_Layer.IsLocked("WALLS"));
+            Assert.True(xx_Layer.Unlock("WALLS"));
+            Assert.False(xx_Layer.IsLocked("WALLS"));
+            Assert.False(xx_Layer.Lock("NOSUCHLAYER"));
+            Assert.True(xx_Layer.Unlock("NOSUCHLAYER"));
+        }
+
+        [Fact]
+        public void Windows_hatch_style_percent75_swaps_the_colours_at_half_scale()
+        {
+            Hatch hatch = new Hatch();
+            hatch.ColorIndex = 1;
+            hatch.BackgroundColor = Color.FromColorIndex(ColorMethod.ByAci, 5);
+            xx_Hatch.SetWindowsHatchPattern(ref hatch, System.Drawing.Drawing2D.HatchStyle.Percent75, 4);
+            Assert.Equal(5, hatch.ColorIndex);
+            Assert.Equal(1, hatch.BackgroundColor.ColorIndex);
+            Assert.Equal(2, hatch.PatternScale);
+            Assert.Equal("DOTS", hatch.PatternName);
+        }
+
+        [Fact]
+        public void Editor_converts_points_through_the_current_ucs_and_keeps_the_pickfirst_set()
+        {
+            Open(@"{ ""entities"": [ {""id"":101,""class"":""Line"",""start"":[0,0,0],""end"":[5,0,0]} ] }");
+            Application.DocumentManager.MdiActiveDocument.Editor.CurrentUserCoordinateSystem = Matrix3d.Displacement(new Vector3d(10, 0, 0));
+            Assert.Equal(new Point3d(11, 2, 0), xx_Editor.Ucs2Wcs(new Point3d(1, 2, 0)));
+            Assert.Equal(new Point3d(1, 2, 0), xx_Editor.Wcs2Ucs(new Point3d(11, 2, 0)));
+
+            ObjectId line = xx_EntityBase.AllEntities<IAcadEntity>()[0];
+            xx_Editor.SelectImplied = new ObjectIdCollection(new[] { line });
+            Assert.Equal(line, xx_Editor.SelectImplied[0]);
+        }
+
+        [Fact]
+        public void AllEntities_finds_only_the_kind_asked_for()
+        {
+            Open(@"{ ""entities"": [ {""id"":101,""class"":""Line"",""start"":[0,0,0],""end"":[5,0,0]},
+                                    {""id"":102,""class"":""Text"",""text"":""A""} ] }");
+            ObjectIdCollection texts = xx_EntityBase.AllEntities<IAcadText>();
+            Assert.Equal(102, texts.Cast<ObjectId>().Single().Handle);
+        }
+
+        [Fact]
+        public void Setting_keys_with_symbol_characters_are_stored_hex_encoded_and_read_back()
+        {
+            Database db = Open("{}");
+            string ini = Path.Combine(m_dir, "app.ini");
+            File.WriteAllText(ini, "[Main]\r\n");
+            var source = new melrorio.Acad.Settings.xx_AcadDataSource(new melrorio.Settings.xx_IniDataSource(ini));
+            source.Put("Paths", "C:\\dir", "value1");
+            source.Put("Paths", "plain", "value2");
+            source.Save();
+
+            using (Transaction t = db.TransactionManager.StartTransaction())
+            {
+                var root = (DBDictionary)t.GetObject(((DBDictionary)t.GetObject(db.NamedObjectsDictionaryId, OpenMode.ForRead)).GetAt("TSB_INI_ROOT"), OpenMode.ForRead);
+                var section = (DBDictionary)t.GetObject(((DBDictionary)t.GetObject(root.GetAt("app.ini"), OpenMode.ForRead)).GetAt("Paths"), OpenMode.ForRead);
+                Assert.True(section.Contains("XX_HEX_0x43003a005c00640069007200"));
+                Assert.True(section.Contains("plain"));
+            }
+
+            var again = new melrorio.Acad.Settings.xx_AcadDataSource(new melrorio.Settings.xx_IniDataSource(ini));
+            again.ReadData();
+            Assert.Equal("value1", again.QueryValue("Paths", "C:\\dir").As<string>(null));
+            Assert.Equal("value2", again.QueryValue("Paths", "plain").As<string>(null));
+        }
+
+        [Fact]
+        public void IniEdit_writes_to_the_drawing_and_parses_visual_parameters()
+        {
+            Open("{}");
+            string ini = Path.Combine(m_dir, "app.ini");
+            File.WriteAllText(ini, "[Main]\r\n");
+            var edit = new melrorio.Acad.Settings.Legacy.xx_IniEdit(ini);
+            edit.WriteString("[Layers]Wall", "WALLS,1,DASHED,0.25");
+
+            var again = new melrorio.Acad.Settings.Legacy.xx_IniEdit(ini);
+            melrorio.Acad.Settings.Legacy.xx_VisParam vis = again.GetVisParam("[Layers]Wall");
+            Assert.Equal("WALLS", vis.Layer);
+            Assert.Equal(1, vis.Color);
+            Assert.Equal("DASHED", vis.Linetype);
+            Assert.Equal(LineWeight.LineWeight025, vis.LineWeight);
+            Assert.DoesNotContain("WALLS", File.ReadAllText(ini));
+        }
+    }
+}
