@@ -186,6 +186,29 @@ namespace melrorio_acad.Tests
         }
 
         [Fact]
+        public void Debug_listener_shows_trace_output_on_the_command_line_until_removed()
+        {
+            Open("{}");
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                // What ITC_ENABLE_DEBUG_TO_COMMANDLINE / ITC_DISABLE_DEBUG_TO_COMMANDLINE do.
+                var listener = new xx_AcadDebugListener();
+                System.Diagnostics.Trace.Listeners.Add(listener);
+                melrorio.xx_Debug.Message("shown {0}", 1);
+                System.Diagnostics.Trace.Listeners.Remove(listener);
+                melrorio.xx_Debug.Message("hidden");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Equal("shown 1\n", output.ToString());
+        }
+
+        [Fact]
         public void Setting_keys_with_symbol_characters_are_stored_hex_encoded_and_read_back()
         {
             Database db = Open("{}");
