@@ -234,6 +234,21 @@ namespace melrorio_acad.Tests
         }
 
         [Fact]
+        public void Settings_ask_the_drawing_then_the_project_file_then_the_ini()
+        {
+            Open(@"{ ""dictionaries"": { ""TSB_INI_ROOT"": { ""app.ini"": { ""Main"": { ""A"": [[1,""dwg""]] } } } } }");
+            string ini = Path.Combine(m_dir, "app.ini");
+            File.WriteAllText(ini, "[Main]\r\nA=ini\r\nB=ini\r\nC=ini\r\n");
+            File.WriteAllText(Path.Combine(m_dir, "app.ipr"), "[Main]\r\nA=ipr\r\nB=ipr\r\n");
+
+            var settings = new melrorio.Acad.Settings.xx_Settings(ini);
+
+            Assert.Equal("dwg", settings.QueryValue<string>("[Main]A", null));
+            Assert.Equal("ipr", settings.QueryValue<string>("[Main]B", null));
+            Assert.Equal("ini", settings.QueryValue<string>("[Main]C", null));
+        }
+
+        [Fact]
         public void IniEdit_writes_to_the_drawing_and_parses_visual_parameters()
         {
             Open("{}");
