@@ -1,0 +1,130 @@
+// Stand-in for Microsoft Office Excel (QueryTables, QueryTable): a text-file query ("TEXT;<path>") that
+// reads a delimited file into the sheet at its destination, overwriting the cells there.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+
+namespace Microsoft.Office.Interop.Excel
+{
+    public class QueryTables : IEnumerable
+    {
+        readonly Worksheet ws;
+        internal QueryTables(Worksheet ws) { this.ws = ws; }
+        public int Count { get { return ws.queryTables.Count; } }
+        public QueryTable this[object Index]
+        {
+            get
+            {
+                if (Index is string) return ws.queryTables.FirstOrDefault(q => string.Equals(q.Name, (string)Index, StringComparison.OrdinalIgnoreCase)) ?? throw Err.Fail("Query table not found");
+                int i = Convert.ToInt32(Index);
+                if (i < 1 || i > ws.queryTables.Count) throw Err.Fail("Query table index out of range");
+                return ws.queryTables[i - 1];
+            }
+        }
+        public QueryTable Add(object Connection, Range Destination, object Sql = null)
+        {
+            string conn = Convert.ToString(Connection);
+            if (!conn.StartsWith("TEXT;", StringComparison.OrdinalIgnoreCase)) throw new NotSupportedException("The Excel stand-in queries text files only");
+            if (Destination == null || Destination.ws != ws) throw Err.Fail("The destination must lie on this sheet");
+            QueryTable qt = new QueryTable(ws, conn.Substring(5), Destination) { Name = "ExternalData_" + (ws.queryTables.Count + 1) };
+            ws.queryTables.Add(qt);
+            return qt;
+        }
+        public IEnumerator GetEnumerator() { return ws.queryTables.ToList().GetEnumerator(); }
+    }
+
+    public class QueryTable
+    {
+        readonly Worksheet ws;
+        readonly string file;
+        readonly Range destination;
+        internal QueryTable(Worksheet ws, string file, Range destination)
+        {
+            this.ws = ws; this.file = file; this.destination = destination;
+            FieldNames = true; TextFileDecimalSeparator = "."; TextFileThousandsSeparator = ",";
+            TextFileTextQualifier = XlTextQualifier.xlTextQualifierDoubleQuote;
+        }
+
+        public string Name { get; set; }
+        public bool FieldNames { get; set; }
+        public bool RowNumbers { get; set; }
+        public bool FillAdjacentFormulas { get; set; }
+        public bool PreserveFormatting { get; set; }
+        public bool RefreshOnFileOpen { get; set; }
+        public bool SaveData { get; set; }
+        public XlCellInsertionMode RefreshStyle { get; set; }
+        public XlTextParsingType TextFileParseType { get; set; }
+        public XlTextQualifier TextFileTextQualifier { get; set; }
+        public string TextFileDecimalSeparator { get; set; }
+        public string TextFileThousandsSeparator { get; set; }
+        public bool TextFileConsecutiveDelimiter { get; set; }
+        public bool TextFileSemicolonDelimiter { get; set; }
+        public bool TextFileTabDelimiter { get; set; }
+        public bool TextFileSpaceDelimiter { get; set; }
+        public bool TextFileCommaDelimiter { get; set; }
+        public string TextFileOtherDelimiter { get; set; }
+        public Range ResultRange { get; private set; }
+
+        /// <summary>Reads the file (the first line is kept as the header row when FieldNames is set) and writes it from the destination's first cell.</summary>
+        public bool Refresh(object BackgroundQuery = null)
+        {
+            if (TextFileParseType != XlTextParsingType.xlDelimited) throw new NotSupportedException("The Excel stand-in reads delimited text only");
+            if (RefreshStyle != XlCellInsertionMode.xlOverwriteCells) throw new NotSupportedException("The Excel stand-in overwrites cells only");
+            if (!System.IO.File.Exists(file)) throw Err.Fail("Text file not found: " + file);
+            var delims = new List<char>();
+            if (TextFileSemicolonDelimiter) delims.Add(';');
+            if (TextFileTabDelimiter) delims.Add('\t');
+            if (TextFileSpaceDelimiter) delims.Add(' ');
+            if (TextFileCommaDelimiter) delims.Add(',');
+            if (!string.IsNullOrEmpty(TextFileOtherDelimiter)) delims.Add(TextFileOtherDelimiter[0]);
+            var lines = System.IO.File.ReadAllLines(file).Skip(FieldNames ? 0 : 1).Where(l => l.Length > 0).ToList();
+            var rows = lines.Select(l => Split(l, delims)).ToList();
+            if (ResultRange != null) ResultRange.Clear();
+            int cols = Math.Max(1, rows.Count == 0 ? 1 : rows.Max(r => r.Count));
+            Range target = destination.get_Resize(Math.Max(1, rows.Count), cols);
+            object[,] data = new object[Math.Max(1, rows.Count), cols];
+            for (int i = 0; i < rows.Count; i++)
+                for (int j = 0; j < rows[i].Count; j++) data[i, j] = rows[i][j];
+            target.Value = data;
+            ResultRange = target;
+            return true;
+        }
+
+        List<object> Split(string line, List<char> delims)
+        {
+            var fields = new List<object>();
+            var sb = new StringBuilder();
+            bool quoted = false, wasQuoted = false;
+            char q = TextFileTextQualifier == XlTextQualifier.xlTextQualifierDoubleQuote ? '"' : TextFileTextQualifier == XlTextQualifier.xlTextQualifierSingleQuote ? '\'' : '\0';
+            for (int i = 0; i <= line.Length; i++)
+            {
+                if (i == line.Length || (!quoted && delims.Contains(line[i])))
+                {
+                    if (!(TextFileConsecutiveDelimiter && sb.Length == 0 && !wasQuoted && i < line.Length && fields.Count > 0))
+                        fields.Add(wasQuoted ? sb.ToString() : Convert(sb.ToString()));
+                    sb.Clear(); wasQuoted = false;
+                }
+                else if (q != '\0' && line[i] == q)
+                {
+                    if (quoted && i + 1 < line.Length && line[i + 1] == q) { sb.Append(q); i++; }
+                    else { quoted = !quoted; wasQuoted = true; }
+                }
+                else sb.Append(line[i]);
+            }
+            return fields;
+        }
+
+        object Convert(string s)
+        {
+            if (s.Length == 0) return null;
+            string n = s;
+            if (!string.IsNullOrEmpty(TextFileThousandsSeparator)) n = n.Replace(TextFileThousandsSeparator, "");
+            if (!string.IsNullOrEmpty(TextFileDecimalSeparator) && TextFileDecimalSeparator != ".") n = n.Replace(".", "\u0001").Replace(TextFileDecimalSeparator, ".");
+            double d;
+            return double.TryParse(n, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (object)d : s;
+        }
+    }
+}
