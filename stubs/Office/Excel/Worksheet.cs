@@ -160,7 +160,6 @@ namespace Microsoft.Office.Interop.Excel
             for (int i = 2; target.sheets.Any(s => string.Equals(s.name, n, StringComparison.OrdinalIgnoreCase)); i++) n = name + " (" + i + ")";
             Worksheet copy = new Worksheet(target, n);
             foreach (var kv in cells) copy.cells[kv.Key] = kv.Value.Clone();
-            copy.pageSetup.PrintTitleRows = pageSetup.PrintTitleRows;
             copy.pageSetup.PrintTitleColumns = pageSetup.PrintTitleColumns;
             int pos = at == null ? 0 : target.sheets.IndexOf(at) + (Before is Worksheet ? 0 : 1);
             target.sheets.Insert(pos, copy);
@@ -194,7 +193,24 @@ namespace Microsoft.Office.Interop.Excel
                 }
             }
         }
-        public string PrintTitleRows { get; set; }
+        /// <summary>The rows printed on every page are the sheet's local name Print_Titles, kept like the print area.</summary>
+        public string PrintTitleRows
+        {
+            get
+            {
+                DefinedName n = ws.wb.names.FirstOrDefault(x => x.scope == ws && x.local == "Print_Titles");
+                return n == null || n.ws == null ? "" : Address.Format(n.r1, 1, n.r2, Worksheet.MaxCols, true, true);
+            }
+            set
+            {
+                ws.wb.names.RemoveAll(x => x.scope == ws && x.local == "Print_Titles");
+                if (!string.IsNullOrEmpty(value))
+                {
+                    Range r = ws.get_Range(value, null);
+                    Names.Define(ws.wb, Address.SheetPrefix(ws.name) + "Print_Titles", ws, r.r1, 1, r.r2, Worksheet.MaxCols);
+                }
+            }
+        }
         public string PrintTitleColumns { get; set; }
     }
 

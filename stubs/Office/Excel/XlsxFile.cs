@@ -1,6 +1,6 @@
 // Stand-in for Microsoft Office Excel (file handling): opening and saving a workbook hands on to ClosedXML.
 // Kept: sheets (order, names, visibility, active sheet), cell values and number formats, defined names
-// (workbook and sheet level) and each sheet's print area. Formulas are read as their cached values.
+// (workbook and sheet level) and each sheet's print area and print titles. Formulas are read as their cached values.
 using System;
 using System.IO;
 using System.Linq;
@@ -37,6 +37,9 @@ namespace Microsoft.Office.Interop.Excel
                     foreach (IXLDefinedName dn in xs.DefinedNames) AddName(wb, ws, dn);
                     IXLRange area = xs.PageSetup.PrintAreas.FirstOrDefault();
                     if (area != null) AddName(wb, ws, "Print_Area", area);
+                    IXLPageSetup ps = xs.PageSetup;
+                    if (ps.FirstRowToRepeatAtTop > 0) ws.pageSetup.PrintTitleRows = "$" + ps.FirstRowToRepeatAtTop + ":$" + ps.LastRowToRepeatAtTop;
+                    if (ps.FirstColumnToRepeatAtLeft > 0) ws.pageSetup.PrintTitleColumns = Address.Format(1, ps.FirstColumnToRepeatAtLeft, Worksheet.MaxRows, ps.LastColumnToRepeatAtLeft, true, true);
                 }
                 foreach (IXLDefinedName dn in x.DefinedNames) AddName(wb, null, dn);
             }
@@ -94,6 +97,9 @@ namespace Microsoft.Office.Interop.Excel
                     IXLWorksheet xs = x.Worksheets.Add(ws.name);
                     xs.Visibility = ws.visible == XlSheetVisibility.xlSheetVisible ? XLWorksheetVisibility.Visible
                         : ws.visible == XlSheetVisibility.xlSheetHidden ? XLWorksheetVisibility.Hidden : XLWorksheetVisibility.VeryHidden;
+                    int r1, c1, r2, c2;
+                    string sheet;
+                    if (Address.TryParse(ws.pageSetup.PrintTitleColumns, out r1, out c1, out r2, out c2, out sheet)) xs.PageSetup.SetColumnsToRepeatAtLeft(c1, c2);
                     foreach (var kv in ws.cells)
                     {
                         IXLCell xc = xs.Cell((int)(kv.Key >> 20), (int)(kv.Key & 0xFFFFF));
@@ -114,6 +120,7 @@ namespace Microsoft.Office.Interop.Excel
                     IXLRange r = x.Worksheet(n.ws.name).Range(n.r1, n.c1, n.r2, n.c2);
                     if (n.scope == null) x.DefinedNames.Add(n.local, r);
                     else if (n.local == "Print_Area") x.Worksheet(n.scope.name).PageSetup.PrintAreas.Add(n.r1, n.c1, n.r2, n.c2);
+                    else if (n.local == "Print_Titles") x.Worksheet(n.scope.name).PageSetup.SetRowsToRepeatAtTop(n.r1, n.r2);
                     else x.Worksheet(n.scope.name).DefinedNames.Add(n.local, r);
                 }
                 using (var stream = new MemoryStream())
