@@ -68,7 +68,7 @@ namespace Microsoft.Office.Interop.Excel
         public string TextFileOtherDelimiter { get; set; }
         public Range ResultRange { get; private set; }
 
-        /// <summary>Reads the file (the first line is kept as the header row when FieldNames is set) and writes it from the destination's first cell.</summary>
+        /// <summary>Reads every non-empty line of the file and writes the fields from the destination's first cell on.</summary>
         public bool Refresh(object BackgroundQuery = null)
         {
             if (TextFileParseType != XlTextParsingType.xlDelimited) throw new NotSupportedException("The Excel stand-in reads delimited text only");
@@ -80,7 +80,7 @@ namespace Microsoft.Office.Interop.Excel
             if (TextFileSpaceDelimiter) delims.Add(' ');
             if (TextFileCommaDelimiter) delims.Add(',');
             if (!string.IsNullOrEmpty(TextFileOtherDelimiter)) delims.Add(TextFileOtherDelimiter[0]);
-            var lines = System.IO.File.ReadAllLines(file).Skip(FieldNames ? 0 : 1).Where(l => l.Length > 0).ToList();
+            var lines = System.IO.File.ReadAllLines(file).Where(l => l.Length > 0).ToList();
             var rows = lines.Select(l => Split(l, delims)).ToList();
             if (ResultRange != null) ResultRange.Clear();
             int cols = Math.Max(1, rows.Count == 0 ? 1 : rows.Max(r => r.Count));
