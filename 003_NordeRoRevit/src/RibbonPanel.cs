@@ -31,9 +31,9 @@ namespace NordeRo.Revit
                 SetImages(settings, Properties.Resources.xx_IniEdit_big, Properties.Resources.PriteVo_S__16x16_);
                 SetImages(about, Properties.Resources.PriteVo_S__32x32_, Properties.Resources.PriteVo_S__16x16_);
             }
-            catch (FileNotFoundException)
+            catch (TypeLoadException)
             {
-                // The ribbon images are WPF images; where WPF is not installed the buttons show
+                // The ribbon images are WPF images; where WPF is missing (Mono) the buttons show
                 // their text only.
             }
         }

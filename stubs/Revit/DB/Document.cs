@@ -7,7 +7,7 @@ using Autodesk.Revit.DB.Events;
 
 namespace Autodesk.Revit.DB
 {
-    public class Document : IDisposable
+    public partial class Document : IDisposable
     {
         internal readonly SortedDictionary<int, Element> _elements = new SortedDictionary<int, Element>();
         internal Transaction OpenTransaction;

@@ -70,7 +70,7 @@ namespace Autodesk.Revit.DB
         public bool IsEditable => true;
         public bool IsInPlace => false;
     }
-    public class FamilyInstance : Element
+    public partial class FamilyInstance : Element
     {
         public FamilySymbol Symbol => Document?.GetElement(TypeId) as FamilySymbol;
         public Element Host => Document?.GetElement(LookupParameter("Host")?.AsElementId() ?? ElementId.InvalidElementId);
@@ -85,7 +85,7 @@ namespace Autodesk.Revit.DB
         public WallType WallType => Document?.GetElement(TypeId) as WallType;
         public XYZ Orientation { get; set; } = XYZ.BasisY;
     }
-    public class Floor : HostObject { public FloorType FloorType => Document?.GetElement(TypeId) as FloorType; }
+    public partial class Floor : HostObject { public FloorType FloorType => Document?.GetElement(TypeId) as FloorType; }
     public class RoofBase : HostObject { }
     public class Ceiling : HostObject { }
     public class HostObjAttributes : ElementType { }

@@ -1,0 +1,108 @@
+// Stand-in for the Revit API (Autodesk.Revit.DB): document units, sub-components, floor span
+// direction and the DWG export. The export writes the elements the view shows into a drawing file
+// of the AutoCAD stand-in's JSON shape (see stubs/AutoCAD/DatabaseServices/Database.cs): per
+// element a closed polyline round its box in plan at the box's bottom (or a line along its location
+// curve), on a layer named after its category, with the element id as "Revit" xdata.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public enum UnitType { UT_Length }
+    public enum DisplayUnitType { DUT_METERS, DUT_CENTIMETERS, DUT_MILLIMETERS }
+
+    public class FormatOptions
+    {
+        public DisplayUnitType DisplayUnits { get; set; } = DisplayUnitType.DUT_MILLIMETERS;
+    }
+
+    public class Units
+    {
+        readonly Dictionary<UnitType, FormatOptions> _options = new Dictionary<UnitType, FormatOptions>();
+        public FormatOptions GetFormatOptions(UnitType unitType)
+        {
+            FormatOptions o;
+            if (!_options.TryGetValue(unitType, out o)) _options[unitType] = o = new FormatOptions();
+            return o;
+        }
+    }
+
+    public enum SolidGeometry { Polymesh, ACIS }
+    public enum ACADVersion { Default, R2007 }
+    public enum ExportUnit { Default, Millimeter }
+    public enum PropOverrideMode { ByEntity }
+    public enum LineScaling { ModelSpace }
+
+    public class DWGExportOptions
+    {
+        public bool ExportingAreas { get; set; }
+        public SolidGeometry ExportOfSolids { get; set; }
+        public ACADVersion FileVersion { get; set; }
+        public ExportUnit TargetUnit { get; set; }
+        public bool SharedCoords { get; set; }
+        public PropOverrideMode PropOverrides { get; set; }
+        public bool MergedViews { get; set; }
+        public LineScaling LineScaling { get; set; }
+    }
+
+    public partial class Document
+    {
+        readonly Units _units = new Units();
+
+        public Units GetUnits() => _units;
+
+        /// <summary>
+        /// Writes each view into folder/name.dwg (with several views and MergedViews off, the view
+        /// name is appended). Lengths are feet; Millimeter scales them to millimetres.
+        /// </summary>
+        public bool Export(string folder, string name, ICollection<ElementId> views, DWGExportOptions options)
+        {
+            if (!Directory.Exists(folder)) throw new Exceptions.ArgumentException("The folder does not exist: " + folder);
+            double scale = options.TargetUnit == ExportUnit.Millimeter ? 304.8 : 1.0;
+            foreach (ElementId viewId in views)
+            {
+                var entities = new JArray();
+                var layers = new JArray();
+                foreach (Element e in new FilteredElementCollector(this, viewId))
+                {
+                    string layer = e.Category?.Name ?? "0";
+                    JObject je;
+                    if (e.Box != null)
+                    {
+                        XYZ a = e.Box.Min * scale, b = e.Box.Max * scale;
+                        je = new JObject { ["class"] = "Polyline", ["closed"] = true, ["elevation"] = a.Z,
+                            ["points"] = new JArray(new JArray(a.X, a.Y), new JArray(b.X, a.Y), new JArray(b.X, b.Y), new JArray(a.X, b.Y)) };
+                    }
+                    else if (e.Location is LocationCurve lc)
+                    {
+                        XYZ a = lc.Curve.GetEndPoint(0) * scale, b = lc.Curve.GetEndPoint(1) * scale;
+                        je = new JObject { ["class"] = "Line", ["start"] = new JArray(a.X, a.Y, a.Z), ["end"] = new JArray(b.X, b.Y, b.Z) };
+                    }
+                    else continue;
+                    je["layer"] = layer;
+                    je["xdata"] = new JArray(new JArray(1001, "Revit"), new JArray(1070, 1), new JArray(1000, e.Id.IntegerValue.ToString()));
+                    entities.Add(je);
+                    if (!layers.Any(l => (string)l["name"] == layer)) layers.Add(new JObject { ["name"] = layer });
+                }
+                string file = views.Count > 1 && !options.MergedViews ? name + "-" + GetElement(viewId).Name : name;
+                File.WriteAllText(Path.Combine(folder, file + ".dwg"), new JObject { ["layers"] = layers, ["entities"] = entities }.ToString(Formatting.Indented));
+            }
+            return true;
+        }
+    }
+
+    public partial class FamilyInstance
+    {
+        /// <summary>The family instances nested in this one: those whose "SuperComponent" parameter names it.</summary>
+        public ICollection<ElementId> GetSubComponentIds() =>
+            Document.Elements.OfType<FamilyInstance>().Where(f => f.LookupParameter("SuperComponent")?.AsElementId() == Id).Select(f => f.Id).ToList();
+    }
+
+    public partial class Floor
+    {
+        public double SpanDirectionAngle { get; set; }
+    }
+}
