@@ -78,4 +78,17 @@ public class ExportTests
         double[] smoothSide = { 1, 0, 0, 0, 0, 0, 1, 0, 0, -1, 0, 0, 0, 0, 0, 1 };
         Assert.Equal(new[] { smoothSide, spanY, facingX }, xml.Solids.Select(s => s.RotationMatrix.Select(v => System.Math.Round(v, 9) + 0.0).ToArray()));
     }
+
+    [Fact]
+    public void WithoutComAutoCadCannotBeStartedAndTheExportEndsWithItsMessage()
+    {
+        Fixture.Ini();
+        NordeRo.Resource.AttributeTranslate.SetLanguage();
+        object acad = new object();
+
+        var windows = Fixture.Windows(() => acad = Utilities.getAcadApplication());
+
+        Assert.Null(acad);
+        Assert.Equal(new[] { "PriteVo Extensions: Cannot create the object \"AutoCAD.Application.19\"\nPlease verify setting \"AcadProgID\" in your configuration settings." }, windows);
+    }
 }

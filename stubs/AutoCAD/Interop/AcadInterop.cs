@@ -49,11 +49,6 @@ namespace Autodesk.AutoCAD.Interop
             m_application = application;
         }
 
-        public int Count
-        {
-            get { return m_documents.Count; }
-        }
-
         /// <summary>
         /// Opens a new drawing (from the template when one is given) and makes it the active one.
         /// </summary>
