@@ -13,7 +13,7 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
     {
         private static readonly Dictionary<string, object> s_vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
         {
-            { "MENUNAME", "acad" }, { "CMDECHO", (short)1 }, { "ACADPREFIX", "" }
+            { "MENUNAME", "acad" }, { "CMDECHO", (short)1 }, { "ACADPREFIX", "" }, { "VIEWDIR", new Autodesk.AutoCAD.Geometry.Point3d(0, 0, 1) }
         };
 
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
@@ -59,6 +59,9 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
             }
             s_vars[name] = value;
         }
+
+        /// <summary>The screen is redrawn by the graphics system; nothing to draw here.</summary>
+        public static void UpdateScreen() { }
     }
 }
 
@@ -69,6 +72,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public static DocumentCollection DocumentManager { get { return Core.Application.DocumentManager; } }
         public static object GetSystemVariable(string name) { return Core.Application.GetSystemVariable(name); }
         public static void SetSystemVariable(string name, object value) { Core.Application.SetSystemVariable(name, value); }
+        public static void UpdateScreen() { Core.Application.UpdateScreen(); }
+
+        private static Interop.AcadApplication s_acadApplication;
+        /// <summary>The automation (COM) application object.</summary>
+        public static object AcadApplication { get { return s_acadApplication ?? (s_acadApplication = new Interop.AcadApplication()); } }
 
         /// <summary>Shows the form without waiting for it; the drawing stays usable.</summary>
         public static void ShowModelessDialog(System.Windows.Forms.Form form) { form.Show(); }
@@ -93,6 +101,15 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public string Name { get { return Titled ? Database.Filename : m_untitledName; } }
         internal bool Titled { get { return !string.IsNullOrEmpty(Database.Filename); } }
         internal string CurrentScale { get; set; } = "1:1";
+
+        public DocumentLock LockDocument() { return new DocumentLock(); }
+    }
+
+    /// <summary>Held while a modeless window changes the drawing; one caller at a time here anyway.</summary>
+    public class DocumentLock : IDisposable
+    {
+        internal DocumentLock() { }
+        public void Dispose() { }
     }
 
     public class DocumentCollection : IEnumerable

@@ -87,6 +87,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int Add(ObjectId id) { m_ids.Add(id); return m_ids.Count - 1; }
         public bool Contains(ObjectId id) { return m_ids.Contains(id); }
         public void Remove(ObjectId id) { m_ids.Remove(id); }
+        public void RemoveAt(int index) { m_ids.RemoveAt(index); }
         public IEnumerator GetEnumerator() { return m_ids.GetEnumerator(); }
     }
 
@@ -180,6 +181,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         internal void SetOwner(ObjectId owner) { m_ownerId = owner; }
+
+        /// <summary>A copy of the object's state that is in no database.</summary>
+        internal DBObject CloneDetached()
+        {
+            var c = (DBObject)MemberwiseClone();
+            c.RestoreState(CaptureState());
+            c.m_id = ObjectId.Null; c.m_database = null; c.m_handle = 0; c.m_ownerId = ObjectId.Null;
+            c.m_erased = false; c.m_extensionDictionary = ObjectId.Null; c.m_acadObject = null;
+            return c;
+        }
 
         // ---- state snapshots, for transaction roll-back and UNDO ----
 

@@ -12,7 +12,7 @@
 //   "dictionaries": { "KEY": { "SUBKEY": [[1,"text"]] } }   named objects: an object is a dictionary,
 //                                                            an array an xrecord of [typecode, value] pairs
 // An entity: {"id":101, "class":..., "layer":"0", "color":256, "linetype":"ByLayer", "lineweight":-1,
-//             "xdata":[[1001,"APPNAME"],[1000,"text"],[1040,1.5]]} and by class:
+//             "visible":true, "xdata":[[1001,"APPNAME"],[1000,"text"],[1040,1.5]]} and by class:
 //   "Line": "start":[x,y,z], "end":[x,y,z]
 //   "Text", "AttributeDefinition", "AttributeReference": "position":[x,y,z], "text", "height", "rotation",
 //           "widthFactor", "style" (text style name), and for attributes "tag", "fieldLength", "prompt"

@@ -168,6 +168,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             e.ColorIndex = j.Value<int?>("color") ?? 256;
             e.Linetype = (string)j["linetype"] ?? "ByLayer";
             e.LineWeight = (LineWeight)(j.Value<int?>("lineweight") ?? -1);
+            e.Visible = j.Value<bool?>("visible") ?? true;
             if (j["xdata"] != null) e.XData = Buffer(j["xdata"]);
             return e;
         }
@@ -291,6 +292,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
             else j["class"] = e.GetType().Name;
             j["layer"] = e.Layer; j["color"] = e.ColorIndex; j["linetype"] = e.Linetype; j["lineweight"] = (int)e.LineWeight;
+            if (!e.Visible) j["visible"] = false;
             if (e.XData != null) j["xdata"] = Buffer(e.XData);
             return j;
         }

@@ -15,6 +15,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private int m_colorIndex = 256;
         private string m_linetype = "ByLayer";
         private LineWeight m_lineWeight = LineWeight.ByLayer;
+        private bool m_visible = true;
 
         /// <summary>The layer must exist in the entity's database (or the working one).</summary>
         public string Layer
@@ -74,10 +75,47 @@ namespace Autodesk.AutoCAD.DatabaseServices
             m_layer = "0"; m_colorIndex = 256; m_linetype = "ByLayer"; m_lineWeight = LineWeight.ByLayer;
         }
 
+        public bool Visible { get { return m_visible; } set { Modify(); m_visible = value; } }
+
+        /// <summary>The entity is drawn highlighted; nothing is drawn here.</summary>
+        public void Highlight() { }
+
         public void TransformBy(Matrix3d transform) { Modify(); Transform(transform); }
 
         /// <summary>Moves the entity's geometry; an entity without geometry stays as it is.</summary>
         internal virtual void Transform(Matrix3d m) { }
+
+        /// <summary>A transformed copy that is in no database.</summary>
+        public Entity GetTransformedCopy(Matrix3d transform)
+        {
+            var c = (Entity)CloneDetached();
+            var r = c as BlockReference;
+            if (r != null) r.m_attributes = new List<ObjectId>();
+            c.Transform(transform);
+            return c;
+        }
+
+        /// <summary>The points that bound the entity's geometry; none for an entity without geometry.</summary>
+        internal virtual IEnumerable<Point3d> ExtentPoints() { return Enumerable.Empty<Point3d>(); }
+
+        public Extents3d GeometricExtents
+        {
+            get
+            {
+                var ext = new Extents3d();
+                foreach (Point3d p in ExtentPoints()) ext.AddPoint(p);
+                if (ext.IsEmpty) throw new InvalidOperationException("eNullExtents");
+                return ext;
+            }
+        }
+
+        /// <summary>Adds the simpler entities this one is made of (not in the database); eNotApplicable where there are none.</summary>
+        public void Explode(DBObjectCollection entitySet)
+        {
+            foreach (Entity e in ExplodeParts()) entitySet.Add(e);
+        }
+
+        internal virtual IEnumerable<Entity> ExplodeParts() { throw new InvalidOperationException("eNotApplicable"); }
 
         internal static double AngleAfter(double angle, Matrix3d m)
         {
@@ -95,6 +133,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Point3d EndPoint { get { return m_end; } set { Modify(); m_end = value; } }
         public double Length { get { return m_start.DistanceTo(m_end); } }
         internal override void Transform(Matrix3d m) { m_start = m_start.TransformBy(m); m_end = m_end.TransformBy(m); }
+        internal override IEnumerable<Point3d> ExtentPoints() { return new[] { m_start, m_end }; }
     }
 
     public class DBText : Entity
@@ -112,6 +151,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId TextStyleId { get { return m_textStyle; } set { Modify(); m_textStyle = value; } }
 
         internal override void Transform(Matrix3d m) { m_rotation = AngleAfter(m_rotation, m); m_position = m_position.TransformBy(m); }
+        /// <summary>The insertion point only (no glyph sizes here).</summary>
+        internal override IEnumerable<Point3d> ExtentPoints() { return new[] { m_position }; }
     }
 
     public class AttributeDefinition : DBText
@@ -214,6 +255,22 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
+        /// <summary>The insertion point and the block's entities where the reference puts them.</summary>
+        internal override IEnumerable<Point3d> ExtentPoints()
+        {
+            var btr = m_block.Target as BlockTableRecord;
+            var parts = btr == null ? Enumerable.Empty<Point3d>() : btr.Entities.SelectMany(e => e.ExtentPoints()).Select(p => p.TransformBy(BlockTransform));
+            return new[] { m_position }.Concat(parts).ToList();
+        }
+
+        /// <summary>Copies of the block's entities (attribute definitions left out), placed by the reference.</summary>
+        internal override IEnumerable<Entity> ExplodeParts()
+        {
+            var btr = m_block.Target as BlockTableRecord;
+            if (btr == null) return Enumerable.Empty<Entity>();
+            return btr.Entities.Where(e => !(e is AttributeDefinition)).Select(e => e.GetTransformedCopy(BlockTransform)).ToList();
+        }
+
         private static double Len(Matrix3d m, int c) { return Math.Sqrt(m[0, c] * m[0, c] + m[1, c] * m[1, c] + m[2, c] * m[2, c]); }
 
         internal override void Transform(Matrix3d m)
@@ -224,6 +281,30 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 var a = id.Target as AttributeReference;
                 if (a != null) a.TransformBy(m);
             }
+        }
+    }
+
+    /// <summary>A box from a minimum to a maximum point; empty until a point is added.</summary>
+    public struct Extents3d
+    {
+        private bool m_set;
+        public Extents3d(Point3d min, Point3d max) { MinPoint = min; MaxPoint = max; m_set = true; }
+        public Point3d MinPoint { get; private set; }
+        public Point3d MaxPoint { get; private set; }
+        internal bool IsEmpty { get { return !m_set; } }
+        public void Set(Point3d min, Point3d max) { MinPoint = min; MaxPoint = max; m_set = true; }
+
+        public void AddPoint(Point3d p)
+        {
+            if (!m_set) { Set(p, p); return; }
+            MinPoint = new Point3d(Math.Min(MinPoint.X, p.X), Math.Min(MinPoint.Y, p.Y), Math.Min(MinPoint.Z, p.Z));
+            MaxPoint = new Point3d(Math.Max(MaxPoint.X, p.X), Math.Max(MaxPoint.Y, p.Y), Math.Max(MaxPoint.Z, p.Z));
+        }
+
+        public void AddExtents(Extents3d other)
+        {
+            if (other.IsEmpty) return;
+            AddPoint(other.MinPoint); AddPoint(other.MaxPoint);
         }
     }
 
@@ -317,6 +398,32 @@ namespace Autodesk.AutoCAD.DatabaseServices
             m_vertices.Insert(index, new PolylineVertex { Point = point, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
         }
 
+        public Point3d StartPoint { get { return GetPoint3dAt(0); } }
+        public Point3d EndPoint { get { return GetPoint3dAt(m_closed ? 0 : m_vertices.Count - 1); } }
+
+        /// <summary>The length along straight and arc (bulged) segments, with the closing one.</summary>
+        public double Length
+        {
+            get
+            {
+                double len = 0;
+                int n = m_vertices.Count, segments = m_closed ? n : n - 1;
+                for (int i = 0; i < segments; i++)
+                {
+                    double chord = m_vertices[i].Point.GetDistanceTo(m_vertices[(i + 1) % n].Point);
+                    double angle = 4 * Math.Atan(Math.Abs(m_vertices[i].Bulge));
+                    len += angle < 1e-12 ? chord : chord * angle / (2 * Math.Sin(angle / 2));
+                }
+                return len;
+            }
+        }
+
+        public void SetBulgeAt(int index, double bulge)
+        {
+            Check(index); Modify();
+            var v = m_vertices[index]; v.Bulge = bulge; m_vertices[index] = v;
+        }
+
         public void RemoveVertexAt(int index) { Check(index); Modify(); m_vertices.RemoveAt(index); }
 
         public void SetPointAt(int index, Point2d point)
@@ -345,6 +452,24 @@ namespace Autodesk.AutoCAD.DatabaseServices
             SetPropertiesFrom(p2);
         }
 
+        /// <summary>The vertices (arcs are not bulged out here).</summary>
+        internal override IEnumerable<Point3d> ExtentPoints() { return Enumerable.Range(0, m_vertices.Count).Select(GetPoint3dAt).ToList(); }
+
+        /// <summary>One line per straight segment; the stand-in has no arcs, so a bulged segment cannot be exploded.</summary>
+        internal override IEnumerable<Entity> ExplodeParts()
+        {
+            var lines = new List<Entity>();
+            int n = m_vertices.Count, segments = m_closed ? n : n - 1;
+            for (int i = 0; i < segments; i++)
+            {
+                if (m_vertices[i].Bulge != 0) throw new NotSupportedException("Arc segments are not exploded in this stand-in");
+                var line = new Line(GetPoint3dAt(i), GetPoint3dAt((i + 1) % n));
+                line.SetPropertiesFrom(this);
+                lines.Add(line);
+            }
+            return lines;
+        }
+
         internal override void Transform(Matrix3d m)
         {
             for (int i = 0; i < m_vertices.Count; i++)
@@ -366,6 +491,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal List<Point3d> Points { get { return m_points; } }
         public bool Closed { get { return m_closed; } set { Modify(); m_closed = value; } }
         internal override void Transform(Matrix3d m) { m_points = m_points.Select(p => p.TransformBy(m)).ToList(); }
+        internal override IEnumerable<Point3d> ExtentPoints() { return m_points.ToList(); }
     }
 
     public enum HatchPatternType { UserDefined = 0, PreDefined = 1, CustomDefined = 2 }

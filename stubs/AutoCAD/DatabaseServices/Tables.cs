@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
@@ -109,7 +110,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal IEnumerable<Entity> Entities { get { return m_entities.Select(i => i.Target).OfType<Entity>().Where(e => !e.IsErased); } }
 
         /// <summary>Ids of the entities that are not erased, in the order they were added.</summary>
-        public IEnumerator GetEnumerator() { return Entities.Select(e => e.ObjectId).ToList().GetEnumerator(); }
+        public BlockTableRecordEnumerator GetEnumerator() { return new BlockTableRecordEnumerator(Entities.Select(e => e.ObjectId).ToList()); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
         public bool IsLayout { get { return Name.StartsWith("*Model_Space", StringComparison.OrdinalIgnoreCase) || Name.StartsWith("*Paper_Space", StringComparison.OrdinalIgnoreCase); } }
         public bool IsDynamicBlock { get { return m_dynamic.Count > 0; } }
@@ -148,6 +150,26 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>Drawing order of the entities of one block: later entries are drawn on top.</summary>
+    public class BlockTableRecordEnumerator : IEnumerator, IDisposable
+    {
+        private readonly List<ObjectId> m_ids;
+        private int m_index = -1;
+        internal BlockTableRecordEnumerator(List<ObjectId> ids) { m_ids = ids; }
+        public ObjectId Current { get { return m_ids[m_index]; } }
+        object IEnumerator.Current { get { return Current; } }
+        public bool MoveNext() { return ++m_index < m_ids.Count; }
+        public void Reset() { m_index = -1; }
+        public void Dispose() { }
+    }
+
+    /// <summary>A view: its centre and size (in display coordinates).</summary>
+    public class ViewTableRecord : SymbolTableRecord
+    {
+        public Point2d CenterPoint { get; set; }
+        public double Height { get; set; }
+        public double Width { get; set; }
+    }
+
     public class DrawOrderTable : DBObject
     {
         private List<ObjectId> m_order = new List<ObjectId>();

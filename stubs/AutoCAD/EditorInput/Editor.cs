@@ -65,6 +65,19 @@ namespace Autodesk.AutoCAD.EditorInput
         public SelectionSet Value { get; }
     }
 
+    public class PromptStringOptions
+    {
+        public PromptStringOptions(string message) { Message = message; }
+        public string Message { get; set; }
+        /// <summary>Without spaces allowed, a space ends the answer as Enter does.</summary>
+        public bool AllowSpaces { get; set; }
+    }
+
+    public class PromptSelectionOptions
+    {
+        public string MessageForAdding { get; set; } = "";
+    }
+
     public class Keyword
     {
         internal Keyword(string global, string local) { GlobalName = global; LocalName = local; }
@@ -144,6 +157,62 @@ namespace Autodesk.AutoCAD.EditorInput
 
         /// <summary>Nothing to redraw here.</summary>
         public void Regen() { }
+
+        /// <summary>No command is waiting for input between the host's commands.</summary>
+        public bool IsQuiescent { get { return true; } }
+
+        /// <summary>Temporary graphics; nothing is drawn here.</summary>
+        public void DrawVector(Point3d from, Point3d to, int color, bool drawHighlighted) { }
+
+        private ViewTableRecord m_view = new ViewTableRecord { Height = 10, Width = 10, CenterPoint = new Point2d(5, 5) };
+
+        public ViewTableRecord GetCurrentView()
+        {
+            return new ViewTableRecord { CenterPoint = m_view.CenterPoint, Height = m_view.Height, Width = m_view.Width };
+        }
+
+        public void SetCurrentView(ViewTableRecord value)
+        {
+            m_view = new ViewTableRecord { CenterPoint = value.CenterPoint, Height = value.Height, Width = value.Width };
+        }
+
+        public PromptResult GetString(PromptStringOptions options)
+        {
+            string a = ReadAnswer(options.Message);
+            if (a == null || a == "*Cancel*") return new PromptResult(PromptStatus.Cancel, null);
+            if (!options.AllowSpaces && a.Contains(" ")) a = a.Substring(0, a.IndexOf(' '));
+            return new PromptResult(PromptStatus.OK, a);
+        }
+
+        /// <summary>Reads the entities by their ids (handles), separated by spaces or commas.</summary>
+        public PromptSelectionResult GetSelection()
+        {
+            string a = ReadAnswer("Select objects: ");
+            if (a == null || a == "*Cancel*") return new PromptSelectionResult(PromptStatus.Cancel, null);
+            var ids = new List<ObjectId>();
+            foreach (string w in a.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                long h;
+                ObjectId id = long.TryParse(w, out h) ? m_document.Database.GetObjectId(false, new Handle(h), 0) : ObjectId.Null;
+                if (id.IsValid && id.Target is Entity && !ids.Contains(id)) ids.Add(id);
+            }
+            return new PromptSelectionResult(ids.Count > 0 ? PromptStatus.OK : PromptStatus.Error, ids.Count > 0 ? new SelectionSet(ids) : null);
+        }
+
+        /// <summary>The visible model space entities whose extents meet the window (in X and Y).</summary>
+        public PromptSelectionResult SelectCrossingWindow(Point3d pt1, Point3d pt2)
+        {
+            double x0 = Math.Min(pt1.X, pt2.X), x1 = Math.Max(pt1.X, pt2.X), y0 = Math.Min(pt1.Y, pt2.Y), y1 = Math.Max(pt1.Y, pt2.Y);
+            var ms = (BlockTableRecord)((BlockTable)m_document.Database.BlockTableId.Target)[BlockTableRecord.ModelSpace].Target;
+            var ids = new List<ObjectId>();
+            foreach (Entity e in ms.Entities.Where(e => e.Visible))
+            {
+                var pts = e.ExtentPoints().ToList();
+                if (pts.Count > 0 && pts.Min(p => p.X) <= x1 && pts.Max(p => p.X) >= x0 && pts.Min(p => p.Y) <= y1 && pts.Max(p => p.Y) >= y0)
+                    ids.Add(e.ObjectId);
+            }
+            return new PromptSelectionResult(ids.Count > 0 ? PromptStatus.OK : PromptStatus.Error, ids.Count > 0 ? new SelectionSet(ids) : null);
+        }
 
         /// <summary>The pickfirst selection; Error when it is empty.</summary>
         public PromptSelectionResult SelectImplied()

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.AutoCAD.Geometry
 {
@@ -11,6 +12,14 @@ namespace Autodesk.AutoCAD.Geometry
         public Point2d(double x, double y) { X = x; Y = y; }
         public double X { get; }
         public double Y { get; }
+        public static Point2d Origin { get { return new Point2d(); } }
+        public double GetDistanceTo(Point2d p) { return GetVectorTo(p).Length; }
+        public Vector2d GetVectorTo(Point2d p) { return new Vector2d(p.X - X, p.Y - Y); }
+        public Point2d TransformBy(Matrix2d m) { return m.Apply(this); }
+        public static bool operator ==(Point2d a, Point2d b) { return a.X == b.X && a.Y == b.Y; }
+        public static bool operator !=(Point2d a, Point2d b) { return !(a == b); }
+        public override bool Equals(object obj) { return obj is Point2d && (Point2d)obj == this; }
+        public override int GetHashCode() { return X.GetHashCode() ^ Y.GetHashCode(); }
         public override string ToString() { return "(" + X + "," + Y + ")"; }
     }
 
@@ -19,6 +28,27 @@ namespace Autodesk.AutoCAD.Geometry
         public Vector2d(double x, double y) { X = x; Y = y; }
         public double X { get; }
         public double Y { get; }
+        public double Length { get { return Math.Sqrt(X * X + Y * Y); } }
+        /// <summary>The unit vector; a zero vector stays zero.</summary>
+        public Vector2d GetNormal() { double l = Length; return l == 0 ? this : new Vector2d(X / l, Y / l); }
+        public static Vector2d operator *(double f, Vector2d v) { return new Vector2d(f * v.X, f * v.Y); }
+    }
+
+    /// <summary>A 2D affine transformation (here a displacement).</summary>
+    public struct Matrix2d
+    {
+        private readonly double m_dx, m_dy;
+        private Matrix2d(double dx, double dy) { m_dx = dx; m_dy = dy; }
+        public static Matrix2d Displacement(Vector2d v) { return new Matrix2d(v.X, v.Y); }
+        internal Point2d Apply(Point2d p) { return new Point2d(p.X + m_dx, p.Y + m_dy); }
+    }
+
+    /// <summary>Equality tolerances for points and vectors.</summary>
+    public struct Tolerance
+    {
+        public Tolerance(double equalVector, double equalPoint) { EqualVector = equalVector; EqualPoint = equalPoint; }
+        public double EqualVector { get; }
+        public double EqualPoint { get; }
     }
 
     public struct Vector3d
@@ -27,8 +57,16 @@ namespace Autodesk.AutoCAD.Geometry
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
+        public static Vector3d XAxis { get { return new Vector3d(1, 0, 0); } }
+        public static Vector3d YAxis { get { return new Vector3d(0, 1, 0); } }
         public static Vector3d ZAxis { get { return new Vector3d(0, 0, 1); } }
         public double Length { get { return Math.Sqrt(X * X + Y * Y + Z * Z); } }
+        /// <summary>The unit vector; a zero vector stays zero.</summary>
+        public Vector3d GetNormal() { double l = Length; return l == 0 ? this : new Vector3d(X / l, Y / l, Z / l); }
+        public Vector3d CrossProduct(Vector3d v) { return new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X); }
+        public double DotProduct(Vector3d v) { return X * v.X + Y * v.Y + Z * v.Z; }
+        public static Vector3d operator -(Vector3d v) { return new Vector3d(-v.X, -v.Y, -v.Z); }
+        public static Vector3d operator *(double f, Vector3d v) { return new Vector3d(f * v.X, f * v.Y, f * v.Z); }
         public Vector3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 0).AsVector(); }
         public override string ToString() { return "(" + X + "," + Y + "," + Z + ")"; }
     }
@@ -40,7 +78,13 @@ namespace Autodesk.AutoCAD.Geometry
         public double Y { get; }
         public double Z { get; }
         public static Point3d Origin { get { return new Point3d(); } }
+        public double this[int index] { get { return index == 0 ? X : index == 1 ? Y : index == 2 ? Z : throw new IndexOutOfRangeException(); } }
+        public double[] ToArray() { return new[] { X, Y, Z }; }
         public Vector3d GetAsVector() { return new Vector3d(X, Y, Z); }
+        public Vector3d GetVectorTo(Point3d p) { return new Vector3d(p.X - X, p.Y - Y, p.Z - Z); }
+        /// <summary>The point moved away from (factor above 1) or towards the base point.</summary>
+        public Point3d ScaleBy(double factor, Point3d basePoint) { return basePoint + factor * basePoint.GetVectorTo(this); }
+        public static Point3d operator +(Point3d p, Vector3d v) { return new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z); }
         public Point3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 1); }
         public double DistanceTo(Point3d p) { return new Vector3d(p.X - X, p.Y - Y, p.Z - Z).Length; }
         /// <summary>Projects the point onto the plane and gives its coordinates in the plane's own axes.</summary>
@@ -116,6 +160,44 @@ namespace Autodesk.AutoCAD.Geometry
             return Displacement(center.GetAsVector()) * r * Displacement(new Vector3d(-center.X, -center.Y, -center.Z));
         }
 
+        /// <summary>The origin and axes (the columns) of the coordinate system the matrix maps to.</summary>
+        public CoordinateSystem3d CoordinateSystem3d
+        {
+            get
+            {
+                double[] v = V;
+                return new CoordinateSystem3d(new Point3d(v[3], v[7], v[11]), new Vector3d(v[0], v[4], v[8]), new Vector3d(v[1], v[5], v[9]), new Vector3d(v[2], v[6], v[10]));
+            }
+        }
+
+        private static Matrix3d FromAxes(Point3d o, Vector3d x, Vector3d y, Vector3d z)
+        {
+            return new Matrix3d(new double[] { x.X, y.X, z.X, o.X, x.Y, y.Y, z.Y, o.Y, x.Z, y.Z, z.Z, o.Z, 0, 0, 0, 1 });
+        }
+
+        /// <summary>Maps the first coordinate system (origin and axes) onto the second.</summary>
+        public static Matrix3d AlignCoordinateSystem(Point3d fromOrigin, Vector3d fromXAxis, Vector3d fromYAxis, Vector3d fromZAxis,
+                                                     Point3d toOrigin, Vector3d toXAxis, Vector3d toYAxis, Vector3d toZAxis)
+        {
+            return FromAxes(toOrigin, toXAxis, toYAxis, toZAxis) * FromAxes(fromOrigin, fromXAxis, fromYAxis, fromZAxis).Inverse();
+        }
+
+        /// <summary>
+        /// From the coordinates of the plane through the origin with this normal to world
+        /// coordinates; the plane's X axis by the arbitrary axis rule of the DXF format.
+        /// </summary>
+        public static Matrix3d PlaneToWorld(Vector3d normal)
+        {
+            Vector3d z = normal.GetNormal();
+            Vector3d x = (Math.Abs(z.X) < 1.0 / 64 && Math.Abs(z.Y) < 1.0 / 64 ? Vector3d.YAxis.CrossProduct(z) : Vector3d.ZAxis.CrossProduct(z)).GetNormal();
+            return FromAxes(Point3d.Origin, x, z.CrossProduct(x), z);
+        }
+
+        public static bool operator ==(Matrix3d a, Matrix3d b) { return a.V.SequenceEqual(b.V); }
+        public static bool operator !=(Matrix3d a, Matrix3d b) { return !(a == b); }
+        public override bool Equals(object obj) { return obj is Matrix3d && (Matrix3d)obj == this; }
+        public override int GetHashCode() { return V.Aggregate(0, (h, d) => h * 31 + d.GetHashCode()); }
+
         public static Matrix3d operator *(Matrix3d a, Matrix3d b)
         {
             double[] x = a.V, y = b.V, r = new double[16];
@@ -159,6 +241,15 @@ namespace Autodesk.AutoCAD.Geometry
             }
             return new Matrix3d(r);
         }
+    }
+
+    public struct CoordinateSystem3d
+    {
+        public CoordinateSystem3d(Point3d origin, Vector3d xAxis, Vector3d yAxis, Vector3d zAxis) { Origin = origin; Xaxis = xAxis; Yaxis = yAxis; Zaxis = zAxis; }
+        public Point3d Origin { get; }
+        public Vector3d Xaxis { get; }
+        public Vector3d Yaxis { get; }
+        public Vector3d Zaxis { get; }
     }
 
     public class Point3dCollection : IEnumerable

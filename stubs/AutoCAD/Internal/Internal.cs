@@ -12,6 +12,9 @@ namespace Autodesk.AutoCAD.Internal
 {
     public static class Utils
     {
+        /// <summary>The drawing window takes the keyboard; here the command line always has it.</summary>
+        public static void SetFocusToDwgView() { }
+
         /// <summary>
         /// Matches a string against a wildcard pattern: ',' separates alternatives, a leading '~'
         /// negates, '*' any run, '?' one character, '#' a digit, '@' a letter, '.' a character that is

@@ -7,7 +7,7 @@ namespace Autodesk.AutoCAD.Interop
     using System.Collections.Generic;
     using System.IO;
 
-    public class AcadApplication
+    public partial class AcadApplication
     {
         private readonly AcadDocuments m_documents;
         private readonly List<string> m_loadedArx = new List<string>();
