@@ -8,6 +8,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Interop.Common;
 using melrorio.Acad;
+using melrorio.Acad.CleanupComponents;
 using melrorio.DataTransformation;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -186,26 +187,84 @@ namespace melrorio_acad.Tests
         }
 
         [Fact]
-        public void Debug_listener_shows_trace_output_on_the_command_line_until_removed()
+        public void Start_then_debug_commands_show_trace_output_on_the_command_line_until_disabled()
         {
             Open("{}");
+            var app = new xx_AcadApplication();
             var output = new StringWriter();
             TextWriter console = Console.Out;
             Console.SetOut(output);
             try
             {
-                // What ITC_ENABLE_DEBUG_TO_COMMANDLINE / ITC_DISABLE_DEBUG_TO_COMMANDLINE do.
-                var listener = new xx_AcadDebugListener();
-                System.Diagnostics.Trace.Listeners.Add(listener);
+                app.Initialize();
+                app.iTcEnableDebugLog();
                 melrorio.xx_Debug.Message("shown {0}", 1);
-                System.Diagnostics.Trace.Listeners.Remove(listener);
+                app.iTcDisableDebugLog();
                 melrorio.xx_Debug.Message("hidden");
+                app.iTcDisableDebugLog();
             }
             finally
             {
                 Console.SetOut(console);
             }
-            Assert.Equal("shown 1\n", output.ToString());
+            Assert.Equal("xx_AcadDebugListener registered successful\nshown 1\nxx_AcadDebugListener unregistered successful\n", output.ToString());
+        }
+
+        // The wizard keeps its settings file under the user's local application data.
+        private xx_CleanupWizard NewWizard()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", m_dir);
+            return new xx_CleanupWizard("user", 0);
+        }
+
+        [Fact]
+        public void Cleanup_wizard_opens_modeless_with_its_default_settings_file()
+        {
+            Open(@"{ ""entities"": [ {""class"":""Line"",""start"":[0,0,0],""end"":[5,0,0]} ] }");
+            // ITC_SHOWCLEANUPTOOL opens it only after the licence check, which refuses here.
+            xx_CleanupWizard wizard = NewWizard();
+            Autodesk.AutoCAD.ApplicationServices.Application.ShowModelessDialog(wizard);
+            try
+            {
+                Assert.True(wizard.Visible);
+                Assert.Same(wizard, xx_CleanupWizard.ActiveInstance);
+                Assert.StartsWith(m_dir, wizard.IniFilename);
+                Assert.Contains("[Cleanup/Presets]", File.ReadAllText(wizard.IniFilename));
+            }
+            finally
+            {
+                wizard.Close();
+            }
+        }
+
+        [Fact]
+        public void Previewed_corrections_show_the_fix_then_roll_back_to_the_drawing_as_it_was()
+        {
+            Database db = Open(@"{ ""entities"": [ {""id"":101,""class"":""Polyline"",""points"":[[0,0],[0,0],[5,0]]} ] }");
+            ObjectId pline = xx_EntityBase.AllEntities<IAcadEntity>()[0];
+            xx_CleanupWizard wizard = NewWizard();
+
+            var vertices = new xx_RemoveDoubleVerticesFunction(xx_RemoveDoubleVerticesFunction.KEY, "*", "*", "*", "*");
+            vertices.Run(wizard, true);
+            xx_CleanupCorrection fix = vertices.Corrections.Single();
+            ObjectId copy = fix.TemporaryObjectIds[0];
+            fix.ShowFixed();
+            Assert.False(Get<Entity>(pline).Visible);
+            Assert.Equal(2, Get<Polyline>(copy).NumberOfVertices);
+            fix.ShowOriginal();
+            vertices.RollBack();
+            Assert.True(copy.IsErased);
+            Assert.True(Get<Entity>(pline).Visible);
+
+            // Explode lists the entity both as original and as changed: roll-back keeps it.
+            var explode = new xx_ExplodeFunction(xx_ExplodeFunction.KEY, "*", "*", "*", "*");
+            explode.Run(wizard, true);
+            explode.Corrections.Single().ShowFixed();
+            explode.Corrections.Single().ShowOriginal();
+            explode.RollBack();
+            Assert.False(pline.IsErased);
+            Assert.True(Get<Entity>(pline).Visible);
+            Assert.Equal(3, Get<Polyline>(pline).NumberOfVertices);
         }
 
         [Fact]
