@@ -26,7 +26,7 @@ namespace Autodesk.Revit.DB
         public string TypeId { get; }
     }
     public enum ParameterType { Invalid, Text, Integer, Number, Length, Area, Volume, Angle, YesNo, Material, FamilyType, Image, URL, MultilineText }
-    public enum BuiltInParameterGroup { INVALID = -1, PG_IDENTITY_DATA, PG_DATA, PG_TEXT, PG_GEOMETRY, PG_CONSTRAINTS, PG_GRAPHICS, PG_MATERIALS, PG_GENERAL }
+    public enum BuiltInParameterGroup { INVALID = -1, PG_IDENTITY_DATA, PG_DATA, PG_TEXT, PG_GEOMETRY, PG_CONSTRAINTS, PG_GRAPHICS, PG_MATERIALS, PG_GENERAL, PG_ENERGY_ANALYSIS, PG_ANALYTICAL_MODEL }
 
     public class Parameter
     {
@@ -115,6 +115,16 @@ namespace Autodesk.Revit.DB
         public object Current => _e.Current;
         public bool MoveNext() => _e.MoveNext();
         public void Reset() => _e.Reset();
+    }
+
+    public class CategorySet : System.Collections.IEnumerable
+    {
+        readonly List<Category> _items = new List<Category>();
+        public int Size => _items.Count;
+        public bool IsEmpty => _items.Count == 0;
+        public bool Insert(Category c) { if (_items.Contains(c)) return false; _items.Add(c); return true; }
+        public bool Contains(Category c) => _items.Contains(c);
+        public System.Collections.IEnumerator GetEnumerator() => _items.GetEnumerator();
     }
 
     public class ElementSet : IEnumerable
