@@ -2,8 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Reflection;
 
-namespace melrorio
+namespace melrorio.Acad
 {
+    // In melrorio.Acad, the namespace that 001's SectionView.cs (its only user) imports.
+
     /// <summary>
     /// Texts for the property grid, taken from the public static property named key of the
     /// resource type (e.g. NordeRo.Resource.Translate.Misc), so they follow the UI language.
