@@ -11,7 +11,7 @@ namespace melrorio
         protected internal xx_DataRow(DataRowBuilder builder) : base(builder) { }
 
         /// <summary>
-        /// Replaces each keyword %ColumnName% (column name in any case) in the text with this
+        /// Replaces each keyword &lt;ColumnName&gt; (column name in any case, as the Word keywords are written) in the text with this
         /// row's value of that column, as it is displayed. Text that names no column stays.
         /// </summary>
         public string ReplaceKeywords(string text)
@@ -22,7 +22,7 @@ namespace melrorio
             }
             foreach (DataColumn column in Table.Columns)
             {
-                string keyword = "%" + column.ColumnName + "%";
+                string keyword = "<" + column.ColumnName + ">";
                 int index = text.IndexOf(keyword, StringComparison.OrdinalIgnoreCase);
                 while (index >= 0)
                 {

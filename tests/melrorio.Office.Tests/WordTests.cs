@@ -93,7 +93,7 @@ namespace melrorio.Office.Tests
 
             var doc = new xx_WordDocument();
             doc.Open(file);
-            doc.AppendTable("Items", dt, "Nr > 1", new[] { "%Nr%", "%name% (%NR%)" });
+            doc.AppendTable("Items", dt, "Nr > 1", new[] { "<Nr>", "<name> (<NR>)" });
             doc.SaveAs(output);
             doc.Close();
 

@@ -23,10 +23,10 @@ namespace melrorio.Tests
             List<string> cells = new List<string>();
             foreach (DataRow r in dt.Select("Width > 85"))
             {
-                cells.Add(((xx_DataRow)r).ReplaceKeywords("%name% (%Width% mm, %Other%)"));
+                cells.Add(((xx_DataRow)r).ReplaceKeywords("<name> (<Width> mm, <Other>)"));
             }
 
-            Assert.Equal(new[] { "D1 (90 mm, %Other%)" }, cells);
+            Assert.Equal(new[] { "D1 (90 mm, <Other>)" }, cells);
         }
 
         [Fact]
