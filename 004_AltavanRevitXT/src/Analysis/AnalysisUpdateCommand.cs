@@ -8,14 +8,14 @@ namespace Altavan.RevitXT.Analysis
     public static class AnalysisUpdateCommand
     {
         /// <summary>
-        /// Refreshes the analysis values (insertion points, lengths, thicknesses) of every element that
-        /// already carries them, in one transaction.
+        /// Refreshes the analysis values (insertion points, lengths, thicknesses) of every element with a
+        /// category that already carries them, in one transaction.
         /// </summary>
         public static void UpdateAnalysis(Document doc)
         {
             var uiapp = new UIApplication(doc.Application);
             uiapp.Activate(doc);
-            List<Element> elements = new FilteredElementCollector(doc).WhereElementIsNotElementType().ToList();
+            List<Element> elements = new FilteredElementCollector(doc).WhereElementIsNotElementType().Where(e => e.Category != null).ToList();
             using (var t = new Transaction(doc, Msg.GetTranssactionName("Update analysis")))
             {
                 t.Start();

@@ -47,6 +47,7 @@ namespace Autodesk.Revit.DB
                 BuiltInCategory bic;
                 var cat = (string)je["category"];
                 if (cat != null && Enum.TryParse(cat, out bic)) e.Category = Category.Get(bic);
+                else if (e is View) e.Category = Category.Get(e is ViewSheet ? BuiltInCategory.OST_Sheets : BuiltInCategory.OST_Views);
                 e.TypeId = Id(je["typeId"]);
                 e.LevelId = Id(je["levelId"]);
                 e.OwnerViewId = Id(je["ownerViewId"]);
