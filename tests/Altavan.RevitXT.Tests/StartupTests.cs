@@ -75,7 +75,7 @@ public class StartupTests : IClassFixture<StartedApp>
           { ""id"": 30, ""class"": ""WallType"", ""name"": ""Basic 250"", ""category"": ""OST_Walls"", ""layers"": [ { ""width"": 0.1 }, { ""width"": 0.15 } ] },
           { ""id"": 20, ""class"": ""Wall"", ""category"": ""OST_Walls"", ""typeId"": 30, ""parameters"": { ""Total Thickness"": 0.5 } },
           { ""id"": 21, ""class"": ""Wall"", ""category"": ""OST_Walls"", ""typeId"": 30 } ] }");
-        var doc = _s.App.OpenDocumentFile(System.IO.Path.Combine(dir, "m.json"));
+        var doc = _s.Ui.OpenAndActivateDocument(System.IO.Path.Combine(dir, "m.json")).Document;
         StartedApp.Set("UpdateValuesOnSave", true);
         try { doc.SaveAs(System.IO.Path.Combine(dir, "saved.json")); }
         finally { StartedApp.Set("UpdateValuesOnSave", false); }

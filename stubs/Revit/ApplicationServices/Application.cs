@@ -14,6 +14,7 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>Stand-in's own: a new application session (the host runner and tests make one).</summary>
         public Application() { }
 
+        internal object ActiveUIDocument;
         public string VersionNumber { get; set; } = "2021";
         public string VersionName => "Revit " + VersionNumber;
         public string VersionBuild => VersionNumber + "0000_0000";

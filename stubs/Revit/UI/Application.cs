@@ -24,11 +24,11 @@ namespace Autodesk.Revit.UI
 
     public class UIApplication
     {
-        readonly List<UIDocument> _uidocs = new List<UIDocument>();
         /// <summary>Stand-in's own: the UI session over an application (host runner and tests).</summary>
         public UIApplication(ApplicationServices.Application app) { Application = app; }
         public ApplicationServices.Application Application { get; }
-        public UIDocument ActiveUIDocument { get; private set; }
+        /// <summary>The active document is the session's: every UIApplication over one Application sees the same.</summary>
+        public UIDocument ActiveUIDocument { get { return Application.ActiveUIDocument as UIDocument; } private set { Application.ActiveUIDocument = value; } }
         public IntPtr MainWindowHandle => IntPtr.Zero;
         public event EventHandler<IdlingEventArgs> Idling;
         public event EventHandler<Events.DialogBoxShowingEventArgs> DialogBoxShowing;
@@ -38,11 +38,8 @@ namespace Autodesk.Revit.UI
         {
             var doc = Application.OpenDocumentFile(path);
             ActiveUIDocument = new UIDocument(doc);
-            _uidocs.Add(ActiveUIDocument);
             return ActiveUIDocument;
         }
-        /// <summary>Stand-in's own: makes a document the active one.</summary>
-        public UIDocument Activate(Document doc) { ActiveUIDocument = _uidocs.FirstOrDefault(u => u.Document == doc) ?? new UIDocument(doc); if (!_uidocs.Contains(ActiveUIDocument)) _uidocs.Add(ActiveUIDocument); return ActiveUIDocument; }
         /// <summary>Stand-in's own: the host calls this when it has nothing to do.</summary>
         public void RaiseIdling() => Idling?.Invoke(this, new IdlingEventArgs());
         /// <summary>Stand-in's own: the host shows a dialog; handlers may answer it. Returns the answer, or 0 when it is left to the user.</summary>
