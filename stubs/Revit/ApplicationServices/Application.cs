@@ -6,7 +6,6 @@ using Autodesk.Revit.DB.Events;
 
 namespace Autodesk.Revit.ApplicationServices
 {
-    public enum LanguageType { Unknown = -1, English_USA = 0, German, Spanish, French, Italian, Dutch, Chinese_Simplified, Chinese_Traditional, Japanese, Korean, Russian, Czech, Polish, Hungarian, Brazilian_Portuguese, English_GB }
 
     public class Application
     {
@@ -18,8 +17,6 @@ namespace Autodesk.Revit.ApplicationServices
         public string VersionNumber { get; set; } = "2021";
         public string VersionName => "Revit " + VersionNumber;
         public string VersionBuild => VersionNumber + "0000_0000";
-        public string SubVersionNumber => VersionNumber + ".0";
-        public LanguageType Language { get; set; } = LanguageType.English_USA;
         public string Username { get; set; } = Environment.UserName;
         public string SharedParametersFilename { get; set; } = "";
         readonly Dictionary<string, DefinitionFile> _sharedFiles = new Dictionary<string, DefinitionFile>();
@@ -39,8 +36,6 @@ namespace Autodesk.Revit.ApplicationServices
         public event EventHandler<DocumentClosedEventArgs> DocumentClosed;
         public event EventHandler<DocumentClosingEventArgs> DocumentClosing;
         public event EventHandler<DocumentSavingEventArgs> DocumentSaving;
-        public event EventHandler<DocumentSavedEventArgs> DocumentSaved;
-        public event EventHandler<DocumentSavingAsEventArgs> DocumentSavingAs;
         public event EventHandler<DocumentPrintingEventArgs> DocumentPrinting;
         public event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral;
 
@@ -49,14 +44,6 @@ namespace Autodesk.Revit.ApplicationServices
             var doc = ModelFile.Load(this, path);
             _docs.Add(doc);
             DocumentOpened?.Invoke(this, new DocumentOpenedEventArgs(doc));
-            return doc;
-        }
-        public Document NewProjectDocument(string template)
-        {
-            var doc = new Document(this) { Title = "Project" + (_docs.Count + 1) };
-            doc._loaded = true;
-            _docs.Add(doc);
-            DocumentCreated?.Invoke(this, new DocumentCreatedEventArgs(doc));
             return doc;
         }
         internal void CloseDocument(Document doc)
@@ -83,14 +70,12 @@ namespace Autodesk.Revit.ApplicationServices
         public string VersionNumber => _app.VersionNumber;
         public string VersionName => _app.VersionName;
         public string VersionBuild => _app.VersionBuild;
-        public LanguageType Language => _app.Language;
         public event EventHandler<DocumentChangedEventArgs> DocumentChanged { add { _app.DocumentChanged += value; } remove { _app.DocumentChanged -= value; } }
         public event EventHandler<DocumentOpenedEventArgs> DocumentOpened { add { _app.DocumentOpened += value; } remove { _app.DocumentOpened -= value; } }
         public event EventHandler<DocumentCreatedEventArgs> DocumentCreated { add { _app.DocumentCreated += value; } remove { _app.DocumentCreated -= value; } }
         public event EventHandler<DocumentClosedEventArgs> DocumentClosed { add { _app.DocumentClosed += value; } remove { _app.DocumentClosed -= value; } }
         public event EventHandler<DocumentClosingEventArgs> DocumentClosing { add { _app.DocumentClosing += value; } remove { _app.DocumentClosing -= value; } }
         public event EventHandler<DocumentSavingEventArgs> DocumentSaving { add { _app.DocumentSaving += value; } remove { _app.DocumentSaving -= value; } }
-        public event EventHandler<DocumentSavedEventArgs> DocumentSaved { add { _app.DocumentSaved += value; } remove { _app.DocumentSaved -= value; } }
         public event EventHandler<DocumentPrintingEventArgs> DocumentPrinting { add { _app.DocumentPrinting += value; } remove { _app.DocumentPrinting -= value; } }
         public event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral { add { _app.DocumentSynchronizingWithCentral += value; } remove { _app.DocumentSynchronizingWithCentral -= value; } }
     }

@@ -3,8 +3,6 @@ namespace Autodesk.Revit.DB.Architecture
 {
     public class Room : SpatialElement
     {
-        public double UnboundedHeight => LookupParameter("Unbounded Height")?.AsDouble() ?? 0;
-        public bool IsPointInRoom(XYZ p) => Contains(p);
     }
     public class RoomTag : IndependentTag { }
 }
@@ -13,6 +11,5 @@ namespace Autodesk.Revit.DB.Mechanical
 {
     public class Space : SpatialElement
     {
-        public bool IsPointInSpace(XYZ p) => Contains(p);
     }
 }

@@ -20,14 +20,11 @@ namespace Autodesk.Revit.DB
         public string PathName { get; internal set; } = "";
         public string Title { get; set; } = "Project1";
         public bool IsFamilyDocument { get; set; }
-        public bool IsWorkshared => false;
         public bool IsModified { get; internal set; }
         public bool IsReadOnly => false;
-        public bool IsModifiable => OpenTransaction != null;
         public bool IsLinked => false;
         public Settings Settings { get; } = new Settings();
         public BindingMap ParameterBindings { get; }
-        public PhaseArray Phases { get { var a = new PhaseArray(); foreach (var p in _elements.Values.OfType<Phase>()) a.Append(p); return a; } }
         public View ActiveView { get; set; }
         public ProjectLocation ActiveProjectLocation => _elements.Values.OfType<ProjectLocation>().FirstOrDefault() ?? (_location ?? (_location = new ProjectLocation { Document = this, Name = "Internal" }));
         ProjectLocation _location;
@@ -126,7 +123,6 @@ namespace Autodesk.Revit.DB
         public Transaction(Document doc) : this(doc, "") { }
         public Transaction(Document doc, string name) { _doc = doc; Name = name; }
         public string Name { get; private set; }
-        public void SetName(string name) { Name = name; }
         public string GetName() => Name;
         public TransactionStatus Start() => Start(Name);
         public TransactionStatus Start(string name)
@@ -148,27 +144,7 @@ namespace Autodesk.Revit.DB
             _doc.EndTransaction(Name, false);
             return _status = TransactionStatus.RolledBack;
         }
-        public TransactionStatus GetStatus() => _status;
-        public bool HasStarted() => _status == TransactionStatus.Started;
-        public bool HasEnded() => _status == TransactionStatus.Committed || _status == TransactionStatus.RolledBack;
         public bool IsValidObject => true;
         public void Dispose() { if (_status == TransactionStatus.Started) RollBack(); }
-    }
-    public class SubTransaction : IDisposable
-    {
-        public SubTransaction(Document doc) { }
-        public TransactionStatus Start() => TransactionStatus.Started;
-        public TransactionStatus Commit() => TransactionStatus.Committed;
-        public TransactionStatus RollBack() => TransactionStatus.RolledBack;
-        public void Dispose() { }
-    }
-    public class TransactionGroup : IDisposable
-    {
-        public TransactionGroup(Document doc, string name = "") { }
-        public TransactionStatus Start() => TransactionStatus.Started;
-        public TransactionStatus Assimilate() => TransactionStatus.Committed;
-        public TransactionStatus Commit() => TransactionStatus.Committed;
-        public TransactionStatus RollBack() => TransactionStatus.RolledBack;
-        public void Dispose() { }
     }
 }

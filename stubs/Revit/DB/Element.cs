@@ -25,15 +25,12 @@ namespace Autodesk.Revit.DB
         public bool IsValidObject => Document != null;
         public bool Pinned { get; set; }
         public WorksetId WorksetId => new WorksetId(LookupParameter("Workset")?.AsInteger() ?? 0);
-        public bool ViewSpecific => OwnerViewId != ElementId.InvalidElementId;
 
         public ElementId GetTypeId() => TypeId;
         public ElementId ChangeTypeId(ElementId typeId) { TypeId = typeId; Touch(); return Id; }
         public BoundingBoxXYZ get_BoundingBox(View view) => Box;
         public bool IsHidden(View view) => view.IsElementHidden(Id);
         public ParameterSet Parameters { get { var s = new ParameterSet(); foreach (var p in _params) s.Insert(p); return s; } }
-        public IList<Parameter> GetOrderedParameters() => _params.ToList();
-        public IList<Parameter> GetParameters(string name) => _params.Where(p => p.Definition.Name == name).ToList();
         public Parameter LookupParameter(string name) => _params.FirstOrDefault(p => p.Definition.Name == name);
         public Parameter get_Parameter(BuiltInParameter bip) => _params.FirstOrDefault(p => p.Id.IntegerValue == (int)bip);
         public Parameter get_Parameter(Guid guid) => _params.FirstOrDefault(p => p.GUID == guid);
@@ -59,7 +56,6 @@ namespace Autodesk.Revit.DB
     public class ElementType : Element
     {
         public string FamilyName => LookupParameter("Family Name")?.AsString() ?? "";
-        public bool CanBeDeleted => true;
     }
     public class FamilySymbol : ElementType
     {
@@ -69,10 +65,8 @@ namespace Autodesk.Revit.DB
     }
     public class Family : Element
     {
-        public ISet<ElementId> GetFamilySymbolIds() => new HashSet<ElementId>(Document.Elements.OfType<FamilySymbol>().Where(s => s.Family == this).Select(s => s.Id));
         public Category FamilyCategory { get { return Category; } set { Category = value; } }
         public bool IsEditable => true;
-        public bool IsInPlace => false;
     }
     public partial class FamilyInstance : Element
     {
@@ -114,8 +108,6 @@ namespace Autodesk.Revit.DB
     public class Material : Element
     {
         public Color Color { get; set; } = new Color(128, 128, 128);
-        public string MaterialClass { get; set; } = "";
-        public string MaterialCategory { get; set; } = "";
         public int Transparency { get; set; }
     }
     public class Dimension : Element { }
@@ -126,7 +118,6 @@ namespace Autodesk.Revit.DB
     public class TextNote : TextElement { }
     public class IndependentTag : Element
     {
-        public string TagText => LookupParameter("Text")?.AsString() ?? "";
     }
     public class SpatialElement : Element
     {
@@ -141,15 +132,6 @@ namespace Autodesk.Revit.DB
         public IList<ElementId> GetMemberIds() => Document.Elements.Where(e => e.GroupId == Id).Select(e => e.Id).ToList();
     }
     public class Phase : Element { }
-    public class PhaseArray : System.Collections.IEnumerable
-    {
-        readonly List<Phase> _items = new List<Phase>();
-        public int Size => _items.Count;
-        public bool IsEmpty => _items.Count == 0;
-        public Phase get_Item(int i) => _items[i];
-        public void Append(Phase p) => _items.Add(p);
-        public System.Collections.IEnumerator GetEnumerator() => _items.GetEnumerator();
-    }
     /// <summary>The project base point (IsShared false) or the survey point (IsShared true), at its location point.</summary>
     public class BasePoint : Element
     {
@@ -160,7 +142,6 @@ namespace Autodesk.Revit.DB
     public class Viewport : Element
     {
         public ElementId ViewId => LookupParameter("View")?.AsElementId() ?? ElementId.InvalidElementId;
-        public ElementId SheetId => OwnerViewId;
     }
     public class Options
     {
@@ -195,7 +176,6 @@ namespace Autodesk.Revit.DB
         protected XYZ _a, _b;
         public XYZ GetEndPoint(int i) => i == 0 ? _a : _b;
         public double Length => _a.DistanceTo(_b);
-        public bool IsBound => true;
         public IList<XYZ> Tessellate() => new List<XYZ> { _a, _b };
         public double ApproximateLength => Length;
         public XYZ Evaluate(double p, bool normalized) => _a + (_b - _a) * (normalized ? p : p / Math.Max(Length, 1e-12));

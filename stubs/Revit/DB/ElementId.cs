@@ -38,16 +38,9 @@ namespace Autodesk.Revit.DB
         public ElementId Id { get; }
         public string Name { get; set; }
         public CategoryType CategoryType { get; }
-        public bool AllowsBoundParameters => CategoryType == CategoryType.Model;
-        public bool IsCuttable => CategoryType == CategoryType.Model;
-        public bool CanAddSubcategory => true;
         public Category Parent => null;
         public CategoryNameMap SubCategories { get; } = new CategoryNameMap();
         public Material Material { get; set; }
-        public Color LineColor { get; set; } = new Color(0, 0, 0);
-        public bool get_AllowsVisibilityControl(View view) => true;
-        public bool get_Visible(View view) => !view.GetCategoryHidden(Id);
-        public void set_Visible(View view, bool visible) => view.SetCategoryHidden(Id, !visible);
         public static Category GetCategory(Document doc, BuiltInCategory bic) => Get(bic);
         public static Category GetCategory(Document doc, ElementId id) => Enum.IsDefined(typeof(BuiltInCategory), id.IntegerValue) ? Get((BuiltInCategory)id.IntegerValue) : null;
         internal static Category Get(BuiltInCategory bic)
@@ -115,9 +108,7 @@ namespace Autodesk.Revit.DB
         public static XYZ operator *(double d, XYZ a) => a * d;
         public static XYZ operator /(XYZ a, double d) => new XYZ(a.X / d, a.Y / d, a.Z / d);
         public XYZ Add(XYZ o) => this + o;
-        public XYZ Subtract(XYZ o) => this - o;
         public XYZ Multiply(double d) => this * d;
-        public XYZ Divide(double d) => this / d;
         public XYZ Negate() => -this;
         public double DotProduct(XYZ o) => X * o.X + Y * o.Y + Z * o.Z;
         public XYZ CrossProduct(XYZ o) => new XYZ(Y * o.Z - Z * o.Y, Z * o.X - X * o.Z, X * o.Y - Y * o.X);
@@ -126,7 +117,6 @@ namespace Autodesk.Revit.DB
         public double DistanceTo(XYZ o) => (this - o).GetLength();
         public bool IsAlmostEqualTo(XYZ o) => DistanceTo(o) < 1e-9;
         public bool IsAlmostEqualTo(XYZ o, double tol) => DistanceTo(o) < tol;
-        public bool IsZeroLength() => GetLength() < 1e-9;
         public double AngleTo(XYZ o) { var d = GetLength() * o.GetLength(); return d == 0 ? 0 : Math.Acos(Math.Max(-1, Math.Min(1, DotProduct(o) / d))); }
         public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0}, {1}, {2})", X, Y, Z);
     }
@@ -146,7 +136,6 @@ namespace Autodesk.Revit.DB
         public XYZ BasisX { get; set; } = XYZ.BasisX;
         public XYZ BasisY { get; set; } = XYZ.BasisY;
         public XYZ BasisZ { get; set; } = XYZ.BasisZ;
-        public XYZ OfPoint(XYZ p) => Origin + BasisX * p.X + BasisY * p.Y + BasisZ * p.Z;
         public XYZ OfVector(XYZ v) => BasisX * v.X + BasisY * v.Y + BasisZ * v.Z;
     }
 }

@@ -23,7 +23,6 @@ namespace Autodesk.Revit.DB.Events
         public Document Document { get; }
     }
     public enum RevitAPIEventStatus { Failed = -1, Succeeded = 0, Cancelled = 1 }
-    public enum UndoOperation { TransactionCommitted, TransactionUndone, TransactionRedone, TransactionGroupRolledBack, OperationUndone }
 
     public class DocumentChangedEventArgs : RevitAPIEventArgs
     {
@@ -37,11 +36,9 @@ namespace Autodesk.Revit.DB.Events
         public ICollection<ElementId> GetDeletedElementIds() => _deleted;
         public ICollection<ElementId> GetModifiedElementIds() => _modified;
         public IList<string> GetTransactionNames() => new List<string> { _name };
-        public UndoOperation Operation => UndoOperation.TransactionCommitted;
     }
     public class DocumentOpenedEventArgs : RevitAPIPostDocEventArgs { internal DocumentOpenedEventArgs(Document d) : base(d) { } }
     public class DocumentCreatedEventArgs : RevitAPIPostDocEventArgs { internal DocumentCreatedEventArgs(Document d) : base(d) { } }
-    public class DocumentSavedEventArgs : RevitAPIPostDocEventArgs { internal DocumentSavedEventArgs(Document d) : base(d) { } }
     public class DocumentClosedEventArgs : RevitAPIEventArgs
     {
         internal DocumentClosedEventArgs(int docId) { DocumentId = docId; }
@@ -49,7 +46,6 @@ namespace Autodesk.Revit.DB.Events
     }
     public class DocumentClosingEventArgs : RevitAPIPreDocEventArgs { internal DocumentClosingEventArgs(Document d) : base(d) { } }
     public class DocumentSavingEventArgs : RevitAPIPreDocEventArgs { internal DocumentSavingEventArgs(Document d) : base(d) { } }
-    public class DocumentSavingAsEventArgs : RevitAPIPreDocEventArgs { internal DocumentSavingAsEventArgs(Document d) : base(d) { } }
     public class DocumentPrintingEventArgs : RevitAPIPreDocEventArgs { internal DocumentPrintingEventArgs(Document d) : base(d) { } }
     public class DocumentSynchronizingWithCentralEventArgs : RevitAPIPreDocEventArgs
     {

@@ -21,13 +21,6 @@ namespace Autodesk.Revit.DB
         public ElementCategoryFilter(ElementId c, bool inverted) { _cat = c.IntegerValue; Inverted = inverted; }
         internal override bool Test(Element e) => e.Category != null && e.Category.Id.IntegerValue == _cat;
     }
-    public class ElementMulticategoryFilter : ElementFilter
-    {
-        readonly HashSet<int> _cats;
-        public ElementMulticategoryFilter(ICollection<BuiltInCategory> c) { _cats = new HashSet<int>(c.Select(x => (int)x)); }
-        public ElementMulticategoryFilter(ICollection<ElementId> c) { _cats = new HashSet<int>(c.Select(x => x.IntegerValue)); }
-        internal override bool Test(Element e) => e.Category != null && _cats.Contains(e.Category.Id.IntegerValue);
-    }
     public class ElementClassFilter : ElementFilter
     {
         readonly Type _t;
@@ -35,37 +28,12 @@ namespace Autodesk.Revit.DB
         public ElementClassFilter(Type t, bool inverted) { _t = t; Inverted = inverted; }
         internal override bool Test(Element e) => _t.IsInstanceOfType(e);
     }
-    public class ElementIsElementTypeFilter : ElementFilter
-    {
-        public ElementIsElementTypeFilter() : this(false) { }
-        public ElementIsElementTypeFilter(bool inverted) { Inverted = inverted; }
-        internal override bool Test(Element e) => e is ElementType;
-    }
     public class LogicalOrFilter : ElementFilter
     {
         readonly IList<ElementFilter> _f;
         public LogicalOrFilter(ElementFilter a, ElementFilter b) { _f = new[] { a, b }; }
         public LogicalOrFilter(IList<ElementFilter> f) { _f = f; }
         internal override bool Test(Element e) => _f.Any(f => f.PassesFilter(e));
-    }
-    public class LogicalAndFilter : ElementFilter
-    {
-        readonly IList<ElementFilter> _f;
-        public LogicalAndFilter(ElementFilter a, ElementFilter b) { _f = new[] { a, b }; }
-        public LogicalAndFilter(IList<ElementFilter> f) { _f = f; }
-        internal override bool Test(Element e) => _f.All(f => f.PassesFilter(e));
-    }
-    public class ElementOwnerViewFilter : ElementFilter
-    {
-        readonly ElementId _v;
-        public ElementOwnerViewFilter(ElementId viewId) { _v = viewId; }
-        internal override bool Test(Element e) => e.OwnerViewId == _v;
-    }
-    public class ElementLevelFilter : ElementFilter
-    {
-        readonly ElementId _l;
-        public ElementLevelFilter(ElementId levelId) { _l = levelId; }
-        internal override bool Test(Element e) => e.LevelId == _l;
     }
 
     public class FilteredElementCollector : IEnumerable<Element>
@@ -86,11 +54,8 @@ namespace Autodesk.Revit.DB
         FilteredElementCollector Where(Func<Element, bool> f) { _items = _items.Where(f).ToList(); return this; }
         public FilteredElementCollector OfClass(Type t) => Where(e => t.IsInstanceOfType(e));
         public FilteredElementCollector OfCategory(BuiltInCategory c) => Where(e => e.Category != null && e.Category.Id.IntegerValue == (int)c);
-        public FilteredElementCollector OfCategoryId(ElementId c) => Where(e => e.Category != null && e.Category.Id == c);
         public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
         public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
-        public FilteredElementCollector WhereElementIsViewIndependent() => Where(e => e.OwnerViewId == ElementId.InvalidElementId);
-        public FilteredElementCollector OwnedByView(ElementId v) => Where(e => e.OwnerViewId == v);
         public FilteredElementCollector WherePasses(ElementFilter f) => Where(f.PassesFilter);
         public FilteredElementCollector Excluding(ICollection<ElementId> ids) => Where(e => !ids.Contains(e.Id));
         public IList<Element> ToElements() => _items.ToList();
@@ -101,7 +66,6 @@ namespace Autodesk.Revit.DB
         public IEnumerator<Element> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(_items.ToList());
-        public FilteredElementIdIterator GetElementIdIterator() => new FilteredElementIdIterator(ToElementIds());
     }
     public class FilteredElementIterator : IEnumerator<Element>
     {

@@ -11,7 +11,6 @@ namespace Autodesk.Revit.DB
     public abstract class Definition
     {
         public string Name { get; internal set; }
-        public ForgeTypeId GetDataType() => new ForgeTypeId(ParameterType.ToString());
         public ParameterType ParameterType { get; internal set; } = ParameterType.Text;
         public BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
     }
@@ -47,7 +46,6 @@ namespace Autodesk.Revit.DB
         public bool IsShared => GUID != Guid.Empty;
         public bool IsReadOnly { get; internal set; }
         public bool HasValue => _value != null;
-        public bool UserModifiable => !IsReadOnly;
         public StorageType StorageType { get; private set; } = StorageType.String;
 
         internal object Raw => _value;

@@ -17,15 +17,11 @@ namespace Autodesk.Revit.DB
         public ViewType ViewType { get; set; } = ViewType.FloorPlan;
         public bool IsTemplate { get; set; }
         public int Scale { get; set; } = 100;
-        public bool CanBePrinted => !IsTemplate;
         public XYZ Origin { get; set; } = XYZ.Zero;
         public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
         public XYZ UpDirection { get; set; } = XYZ.BasisY;
         public XYZ RightDirection { get; set; } = XYZ.BasisX;
         public BoundingBoxXYZ CropBox { get; set; } = new BoundingBoxXYZ();
-        public bool CropBoxActive { get; set; }
-        public bool CropBoxVisible { get; set; }
-        public Level GenLevel => Document?.GetElement(LevelId) as Level;
 
         public bool GetCategoryHidden(ElementId categoryId) => HiddenCategories.Contains(categoryId.IntegerValue);
         public void SetCategoryHidden(ElementId categoryId, bool hide)
@@ -34,7 +30,6 @@ namespace Autodesk.Revit.DB
             if (hide) HiddenCategories.Add(categoryId.IntegerValue); else HiddenCategories.Remove(categoryId.IntegerValue);
             Touch();
         }
-        public bool CanCategoryBeHidden(ElementId categoryId) => true;
         public void HideElements(ICollection<ElementId> ids) { Document?.CheckModifiable(); foreach (var i in ids) HiddenElements.Add(i); Touch(); }
         public void UnhideElements(ICollection<ElementId> ids) { Document?.CheckModifiable(); foreach (var i in ids) HiddenElements.Remove(i); Touch(); }
         internal bool IsElementHidden(ElementId id)
@@ -44,28 +39,18 @@ namespace Autodesk.Revit.DB
             return e?.Category != null && GetCategoryHidden(e.Category.Id);
         }
         public void IsolateElementsTemporary(ICollection<ElementId> ids) { Isolated = new HashSet<ElementId>(ids); }
-        public void IsolateElementTemporary(ElementId id) { Isolated = new HashSet<ElementId> { id }; }
-        public void HideElementsTemporary(ICollection<ElementId> ids) { Isolated = new HashSet<ElementId>(Document.Elements.Select(e => e.Id).Except(ids)); }
         public void DisableTemporaryViewMode(TemporaryViewMode mode) { if (mode == TemporaryViewMode.TemporaryHideIsolate) Isolated = null; }
-        public bool IsInTemporaryViewMode(TemporaryViewMode mode) => mode == TemporaryViewMode.TemporaryHideIsolate && Isolated != null;
-        public bool IsTemporaryHideIsolateActive() => Isolated != null;
         /// <summary>Stand-in's own: the ids isolated in this view, or null.</summary>
         public ICollection<ElementId> GetIsolatedElementIds() => Isolated?.ToList();
         public void SetElementOverrides(ElementId id, OverrideGraphicSettings ogs) { Document?.CheckModifiable(); Overrides[id] = ogs; Touch(); }
         public OverrideGraphicSettings GetElementOverrides(ElementId id) { OverrideGraphicSettings o; return Overrides.TryGetValue(id, out o) ? o : new OverrideGraphicSettings(); }
-        public void SetCategoryOverrides(ElementId id, OverrideGraphicSettings ogs) { SetElementOverrides(id, ogs); }
-        public OverrideGraphicSettings GetCategoryOverrides(ElementId id) => GetElementOverrides(id);
     }
     public class View3D : View { public bool IsSectionBoxActive { get; set; } public bool IsPerspective => false; }
     public class ViewPlan : View { }
-    public class ViewSection : View { }
-    public class ViewDrafting : View { }
     public class ViewSheet : View
     {
         public string SheetNumber { get { return LookupParameter("Sheet Number")?.AsString() ?? ""; } set { AddParameter("Sheet Number", value); Touch(); } }
-        public ISet<ElementId> GetAllViewports() => new HashSet<ElementId>(Document.Elements.OfType<Viewport>().Where(v => v.OwnerViewId == Id).Select(v => v.Id));
     }
-    public class ViewFamilyType : ElementType { }
     public class ViewSchedule : View { }
 
     public class OverrideGraphicSettings
@@ -73,13 +58,11 @@ namespace Autodesk.Revit.DB
         public Color ProjectionLineColor { get; private set; } = Color.InvalidColorValue;
         public Color SurfaceForegroundPatternColor { get; private set; } = Color.InvalidColorValue;
         public Color CutLineColor { get; private set; } = Color.InvalidColorValue;
-        public ElementId SurfaceForegroundPatternId { get; private set; } = ElementId.InvalidElementId;
         public int Transparency { get; private set; }
         public bool Halftone { get; private set; }
         public OverrideGraphicSettings SetProjectionLineColor(Color c) { ProjectionLineColor = c; return this; }
         public OverrideGraphicSettings SetSurfaceForegroundPatternColor(Color c) { SurfaceForegroundPatternColor = c; return this; }
         public OverrideGraphicSettings SetCutLineColor(Color c) { CutLineColor = c; return this; }
-        public OverrideGraphicSettings SetSurfaceForegroundPatternId(ElementId id) { SurfaceForegroundPatternId = id; return this; }
         public OverrideGraphicSettings SetSurfaceTransparency(int t) { Transparency = t; return this; }
         public OverrideGraphicSettings SetHalftone(bool h) { Halftone = h; return this; }
     }

@@ -19,7 +19,6 @@ namespace Autodesk.Revit.UI
         public ExternalCommandData(UIApplication app) { Application = app; }
         public UIApplication Application { get; }
         public View View => Application.ActiveUIDocument?.Document.ActiveView;
-        public IDictionary<string, string> JournalData { get; set; } = new Dictionary<string, string>();
     }
 
     public class UIApplication
@@ -32,7 +31,6 @@ namespace Autodesk.Revit.UI
         public IntPtr MainWindowHandle => IntPtr.Zero;
         public event EventHandler<IdlingEventArgs> Idling;
         public event EventHandler<Events.DialogBoxShowingEventArgs> DialogBoxShowing;
-        public event EventHandler<Events.ViewActivatedEventArgs> ViewActivated;
 
         public UIDocument OpenAndActivateDocument(string path)
         {
@@ -44,16 +42,8 @@ namespace Autodesk.Revit.UI
         public void RaiseIdling() => Idling?.Invoke(this, new IdlingEventArgs());
         /// <summary>Stand-in's own: the host shows a dialog; handlers may answer it. Returns the answer, or 0 when it is left to the user.</summary>
         public int RaiseDialogBoxShowing(Events.DialogBoxShowingEventArgs e) { DialogBoxShowing?.Invoke(this, e); return e.OverriddenResult; }
-        internal void RaiseViewActivated(Events.ViewActivatedEventArgs e) => ViewActivated?.Invoke(this, e);
-        public void PostCommand(RevitCommandId id) { }
     }
 
-    public class RevitCommandId
-    {
-        RevitCommandId(string name) { Name = name; }
-        public string Name { get; }
-        public static RevitCommandId LookupCommandId(string name) => new RevitCommandId(name);
-    }
 
     public class UIDocument
     {
@@ -62,11 +52,10 @@ namespace Autodesk.Revit.UI
         public Document Document { get; }
         public Selection.Selection Selection { get; }
         public View ActiveView { get { return Document.ActiveView; } set { Document.ActiveView = value; } }
-        public View ActiveGraphicalView => Document.ActiveView;
-        public ICollection<ElementId> LastShown { get; private set; } = new List<ElementId>();
-        public void ShowElements(ICollection<ElementId> ids) { LastShown = ids.ToList(); }
-        public void ShowElements(ElementId id) { LastShown = new List<ElementId> { id }; }
-        public void ShowElements(Element e) { ShowElements(e.Id); }
+        // Zooming and redrawing change nothing in the model: the stand-in has no screen.
+        public void ShowElements(ICollection<ElementId> ids) { }
+        public void ShowElements(ElementId id) { }
+        public void ShowElements(Element e) { }
         public void RefreshActiveView() { }
         public IList<UIView> GetOpenUIViews() => Document.ActiveView == null ? new List<UIView>() : new List<UIView> { new UIView(Document.ActiveView) };
     }
@@ -77,7 +66,6 @@ namespace Autodesk.Revit.UI
         public ElementId ViewId { get; }
         public void ZoomAndCenterRectangle(XYZ a, XYZ b) { }
         public void ZoomToFit() { }
-        public IList<XYZ> GetZoomCorners() => new List<XYZ> { XYZ.Zero, new XYZ(1, 1, 0) };
     }
 
     public class UIControlledApplication
@@ -88,10 +76,8 @@ namespace Autodesk.Revit.UI
         public UIControlledApplication(UIApplication ui) { _ui = ui; ControlledApplication = new ApplicationServices.ControlledApplication(ui.Application); }
         public ApplicationServices.ControlledApplication ControlledApplication { get; }
         public IntPtr MainWindowHandle => IntPtr.Zero;
-        public string ActiveAddInId => "";
         public event EventHandler<IdlingEventArgs> Idling { add { _ui.Idling += value; } remove { _ui.Idling -= value; } }
         public event EventHandler<Events.DialogBoxShowingEventArgs> DialogBoxShowing { add { _ui.DialogBoxShowing += value; } remove { _ui.DialogBoxShowing -= value; } }
-        public event EventHandler<Events.ViewActivatedEventArgs> ViewActivated { add { _ui.ViewActivated += value; } remove { _ui.ViewActivated -= value; } }
 
         public void CreateRibbonTab(string tabName)
         {
@@ -130,7 +116,6 @@ namespace Autodesk.Revit.UI.Selection
         public IList<Reference> PickObjects(ObjectType t) => throw new Exceptions.OperationCanceledException("The user aborted the pick operation.");
         public IList<Reference> PickObjects(ObjectType t, string prompt) => PickObjects(t);
         public IList<Reference> PickObjects(ObjectType t, ISelectionFilter f, string prompt) => PickObjects(t);
-        public IList<Element> PickElementsByRectangle(ISelectionFilter f, string prompt) => throw new Exceptions.OperationCanceledException("The user aborted the pick operation.");
         public XYZ PickPoint(string prompt) => throw new Exceptions.OperationCanceledException("The user aborted the pick operation.");
     }
 }

@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI.Events
 {
-    public class IdlingEventArgs : DB.Events.RevitAPIEventArgs { public void SetRaiseWithoutDelay() { } }
+    public class IdlingEventArgs : DB.Events.RevitAPIEventArgs { }
     public class DialogBoxShowingEventArgs : DB.Events.RevitAPIEventArgs
     {
         /// <summary>Stand-in's own: the host makes one for a dialog it is about to show.</summary>
@@ -19,26 +19,12 @@ namespace Autodesk.Revit.UI.Events
         public TaskDialogShowingEventArgs(string dialogId, string message) : base(dialogId) { Message = message; }
         public string Message { get; }
     }
-    public class MessageBoxShowingEventArgs : DialogBoxShowingEventArgs
-    {
-        public MessageBoxShowingEventArgs(string dialogId, string message) : base(dialogId) { Message = message; }
-        public string Message { get; }
-        public int DialogType => 0;
-    }
-    public class ViewActivatedEventArgs : DB.Events.RevitAPIEventArgs
-    {
-        internal ViewActivatedEventArgs(View prev, View cur) { PreviousActiveView = prev; CurrentActiveView = cur; }
-        public View PreviousActiveView { get; }
-        public View CurrentActiveView { get; }
-    }
 }
 
 namespace Autodesk.Revit.UI
 {
     public enum TaskDialogResult { None = 0, Ok = 1, Cancel = 2, Retry = 4, Yes = 6, No = 7, Close = 8, CommandLink1 = 1001, CommandLink2 = 1002, CommandLink3 = 1003, CommandLink4 = 1004 }
     [Flags] public enum TaskDialogCommonButtons { None = 0, Ok = 1, Yes = 2, No = 4, Cancel = 8, Retry = 16, Close = 32 }
-    public enum TaskDialogIcon { TaskDialogIconNone, TaskDialogIconWarning, TaskDialogIconError, TaskDialogIconInformation, TaskDialogIconShield }
-    public enum TaskDialogCommandLinkId { CommandLink1 = 1001, CommandLink2, CommandLink3, CommandLink4 }
 
     /// <summary>Shows its text on standard output and answers with its default button (the stand-in has no dialog of its own).</summary>
     public class TaskDialog
@@ -47,16 +33,9 @@ namespace Autodesk.Revit.UI
         public string Title { get; set; }
         public string MainInstruction { get; set; }
         public string MainContent { get; set; }
-        public string FooterText { get; set; }
         public string ExpandedContent { get; set; }
-        public string VerificationText { get; set; }
-        public TaskDialogIcon MainIcon { get; set; }
         public TaskDialogCommonButtons CommonButtons { get; set; } = TaskDialogCommonButtons.Close;
         public TaskDialogResult DefaultButton { get; set; }
-        public bool AllowCancellation { get; set; } = true;
-        public bool TitleAutoPrefix { get; set; } = true;
-        public void AddCommandLink(TaskDialogCommandLinkId id, string text) { }
-        public bool WasVerificationChecked() => false;
         public TaskDialogResult Show()
         {
             Console.WriteLine("[TaskDialog] " + Title + ": " + MainInstruction + (string.IsNullOrEmpty(MainContent) ? "" : " / " + MainContent));

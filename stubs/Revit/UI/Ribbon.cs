@@ -62,11 +62,6 @@ namespace Autodesk.Revit.UI
         public PulldownButtonData(string name, string text) : base(name, text) { }
         internal override RibbonItem Make(RibbonPanel panel) { var b = new PulldownButton(); b.Init(this, panel, RibbonItemType.PulldownButton); return b; }
     }
-    public class SplitButtonData : PulldownButtonData
-    {
-        public SplitButtonData(string name, string text) : base(name, text) { }
-        internal override RibbonItem Make(RibbonPanel panel) { var b = new SplitButton(); b.Init(this, panel, RibbonItemType.SplitButton); return b; }
-    }
     public class RadioButtonGroupData : RibbonItemData
     {
         public RadioButtonGroupData(string name) : base(name) { }
@@ -115,7 +110,6 @@ namespace Autodesk.Revit.UI
         public void AddSeparator() { }
         public IList<RibbonItem> GetItems() => _items.Cast<RibbonItem>().ToList();
     }
-    public class SplitButton : PulldownButton { public PushButton CurrentButton => GetItems().FirstOrDefault() as PushButton; }
     public class RadioButtonGroup : RibbonItem
     {
         readonly List<ToggleButton> _items = new List<ToggleButton>();
