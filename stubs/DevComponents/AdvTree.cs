@@ -42,7 +42,6 @@ namespace DevComponents.AdvTree
         public NodeCollection Nodes { get; }
         public Node Parent { get; internal set; }
         public object Tag { get; set; }
-        public object DataKey { get; set; }
         public int BindingIndex { get; set; } = -1;
         public bool CheckBoxVisible { get; set; } = true;
         public bool Expanded { get; set; }
@@ -132,7 +131,6 @@ namespace DevComponents.AdvTree
         public NodeCollection Nodes { get; }
         public bool MultiSelect { get; set; }
         public eMultiSelectRule MultiSelectRule { get; set; } = eMultiSelectRule.AnyNode;
-        public bool ExpandButtonVisible { get; set; } = true;
         public Node SelectedNode { get; set; }
         public List<Node> SelectedNodes { get; } = new List<Node>();
         public int SelectedIndex { get; set; } = -1;
@@ -185,7 +183,7 @@ namespace DevComponents.AdvTree
                     if (group == null) { group = new Node(text); level.Add(group); }
                     level = group.Nodes;
                 }
-                var leaf = new Node(display.Length > 0 ? Value(item, display[0]) : item?.ToString()) { BindingIndex = i, DataKey = item };
+                var leaf = new Node(display.Length > 0 ? Value(item, display[0]) : item?.ToString()) { BindingIndex = i };
                 foreach (var d in display.Skip(1)) leaf.Cells.Add(new Cell(Value(item, d)));
                 level.Add(leaf);
             }
@@ -223,10 +221,5 @@ namespace DevComponents.AdvTree
 
 namespace DevComponents.DotNetBar.Controls
 {
-    /// <summary>A text box with a watermark shown while it is empty.</summary>
-    public class TextBoxX : TextBox
-    {
-        public string WatermarkText { get; set; }
-        public bool ButtonCustomVisible { get; set; }
-    }
+    public class TextBoxX : TextBox { }
 }
