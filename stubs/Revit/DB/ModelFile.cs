@@ -19,7 +19,10 @@
 // }
 // "class" is a class name of Autodesk.Revit.DB (or .Architecture, .Structure, .Mechanical); unknown names load as Element.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
-// {"id": n} an element id; a parameter named like a BuiltInParameter member answers get_Parameter(that member).
+// {"id": n} an element id, true/false 1/0; a parameter named like a BuiltInParameter member answers get_Parameter(that member).
+// Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
+// "Host" (id), a type's "Family Name", an element's "Workset" (integer). Views without a category get OST_Views
+// (sheets OST_Sheets). Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.Collections.Generic;
 using System.IO;
