@@ -10,8 +10,6 @@ namespace melrorio
     /// </summary>
     public class xx_DataTable : DataTable
     {
-        public xx_DataTable() { }
-
         public xx_DataTable(string tableName) : base(tableName) { }
 
         protected override Type GetRowType()

@@ -7,12 +7,6 @@ namespace melrorio
     /// </summary>
     public struct xx_GeVector3d
     {
-        /// <summary>
-        /// Tolerance for the direction tests.
-        /// </summary>
-        public const double Tolerance = 1e-10;
-
-        public static readonly xx_GeVector3d kXAxis = new xx_GeVector3d(1, 0, 0);
         public static readonly xx_GeVector3d kYAxis = new xx_GeVector3d(0, 1, 0);
         public static readonly xx_GeVector3d kZAxis = new xx_GeVector3d(0, 0, 1);
 
@@ -45,7 +39,7 @@ namespace melrorio
         public bool IsParallelTo(xx_GeVector3d v)
         {
             double lengths = Length * v.Length;
-            return lengths > 0 && CrossProduct(v).Length <= Tolerance * lengths;
+            return lengths > 0 && CrossProduct(v).Length <= 1e-10 * lengths;
         }
 
         /// <summary>

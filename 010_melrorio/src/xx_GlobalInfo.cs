@@ -9,19 +9,7 @@ namespace melrorio
     /// </summary>
     public class xx_GlobalInfo
     {
-        private static xx_GlobalInfo s_activeInstance;
-
-        public static xx_GlobalInfo ActiveInstance
-        {
-            get
-            {
-                if (s_activeInstance == null)
-                {
-                    s_activeInstance = new xx_GlobalInfo();
-                }
-                return s_activeInstance;
-            }
-        }
+        public static readonly xx_GlobalInfo ActiveInstance = new xx_GlobalInfo();
 
         /// <summary>
         /// The product name of the program that runs, else its process name; used as caption.
@@ -31,16 +19,10 @@ namespace melrorio
             get
             {
                 Assembly entry = Assembly.GetEntryAssembly();
-                if (entry != null)
-                {
-                    AssemblyProductAttribute product = (AssemblyProductAttribute)Attribute.GetCustomAttribute(entry, typeof(AssemblyProductAttribute));
-                    if (product != null && !string.IsNullOrEmpty(product.Product))
-                    {
-                        return product.Product;
-                    }
-                    return entry.GetName().Name;
-                }
-                return Process.GetCurrentProcess().ProcessName;
+                if (entry == null)
+                    return Process.GetCurrentProcess().ProcessName;
+                AssemblyProductAttribute product = (AssemblyProductAttribute)Attribute.GetCustomAttribute(entry, typeof(AssemblyProductAttribute));
+                return product != null && !string.IsNullOrEmpty(product.Product) ? product.Product : entry.GetName().Name;
             }
         }
     }

@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 
 namespace melrorio
@@ -14,14 +13,14 @@ namespace melrorio
             xx_Resource.Init(typeof(xx_Translate).Assembly, "melrorio.Resources");
         }
 
-        private const string ERROR = "Error";
-        public static string Error { get { return xx_Resource.GetString(ERROR, typeof(xx_Translate).Assembly); } }
+        private static string Text(string key)
+        {
+            return xx_Resource.GetString(key, typeof(xx_Translate).Assembly);
+        }
 
-        private const string EXCELFILEEXISTS_ASKOVERWRITE = "ExcelFileExists_AskOverwrite";
-        public static string ExcelFileExists_AskOverwrite { get { return xx_Resource.GetString(EXCELFILEEXISTS_ASKOVERWRITE, typeof(xx_Translate).Assembly); } }
-
-        private const string EXCELWORKSHEETEXISTS_ASKOVERWRITE = "ExcelWorksheetExists_AskOverwrite";
-        public static string ExcelWorksheetExists_AskOverwrite { get { return xx_Resource.GetString(EXCELWORKSHEETEXISTS_ASKOVERWRITE, typeof(xx_Translate).Assembly); } }
+        public static string Error { get { return Text("Error"); } }
+        public static string ExcelFileExists_AskOverwrite { get { return Text("ExcelFileExists_AskOverwrite"); } }
+        public static string ExcelWorksheetExists_AskOverwrite { get { return Text("ExcelWorksheetExists_AskOverwrite"); } }
 
         public static Image ImageDwg16x16 { get { return new Bitmap(16, 16); } }
 

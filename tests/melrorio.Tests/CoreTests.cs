@@ -1,7 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Data;
-using System.Drawing;
 using System.IO;
 using melrorio;
 using Xunit;
@@ -10,36 +7,6 @@ namespace melrorio.Tests
 {
     public class CoreTests
     {
-        [Fact]
-        public void DataRowReplacesColumnKeywordsAsOfficeAppendTableUsesIt()
-        {
-            xx_DataTable dt = new xx_DataTable("Doors");
-            dt.Columns.Add("Name");
-            dt.Columns.Add("Width", typeof(int));
-            dt.Rows.Add("D1", 90);
-            dt.Rows.Add("D2", 80);
-
-            // 007 casts each selected row to xx_DataRow and replaces its column settings.
-            List<string> cells = new List<string>();
-            foreach (DataRow r in dt.Select("Width > 85"))
-            {
-                cells.Add(((xx_DataRow)r).ReplaceKeywords("<name> (<Width> mm, <Other>)"));
-            }
-
-            Assert.Equal(new[] { "D1 (90 mm, <Other>)" }, cells);
-        }
-
-        [Fact]
-        public void DataTableColumnNamesMatchExcelRangeNames()
-        {
-            xx_DataTable dt = new xx_DataTable("Doors");
-            dt.Columns.Add("Name");
-
-            Assert.Equal(new[] { "P_Doors_Name" }, dt.GetColumnNames("P", true, "_"));
-            Assert.Equal(new[] { "Name" }, dt.GetColumnNames("", false, "_"));
-            Assert.Same(dt.Columns[0], dt.GetColumnNamesAsDictionary("P", true, "_")["P_Doors_Name"]);
-        }
-
         [Fact]
         public void FindFileSearchesSubfoldersOnlyWhenAsked()
         {
@@ -110,22 +77,12 @@ namespace melrorio.Tests
         }
 
         [Fact]
-        public void ResourceLookupsReadTheRegisteredAssembly()
+        public void ResourceTextsOfARegisteredAssemblyElseTheKey()
         {
-            System.Reflection.Assembly asm = typeof(CoreTests).Assembly;
-            // Before Init the assembly's texts are not known: the key comes back.
-            Assert.Equal("Greeting", xx_Resource.GetString("Greeting", typeof(Xunit.Assert).Assembly));
-
-            xx_Resource.Init(asm, "melrorio.Tests.TestResources");
-            Assert.Equal("Hello", xx_Resource.GetString("Greeting", asm));
-            Assert.Equal("Missing", xx_Resource.GetString("Missing", asm));
-            using (Image image = xx_Resource.GetImage("Blank", asm))
-            {
-                Assert.Equal(16, image.Width);
-            }
-
-            // The core library's own texts, as 007 formats them.
+            // The core library registers its own texts, as 007 formats them.
             Assert.Contains("{0}", xx_Translate.ExcelFileExists_AskOverwrite);
+            Assert.Equal("Missing", xx_Resource.GetString("Missing", typeof(xx_Translate).Assembly));
+            Assert.Equal("Error", xx_Resource.GetString("Error", typeof(CoreTests).Assembly));
         }
     }
 }

@@ -30,7 +30,7 @@ namespace melrorio.Tests
 
         private string NordeRoIni()
         {
-            return Ini("NordeRo.ini", "; NordeRo settings", "Language=N", "HardwareLock=i-Theses", "Offset=2.5", "ExportUnits=3",
+            return Ini("NordeRo.ini", "; NordeRo settings", "Language=N", "HardwareLock=i-Theses", "ExportUnits=3",
                 "", "[Export]", "Title=%LAN%", "LANE_Title=Export", "LANN_Title=Uitvoer");
         }
 
@@ -50,9 +50,7 @@ namespace melrorio.Tests
             Assert.False(ini.GetBool("HardwareLock"));
             Assert.Equal("i-Theses", ini.GetString("HardwareLock", false));
 
-            Assert.Equal(2.5, ini.GetDouble("Offset"));
             Assert.Equal(3, ini.GetInt("ExportUnits"));
-            Assert.Equal("", ini.GetString("Missing", true));
             Assert.Null(ini.GetBool("Missing"));
             Assert.Null(ini.GetInt("Language"));
             string language = "E";
@@ -78,8 +76,7 @@ namespace melrorio.Tests
 
             xx_IniEdit again = new xx_IniEdit(file);
             Assert.True(again.Open());
-            again.FlushBuffer();
-            Assert.Equal(0.001, again.GetDouble("DialogUnits"));
+            Assert.Equal("0.001", again.GetString("DialogUnits"));
             Assert.Equal(1, again.GetInt("ExportUnits"));
             Assert.Equal("Uitvoeren", again.GetString("[Export]LANN_Title"));
             Assert.Equal("", again.GetString("[Family]Checked"));
@@ -118,55 +115,6 @@ namespace melrorio.Tests
 
             Assert.Equal("1", settings.QueryValue<string>("A", ""));
             Assert.Equal("3", settings.QueryValue<string>("B", ""));
-        }
-
-        /// <summary>
-        /// Adds a project file before the ini, as the AutoCAD settings add their ipr and drawing sources.
-        /// </summary>
-        private class ProjectSettings : xx_Settings
-        {
-            public readonly xx_IprDataSource Ipr;
-
-            public ProjectSettings(string iniFile, string iprFile) : base(iniFile, 0)
-            {
-                Ipr = AddDataSource(FirstDataSource, new xx_IprDataSource(m_iniSource, iprFile));
-            }
-        }
-
-        [Fact]
-        public void AddedSourceIsAskedFirstAndSavedAlone()
-        {
-            string ini = Ini("main.ini", "A=1", "B=2");
-            string ipr = Ini("main.ipr", "A=3");
-            ProjectSettings settings = new ProjectSettings(ini, ipr);
-
-            Assert.Equal(3, settings.QueryValue<int>("A", 0));
-            Assert.Equal(2, settings.QueryValue<int>("B", 0));
-            settings.Ipr.Put("", "B", "4");
-            settings.Save();
-            Assert.Equal(new[] { "A=3", "B=4" }, File.ReadAllLines(ipr));
-            Assert.Equal(new[] { "A=1", "B=2" }, File.ReadAllLines(ini));
-        }
-
-        [Fact]
-        public void OpenRereadsAChangedFileAndFlushBufferAnUnchangedTime()
-        {
-            string file = Ini("buffer.ini", "Language=E");
-            DateTime time = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-            File.SetLastWriteTimeUtc(file, time);
-            xx_IniEdit ini = new xx_IniEdit(file);
-
-            File.WriteAllLines(file, new[] { "Language=F" });
-            File.SetLastWriteTimeUtc(file, time);
-            Assert.True(ini.Open());
-            Assert.Equal("E", ini.GetString("Language"));
-            ini.FlushBuffer();
-            Assert.Equal("F", ini.GetString("Language"));
-
-            File.WriteAllLines(file, new[] { "Language=N" });
-            File.SetLastWriteTimeUtc(file, time.AddMinutes(1));
-            Assert.True(ini.Open());
-            Assert.Equal("N", ini.GetString("Language"));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
 
 namespace melrorio.Settings
 {
@@ -9,28 +8,18 @@ namespace melrorio.Settings
     /// One place that settings are read from and saved to (an ini file, a project file, a drawing).
     /// Data sources form a chain: a value not found in a source is looked up in its
     /// <see cref="Parent"/>.
-    /// Sources with a <see cref="CacheId"/> keep what they read in a buffer shared by all
-    /// instances; the buffer is read again when <see cref="ReadCacheTime"/> changes or when it is
-    /// flushed.
     /// </summary>
     public abstract class xx_DataSource
     {
-        private class BufferEntry
-        {
-            public DateTime Time;
-            public List<KeyValuePair<string, KeyValuePair<string, object>[]>> Sections;
-        }
-
-        private static readonly Dictionary<string, BufferEntry> s_buffer =
-            new Dictionary<string, BufferEntry>(StringComparer.OrdinalIgnoreCase);
-
         private readonly List<xx_Section> m_sections = new List<xx_Section>();
-        private xx_DataSource m_parent;
 
         /// <summary>
-        /// The key of this source in the shared buffer; null or empty when it is not buffered.
+        /// CacheId and ReadCacheTime are overridden by the drawing source; sources are read from
+        /// their store on every load, so nothing here asks for them.
         /// </summary>
-        public abstract string CacheId { get; }
+        public virtual string CacheId { get { return null; } }
+        protected virtual DateTime ReadCacheTime() { return DateTime.MinValue; }
+
         public abstract string DisplayName { get; }
         public abstract Image Image { get; }
         public abstract bool ReadOnly { get; }
@@ -45,16 +34,7 @@ namespace melrorio.Settings
         /// </summary>
         public abstract void Save();
 
-        /// <summary>
-        /// The time the store was last changed; a buffered copy read at another time is read again.
-        /// </summary>
-        protected abstract DateTime ReadCacheTime();
-
-        public xx_DataSource Parent
-        {
-            get { return m_parent; }
-            set { m_parent = value; }
-        }
+        public xx_DataSource Parent { get; set; }
 
         public IEnumerable<xx_Section> Sections
         {
@@ -80,7 +60,7 @@ namespace melrorio.Settings
             xx_Section section = FindSection(name);
             if (section == null)
             {
-                section = new xx_Section(this, (name ?? string.Empty).Trim());
+                section = new xx_Section((name ?? string.Empty).Trim());
                 m_sections.Add(section);
                 Modified = true;
             }
@@ -96,7 +76,7 @@ namespace melrorio.Settings
             xx_Value val = sec.Find(key);
             if (val == null)
             {
-                sec.Add(key, value);
+                sec.Add(new xx_Value(this, key, value));
                 Modified = true;
             }
             else
@@ -115,34 +95,12 @@ namespace melrorio.Settings
         }
 
         /// <summary>
-        /// Fills the source from the buffer when the buffered copy is current, else from its store.
-        /// Changes not saved are dropped.
+        /// Reads the source again from its store. Changes not saved are dropped.
         /// </summary>
         internal void Load()
         {
             m_sections.Clear();
-            string id = CacheId;
-            DateTime time = ReadCacheTime();
-            BufferEntry entry = null;
-            lock (s_buffer)
-            {
-                if (!string.IsNullOrEmpty(id) && s_buffer.TryGetValue(id, out entry) && entry.Time != time)
-                    entry = null;
-            }
-            if (entry != null)
-            {
-                foreach (var section in entry.Sections)
-                {
-                    xx_Section sec = CreateSection(section.Key);
-                    foreach (var value in section.Value)
-                        sec.Add(value.Key, value.Value);
-                }
-            }
-            else
-            {
-                ReadData();
-                Buffer(time);
-            }
+            ReadData();
             Modified = false;
         }
 
@@ -155,36 +113,7 @@ namespace melrorio.Settings
             {
                 Save();
                 Modified = false;
-                Buffer(ReadCacheTime());
             }
-        }
-
-        /// <summary>
-        /// Drops the buffered copy of this source.
-        /// </summary>
-        internal void Flush()
-        {
-            string id = CacheId;
-            if (!string.IsNullOrEmpty(id))
-            {
-                lock (s_buffer)
-                    s_buffer.Remove(id);
-            }
-        }
-
-        private void Buffer(DateTime time)
-        {
-            string id = CacheId;
-            if (string.IsNullOrEmpty(id))
-                return;
-            BufferEntry entry = new BufferEntry
-            {
-                Time = time,
-                Sections = m_sections.Select(s => new KeyValuePair<string, KeyValuePair<string, object>[]>(
-                    s.Name, s.Select(v => new KeyValuePair<string, object>(v.Name, v.Value)).ToArray())).ToList()
-            };
-            lock (s_buffer)
-                s_buffer[id] = entry;
         }
     }
 }

@@ -26,11 +26,6 @@ namespace melrorio.Settings
             get { return m_fileName; }
         }
 
-        public override string CacheId
-        {
-            get { return Path.GetFullPath(m_fileName); }
-        }
-
         public override string DisplayName
         {
             get { return "Global settings (ini)"; }
@@ -44,11 +39,6 @@ namespace melrorio.Settings
         public override bool ReadOnly
         {
             get { return File.Exists(m_fileName) && (File.GetAttributes(m_fileName) & FileAttributes.ReadOnly) != 0; }
-        }
-
-        protected override DateTime ReadCacheTime()
-        {
-            return File.Exists(m_fileName) ? File.GetLastWriteTimeUtc(m_fileName) : DateTime.MinValue;
         }
 
         /// <summary>

@@ -13,10 +13,5 @@ namespace melrorio.Settings
         {
             Parent = parent;
         }
-
-        public override string DisplayName
-        {
-            get { return "Project settings (ipr)"; }
-        }
     }
 }

@@ -16,10 +16,6 @@ namespace melrorio.Settings
         [ThreadStatic]
         private static List<string> s_including;
 
-        /// <summary>
-        /// Kept as given and handed on to included files; the contents are read as stored.
-        /// </summary>
-        private readonly int m_scrambleKey;
         protected xx_IniDataSource m_iniSource;
         private xx_DataSource m_first;
 
@@ -27,9 +23,11 @@ namespace melrorio.Settings
         {
         }
 
+        /// <summary>
+        /// The scramble key is handed on to included files; the contents are read as stored.
+        /// </summary>
         public xx_Settings(string iniFile, int scrambleKey)
         {
-            m_scrambleKey = scrambleKey;
             if (string.IsNullOrEmpty(iniFile))
                 return;
             m_iniSource = new xx_IniDataSource(iniFile);
@@ -51,7 +49,7 @@ namespace melrorio.Settings
             s_including.Add(ownFile);
             try
             {
-                m_iniSource.Parent = IncludeSettings(includeFile, m_scrambleKey).FirstDataSource;
+                m_iniSource.Parent = IncludeSettings(includeFile, scrambleKey).FirstDataSource;
             }
             finally
             {
@@ -113,17 +111,12 @@ namespace melrorio.Settings
         }
 
         /// <summary>
-        /// Reads all sources again, from their stores when <paramref name="flush"/> is set,
-        /// else from the buffer where it is current.
+        /// Reads all sources again from their stores.
         /// </summary>
-        internal void Reload(bool flush)
+        internal void Reload()
         {
             foreach (xx_DataSource ds in DataSources)
-            {
-                if (flush)
-                    ds.Flush();
                 ds.Load();
-            }
         }
 
         /// <summary>

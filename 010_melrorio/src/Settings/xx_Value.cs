@@ -4,25 +4,21 @@ using System.Globalization;
 namespace melrorio.Settings
 {
     /// <summary>
-    /// One named value of a <see cref="xx_Section"/>.
+    /// One named value of a <see cref="xx_Section"/> of a data source.
     /// </summary>
     public class xx_Value
     {
-        private readonly xx_Section m_section;
-        private readonly string m_name;
+        private readonly xx_DataSource m_owner;
         private object m_value;
 
-        internal xx_Value(xx_Section section, string name, object value)
+        internal xx_Value(xx_DataSource owner, string name, object value)
         {
-            m_section = section;
-            m_name = name;
+            m_owner = owner;
+            Name = name;
             m_value = value;
         }
 
-        public string Name
-        {
-            get { return m_name; }
-        }
+        public string Name { get; private set; }
 
         /// <summary>
         /// Setting the value marks its data source as modified.
@@ -33,7 +29,7 @@ namespace melrorio.Settings
             set
             {
                 m_value = value;
-                m_section.Owner.Modified = true;
+                m_owner.Modified = true;
             }
         }
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
-using System.Linq;
-using System.Text.RegularExpressions;
 
 namespace melrorio.Settings.Legacy
 {
@@ -23,13 +21,13 @@ namespace melrorio.Settings.Legacy
         }
 
         /// <summary>
-        /// Returns false when the ini file does not exist; else reads what changed since the last read.
+        /// Returns false when the ini file does not exist; else reads the settings again.
         /// </summary>
         public bool Open()
         {
             if (m_iniSource == null || !File.Exists(m_iniSource.FileName))
                 return false;
-            Reload(false);
+            Reload();
             return true;
         }
 
@@ -42,11 +40,11 @@ namespace melrorio.Settings.Legacy
         }
 
         /// <summary>
-        /// Drops the buffered file contents, so everything is read from the files again.
+        /// Reads everything from the files again.
         /// </summary>
         public void FlushBuffer()
         {
-            Reload(true);
+            Reload();
         }
 
         private xx_Value Find(string key, bool warning)
@@ -84,17 +82,12 @@ namespace melrorio.Settings.Legacy
             return true;
         }
 
-        public bool? GetBool(string key)
-        {
-            return GetBool(key, false);
-        }
-
         /// <summary>
         /// Null when the key is missing; a value that is not a boolean reads as false.
         /// </summary>
-        public bool? GetBool(string key, bool warning)
+        public bool? GetBool(string key)
         {
-            xx_Value val = Find(key, warning);
+            xx_Value val = Find(key, false);
             return val == null ? null : val.As<bool?>(false);
         }
 
@@ -108,15 +101,6 @@ namespace melrorio.Settings.Legacy
         }
 
         /// <summary>
-        /// Null when the key is missing or not a number (with '.' as decimal point).
-        /// </summary>
-        public double? GetDouble(string key)
-        {
-            xx_Value val = Find(key, false);
-            return val == null ? null : val.As<double?>(null);
-        }
-
-        /// <summary>
         /// Returns all values whose "[section]key" matches <paramref name="pattern"/>, where '*'
         /// stands for any text and '?' for one character, keyed by "[section]key", in file order.
         /// </summary>
@@ -124,19 +108,17 @@ namespace melrorio.Settings.Legacy
         {
             string path, name;
             xx_ParserHelper.ParseQueryLine(pattern, out path, out name);
-            Regex sectionRegex = WildcardRegex(path);
-            Regex nameRegex = WildcardRegex(name);
             Dictionary<string, string> result = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (xx_DataSource ds in DataSources)
             {
                 foreach (xx_Section section in ds.Sections)
                 {
-                    if (!sectionRegex.IsMatch(section.Name))
+                    if (!xx_String.WildcardMatch(section.Name, path))
                         continue;
                     foreach (xx_Value val in section)
                     {
                         string key = section.Name.Length == 0 ? val.Name : "[" + section.Name + "]" + val.Name;
-                        if (nameRegex.IsMatch(val.Name) && !result.ContainsKey(key))
+                        if (xx_String.WildcardMatch(val.Name, name) && !result.ContainsKey(key))
                             result.Add(key, val.As<string>(string.Empty));
                     }
                 }
@@ -144,12 +126,6 @@ namespace melrorio.Settings.Legacy
             if (result.Count == 0 && warning)
                 Trace.TraceWarning("No key matches '{0}' in {1}", pattern, m_iniSource == null ? null : m_iniSource.FileName);
             return result;
-        }
-
-        private static Regex WildcardRegex(string pattern)
-        {
-            string regex = Regex.Escape(pattern).Replace(@"\*", ".*").Replace(@"\?", ".");
-            return new Regex("^" + regex + "$", RegexOptions.IgnoreCase);
         }
 
         public bool WriteString(string key, string value)
@@ -184,20 +160,18 @@ namespace melrorio.Settings.Legacy
         }
 
         /// <summary>
-        /// Shows the ini editor window, where the sections and keys of the settings can be viewed,
-        /// changed and saved, and returns when it is closed.
+        /// Shows the ini editor window, where the values of the ini file can be changed and saved,
+        /// and returns when it is closed. Changes not saved are dropped.
         /// </summary>
         public void Start()
         {
-            if (m_iniSource != null && File.Exists(m_iniSource.FileName))
-                Reload(false);
-            using (xx_IniEditForm form = new xx_IniEditForm(this, m_iniSource == null ? string.Empty : m_iniSource.FileName))
+            if (m_iniSource == null)
+                return;
+            using (xx_IniEditForm form = new xx_IniEditForm(m_iniSource))
             {
                 form.ShowDialog();
             }
-            // Changes the user chose not to save are dropped.
-            if (DataSources.Any(ds => ds.Modified))
-                Reload(false);
+            Reload();
         }
     }
 }
