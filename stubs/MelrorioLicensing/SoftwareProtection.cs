@@ -1,6 +1,5 @@
 // Stand-in for melrorio's hardware key check (a protection dongle). It always refuses: no key is
 // present on this machine, so no lock or key check ever passes.
-using System;
 
 namespace melrorio.Interop
 {

@@ -1,6 +1,5 @@
 // Stand-in for melrorio's licence server check. It always refuses: no licence server can be
 // reached from here, so no product or version is ever authorised.
-using System;
 
 namespace melrorio
 {

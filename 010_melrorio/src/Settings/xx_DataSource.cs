@@ -14,14 +14,14 @@ namespace melrorio.Settings
         private readonly List<xx_Section> m_sections = new List<xx_Section>();
 
         /// <summary>
-        /// CacheId and ReadCacheTime are overridden by the drawing source; sources are read from
-        /// their store on every load, so nothing here asks for them.
+        /// CacheId, ReadCacheTime, DisplayName and Image are overridden by the AutoCAD sources (008);
+        /// nothing here reads them: sources are read from their store on every load.
         /// </summary>
         public virtual string CacheId { get { return null; } }
         protected virtual DateTime ReadCacheTime() { return DateTime.MinValue; }
+        public virtual string DisplayName { get { return null; } }
+        public virtual Image Image { get { return null; } }
 
-        public abstract string DisplayName { get; }
-        public abstract Image Image { get; }
         public abstract bool ReadOnly { get; }
 
         /// <summary>

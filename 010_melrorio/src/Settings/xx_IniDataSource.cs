@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -14,31 +13,16 @@ namespace melrorio.Settings
     /// </summary>
     public class xx_IniDataSource : xx_DataSource
     {
-        private readonly string m_fileName;
-
         public xx_IniDataSource(string fileName)
         {
-            m_fileName = fileName;
+            FileName = fileName;
         }
 
-        public string FileName
-        {
-            get { return m_fileName; }
-        }
-
-        public override string DisplayName
-        {
-            get { return "Global settings (ini)"; }
-        }
-
-        public override Image Image
-        {
-            get { return null; }
-        }
+        public string FileName { get; private set; }
 
         public override bool ReadOnly
         {
-            get { return File.Exists(m_fileName) && (File.GetAttributes(m_fileName) & FileAttributes.ReadOnly) != 0; }
+            get { return File.Exists(FileName) && (File.GetAttributes(FileName) & FileAttributes.ReadOnly) != 0; }
         }
 
         /// <summary>
@@ -46,7 +30,7 @@ namespace melrorio.Settings
         /// </summary>
         public override void ReadData()
         {
-            if (!File.Exists(m_fileName))
+            if (!File.Exists(FileName))
                 return;
             Encoding encoding;
             string section = string.Empty;
@@ -72,7 +56,7 @@ namespace melrorio.Settings
         public override void Save()
         {
             Encoding encoding = new UTF8Encoding(false);
-            List<string> lines = File.Exists(m_fileName) ? ReadLines(out encoding) : new List<string>();
+            List<string> lines = File.Exists(FileName) ? ReadLines(out encoding) : new List<string>();
             var written = new HashSet<xx_Value>();
             var insertAfter = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase) { { string.Empty, -1 } };
             string section = string.Empty;
@@ -121,12 +105,12 @@ namespace melrorio.Settings
             foreach (var insert in inserts.OrderByDescending(p => p.Key))
                 lines.InsertRange(insert.Key + 1, insert.Value);
             lines.AddRange(appended);
-            File.WriteAllLines(m_fileName, lines, encoding);
+            File.WriteAllLines(FileName, lines, encoding);
         }
 
         private List<string> ReadLines(out Encoding encoding)
         {
-            using (StreamReader reader = new StreamReader(m_fileName, Encoding.Default, true))
+            using (StreamReader reader = new StreamReader(FileName, Encoding.Default, true))
             {
                 List<string> lines = new List<string>();
                 string line;
