@@ -81,6 +81,16 @@ namespace melrorio
             Message(error);
         }
 
+        public static void Fail(string message, int errorCode, object value1)
+        {
+            Fail(string.Format(message, value1), errorCode);
+        }
+
+        public static void Fail(string message, int errorCode, object value1, object value2)
+        {
+            Fail(string.Format(message, value1, value2), errorCode);
+        }
+
         public static void Fail(string message, int errorCode, Exception ex)
         {
             Fail(message + "\n" + FormatException(ex), errorCode);
@@ -91,7 +101,7 @@ namespace melrorio
             Fail(string.Format(message, args), errorCode, ex);
         }
 
-        private static string FormatException(Exception ex)
+        public static string FormatException(Exception ex)
         {
             StringBuilder sb = new StringBuilder();
 
