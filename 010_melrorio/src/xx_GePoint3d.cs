@@ -7,14 +7,7 @@ namespace melrorio
     /// </summary>
     public struct xx_GePoint3d
     {
-        public static readonly xx_GePoint3d kOrigin = new xx_GePoint3d(0, 0, 0);
-
-        public xx_GePoint3d(double x, double y, double z) : this()
-        {
-            X = x;
-            Y = y;
-            Z = z;
-        }
+        public static readonly xx_GePoint3d kOrigin = new xx_GePoint3d();
 
         public double X { get; set; }
         public double Y { get; set; }

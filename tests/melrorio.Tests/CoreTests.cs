@@ -67,7 +67,7 @@ namespace melrorio.Tests
 
             // A rotation about another center keeps that center: the translation lands in the
             // last column of 001's matrix.
-            mat = xx_GeMatrix3d.Rotation(Math.PI, xx_GeVector3d.kZAxis, new xx_GePoint3d(1, 0, 0));
+            mat = xx_GeMatrix3d.Rotation(Math.PI, xx_GeVector3d.kZAxis, new xx_GePoint3d { X = 1 });
             AssertPoint(2, 0, 0, Apply003To001(mat, 0, 0, 0));
 
             // SetCoordSystem(origin, x, z, y) as 003 calls it: the second axis becomes the image of Y.
