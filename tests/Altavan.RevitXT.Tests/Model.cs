@@ -14,7 +14,7 @@ static class Model
     public const string Json = @"{ ""title"": ""Demo"", ""activeView"": 10, ""elements"": [
       { ""id"": 5, ""class"": ""Level"", ""name"": ""Level 1"", ""category"": ""OST_Levels"", ""parameters"": { ""Elevation"": 0.0 } },
       { ""id"": 6, ""class"": ""Level"", ""name"": ""Level 2"", ""category"": ""OST_Levels"", ""parameters"": { ""Elevation"": 3.0 } },
-      { ""id"": 10, ""class"": ""ViewPlan"", ""name"": ""Level 1"", ""viewType"": ""FloorPlan"", ""levelId"": 5 },
+      { ""id"": 10, ""class"": ""View"", ""name"": ""Level 1"", ""viewType"": ""FloorPlan"", ""levelId"": 5 },
       { ""id"": 30, ""class"": ""WallType"", ""name"": ""Basic 200"", ""category"": ""OST_Walls"", ""parameters"": { ""Family Name"": ""Basic Wall"" } },
       { ""id"": 31, ""class"": ""FamilySymbol"", ""name"": ""0915 x 2134"", ""category"": ""OST_Doors"", ""parameters"": { ""Family"": { ""id"": 32 } } },
       { ""id"": 32, ""class"": ""Family"", ""name"": ""Single-Flush"", ""category"": ""OST_Doors"" },

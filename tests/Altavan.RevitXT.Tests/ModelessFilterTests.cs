@@ -55,13 +55,14 @@ public class ModelessFilterTests : IDisposable
 
         Click("btnIsolate_Click");
         _ui.RaiseIdling();
-        Assert.Equal(new[] { 22 }, doc.ActiveView.GetIsolatedElementIds().Select(i => i.IntegerValue));
+        Assert.Equal(new[] { 22 }, new FilteredElementCollector(doc, doc.ActiveView.Id).Select(e => e.Id.IntegerValue));
 
         ((Telerik.WinControls.UI.RadColorBox)Field(_form, "clrBox")).Value = System.Drawing.Color.Red;
         Click("btnPaint_Click");
         _ui.RaiseIdling();
-        var color = doc.ActiveView.GetElementOverrides(new ElementId(22)).ProjectionLineColor;
-        Assert.Equal(new byte[] { 255, 0, 0 }, new[] { color.Red, color.Green, color.Blue });
-        Assert.False(doc.ActiveView.GetElementOverrides(new ElementId(20)).ProjectionLineColor.IsValid);
+        var file = System.IO.Path.Combine(Model.TempDir(), "painted.json");
+        doc.SaveAs(file);
+        var view = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(file))["elements"].Single(e => (int)e["id"] == 10);
+        Assert.Equal("{\"22\":[255,0,0]}", view["overrides"].ToString(Newtonsoft.Json.Formatting.None));
     }
 }

@@ -40,7 +40,7 @@ public class StartupTests : IClassFixture<StartedApp>
     public void OnStartup_HooksDocumentEventsAndDialogHandler()
     {
         Assert.Equal(Result.Succeeded, _s.Started);
-        foreach (var evt in new[] { "DocumentChanged", "DocumentClosed", "DocumentCreated", "DocumentOpened", "DocumentSaving", "DocumentSynchronizingWithCentral" })
+        foreach (var evt in new[] { "DocumentChanged", "DocumentOpened", "DocumentSaving", "DocumentSynchronizingWithCentral" })
             Assert.Contains(Handlers(_s.App, evt).GetInvocationList(), d => d.Target is Startup);
         Assert.Contains(Handlers(_s.Ui, "DialogBoxShowing").GetInvocationList(), d => d.Target is Startup);
     }
@@ -71,7 +71,7 @@ public class StartupTests : IClassFixture<StartedApp>
     {
         var dir = Model.TempDir();
         System.IO.File.WriteAllText(System.IO.Path.Combine(dir, "m.json"), @"{ ""activeView"": 10, ""elements"": [
-          { ""id"": 10, ""class"": ""ViewPlan"", ""name"": ""L1"" },
+          { ""id"": 10, ""class"": ""View"", ""name"": ""L1"" },
           { ""id"": 30, ""class"": ""WallType"", ""name"": ""Basic 250"", ""category"": ""OST_Walls"", ""layers"": [ { ""width"": 0.1 }, { ""width"": 0.15 } ] },
           { ""id"": 20, ""class"": ""Wall"", ""category"": ""OST_Walls"", ""typeId"": 30, ""parameters"": { ""Total Thickness"": 0.5 } },
           { ""id"": 21, ""class"": ""Wall"", ""category"": ""OST_Walls"", ""typeId"": 30 } ] }");

@@ -3,14 +3,14 @@ using System;
 
 namespace Autodesk.Revit.Attributes
 {
-    public enum TransactionMode { Automatic, Manual, ReadOnly }
-    public enum RegenerationOption { Automatic, Manual }
-    public enum JournalingMode { UsingCommandData, NoCommandData }
+    public enum TransactionMode { Manual, ReadOnly }
+    public enum RegenerationOption { Manual }
+    public enum JournalingMode { UsingCommandData }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public class TransactionAttribute : Attribute { public TransactionAttribute(TransactionMode mode) { Mode = mode; } public TransactionMode Mode { get; } }
+    public class TransactionAttribute : Attribute { public TransactionAttribute(TransactionMode mode) { } }
     [AttributeUsage(AttributeTargets.Class)]
-    public class RegenerationAttribute : Attribute { public RegenerationAttribute(RegenerationOption option) { Option = option; } public RegenerationOption Option { get; } }
+    public class RegenerationAttribute : Attribute { public RegenerationAttribute(RegenerationOption option) { } }
     [AttributeUsage(AttributeTargets.Class)]
-    public class JournalingAttribute : Attribute { public JournalingAttribute(JournalingMode mode) { Mode = mode; } public JournalingMode Mode { get; } }
+    public class JournalingAttribute : Attribute { public JournalingAttribute(JournalingMode mode) { } }
 }

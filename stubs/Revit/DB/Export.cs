@@ -1,4 +1,4 @@
-// Stand-in for the Revit API (Autodesk.Revit.DB): document units, sub-components, floor span
+// Stand-in for the Revit API (Autodesk.Revit.DB): document units (millimetres), sub-components, floor span
 // direction and the DWG export. The export writes the elements the view shows into a drawing file
 // of the AutoCAD stand-in's JSON shape (see stubs/AutoCAD/DatabaseServices/Database.cs): per
 // element a closed polyline round its box in plan at the box's bottom (or a line along its location
@@ -16,22 +16,17 @@ namespace Autodesk.Revit.DB
 
     public class FormatOptions
     {
-        public DisplayUnitType DisplayUnits { get; set; } = DisplayUnitType.DUT_MILLIMETERS;
+        public DisplayUnitType DisplayUnits { get; } = DisplayUnitType.DUT_MILLIMETERS;
     }
 
+    /// <summary>The stand-in's documents show every unit type in millimetres.</summary>
     public class Units
     {
-        readonly Dictionary<UnitType, FormatOptions> _options = new Dictionary<UnitType, FormatOptions>();
-        public FormatOptions GetFormatOptions(UnitType unitType)
-        {
-            FormatOptions o;
-            if (!_options.TryGetValue(unitType, out o)) _options[unitType] = o = new FormatOptions();
-            return o;
-        }
+        public FormatOptions GetFormatOptions(UnitType unitType) => new FormatOptions();
     }
 
-    public enum SolidGeometry { Polymesh, ACIS }
-    public enum ACADVersion { Default, R2007 }
+    public enum SolidGeometry { ACIS }
+    public enum ACADVersion { R2007 }
     public enum ExportUnit { Default, Millimeter }
     public enum PropOverrideMode { ByEntity }
     public enum LineScaling { ModelSpace }
@@ -50,9 +45,7 @@ namespace Autodesk.Revit.DB
 
     public partial class Document
     {
-        readonly Units _units = new Units();
-
-        public Units GetUnits() => _units;
+        public Units GetUnits() => new Units();
 
         /// <summary>
         /// Writes each view into folder/name.dwg (with several views and MergedViews off, the view
@@ -60,7 +53,7 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public bool Export(string folder, string name, ICollection<ElementId> views, DWGExportOptions options)
         {
-            if (!Directory.Exists(folder)) throw new Exceptions.ArgumentException("The folder does not exist: " + folder);
+            if (!Directory.Exists(folder)) throw new System.ArgumentException("The folder does not exist: " + folder);
             double scale = options.TargetUnit == ExportUnit.Millimeter ? 304.8 : 1.0;
             foreach (ElementId viewId in views)
             {

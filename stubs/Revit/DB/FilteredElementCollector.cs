@@ -8,83 +8,65 @@ namespace Autodesk.Revit.DB
 {
     public abstract class ElementFilter
     {
-        public bool Inverted { get; protected set; }
-        internal abstract bool Test(Element e);
-        public bool PassesFilter(Element e) => Test(e) != Inverted;
+        internal readonly Func<Element, bool> Test;
+        internal ElementFilter(Func<Element, bool> test) { Test = test; }
     }
     public class ElementCategoryFilter : ElementFilter
     {
-        readonly int _cat;
-        public ElementCategoryFilter(BuiltInCategory c) : this(c, false) { }
-        public ElementCategoryFilter(BuiltInCategory c, bool inverted) { _cat = (int)c; Inverted = inverted; }
-        public ElementCategoryFilter(ElementId c) : this(c, false) { }
-        public ElementCategoryFilter(ElementId c, bool inverted) { _cat = c.IntegerValue; Inverted = inverted; }
-        internal override bool Test(Element e) => e.Category != null && e.Category.Id.IntegerValue == _cat;
+        public ElementCategoryFilter(BuiltInCategory c) : this(new ElementId(c)) { }
+        public ElementCategoryFilter(ElementId c) : base(e => e.Category?.Id == c) { }
     }
     public class ElementClassFilter : ElementFilter
     {
-        readonly Type _t;
-        public ElementClassFilter(Type t) : this(t, false) { }
-        public ElementClassFilter(Type t, bool inverted) { _t = t; Inverted = inverted; }
-        internal override bool Test(Element e) => _t.IsInstanceOfType(e);
+        public ElementClassFilter(Type t) : base(t.IsInstanceOfType) { }
     }
     public class LogicalOrFilter : ElementFilter
     {
-        readonly IList<ElementFilter> _f;
-        public LogicalOrFilter(ElementFilter a, ElementFilter b) { _f = new[] { a, b }; }
-        public LogicalOrFilter(IList<ElementFilter> f) { _f = f; }
-        internal override bool Test(Element e) => _f.Any(f => f.PassesFilter(e));
+        public LogicalOrFilter(IList<ElementFilter> f) : base(e => f.Any(x => x.Test(e))) { }
+    }
+    public class ElementWorksetFilter : ElementFilter
+    {
+        public ElementWorksetFilter(WorksetId id) : base(e => e.LookupParameter("Workset")?.AsInteger() == id.IntegerValue) { }
+    }
+    public class BoundingBoxIntersectsFilter : ElementFilter
+    {
+        public BoundingBoxIntersectsFilter(Outline o) : base(e => e.Box != null
+            && e.Box.Min.X <= o.MaximumPoint.X && e.Box.Max.X >= o.MinimumPoint.X && e.Box.Min.Y <= o.MaximumPoint.Y
+            && e.Box.Max.Y >= o.MinimumPoint.Y && e.Box.Min.Z <= o.MaximumPoint.Z && e.Box.Max.Z >= o.MinimumPoint.Z) { }
     }
 
     public class FilteredElementCollector : IEnumerable<Element>
     {
         IEnumerable<Element> _items;
         public FilteredElementCollector(Document doc) { _items = doc.Elements.ToList(); }
-        /// <summary>Elements visible in the view: not element types, not hidden there, owned by that view or by none;
+        /// <summary>Elements visible in the view: not element types, views or families, not hidden there, owned by that view or by none;
         /// levels only in elevations and sections.</summary>
         public FilteredElementCollector(Document doc, ElementId viewId)
         {
             var view = doc.GetElement(viewId) as View;
-            if (view == null) throw new Exceptions.ArgumentException("viewId is not a view.");
-            _items = doc.Elements.Where(e => !(e is ElementType) && !(e is View) && !(e is Family) && !(e is Material) && !(e is ProjectInfo)
+            if (view == null) throw new ArgumentException("viewId is not a view.");
+            _items = doc.Elements.Where(e => !(e is ElementType) && !(e is View) && !(e is Family)
                 && (!(e is Level) || view.ViewType == ViewType.Elevation || view.ViewType == ViewType.Section) && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId) && !view.IsElementHidden(e.Id)).ToList();
         }
-        public FilteredElementCollector(Document doc, ICollection<ElementId> ids) { _items = ids.Select(doc.GetElement).Where(e => e != null).ToList(); }
 
         FilteredElementCollector Where(Func<Element, bool> f) { _items = _items.Where(f).ToList(); return this; }
-        public FilteredElementCollector OfClass(Type t) => Where(e => t.IsInstanceOfType(e));
-        public FilteredElementCollector OfCategory(BuiltInCategory c) => Where(e => e.Category != null && e.Category.Id.IntegerValue == (int)c);
+        public FilteredElementCollector OfClass(Type t) => Where(t.IsInstanceOfType);
+        public FilteredElementCollector OfCategory(BuiltInCategory c) => WherePasses(new ElementCategoryFilter(c));
         public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
         public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
-        public FilteredElementCollector WherePasses(ElementFilter f) => Where(f.PassesFilter);
-        public FilteredElementCollector Excluding(ICollection<ElementId> ids) => Where(e => !ids.Contains(e.Id));
+        public FilteredElementCollector WherePasses(ElementFilter f) => Where(f.Test);
         public IList<Element> ToElements() => _items.ToList();
-        public ICollection<ElementId> ToElementIds() => _items.Select(e => e.Id).ToList();
-        public Element FirstElement() => _items.FirstOrDefault();
-        public ElementId FirstElementId() => _items.FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
         public int GetElementCount() => _items.Count();
         public IEnumerator<Element> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-        public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(_items.ToList());
+        public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(_items.GetEnumerator());
     }
-    public class FilteredElementIterator : IEnumerator<Element>
+    public class FilteredElementIterator : IDisposable
     {
         readonly IEnumerator<Element> _e;
-        internal FilteredElementIterator(IEnumerable<Element> items) { _e = items.GetEnumerator(); }
+        internal FilteredElementIterator(IEnumerator<Element> e) { _e = e; }
         public Element Current => _e.Current;
-        object IEnumerator.Current => _e.Current;
         public bool MoveNext() => _e.MoveNext();
-        public void Reset() => _e.Reset();
-        public void Dispose() { }
-    }
-    public class FilteredElementIdIterator : IEnumerator<ElementId>
-    {
-        readonly IEnumerator<ElementId> _e;
-        internal FilteredElementIdIterator(IEnumerable<ElementId> ids) { _e = ids.GetEnumerator(); }
-        public ElementId Current => _e.Current;
-        object IEnumerator.Current => _e.Current;
-        public bool MoveNext() => _e.MoveNext();
-        public void Reset() => _e.Reset();
         public void Dispose() { }
     }
 }

@@ -5,26 +5,24 @@
 //   "title": "Demo",                 document title (default: file name without extension)
 //   "activeView": 10,                id of the view that is active when the model opens
 //   "elements": [
-//     { "id": 10, "class": "ViewPlan", "name": "Level 1", "viewType": "FloorPlan",
-//       "hiddenCategories": ["OST_Doors"], "hiddenElements": [21], "isolated": [20],
-//       "overrides": { "20": [255, 0, 0] } },                     view: projection line colour per element
+//     { "id": 10, "class": "View", "name": "Level 1", "viewType": "FloorPlan",
+//       "overrides": { "20": [255, 0, 0] } },                     written by SaveAs: projection line colour per element
 //     { "id": 20, "class": "Wall", "category": "OST_Walls", "name": "Wall A", "typeId": 30, "levelId": 5,
 //       "ownerViewId": 10, "groupId": 50,                         only for view-specific / grouped elements
 //       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
 //       "location": [[0,0,0],[4,0,0]],                            a point [x,y,z] or a line [[x,y,z],[x,y,z]]
 //       "box": [[0,0,0],[4,0.2,3]] },                             bounding box min and max
-//     { "id": 30, "class": "WallType", "name": "Basic 200", "layers": [{ "width": 0.2, "material": 40 }] },
-//     { "id": 40, "class": "Material", "name": "Concrete", "color": [128,128,128] }
+//     { "id": 30, "class": "WallType", "name": "Basic 200", "layers": [{ "width": 0.2, "material": 40 }] }
 //   ]
 // }
 // "class" is a class name of Autodesk.Revit.DB (or .Architecture, .Structure, .Mechanical); unknown names load as Element.
+// A view's "viewType" is FloorPlan (default), Elevation, Section or ThreeD.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
 // {"id": n} an element id, true/false 1/0; a parameter named like a BuiltInParameter member answers get_Parameter(that member).
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
-// "Host" (id), a type's "Family Name", an element's "Workset" (integer). Views without a category get OST_Views
-// (sheets OST_Sheets). Rooms and spaces hold the instances whose location point lies in their box.
+// "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id).
+// Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -36,7 +34,7 @@ namespace Autodesk.Revit.DB
     {
         internal static Document Load(ApplicationServices.Application app, string path)
         {
-            if (!File.Exists(path)) throw new Exceptions.InvalidOperationException("The model file does not exist: " + path);
+            if (!File.Exists(path)) throw new InvalidOperationException("The model file does not exist: " + path);
             var root = JObject.Parse(File.ReadAllText(path));
             var doc = new Document(app)
             {
@@ -48,38 +46,20 @@ namespace Autodesk.Revit.DB
                 var e = Create((string)je["class"] ?? "Element");
                 e.Name = (string)je["name"] ?? "";
                 BuiltInCategory bic;
-                var cat = (string)je["category"];
-                if (cat != null && Enum.TryParse(cat, out bic)) e.Category = Category.Get(bic);
-                else if (e is View) e.Category = Category.Get(e is ViewSheet ? BuiltInCategory.OST_Sheets : BuiltInCategory.OST_Views);
+                if (Enum.TryParse((string)je["category"] ?? "", out bic)) e.Category = Category.Get(bic);
+                else if (e is View) e.Category = Category.Get(BuiltInCategory.OST_Views);
                 e.TypeId = Id(je["typeId"]);
                 e.LevelId = Id(je["levelId"]);
                 e.OwnerViewId = Id(je["ownerViewId"]);
                 e.GroupId = Id(je["groupId"]);
-                var pars = je["parameters"] as JObject;
-                if (pars != null)
-                    foreach (var p in pars.Properties()) e.AddParameter(p.Name, Value(p.Value));
-                var loc = je["location"] as JArray;
-                if (loc != null)
-                    e.Location = loc.Count == 2 && loc[0] is JArray ? (Location)new LocationCurve(Line.CreateBound(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
-                var box = je["box"] as JArray;
-                if (box != null) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
-                if (e is Material m && je["color"] is JArray mc) m.Color = Rgb(mc);
+                foreach (var p in (je["parameters"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>()) e.AddParameter(p.Name, Value(p.Value));
+                if (je["location"] is JArray loc)
+                    e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Curve(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
+                if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
-                    ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], MaterialFunctionAssignment.Structure, Id(l["material"]))).ToList());
-                if (e is View v)
-                {
-                    ViewType vt;
-                    if (Enum.TryParse((string)je["viewType"] ?? "", out vt)) v.ViewType = vt;
-                    else if (v is View3D) v.ViewType = ViewType.ThreeD;
-                    else if (v is ViewSheet) v.ViewType = ViewType.DrawingSheet;
-                    foreach (var c in (JArray)je["hiddenCategories"] ?? new JArray())
-                        if (Enum.TryParse((string)c, out bic)) v.HiddenCategories.Add((int)bic);
-                    foreach (var i in (JArray)je["hiddenElements"] ?? new JArray()) v.HiddenElements.Add(Id(i));
-                    if (je["isolated"] is JArray iso) v.Isolated = new HashSet<ElementId>(iso.Select(Id));
-                    if (je["overrides"] is JObject ov)
-                        foreach (var p in ov.Properties())
-                            v.Overrides[new ElementId(int.Parse(p.Name))] = new OverrideGraphicSettings().SetProjectionLineColor(Rgb((JArray)p.Value)).SetSurfaceForegroundPatternColor(Rgb((JArray)p.Value));
-                }
+                    ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], Id(l["material"]))));
+                ViewType vt;
+                if (e is View v && Enum.TryParse((string)je["viewType"] ?? "", out vt)) v.ViewType = vt;
                 doc.AddElement(e, (int)je["id"]);
             }
             doc.ActiveView = doc.GetElement(Id(root["activeView"])) as View ?? doc.Elements.OfType<View>().FirstOrDefault();
@@ -99,24 +79,16 @@ namespace Autodesk.Revit.DB
                 if (e.OwnerViewId != ElementId.InvalidElementId) je["ownerViewId"] = e.OwnerViewId.IntegerValue;
                 if (e.GroupId != ElementId.InvalidElementId) je["groupId"] = e.GroupId.IntegerValue;
                 if (e._params.Count > 0)
-                {
-                    var ps = new JObject();
-                    foreach (var p in e._params)
-                        ps[p.Definition.Name] = p.Raw is ElementId id ? new JObject { ["id"] = id.IntegerValue } : p.Raw == null ? JValue.CreateNull() : new JValue(p.Raw);
-                    je["parameters"] = ps;
-                }
+                    je["parameters"] = new JObject(e._params.Select(p => new JProperty(p.Definition.Name,
+                        p.Raw is ElementId id ? new JObject { ["id"] = id.IntegerValue } : p.Raw == null ? JValue.CreateNull() : new JValue(p.Raw))));
                 if (e.Location is LocationPoint lp) je["location"] = Arr(lp.Point);
                 else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
                 if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
-                if (e is Material m) je["color"] = new JArray(m.Color.Red, m.Color.Green, m.Color.Blue);
                 if (e is HostObjAttributes ha && ha.Structure != null)
                     je["layers"] = new JArray(ha.Structure.GetLayers().Select(l => new JObject { ["width"] = l.Width, ["material"] = l.MaterialId.IntegerValue }));
                 if (e is View v)
                 {
                     je["viewType"] = v.ViewType.ToString();
-                    if (v.HiddenCategories.Count > 0) je["hiddenCategories"] = new JArray(v.HiddenCategories.Select(c => ((BuiltInCategory)c).ToString()));
-                    if (v.HiddenElements.Count > 0) je["hiddenElements"] = new JArray(v.HiddenElements.Select(i => i.IntegerValue));
-                    if (v.Isolated != null) je["isolated"] = new JArray(v.Isolated.Select(i => i.IntegerValue));
                     var ov = new JObject();
                     foreach (var kv in v.Overrides)
                         if (kv.Value.ProjectionLineColor.IsValid) ov[kv.Key.IntegerValue.ToString()] = new JArray(kv.Value.ProjectionLineColor.Red, kv.Value.ProjectionLineColor.Green, kv.Value.ProjectionLineColor.Blue);
@@ -131,14 +103,13 @@ namespace Autodesk.Revit.DB
         static Element Create(string cls)
         {
             var asm = typeof(Element).Assembly;
-            var t = asm.GetType("Autodesk.Revit.DB." + cls) ?? asm.GetType("Autodesk.Revit.DB.Architecture." + cls) ?? asm.GetType("Autodesk.Revit.DB.Structure." + cls) ?? asm.GetType("Autodesk.Revit.DB.Mechanical." + cls);
+            var t = new[] { "", ".Architecture", ".Structure", ".Mechanical" }.Select(ns => asm.GetType("Autodesk.Revit.DB" + ns + "." + cls)).FirstOrDefault(x => x != null);
             if (t == null || !typeof(Element).IsAssignableFrom(t) || t.IsAbstract) t = typeof(Element);
             return (Element)Activator.CreateInstance(t, true);
         }
         static ElementId Id(JToken t) => t == null || t.Type == JTokenType.Null ? ElementId.InvalidElementId : new ElementId((int)t);
         static XYZ Xyz(JToken t) => new XYZ((double)t[0], (double)t[1], (double)t[2]);
         static JArray Arr(XYZ p) => new JArray(p.X, p.Y, p.Z);
-        static Color Rgb(JArray a) => new Color((byte)(int)a[0], (byte)(int)a[1], (byte)(int)a[2]);
         static object Value(JToken t)
         {
             switch (t.Type)

@@ -12,36 +12,30 @@ namespace Autodesk.Windows
     }
     public class RibbonTab
     {
-        public string Title { get; set; }
-        public string Id { get; set; }
-        public string Name { get; set; }
-        public bool IsVisible { get; set; } = true;
+        public string Title { get; internal set; }
         public List<RibbonPanel> Panels { get; } = new List<RibbonPanel>();
     }
     public class RibbonPanel
     {
-        public RibbonPanelSource Source { get; set; } = new RibbonPanelSource();
+        public RibbonPanelSource Source { get; } = new RibbonPanelSource();
     }
     public class RibbonPanelSource
     {
-        public string Title { get; set; }
         public List<RibbonItem> Items { get; } = new List<RibbonItem>();
     }
     public class RibbonItem
     {
-        public string Id { get; set; }
-        public string Text { get; set; }
-        public string AutomationName { get; set; }
+        public string AutomationName { get; internal set; }
         public object ToolTip { get; set; }
     }
+    /// <summary>The stand-in shows no tooltips: what is set is kept and not shown.</summary>
     public class RibbonToolTip
     {
         public string Title { get; set; }
         public object Content { get; set; }
         public object ExpandedContent { get; set; }
         public Uri ExpandedVideo { get; set; }
-        object _image;
-        public object ExpandedImage { get { return _image; } set { _image = value; } }
+        public object ExpandedImage { get; set; }
         public bool IsHelpEnabled { get; set; }
         public bool IsProgressive { get; set; }
     }
