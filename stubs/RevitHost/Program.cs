@@ -5,7 +5,6 @@
 //   run <button|class>          run a command by button name, button text or full class name; prints Result and message
 //   idle [n]                    raise the Idling event n times (default 1), letting open windows work in between
 //   dialog <id> <message>       show a host task dialog: prints what the add-ins' DialogBoxShowing handlers answered
-//   answer <OK|Cancel|Yes|No>   how the next modal dialogs are closed (they are printed; default OK; needs a display)
 //   sync                        raise DocumentSynchronizingWithCentral for the active document
 //   save <model.json>           save the active document to a model file
 //   quit                        call OnShutdown and exit
@@ -108,9 +107,6 @@ namespace RevitHost
                     var answer = _ui.RaiseDialogBoxShowing(e);
                     Console.WriteLine("Dialog " + e.DialogId + ": " + (answer == 0 ? "shown to the user" : "answered " + (TaskDialogResult)answer));
                     break;
-                case "answer":
-                    _answer = (System.Windows.Forms.DialogResult)Enum.Parse(typeof(System.Windows.Forms.DialogResult), rest, true);
-                    break;
                 case "sync":
                     _ui.Application.RaiseSynchronizing(doc);
                     Console.WriteLine("Synchronized " + doc.Title);
@@ -134,11 +130,8 @@ namespace RevitHost
             }
         }
 
-        static System.Windows.Forms.DialogResult _answer = System.Windows.Forms.DialogResult.OK;
-
         /// <summary>
-        /// Stands in for the user at modal dialogs: each one is printed (title and message) and closed with the
-        /// answer set by `answer` (default OK).
+        /// Stands in for the user at modal dialogs: each one is printed (title and message) and closed with OK.
         /// </summary>
         static void StartDialogWatch()
         {
@@ -151,8 +144,8 @@ namespace RevitHost
                     var text = f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(x => x.FieldType == typeof(string))
                         .Select(x => x.GetValue(f) as string).FirstOrDefault(x => !string.IsNullOrEmpty(x) && x != f.Text)
                         ?? string.Join(" ", f.Controls.OfType<System.Windows.Forms.Label>().Select(l => l.Text));
-                    Console.WriteLine("[Dialog] " + f.Text + ": " + text + " -> " + _answer);
-                    f.DialogResult = _answer;
+                    Console.WriteLine("[Dialog] " + f.Text + ": " + text + " -> OK");
+                    f.DialogResult = System.Windows.Forms.DialogResult.OK;
                 }
             };
             timer.Start();

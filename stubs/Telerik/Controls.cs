@@ -40,7 +40,6 @@ namespace Telerik.WinControls.UI
         public string CaptionText { get; set; }
         public string ContentText { get; set; }
         public int AutoCloseDelay { get; set; } = 5;
-        public bool AutoClose { get; set; } = true;
         public bool IsDisposed { get; private set; }
         public bool IsDisposing { get; private set; }
 
@@ -51,15 +50,12 @@ namespace Telerik.WinControls.UI
             _form.Controls.Add(new Label { Dock = DockStyle.Fill, Text = ContentText ?? "", Padding = new Padding(8) });
             var area = Screen.PrimaryScreen.WorkingArea;
             _form.Location = new Point(area.Right - _form.Width - 8, area.Bottom - _form.Height - 8);
-            if (AutoClose)
-            {
-                var t = new Timer { Interval = Math.Max(1, AutoCloseDelay) * 1000 };
-                t.Tick += (s, e) => { t.Dispose(); Hide(); };
-                t.Start();
-            }
+            var t = new Timer { Interval = Math.Max(1, AutoCloseDelay) * 1000 };
+            t.Tick += (s, e) => { t.Dispose(); Hide(); };
+            t.Start();
             _form.Show();
         }
-        public void Hide() { if (_form != null && !_form.IsDisposed) _form.Close(); _form = null; }
+        void Hide() { if (_form != null && !_form.IsDisposed) _form.Close(); _form = null; }
         protected override void Dispose(bool disposing)
         {
             IsDisposing = true;
