@@ -22,7 +22,7 @@ namespace Autodesk.Revit.ApplicationServices
         internal event EventHandler<DocumentSavingEventArgs> DocumentSaving;
         internal event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral;
 
-        public Document OpenDocumentFile(string path)
+        internal Document OpenDocumentFile(string path)
         {
             var doc = ModelFile.Load(this, path);
             _docs.Add(doc);

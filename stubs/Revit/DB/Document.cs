@@ -17,7 +17,7 @@ namespace Autodesk.Revit.DB
 
         public ApplicationServices.Application Application { get; }
         public string PathName { get; internal set; } = "";
-        public string Title { get; set; } = "Project1";
+        public string Title { get; internal set; } = "Project1";
         public BindingMap ParameterBindings { get; }
         public View ActiveView { get; internal set; }
         public ProjectLocation ActiveProjectLocation => _location ?? (_location = new ProjectLocation { Document = this });
