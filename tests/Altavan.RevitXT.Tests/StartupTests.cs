@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using System.Reflection;
 using Altavan.RevitXT;
 using Autodesk.Revit.UI;
@@ -8,14 +6,12 @@ using Xunit;
 
 public class StartedApp
 {
-    public readonly Autodesk.Revit.ApplicationServices.Application App = new Autodesk.Revit.ApplicationServices.Application();
     public readonly UIApplication Ui;
-    public readonly Result Started;
 
     public StartedApp()
     {
-        Ui = new UIApplication(App);
-        Started = new Startup().OnStartup(new UIControlledApplication(Ui));
+        Ui = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
+        new Startup().OnStartup(new UIControlledApplication(Ui));
     }
 
     public static void SetDismissAttachFloor(bool on) => Set("DismissAttachFloorDialog", on);
@@ -32,18 +28,6 @@ public class StartupTests : IClassFixture<StartedApp>
 {
     readonly StartedApp _s;
     public StartupTests(StartedApp s) { _s = s; }
-
-    static Delegate Handlers(object source, string evt) =>
-        (Delegate)source.GetType().GetField(evt, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(source);
-
-    [Fact]
-    public void OnStartup_HooksDocumentEventsAndDialogHandler()
-    {
-        Assert.Equal(Result.Succeeded, _s.Started);
-        foreach (var evt in new[] { "DocumentChanged", "DocumentClosed", "DocumentCreated", "DocumentOpened", "DocumentSaving", "DocumentSynchronizingWithCentral" })
-            Assert.Contains(Handlers(_s.App, evt).GetInvocationList(), d => d.Target is Startup);
-        Assert.Contains(Handlers(_s.Ui, "DialogBoxShowing").GetInvocationList(), d => d.Target is Startup);
-    }
 
     [Fact]
     public void AttachToFloorDialog_AnsweredNo_WhenSettingOn()

@@ -26,15 +26,13 @@ namespace Altavan.RevitXT.Library
             Type = type;
             Category = category;
             ParameterGroup = parameterGroup;
-            Instance = instance;
         }
 
         public string Name { get; }
         public BuiltInParameter BuiltIn { get; } = BuiltInParameter.INVALID;
         public string Group { get; }
-        public ParameterType Type { get; } = ParameterType.Text;
-        public BuiltInCategory Category { get; } = BuiltInCategory.INVALID;
-        public BuiltInParameterGroup ParameterGroup { get; } = BuiltInParameterGroup.INVALID;
-        public bool Instance { get; }
+        public ParameterType Type { get; }
+        public BuiltInCategory Category { get; }
+        public BuiltInParameterGroup ParameterGroup { get; }
     }
 }

@@ -15,8 +15,6 @@ namespace Altavan.Library
     {
         static Dictionary<string, string> _texts = new Dictionary<string, string>();
 
-        public static string Language { get; private set; } = "";
-
         public static void Init(string file)
         {
             var texts = new Dictionary<string, string>();
@@ -24,8 +22,8 @@ namespace Altavan.Library
             {
                 var doc = new XmlDocument { XmlResolver = null };
                 doc.Load(file);
-                Language = (doc.SelectSingleNode("doc/languages[@id=\"DEF_OUT_LANG\"]") as XmlElement)?.GetAttribute("value") ?? "";
-                foreach (XmlElement s in doc.SelectNodes("doc/strings[@lang=\"" + Language.Replace("\"", "") + "\"]/s"))
+                var language = (doc.SelectSingleNode("doc/languages[@id=\"DEF_OUT_LANG\"]") as XmlElement)?.GetAttribute("value") ?? "";
+                foreach (XmlElement s in doc.SelectNodes("doc/strings[@lang=\"" + language.Replace("\"", "") + "\"]/s"))
                 {
                     var key = s.GetAttribute("id");
                     if (key.Length > 0 && !texts.ContainsKey(key))

@@ -1,6 +1,4 @@
-using System;
 using System.Windows.Forms;
-using Telerik.WinControls.UI;
 
 namespace Altavan.Library
 {
@@ -19,40 +17,6 @@ namespace Altavan.Library
         {
             TalnenixLog.LogInfo(message);
             return MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
-        }
-
-        public static DialogResult ShowError(string title, string message)
-        {
-            TalnenixLog.LogError(message);
-            return MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
-        }
-
-        public static DialogResult ShowClose(string title, string message)
-        {
-            return MessageBox.Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-        }
-
-        /// <summary>
-        /// Yes gives DialogResult.OK, No gives DialogResult.No.
-        /// </summary>
-        public static DialogResult ShowYesNo(string title, string message)
-        {
-            return MessageBox.Show(message, title, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes ? DialogResult.OK : DialogResult.No;
-        }
-
-        public static DialogResult ShowYesNoCancel(string title, string message)
-        {
-            return MessageBox.Show(message, title, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-        }
-
-        /// <summary>
-        /// A desktop alert that closes itself after the given milliseconds.
-        /// </summary>
-        public static void ShowInfoToast(IWin32Window owner, string message, int milliseconds)
-        {
-            TalnenixLog.LogInfo(message);
-            var alert = new RadDesktopAlert { CaptionText = (owner as Control)?.Text ?? "", ContentText = message, AutoCloseDelay = Math.Max(1, milliseconds / 1000) };
-            alert.Show();
         }
     }
 }

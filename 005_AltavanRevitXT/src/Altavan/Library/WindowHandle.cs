@@ -19,8 +19,6 @@ namespace Altavan.Library
 
         public IntPtr Handle => _hwnd;
 
-        public static implicit operator IntPtr(WindowHandle h) => h == null ? IntPtr.Zero : h._hwnd;
-
         /// <summary>
         /// A form laid out at 96 dpi and not scaled by Windows Forms itself is scaled to the screen's dpi.
         /// </summary>
