@@ -9,22 +9,11 @@ namespace melrorio.Acad
     /// </summary>
     public class PreviewControl : UserControl
     {
-        private Matrix3d m_worldToEye = Matrix3d.Identity;
-
-        /// <summary>
-        /// The transformation from world to eye coordinates of the current view.
-        /// </summary>
-        public Matrix3d WorldToEyeTransform
-        {
-            get { return m_worldToEye; }
-        }
-
         /// <summary>
         /// Shows the preview in the view given by its matrix and repaints it.
         /// </summary>
         public void ChangeView(Matrix3d viewMatrix)
         {
-            m_worldToEye = viewMatrix;
             Invalidate();
         }
     }

@@ -16,21 +16,6 @@ namespace melrorio.Acad
         private Autodesk.AutoCAD.PAL.FontUtils.FontPitch m_pitch;
         private Autodesk.AutoCAD.PAL.FontUtils.FontFamily m_family;
 
-        /// <summary>
-        /// Reads the font of the graphics text style at the pointer (its UnmanagedObject).
-        /// </summary>
-        public xx_AcGiTextStyle(IntPtr pTextStyle)
-        {
-            var textStyle = (Autodesk.AutoCAD.GraphicsInterface.TextStyle)Autodesk.AutoCAD.Runtime.DisposableWrapper.Create(typeof(Autodesk.AutoCAD.GraphicsInterface.TextStyle), pTextStyle, false);
-            var font = textStyle.Font;
-            m_typeFace = font.TypeFace;
-            m_bold = font.Bold;
-            m_italic = font.Italic;
-            m_charSet = (Charset)font.CharacterSet;
-            m_pitch = (Autodesk.AutoCAD.PAL.FontUtils.FontPitch)(font.PitchAndFamily & 0x03);
-            m_family = (Autodesk.AutoCAD.PAL.FontUtils.FontFamily)(font.PitchAndFamily & 0xF0);
-        }
-
         private void xx_delete()
         {
         }
@@ -100,14 +85,6 @@ namespace melrorio.Acad
                 Autodesk.AutoCAD.PAL.FontUtils.FontFamily result;
                 result = (Autodesk.AutoCAD.PAL.FontUtils.FontFamily)m_family;
                 return result;
-            }
-        }
-
-        public Int32 PitchAndFamily
-        {
-            get
-            {
-                return (Int32)m_pitch | (Int32)m_family;
             }
         }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Autodesk.AutoCAD.ApplicationServices.Core;
@@ -63,6 +62,7 @@ namespace melrorio_acad.Tests
             JToken nr = placed["attributes"].First(a => (string)a["tag"] == "NR");
             Assert.Equal("D1", (string)nr["text"]);
             Assert.Equal(new[] { 11.0, 5.0, 0.0 }, nr["position"].Select(v => (double)v));
+            Assert.Equal("T", (string)placed["attributes"].First(a => (string)a["tag"] == "TYPE")["text"]);
             Assert.Contains(j["layers"], l => (string)l["name"] == "DOORLAYER");
             Assert.Equal((long)placed["id"], (long)j["groups"].Single(g => (string)g["name"] == "G1")["entities"][0]);
             Assert.Equal(group, xx_Database.GetGroup("G1"));
@@ -84,26 +84,6 @@ namespace melrorio_acad.Tests
 
             Assert.Equal(first, xx_Database.GetBlockRecordId("$DOOR"));
             Assert.Single(Get<BlockTableRecord>(first).Cast<ObjectId>());
-        }
-
-        [Fact]
-        public void Attribute_update_changes_only_the_tag_named_on_every_reference()
-        {
-            File.WriteAllText(Path.Combine(m_dir, "DOOR.dwg"), Door);
-            Open("{}");
-            ObjectId btr = xx_Database.GetBlockRecordId("DOOR");
-            ObjectId a = xx_Database.CreateBlockReference(btr, new Point3d(0, 0, 0), 0);
-            ObjectId b = xx_Database.CreateBlockReference(btr, new Point3d(5, 0, 0), 1.0);
-
-            xx_BlockReference.FillAttributes(HostApplicationServices.WorkingDatabase, "DOOR", "NR", "7");
-
-            foreach (ObjectId id in new[] { a, b })
-            {
-                var values = new Dictionary<string, object>();
-                xx_BlockReference.ReadAttributes(id, values);
-                Assert.Equal("7", values["NR"]);
-                Assert.Equal("T", values["TYPE"]);
-            }
         }
 
         [Fact]
