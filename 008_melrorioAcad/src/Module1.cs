@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using Autodesk.AutoCAD.ApplicationServices.Core;
-using Autodesk.AutoCAD.EditorInput;
 
 /// <summary>
 /// Visual parameters of an entity as the native half keeps them: unmanaged, zero-terminated
