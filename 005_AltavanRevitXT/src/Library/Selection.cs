@@ -9,6 +9,7 @@ using Altavan.RevitXT.Library.Extensions;
 
 namespace Altavan.RevitXT.Library
 {
+    using Family = Autodesk.Revit.DB.Family; // the namespace Altavan.RevitXT.Family would be found first
     /// <summary>
     /// Methods to narrow down elements
     /// </summary>
@@ -337,17 +338,17 @@ namespace Altavan.RevitXT.Library
         /// <summary>
         /// This will get families
         /// </summary>
-        public static List<Autodesk.Revit.DB.Family> GetFamilies(Document doc)
+        public static List<Family> GetFamilies(Document doc)
         {
-            List<Autodesk.Revit.DB.Family> list = new List<Autodesk.Revit.DB.Family>();
+            List<Family> list = new List<Family>();
 
             // Every Family in the document is returned, including ones that have no instances
             // placed.
-            using (var fec = new FilteredElementCollector(doc).OfClass(typeof(Autodesk.Revit.DB.Family)).GetElementIterator())
+            using (var fec = new FilteredElementCollector(doc).OfClass(typeof(Family)).GetElementIterator())
             {
                 while (fec.MoveNext())
                 {
-                    Autodesk.Revit.DB.Family fam = fec.Current as Autodesk.Revit.DB.Family;
+                    Family fam = fec.Current as Family;
                     list.Add(fam);
                 }
             }
@@ -436,12 +437,12 @@ namespace Altavan.RevitXT.Library
             var lof = new LogicalOrFilter(instances);
 
             using (var fec = new FilteredElementCollector(doc).
-                OfClass(typeof(Autodesk.Revit.DB.Family)).
+                OfClass(typeof(Family)).
                 GetElementIterator())
             {
                 while (fec.MoveNext())
                 {
-                    Autodesk.Revit.DB.Family fam = fec.Current as Autodesk.Revit.DB.Family;
+                    Family fam = fec.Current as Family;
 
                     foreach (BuiltInCategory bic in bics)
                     {
