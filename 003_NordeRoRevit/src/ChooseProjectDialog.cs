@@ -68,7 +68,6 @@ namespace NordeRo.Revit
                 radioOpenDrawing.Checked = true;
             else
                 radioNewProject.Checked = true;
-            ExportUnits = PriteVoUnits.Millimeter;
 
             FormClosing += delegate
             {
