@@ -9,7 +9,7 @@ public class HostTests
         var output = Model.Host(Path.Combine(Model.Bin, "Altavan.RevitXT.addin"), "");
         Assert.Contains("OnStartup Altavan.RevitXT.Startup: Succeeded", output);
         Assert.Contains("Tab Altavan XT", output);
-        Assert.Contains("Panel Filter", output);
+        Assert.Contains("Panel View", output);
         Assert.DoesNotContain("[Dialog]", output);
     }
 
