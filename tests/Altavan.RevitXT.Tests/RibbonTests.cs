@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Xml;
 using Altavan.RevitXT;
 using Altavan.RevitXT.Library;
 using Autodesk.Revit.UI;
@@ -64,4 +65,21 @@ public class RibbonTests
     }
 
     static string Msg_AssemblyFolder() => Path.GetDirectoryName(typeof(Startup).Assembly.Location);
+
+    [Fact]
+    public void ShippedRibbon_NamesCommandClasses_AndEveryBuiltCommandHasAButton()
+    {
+        var xml = new XmlDocument();
+        xml.Load(Path.Combine(Model.Bin, "Altavan.RevitTools.ribbon"));
+        var classes = xml.SelectNodes("//*[@classname]").Cast<XmlElement>().Select(e => e.GetAttribute("classname")).ToList();
+        Assert.Equal(classes.Count, classes.Distinct().Count());
+        var built = typeof(Startup).Assembly.GetTypes().Where(t => typeof(IExternalCommand).IsAssignableFrom(t) && !t.IsAbstract).Select(t => t.FullName).ToList();
+        Assert.NotEmpty(built);
+        Assert.Empty(built.Except(classes));
+        foreach (var c in classes)
+        {
+            var t = typeof(Startup).Assembly.GetType(c);
+            if (t != null) Assert.True(typeof(IExternalCommand).IsAssignableFrom(t), c);
+        }
+    }
 }
