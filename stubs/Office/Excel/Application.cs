@@ -12,9 +12,17 @@ namespace Microsoft.Office.Interop.Excel
     internal static class Err
     {
         // The HRESULT the spreadsheet program answers for a call it cannot carry out.
-        internal const int Failed = unchecked((int)0x800A03EC);
-        internal static COMException Fail(string message) { return new COMException(message, Failed); }
+        internal static COMException Fail(string message) { return new COMException(message, unchecked((int)0x800A03EC)); }
         internal static bool IsMissing(object o) { return o == null || o == Type.Missing || o is System.Reflection.Missing; }
+
+        /// <summary>A collection member by its name (case-insensitive) or by its 1-based index.</summary>
+        internal static T Item<T>(List<T> list, object Index, Func<T, string> name)
+        {
+            if (Index is string) return list.FirstOrDefault(x => string.Equals(name(x), (string)Index, StringComparison.OrdinalIgnoreCase)) ?? throw Fail("Not found: " + Index);
+            int i = Convert.ToInt32(Index);
+            if (i < 1 || i > list.Count) throw Fail("Index out of range");
+            return list[i - 1];
+        }
     }
 
     public class Application
@@ -22,7 +30,6 @@ namespace Microsoft.Office.Interop.Excel
         internal readonly List<Workbook> books = new List<Workbook>();
         internal Range clipboard;
         internal int bookCounter;
-        internal Workbook activeBook;
 
         public Application() { DisplayAlerts = true; }
 
@@ -33,7 +40,6 @@ namespace Microsoft.Office.Interop.Excel
         public string Version { get { return "16.0"; } }
         public int Build { get { return typeof(Application).Assembly.GetName().Version.Build; } }
         public string OperatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public Workbook ActiveWorkbook { get { return books.Contains(activeBook) ? activeBook : books.LastOrDefault(); } }
 
         public Range get_Range(object Cell1, object Cell2)
         {
@@ -49,24 +55,15 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    public class Workbooks : IEnumerable
+    public class Workbooks
     {
         readonly Application app;
         internal Workbooks(Application app) { this.app = app; }
 
         public int Count { get { return app.books.Count; } }
-        public Workbook this[object Index]
-        {
-            get
-            {
-                if (Index is string) return app.books.FirstOrDefault(b => string.Equals(b.Name, (string)Index, StringComparison.OrdinalIgnoreCase)) ?? throw Err.Fail("Workbook not found");
-                int i = Convert.ToInt32(Index);
-                if (i < 1 || i > app.books.Count) throw Err.Fail("Workbook index out of range");
-                return app.books[i - 1];
-            }
-        }
+        public Workbook this[object Index] { get { return Err.Item(app.books, Index, b => b.name); } }
 
-        /// <summary>A new workbook: blank for an empty or missing template, else an unsaved copy of the template file.</summary>
+        /// <summary>A new workbook: blank for an empty template, else an unsaved copy of the template file.</summary>
         public Workbook Add(object Template)
         {
             string file = Template as string;
@@ -77,15 +74,20 @@ namespace Microsoft.Office.Interop.Excel
                 if (!System.IO.File.Exists(file)) throw Err.Fail("File not found: " + file);
                 XlsxFile.Load(wb, file);
             }
+            return Opened(wb);
+        }
+
+        Workbook Opened(Workbook wb)
+        {
             if (wb.sheets.Count == 0) wb.sheets.Add(new Worksheet(wb, wb.NextSheetName()));
-            wb.active = wb.sheets[0];
+            if (wb.active == null) wb.active = wb.sheets[0];
             app.books.Add(wb);
             return wb;
         }
 
+        /// <summary>Opens the file (or gives the workbook already open from it); a file marked read-only opens read-only.</summary>
         public Workbook Open(string Filename, object UpdateLinks, object ReadOnly, object Format, object Password, object WriteResPassword,
-            object IgnoreReadOnlyRecommended, object Origin, object Delimiter, object Editable, object Notify, object Converter, object AddToMru,
-            object Local = null, object CorruptLoad = null)
+            object IgnoreReadOnlyRecommended, object Origin, object Delimiter, object Editable, object Notify, object Converter, object AddToMru)
         {
             string path = System.IO.Path.GetFullPath(Filename);
             if (!System.IO.File.Exists(path)) throw Err.Fail("File not found: " + Filename);
@@ -94,15 +96,9 @@ namespace Microsoft.Office.Interop.Excel
             Workbook wb = new Workbook(app, System.IO.Path.GetFileName(path));
             XlsxFile.Load(wb, path);
             wb.fullName = path;
-            wb.saved = true;
-            wb.readOnly = (ReadOnly is bool && (bool)ReadOnly) || (System.IO.File.GetAttributes(path) & System.IO.FileAttributes.ReadOnly) != 0;
-            if (wb.sheets.Count == 0) wb.sheets.Add(new Worksheet(wb, wb.NextSheetName()));
-            if (wb.active == null) wb.active = wb.sheets[0];
-            app.books.Add(wb);
-            return wb;
+            wb.readOnly = (System.IO.File.GetAttributes(path) & System.IO.FileAttributes.ReadOnly) != 0;
+            return Opened(wb);
         }
-
-        public IEnumerator GetEnumerator() { return app.books.ToList().GetEnumerator(); }
     }
 
     public class Windows : IEnumerable
@@ -125,7 +121,6 @@ namespace Microsoft.Office.Interop.Excel
         public object Activate()
         {
             wb.CheckOpen();
-            wb.app.activeBook = wb;
             return true;
         }
     }

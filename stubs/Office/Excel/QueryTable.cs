@@ -1,7 +1,6 @@
 // Stand-in for Microsoft Office Excel (QueryTables, QueryTable): a text-file query ("TEXT;<path>") that
 // reads a delimited file into the sheet at its destination, overwriting the cells there.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -9,44 +8,24 @@ using System.Text;
 
 namespace Microsoft.Office.Interop.Excel
 {
-    public class QueryTables : IEnumerable
+    public class QueryTables
     {
         readonly Worksheet ws;
         internal QueryTables(Worksheet ws) { this.ws = ws; }
-        public int Count { get { return ws.queryTables.Count; } }
-        public QueryTable this[object Index]
+        public QueryTable this[object Index] { get { return Err.Item(ws.queryTables, Index, q => q.Name); } }
+        public QueryTable Add(object Connection, Range Destination, object Sql)
         {
-            get
-            {
-                if (Index is string) return ws.queryTables.FirstOrDefault(q => string.Equals(q.Name, (string)Index, StringComparison.OrdinalIgnoreCase)) ?? throw Err.Fail("Query table not found");
-                int i = Convert.ToInt32(Index);
-                if (i < 1 || i > ws.queryTables.Count) throw Err.Fail("Query table index out of range");
-                return ws.queryTables[i - 1];
-            }
-        }
-        public QueryTable Add(object Connection, Range Destination, object Sql = null)
-        {
-            string conn = Convert.ToString(Connection);
-            if (!conn.StartsWith("TEXT;", StringComparison.OrdinalIgnoreCase)) throw new NotSupportedException("The Excel stand-in queries text files only");
-            if (Destination == null || Destination.ws != ws) throw Err.Fail("The destination must lie on this sheet");
-            QueryTable qt = new QueryTable(ws, conn.Substring(5), Destination) { Name = "ExternalData_" + (ws.queryTables.Count + 1) };
+            QueryTable qt = new QueryTable(Convert.ToString(Connection).Substring("TEXT;".Length), Destination);
             ws.queryTables.Add(qt);
             return qt;
         }
-        public IEnumerator GetEnumerator() { return ws.queryTables.ToList().GetEnumerator(); }
     }
 
     public class QueryTable
     {
-        readonly Worksheet ws;
         readonly string file;
         readonly Range destination;
-        internal QueryTable(Worksheet ws, string file, Range destination)
-        {
-            this.ws = ws; this.file = file; this.destination = destination;
-            FieldNames = true; TextFileDecimalSeparator = "."; TextFileThousandsSeparator = ",";
-            TextFileTextQualifier = XlTextQualifier.xlTextQualifierDoubleQuote;
-        }
+        internal QueryTable(string file, Range destination) { this.file = file; this.destination = destination; }
 
         public string Name { get; set; }
         public bool FieldNames { get; set; }
@@ -69,10 +48,8 @@ namespace Microsoft.Office.Interop.Excel
         public Range ResultRange { get; private set; }
 
         /// <summary>Reads every non-empty line of the file and writes the fields from the destination's first cell on.</summary>
-        public bool Refresh(object BackgroundQuery = null)
+        public bool Refresh(object BackgroundQuery)
         {
-            if (TextFileParseType != XlTextParsingType.xlDelimited) throw new NotSupportedException("The Excel stand-in reads delimited text only");
-            if (RefreshStyle != XlCellInsertionMode.xlOverwriteCells) throw new NotSupportedException("The Excel stand-in overwrites cells only");
             if (!System.IO.File.Exists(file)) throw Err.Fail("Text file not found: " + file);
             var delims = new List<char>();
             if (TextFileSemicolonDelimiter) delims.Add(';');
@@ -98,7 +75,7 @@ namespace Microsoft.Office.Interop.Excel
             var fields = new List<object>();
             var sb = new StringBuilder();
             bool quoted = false, wasQuoted = false;
-            char q = TextFileTextQualifier == XlTextQualifier.xlTextQualifierDoubleQuote ? '"' : TextFileTextQualifier == XlTextQualifier.xlTextQualifierSingleQuote ? '\'' : '\0';
+            const char q = '"';
             for (int i = 0; i <= line.Length; i++)
             {
                 if (i == line.Length || (!quoted && delims.Contains(line[i])))
@@ -107,7 +84,7 @@ namespace Microsoft.Office.Interop.Excel
                         fields.Add(wasQuoted ? sb.ToString() : Convert(sb.ToString()));
                     sb.Clear(); wasQuoted = false;
                 }
-                else if (q != '\0' && line[i] == q)
+                else if (line[i] == q)
                 {
                     if (quoted && i + 1 < line.Length && line[i + 1] == q) { sb.Append(q); i++; }
                     else { quoted = !quoted; wasQuoted = true; }

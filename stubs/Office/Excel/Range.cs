@@ -24,11 +24,9 @@ namespace Microsoft.Office.Interop.Excel
 
         int RowCount { get { return r2 - r1 + 1; } }
         int ColCount { get { return c2 - c1 + 1; } }
-        bool EntireRows { get { return c1 == 1 && c2 == Worksheet.MaxCols; } }
 
         public Worksheet Worksheet { get { return ws; } }
         public Application Application { get { return ws.wb.app; } }
-        public object Parent { get { return ws; } }
         public int Row { get { return r1; } }
         public int Column { get { return c1; } }
         public int Count { get { return kind == RangeKind.Rows ? RowCount : kind == RangeKind.Columns ? ColCount : RowCount * ColCount; } }
@@ -49,48 +47,28 @@ namespace Microsoft.Office.Interop.Excel
 
         public Range get_Resize(object RowSize, object ColumnSize)
         {
-            int rows = Err.IsMissing(RowSize) ? RowCount : Convert.ToInt32(RowSize);
-            int cols = Err.IsMissing(ColumnSize) ? ColCount : Convert.ToInt32(ColumnSize);
+            int rows = Convert.ToInt32(RowSize), cols = Convert.ToInt32(ColumnSize);
             if (rows < 1 || cols < 1) throw Err.Fail("Resize needs at least one row and one column");
             return new Range(ws, r1, c1, r1 + rows - 1, c1 + cols - 1);
         }
 
         public Range get_Offset(object RowOffset, object ColumnOffset)
         {
-            int dr = Err.IsMissing(RowOffset) ? 0 : Convert.ToInt32(RowOffset);
-            int dc = Err.IsMissing(ColumnOffset) ? 0 : Convert.ToInt32(ColumnOffset);
+            int dr = Convert.ToInt32(RowOffset), dc = Convert.ToInt32(ColumnOffset);
             return new Range(ws, r1 + dr, c1 + dc, r2 + dr, c2 + dc);
         }
 
-        /// <summary>One cell: its value (null when empty). Several cells: a 1-based object[rows, columns].
-        /// Set: a two-dimensional array fills the block from its first element; any other value goes in every cell.</summary>
+        /// <summary>A two-dimensional array fills the block from its first element; any other value goes in every cell.</summary>
         public object Value
         {
-            get
-            {
-                if (RowCount == 1 && ColCount == 1) { Cell cell = ws.GetCell(r1, c1, false); return cell == null ? null : cell.Value; }
-                object[,] result = (object[,])Array.CreateInstance(typeof(object), new[] { RowCount, ColCount }, new[] { 1, 1 });
-                foreach (var kv in ws.CellsIn(r1, c1, r2, c2)) result[(int)(kv.Key >> 20) - r1 + 1, (int)(kv.Key & 0xFFFFF) - c1 + 1] = kv.Value.Value;
-                return result;
-            }
             set
             {
                 ws.wb.CheckOpen();
-                Array data = value as Array;
-                if (data != null && data.Rank == 2)
-                {
-                    int rows = Math.Min(RowCount, data.GetLength(0)), cols = Math.Min(ColCount, data.GetLength(1));
-                    for (int i = 0; i < rows; i++)
-                        for (int j = 0; j < cols; j++)
-                            SetValue(r1 + i, c1 + j, data.GetValue(data.GetLowerBound(0) + i, data.GetLowerBound(1) + j));
-                }
-                else
-                {
-                    if (value != null && RowCount * (long)ColCount > 1000000) throw Err.Fail("Too many cells for one value");
-                    if (value == null) { foreach (var kv in ws.CellsIn(r1, c1, r2, c2)) kv.Value.Value = null; }
-                    else for (int r = r1; r <= r2; r++) for (int c = c1; c <= c2; c++) SetValue(r, c, value);
-                }
-                ws.wb.saved = false;
+                object[,] data = value as object[,];
+                for (int r = r1; r <= r2; r++)
+                    for (int c = c1; c <= c2; c++)
+                        if (data == null) SetValue(r, c, value);
+                        else if (r - r1 < data.GetLength(0) && c - c1 < data.GetLength(1)) SetValue(r, c, data[r - r1, c - c1]);
             }
         }
 
@@ -116,46 +94,20 @@ namespace Microsoft.Office.Interop.Excel
             set { Names.Define(ws.wb, Convert.ToString(value), ws, r1, c1, r2, c2); }
         }
 
-        public object NumberFormat
-        {
-            get
-            {
-                var formats = new HashSet<string>();
-                for (int r = r1; r <= Math.Min(r2, r1 + 1000); r++)
-                    for (int c = c1; c <= Math.Min(c2, c1 + 1000); c++) { Cell cell = ws.GetCell(r, c, false); formats.Add(cell == null || cell.NumberFormat == null ? "General" : cell.NumberFormat); }
-                return formats.Count == 1 ? formats.First() : null;
-            }
-            set
-            {
-                if (RowCount * (long)ColCount > 1000000) throw Err.Fail("Too many cells for one format");
-                for (int r = r1; r <= r2; r++) for (int c = c1; c <= c2; c++) ws.GetCell(r, c, true).NumberFormat = Convert.ToString(value);
-                ws.wb.saved = false;
-            }
-        }
+        /// <summary>The format text of every cell of the block.</summary>
+        public object NumberFormat { set { for (int r = r1; r <= r2; r++) for (int c = c1; c <= c2; c++) ws.GetCell(r, c, true).NumberFormat = Convert.ToString(value); } }
         /// <summary>The stand-in keeps one format text per cell; the local form is that same text.</summary>
-        public object NumberFormatLocal { get { return NumberFormat; } set { NumberFormat = value; } }
+        public object NumberFormatLocal { set { NumberFormat = value; } }
 
-        public object ClearContents() { foreach (var kv in ws.CellsIn(r1, c1, r2, c2)) kv.Value.Value = null; ws.wb.saved = false; return true; }
-        public object ClearFormats() { foreach (var kv in ws.CellsIn(r1, c1, r2, c2)) kv.Value.NumberFormat = null; ws.wb.saved = false; return true; }
-        public object Clear() { foreach (var kv in ws.CellsIn(r1, c1, r2, c2)) ws.cells.Remove(kv.Key); ws.wb.saved = false; return true; }
+        public object ClearContents() { foreach (var kv in ws.CellsIn(r1, c1, r2, c2)) kv.Value.Value = null; return true; }
+        public object ClearFormats() { foreach (var kv in ws.CellsIn(r1, c1, r2, c2)) kv.Value.NumberFormat = null; return true; }
+        public object Clear() { foreach (var kv in ws.CellsIn(r1, c1, r2, c2)) ws.cells.Remove(kv.Key); return true; }
 
-        /// <summary>Deletes the cells; the cells below move up (whole rows when the range spans whole rows).</summary>
-        public object Delete(object Shift = null)
-        {
-            if (Shift is XlDeleteShiftDirection && (XlDeleteShiftDirection)Shift == XlDeleteShiftDirection.xlShiftToLeft && !EntireRows)
-                throw new NotSupportedException("The Excel stand-in shifts cells up or down only");
-            ShiftRows(r1, -RowCount);
-            return true;
-        }
+        /// <summary>Deletes the cells; the cells below move up.</summary>
+        public object Delete(object Shift) { ShiftRows(r1, -RowCount); return true; }
 
-        /// <summary>Inserts empty cells in place of this block; the cells from here down move down (whole rows when the range spans whole rows).</summary>
-        public object Insert(object Shift = null, object CopyOrigin = null)
-        {
-            if (Shift is XlInsertShiftDirection && (XlInsertShiftDirection)Shift == XlInsertShiftDirection.xlShiftToRight && !EntireRows)
-                throw new NotSupportedException("The Excel stand-in shifts cells up or down only");
-            ShiftRows(r1, RowCount);
-            return true;
-        }
+        /// <summary>Inserts empty cells in place of this block; the cells from here down move down.</summary>
+        public object Insert(object Shift) { ShiftRows(r1, RowCount); return true; }
 
         void ShiftRows(int at, int n)
         {
@@ -187,7 +139,6 @@ namespace Microsoft.Office.Interop.Excel
                     if (e < s) name.ws = null; else { name.r1 = s; name.r2 = e; }
                 }
             }
-            ws.wb.saved = false;
         }
 
         /// <summary>Selects the block; its sheet must be the active sheet of its workbook.</summary>
@@ -199,17 +150,16 @@ namespace Microsoft.Office.Interop.Excel
             return true;
         }
 
-        /// <summary>Sorts the rows of the block top to bottom on the column of Key1 (the first row stays when Header is xlYes).
+        /// <summary>Sorts the rows of the block top to bottom, ascending on the column of Key1.
         /// Order: numbers, text (case-insensitive unless MatchCase), booleans, empty cells last.</summary>
         public object Sort(object Key1, XlSortOrder Order1, object Key2, object Type, XlSortOrder Order2, object Key3, XlSortOrder Order3,
             XlYesNoGuess Header, object OrderCustom, object MatchCase, XlSortOrientation Orientation, XlSortMethod SortMethod)
         {
-            if (Orientation != XlSortOrientation.xlSortColumns) throw new NotSupportedException("The Excel stand-in sorts top to bottom only");
             Range key = Key1 as Range;
             int keyCol = key == null ? c1 : key.c1;
             if (keyCol < c1 || keyCol > c2) throw Err.Fail("The sort key lies outside the range");
             bool matchCase = MatchCase is bool && (bool)MatchCase;
-            int first = Header == XlYesNoGuess.xlYes ? r1 + 1 : r1;
+            int first = r1;
             var rows = new List<Dictionary<int, Cell>>();
             for (int r = first; r <= r2; r++)
             {
@@ -223,62 +173,52 @@ namespace Microsoft.Office.Interop.Excel
                 object va = a.TryGetValue(keyCol, out ca) ? ca.Value : null, vb = b.TryGetValue(keyCol, out cb) ? cb.Value : null;
                 if (va == null || vb == null) return (va == null ? 1 : 0) - (vb == null ? 1 : 0);
                 int ra = Rank(va), rb = Rank(vb);
-                int res = ra != rb ? ra.CompareTo(rb)
+                return ra != rb ? ra.CompareTo(rb)
                     : va is string ? string.Compare((string)va, (string)vb, matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase)
                     : Comparer<object>.Default.Compare(va is DateTime ? ((DateTime)va).ToOADate() : va, vb is DateTime ? ((DateTime)vb).ToOADate() : vb);
-                return Order1 == XlSortOrder.xlDescending ? -res : res;
             };
             var sorted = rows.Select((row, i) => new { row, i }).OrderBy(x => x.row, Comparer<Dictionary<int, Cell>>.Create(cmp)).ThenBy(x => x.i).Select(x => x.row).ToList();
             for (int i = 0; i < sorted.Count; i++) foreach (var kv in sorted[i]) ws.cells[Worksheet.Key(first + i, kv.Key)] = kv.Value;
-            ws.wb.saved = false;
             return true;
         }
         static int Rank(object v) { return v is double || v is DateTime ? 0 : v is string ? 1 : 2; }
 
         /// <summary>Copies values and formats to Destination's first cell; without a destination the block goes to the clipboard.</summary>
-        public object Copy(object Destination = null)
+        public object Copy(object Destination)
         {
             Range dest = Destination as Range;
-            if (dest == null) { ws.wb.app.clipboard = this; return true; }
-            PasteFrom(this, dest, true, true);
+            if (dest == null) ws.wb.app.clipboard = this;
+            else PasteFrom(this, dest, true);
             return true;
         }
 
-        /// <summary>Pastes the clipboard block at this range's first cell: values, formats or both.</summary>
-        public object PasteSpecial(XlPasteType Paste = XlPasteType.xlPasteAll, XlPasteSpecialOperation Operation = XlPasteSpecialOperation.xlPasteSpecialOperationNone,
-            object SkipBlanks = null, object Transpose = null)
+        /// <summary>Pastes the values of the clipboard block at this range's first cell.</summary>
+        public object PasteSpecial(XlPasteType Paste, XlPasteSpecialOperation Operation, object SkipBlanks, object Transpose)
         {
             Range src = ws.wb.app.clipboard;
             if (src == null) throw Err.Fail("PasteSpecial method of Range class failed: nothing was copied");
-            PasteFrom(src, this, Paste != XlPasteType.xlPasteFormats, Paste != XlPasteType.xlPasteValues);
+            PasteFrom(src, this, false);
             return true;
         }
 
-        static void PasteFrom(Range src, Range dest, bool values, bool formats)
+        static void PasteFrom(Range src, Range dest, bool formats)
         {
             var snapshot = src.ws.CellsIn(src.r1, src.c1, src.r2, src.c2).Select(kv => new { r = (int)(kv.Key >> 20) - src.r1, c = (int)(kv.Key & 0xFFFFF) - src.c1, cell = kv.Value.Clone() }).ToList();
-            new Range(dest.ws, dest.r1, dest.c1, dest.r1 + src.RowCount - 1, dest.c1 + src.ColCount - 1).ClearIf(values, formats);
+            Range block = new Range(dest.ws, dest.r1, dest.c1, dest.r1 + src.RowCount - 1, dest.c1 + src.ColCount - 1);
+            block.ClearContents();
+            if (formats) block.ClearFormats();
             foreach (var x in snapshot)
             {
                 Cell cell = dest.ws.GetCell(dest.r1 + x.r, dest.c1 + x.c, true);
-                if (values) cell.Value = x.cell.Value;
+                cell.Value = x.cell.Value;
                 if (formats) cell.NumberFormat = x.cell.NumberFormat;
             }
-            dest.ws.wb.saved = false;
-        }
-        void ClearIf(bool values, bool formats)
-        {
-            if (values) ClearContents();
-            if (formats) ClearFormats();
         }
 
-        public string get_Address(object RowAbsolute = null, object ColumnAbsolute = null, XlReferenceStyle ReferenceStyle = XlReferenceStyle.xlA1,
-            object External = null, object RelativeTo = null)
+        /// <summary>The absolute A1 address.</summary>
+        public string get_Address(object RowAbsolute, object ColumnAbsolute, XlReferenceStyle ReferenceStyle, object External, object RelativeTo)
         {
-            if (ReferenceStyle != XlReferenceStyle.xlA1) throw new NotSupportedException("The Excel stand-in gives A1 addresses only");
-            bool rowAbs = !(RowAbsolute is bool) || (bool)RowAbsolute, colAbs = !(ColumnAbsolute is bool) || (bool)ColumnAbsolute;
-            string a = Address.Format(r1, c1, r2, c2, rowAbs, colAbs);
-            return External is bool && (bool)External ? "[" + ws.wb.name + "]" + Address.SheetPrefix(ws.name) + a : a;
+            return Address.Format(r1, c1, r2, c2);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Microsoft.Office.Interop.Excel
         internal readonly Window window;
         internal Worksheet active;
         internal string fullName, name;
-        internal bool readOnly, saved, closed;
+        internal bool readOnly, closed;
         int sheetCounter;
 
         internal Workbook(Application app, string name)
@@ -36,11 +36,9 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         public Application Application { get { CheckOpen(); return app; } }
-        public object Parent { get { return app; } }
         public string FullName { get { CheckOpen(); return fullName; } }
         public string Name { get { CheckOpen(); return name; } }
         public bool ReadOnly { get { CheckOpen(); return readOnly; } }
-        public bool Saved { get { return saved; } set { saved = value; } }
         public Sheets Sheets { get { CheckOpen(); return new Sheets(this); } }
         public Sheets Worksheets { get { return Sheets; } }
         public Names Names { get { CheckOpen(); return new Names(this, null); } }
@@ -53,13 +51,12 @@ namespace Microsoft.Office.Interop.Excel
             if (readOnly) throw Err.Fail("The workbook is read-only");
             if (!System.IO.Path.IsPathRooted(fullName)) throw Err.Fail("The workbook has never been saved; use SaveAs");
             XlsxFile.Save(this, fullName);
-            saved = true;
         }
 
         /// <summary>Writes the workbook as .xlsx under the new name, which it then carries; an existing file is replaced.</summary>
         public void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended,
             object CreateBackup, XlSaveAsAccessMode AccessMode, object ConflictResolution, object AddToMru, object TextCodepage,
-            object TextVisualLayout, object Local = null)
+            object TextVisualLayout)
         {
             CheckOpen();
             string path = System.IO.Path.GetFullPath(Convert.ToString(Filename));
@@ -67,17 +64,11 @@ namespace Microsoft.Office.Interop.Excel
             fullName = path;
             name = System.IO.Path.GetFileName(path);
             readOnly = false;
-            saved = true;
         }
 
-        public void Close(object SaveChanges = null, object Filename = null, object RouteWorkbook = null)
+        /// <summary>Closes the workbook without saving.</summary>
+        public void Close(object SaveChanges, object Filename = null, object RouteWorkbook = null)
         {
-            if (closed) return;
-            if (SaveChanges is bool && (bool)SaveChanges)
-            {
-                if (!Err.IsMissing(Filename)) SaveAs(Filename, null, null, null, null, null, XlSaveAsAccessMode.xlNoChange, null, null, null, null);
-                else Save();
-            }
             closed = true;
             app.books.Remove(this);
             if (app.clipboard != null && app.clipboard.ws.wb == this) app.clipboard = null;
@@ -90,35 +81,14 @@ namespace Microsoft.Office.Interop.Excel
         internal Sheets(Workbook wb) { this.wb = wb; }
 
         public int Count { get { return wb.sheets.Count; } }
-        public object this[object Index]
-        {
-            get
-            {
-                if (Index is string)
-                    return wb.sheets.FirstOrDefault(s => string.Equals(s.name, (string)Index, StringComparison.OrdinalIgnoreCase)) ?? throw Err.Fail("Sheet not found");
-                int i = Convert.ToInt32(Index);
-                if (i < 1 || i > wb.sheets.Count) throw Err.Fail("Sheet index out of range");
-                return wb.sheets[i - 1];
-            }
-        }
+        public object this[object Index] { get { return Err.Item(wb.sheets, Index, s => s.name); } }
 
-        /// <summary>Adds Count new sheets before Before, after After, or else before the active sheet; the last one added becomes active and is returned.</summary>
-        public object Add(object Before = null, object After = null, object Count = null, object Type = null)
+        /// <summary>Adds a new sheet before the active sheet; it becomes active and is returned.</summary>
+        public object Add(object Before, object After, object Count, object Type)
         {
-            int n = Err.IsMissing(Count) ? 1 : Convert.ToInt32(Count);
-            int pos;
-            if (Before is Worksheet) pos = wb.sheets.IndexOf((Worksheet)Before);
-            else if (After is Worksheet) pos = wb.sheets.IndexOf((Worksheet)After) + 1;
-            else pos = wb.active == null ? 0 : wb.sheets.IndexOf(wb.active);
-            Worksheet ws = null;
-            for (int i = 0; i < n; i++)
-            {
-                ws = new Worksheet(wb, wb.NextSheetName());
-                wb.sheets.Insert(pos + i, ws);
-            }
-            if (ws != null) wb.active = ws;
-            wb.saved = false;
-            return ws;
+            Worksheet ws = new Worksheet(wb, wb.NextSheetName());
+            wb.sheets.Insert(Math.Max(0, wb.sheets.IndexOf(wb.active)), ws);
+            return wb.active = ws;
         }
 
         public IEnumerator GetEnumerator() { return wb.sheets.ToList().GetEnumerator(); }
@@ -131,14 +101,7 @@ namespace Microsoft.Office.Interop.Excel
         readonly Worksheet scope;
         internal Names(Workbook wb, Worksheet scope) { this.wb = wb; this.scope = scope; }
 
-        IEnumerable<DefinedName> Items { get { return wb.names.Where(n => scope == null || n.scope == scope); } }
-        public int Count { get { return Items.Count(); } }
-        public Name Item(object Index)
-        {
-            if (Index is string) return Items.FirstOrDefault(n => string.Equals(n.Name, (string)Index, StringComparison.OrdinalIgnoreCase)) ?? throw Err.Fail("Name not found");
-            return Items.ElementAt(Convert.ToInt32(Index) - 1);
-        }
-        public IEnumerator GetEnumerator() { return Items.ToList().GetEnumerator(); }
+        public IEnumerator GetEnumerator() { return wb.names.Where(n => scope == null || n.scope == scope).ToList().GetEnumerator(); }
 
         static readonly Regex ValidName = new Regex(@"^[A-Za-z_\\][A-Za-z0-9_.\\]*$");
 
@@ -162,7 +125,6 @@ namespace Microsoft.Office.Interop.Excel
                 wb.names.Add(name);
             }
             name.Set(ws, r1, c1, r2, c2);
-            wb.saved = false;
             return name;
         }
     }
@@ -170,7 +132,7 @@ namespace Microsoft.Office.Interop.Excel
     public interface Name
     {
         string Name { get; }
-        object RefersTo { get; set; }
+        object RefersTo { set; }
         Range RefersToRange { get; }
         void Delete();
     }
@@ -188,29 +150,8 @@ namespace Microsoft.Office.Interop.Excel
 
         public string Name { get { return scope == null ? local : Address.SheetPrefix(scope.name) + local; } }
 
-        public object RefersTo
-        {
-            get { return ws == null ? "=#REF!" : "=" + Address.SheetPrefix(ws.name) + Address.Format(r1, c1, r2, c2, true, true); }
-            set
-            {
-                Range r = value as Range;
-                if (r == null)
-                {
-                    string s = Convert.ToString(value).TrimStart('=');
-                    Worksheet target = scope ?? wb.active;
-                    int bang = s.LastIndexOf('!');
-                    if (bang >= 0)
-                    {
-                        string sheetName = s.Substring(0, bang).Trim('\'');
-                        target = wb.sheets.FirstOrDefault(x => string.Equals(x.name, sheetName, StringComparison.OrdinalIgnoreCase)) ?? throw Err.Fail("Sheet not found: " + sheetName);
-                        s = s.Substring(bang + 1);
-                    }
-                    r = target.get_Range(s, null);
-                }
-                Set(r.ws, r.r1, r.c1, r.r2, r.c2);
-                wb.saved = false;
-            }
-        }
+        /// <summary>Moves the name to the given range.</summary>
+        public object RefersTo { set { Range r = (Range)value; Set(r.ws, r.r1, r.c1, r.r2, r.c2); } }
 
         public Range RefersToRange
         {
@@ -221,6 +162,6 @@ namespace Microsoft.Office.Interop.Excel
             }
         }
 
-        public void Delete() { wb.names.Remove(this); wb.saved = false; }
+        public void Delete() { wb.names.Remove(this); }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for Microsoft Office Excel (Worksheet, PageSetup, PivotTables): a sheet keeps its cells in
 // memory (value and number format per cell), its local names, page setup and query tables.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -23,7 +22,7 @@ namespace Microsoft.Office.Interop.Excel
         internal Dictionary<long, Cell> cells = new Dictionary<long, Cell>();
         internal Range selection;
         internal readonly List<QueryTable> queryTables = new List<QueryTable>();
-        internal readonly List<PivotTable> pivotTables = new List<PivotTable>();
+        internal readonly PivotTables pivotTables = new PivotTables();
         internal XlSheetVisibility visible = XlSheetVisibility.xlSheetVisible;
         internal readonly PageSetup pageSetup;
 
@@ -57,29 +56,16 @@ namespace Microsoft.Office.Interop.Excel
                 if (wb.sheets.Any(s => s != this && string.Equals(s.name, value, StringComparison.OrdinalIgnoreCase)))
                     throw Err.Fail("A sheet with this name already exists: " + value);
                 name = value;
-                wb.saved = false;
             }
         }
         public object Parent { get { return wb; } }
         public Application Application { get { return wb.app; } }
-        public XlSheetVisibility Visible
-        {
-            get { return visible; }
-            set
-            {
-                if (value != XlSheetVisibility.xlSheetVisible && wb.sheets.Count(s => s.visible == XlSheetVisibility.xlSheetVisible && s != this) == 0)
-                    throw Err.Fail("A workbook must keep at least one visible sheet");
-                visible = value;
-            }
-        }
+        public XlSheetVisibility Visible { get { return visible; } set { visible = value; } }
         public Names Names { get { return new Names(wb, this); } }
         public PageSetup PageSetup { get { return pageSetup; } }
         public QueryTables QueryTables { get { return new QueryTables(this); } }
-        public object PivotTables(object Index = null)
-        {
-            if (Err.IsMissing(Index)) return new PivotTables(pivotTables);
-            return pivotTables.FirstOrDefault(p => Equals(p.Name, Index)) ?? throw Err.Fail("Pivot table not found");
-        }
+        /// <summary>All the sheet's pivot tables (the stand-in takes no index).</summary>
+        public object PivotTables(object Index) { return pivotTables; }
 
         public Range Cells { get { return new Range(this, 1, 1, MaxRows, MaxCols); } }
         public Range Rows { get { return new Range(this, 1, 1, MaxRows, MaxCols, RangeKind.Rows); } }
@@ -142,31 +128,22 @@ namespace Microsoft.Office.Interop.Excel
             wb.sheets.Remove(this);
             wb.names.RemoveAll(n => n.ws == this || n.scope == this);
             if (wb.active == this) wb.active = wb.sheets.Skip(Math.Max(0, i - 1)).Concat(wb.sheets).First(s => s.visible == XlSheetVisibility.xlSheetVisible);
-            wb.saved = false;
         }
 
-        /// <summary>Copies the sheet (cells, local names, page setup) before Before or after After, into that sheet's workbook; the copy becomes active.</summary>
-        public void Copy(object Before = null, object After = null)
+        /// <summary>Copies the sheet (cells, local names, page setup) after After, into that sheet's workbook; the copy becomes active.</summary>
+        public void Copy(object Before, object After)
         {
-            Worksheet at = (Before as Worksheet) ?? (After as Worksheet);
-            Workbook target;
-            if (at == null)
-            {
-                target = wb.app.Workbooks.Add(null);
-                target.sheets.Clear();
-            }
-            else target = at.wb;
+            Worksheet at = (Worksheet)After;
+            Workbook target = at.wb;
             string n = name;
             for (int i = 2; target.sheets.Any(s => string.Equals(s.name, n, StringComparison.OrdinalIgnoreCase)); i++) n = name + " (" + i + ")";
             Worksheet copy = new Worksheet(target, n);
             foreach (var kv in cells) copy.cells[kv.Key] = kv.Value.Clone();
             copy.pageSetup.PrintTitleColumns = pageSetup.PrintTitleColumns;
-            int pos = at == null ? 0 : target.sheets.IndexOf(at) + (Before is Worksheet ? 0 : 1);
-            target.sheets.Insert(pos, copy);
+            target.sheets.Insert(target.sheets.IndexOf(at) + 1, copy);
             foreach (DefinedName local in wb.names.Where(x => x.scope == this && x.ws == this).ToList())
                 Names.Define(target, Address.SheetPrefix(copy.name) + local.local, copy, local.r1, local.c1, local.r2, local.c2);
             target.active = copy;
-            target.saved = false;
         }
     }
 
@@ -175,59 +152,25 @@ namespace Microsoft.Office.Interop.Excel
         readonly Worksheet ws;
         internal PageSetup(Worksheet ws) { this.ws = ws; }
 
-        /// <summary>The print area is the sheet's local name Print_Area; setting it (re)defines that name, an empty value removes it.</summary>
-        public string PrintArea
-        {
-            get
-            {
-                DefinedName n = ws.wb.names.FirstOrDefault(x => x.scope == ws && x.local == "Print_Area");
-                return n == null || n.ws == null ? "" : Address.Format(n.r1, n.c1, n.r2, n.c2, true, true);
-            }
-            set
-            {
-                ws.wb.names.RemoveAll(x => x.scope == ws && x.local == "Print_Area");
-                if (!string.IsNullOrEmpty(value))
-                {
-                    Range r = ws.get_Range(value, null);
-                    Names.Define(ws.wb, Address.SheetPrefix(ws.name) + "Print_Area", ws, r.r1, r.c1, r.r2, r.c2);
-                }
-            }
-        }
+        /// <summary>The print area is the sheet's local name Print_Area; setting it (re)defines that name.</summary>
+        public string PrintArea { set { Define("Print_Area", value, false); } }
         /// <summary>The rows printed on every page are the sheet's local name Print_Titles, kept like the print area.</summary>
-        public string PrintTitleRows
-        {
-            get
-            {
-                DefinedName n = ws.wb.names.FirstOrDefault(x => x.scope == ws && x.local == "Print_Titles");
-                return n == null || n.ws == null ? "" : Address.Format(n.r1, 1, n.r2, Worksheet.MaxCols, true, true);
-            }
-            set
-            {
-                ws.wb.names.RemoveAll(x => x.scope == ws && x.local == "Print_Titles");
-                if (!string.IsNullOrEmpty(value))
-                {
-                    Range r = ws.get_Range(value, null);
-                    Names.Define(ws.wb, Address.SheetPrefix(ws.name) + "Print_Titles", ws, r.r1, 1, r.r2, Worksheet.MaxCols);
-                }
-            }
-        }
+        public string PrintTitleRows { set { Define("Print_Titles", value, true); } }
         public string PrintTitleColumns { get; set; }
+
+        void Define(string name, string address, bool wholeRows)
+        {
+            Range r = ws.get_Range(address, null);
+            Names.Define(ws.wb, Address.SheetPrefix(ws.name) + name, ws, r.r1, wholeRows ? 1 : r.c1, r.r2, wholeRows ? Worksheet.MaxCols : r.c2);
+        }
     }
 
-    public class PivotTables : IEnumerable
-    {
-        readonly List<PivotTable> list;
-        internal PivotTables(List<PivotTable> list) { this.list = list; }
-        public int Count { get { return list.Count; } }
-        public IEnumerator GetEnumerator() { return list.ToList().GetEnumerator(); }
-    }
+    public class PivotTables : List<PivotTable> { }
 
-    /// <summary>A pivot table read from a workbook: the stand-in computes no pivots, a refresh only stamps its date.</summary>
+    /// <summary>A pivot table read from a workbook: the stand-in computes no pivots, so a refresh changes nothing.</summary>
     public class PivotTable
     {
-        public string Name { get; internal set; }
-        public DateTime RefreshDate { get; private set; }
-        public bool RefreshTable() { RefreshDate = DateTime.Now; return true; }
+        public bool RefreshTable() { return true; }
     }
 
     /// <summary>A1 addresses: "A1", "$A$1:$B$2", "1:3" (rows), "A:C" (columns), optionally after "Sheet!".</summary>
@@ -254,10 +197,11 @@ namespace Microsoft.Office.Interop.Excel
             return Regex.IsMatch(sheet, @"^[A-Za-z_][A-Za-z0-9_.]*$") ? sheet + "!" : "'" + sheet.Replace("'", "''") + "'!";
         }
 
-        internal static string Format(int r1, int c1, int r2, int c2, bool rowAbs, bool colAbs)
+        /// <summary>The absolute address of a block.</summary>
+        internal static string Format(int r1, int c1, int r2, int c2)
         {
-            string R(int r) { return (rowAbs ? "$" : "") + r; }
-            string C(int c) { return (colAbs ? "$" : "") + ColumnName(c); }
+            string R(int r) { return "$" + r; }
+            string C(int c) { return "$" + ColumnName(c); }
             if (c1 == 1 && c2 == Worksheet.MaxCols) return R(r1) + ":" + R(r2);
             if (r1 == 1 && r2 == Worksheet.MaxRows) return C(c1) + ":" + C(c2);
             string first = C(c1) + R(r1);

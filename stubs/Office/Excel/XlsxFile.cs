@@ -29,7 +29,7 @@ namespace Microsoft.Office.Interop.Excel
                         string fmt = xc.Style.NumberFormat.Format;
                         if (!string.IsNullOrEmpty(fmt) && fmt != "General") cell.NumberFormat = fmt;
                     }
-                    foreach (IXLPivotTable pt in xs.PivotTables) ws.pivotTables.Add(new PivotTable { Name = pt.Name });
+                    foreach (IXLPivotTable pt in xs.PivotTables) ws.pivotTables.Add(new PivotTable());
                 }
                 foreach (IXLWorksheet xs in x.Worksheets)
                 {
@@ -39,7 +39,7 @@ namespace Microsoft.Office.Interop.Excel
                     if (area != null) AddName(wb, ws, "Print_Area", area);
                     IXLPageSetup ps = xs.PageSetup;
                     if (ps.FirstRowToRepeatAtTop > 0) ws.pageSetup.PrintTitleRows = "$" + ps.FirstRowToRepeatAtTop + ":$" + ps.LastRowToRepeatAtTop;
-                    if (ps.FirstColumnToRepeatAtLeft > 0) ws.pageSetup.PrintTitleColumns = Address.Format(1, ps.FirstColumnToRepeatAtLeft, Worksheet.MaxRows, ps.LastColumnToRepeatAtLeft, true, true);
+                    if (ps.FirstColumnToRepeatAtLeft > 0) ws.pageSetup.PrintTitleColumns = Address.Format(1, ps.FirstColumnToRepeatAtLeft, Worksheet.MaxRows, ps.LastColumnToRepeatAtLeft);
                 }
                 foreach (IXLDefinedName dn in x.DefinedNames) AddName(wb, null, dn);
             }

@@ -2,38 +2,32 @@
 // word processor with only the members melrorio.Office calls. No process, no COM; .docx files are read and
 // written through DocumentFormat.OpenXml (see DocxFile.cs).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Word
 {
-    public enum WdReferenceType { wdRefTypeNumberedItem = 0, wdRefTypeHeading = 1, wdRefTypeBookmark = 2, wdRefTypeFootnote = 3, wdRefTypeEndnote = 4 }
+    public enum WdReferenceType { wdRefTypeBookmark = 2 }
     public enum WdReferenceKind { wdContentText = -1 }
     public enum WdLineStyle { wdLineStyleNone = 0, wdLineStyleSingle = 1 }
     public enum WdUnits { wdCharacter = 1 }
-    public enum WdCollapseDirection { wdCollapseEnd = 0, wdCollapseStart = 1 }
+    public enum WdCollapseDirection { wdCollapseEnd = 0 }
     public enum WdViewType { wdNormalView = 1, wdPrintView = 3, wdPrintPreview = 4 }
-    public enum WdFieldType { wdFieldEmpty = -1, wdFieldRef = 3, wdFieldPage = 33, wdFieldHyperlink = 88 }
+    public enum WdFieldType { wdFieldEmpty = -1, wdFieldRef = 3 }
 
     internal static class Err
     {
         internal static COMException Fail(string message) { return new COMException(message, unchecked((int)0x800A16E2)); }
-        internal static bool IsMissing(object o) { return o == null || o == Type.Missing || o is System.Reflection.Missing; }
     }
 
     public interface Application
     {
         Application Application { get; }
-        Documents Documents { get; }
-        Document ActiveDocument { get; }
         Selection Selection { get; }
-        bool Visible { get; set; }
         Options Options { get; }
         bool CheckLanguage { get; set; }
         AutoCorrect AutoCorrect { get; }
-        Template NormalTemplate { get; }
         void Quit(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument);
     }
 
@@ -50,31 +44,26 @@ namespace Microsoft.Office.Interop.Word
 
         public Application Application { get { return this; } }
         public Documents Documents { get { CheckRunning(); return new Documents(this); } }
-        public Document ActiveDocument { get { CheckRunning(); return docs.Contains(active) ? active : throw Err.Fail("No document is open"); } }
-        public Selection Selection { get { return ActiveDocument.selection; } }
+        public Selection Selection { get { CheckRunning(); return docs.Contains(active) ? active.selection : throw Err.Fail("No document is open"); } }
         public bool Visible { get; set; }
         public Options Options { get { return options; } }
         public bool CheckLanguage { get; set; }
         public AutoCorrect AutoCorrect { get { return autoCorrect; } }
         public Template NormalTemplate { get { return normal; } }
 
-        /// <summary>Closes every document; with SaveChanges true they are saved first, otherwise changes are dropped.</summary>
+        /// <summary>Closes every document; changes are dropped.</summary>
         public void Quit(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument)
         {
             CheckRunning();
-            if (SaveChanges is bool && (bool)SaveChanges)
-                foreach (Document d in docs.Where(d => System.IO.Path.IsPathRooted(d.fullName))) DocxFile.Save(d, d.fullName);
             docs.Clear();
             quit = true;
         }
     }
 
-    public class Documents : IEnumerable
+    public class Documents
     {
         readonly ApplicationClass app;
         internal Documents(ApplicationClass app) { this.app = app; }
-        public int Count { get { return app.docs.Count; } }
-        public IEnumerator GetEnumerator() { return app.docs.ToList().GetEnumerator(); }
 
         public Document Open(ref object FileName, ref object ConfirmConversions, ref object ReadOnly, ref object AddToRecentFiles,
             ref object PasswordDocument, ref object PasswordTemplate, ref object Revert, ref object WritePasswordDocument,
@@ -87,7 +76,6 @@ namespace Microsoft.Office.Interop.Word
             if (doc != null) return doc;
             doc = new Document(app, path);
             DocxFile.Load(doc, path);
-            doc.ReadOnly = ReadOnly is bool && (bool)ReadOnly;
             app.docs.Add(doc);
             app.active = doc;
             return doc;
@@ -132,11 +120,6 @@ namespace Microsoft.Office.Interop.Word
         readonly Document doc;
         internal readonly Range range;
         internal Selection(Document doc) { this.doc = doc; range = new Range(doc, 0, 0); }
-
-        public int Start { get { return range.start; } }
-        public int End { get { return range.end; } }
-        public Range Range { get { return new Range(doc, range.start, range.end); } }
-        public string Text { get { return range.Text; } }
 
         public void SetRange(int Start, int End) { range.Set(Start, End); }
 

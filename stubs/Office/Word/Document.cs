@@ -36,7 +36,6 @@ namespace Microsoft.Office.Interop.Word
         /// <summary>Replaces the text from start to end (never the last paragraph mark) and moves every range; returns where the new text begins.</summary>
         internal int Replace(int start, int end, string newText)
         {
-            if (ReadOnly) throw Err.Fail("The document is read-only");
             start = Math.Max(0, Math.Min(start, Length - 1));
             end = Math.Max(start, Math.Min(end, Length - 1));
             if (end > start)
@@ -44,14 +43,10 @@ namespace Microsoft.Office.Interop.Word
                     bookmarks.Remove(bm.Key);
             text.Remove(start, end - start).Insert(start, newText);
             live.RemoveAll(w => { Range r; if (!w.TryGetTarget(out r)) return true; r.Adjust(start, end, newText.Length); return false; });
-            Saved = false;
             return start;
         }
 
         public Application Application { get { return app; } }
-        public string FullName { get { return fullName; } }
-        public bool ReadOnly { get; internal set; }
-        public bool Saved { get; set; }
         public bool SpellingChecked { get; set; }
         public bool GrammarChecked { get; set; }
         public Window ActiveWindow { get { return window; } }
@@ -62,8 +57,7 @@ namespace Microsoft.Office.Interop.Word
 
         public Range Range(ref object Start, ref object End)
         {
-            int s = Err.IsMissing(Start) ? 0 : Convert.ToInt32(Start);
-            int e = Err.IsMissing(End) ? Length : Convert.ToInt32(End);
+            int s = Convert.ToInt32(Start), e = Convert.ToInt32(End);
             if (s < 0 || e > Length || s > e) throw Err.Fail("The range lies outside the document");
             return new Range(this, s, e);
         }
@@ -78,8 +72,6 @@ namespace Microsoft.Office.Interop.Word
             string path = System.IO.Path.GetFullPath(Convert.ToString(FileName));
             DocxFile.Save(this, path);
             fullName = path;
-            ReadOnly = false;
-            Saved = true;
         }
     }
 
@@ -121,7 +113,6 @@ namespace Microsoft.Office.Interop.Word
 
         public int Start { get { return start; } }
         public int End { get { return end; } }
-        public Document Document { get { return doc; } }
 
         /// <summary>Setting the text keeps the cell and row marks at the range's end; the range then covers the new text.</summary>
         public string Text
@@ -139,18 +130,13 @@ namespace Microsoft.Office.Interop.Word
 
         public int MoveEnd(ref object Unit, ref object Count)
         {
-            if (!Err.IsMissing(Unit) && Convert.ToInt32(Unit) != (int)WdUnits.wdCharacter) throw new NotSupportedException("The Word stand-in moves by characters only");
-            int n = Err.IsMissing(Count) ? 1 : Convert.ToInt32(Count);
             int old = end;
-            end = Math.Max(start, Math.Min(doc.Length, end + n));
+            end = Math.Max(start, Math.Min(doc.Length, end + Convert.ToInt32(Count)));
             return end - old;
         }
 
-        public void Collapse(ref object Direction)
-        {
-            if (!Err.IsMissing(Direction) && Convert.ToInt32(Direction) == (int)WdCollapseDirection.wdCollapseEnd) start = end;
-            else end = start;
-        }
+        /// <summary>Collapses the range to its end.</summary>
+        public void Collapse(ref object Direction) { start = end; }
 
         /// <summary>Adds a paragraph mark at the range's end; the range grows to take it in.</summary>
         public void InsertParagraphAfter()
@@ -169,8 +155,6 @@ namespace Microsoft.Office.Interop.Word
         public void InsertCrossReference(ref object ReferenceType, WdReferenceKind ReferenceKind, ref object ReferenceItem,
             ref object InsertAsHyperlink, ref object IncludePosition)
         {
-            if (Convert.ToInt32(ReferenceType) != (int)WdReferenceType.wdRefTypeBookmark || ReferenceKind != WdReferenceKind.wdContentText)
-                throw new NotSupportedException("The Word stand-in cross-references bookmark text only");
             string name = Convert.ToString(ReferenceItem);
             Range bm;
             if (!doc.bookmarks.TryGetValue(name, out bm)) throw Err.Fail("Bookmark not found: " + name);
@@ -197,7 +181,6 @@ namespace Microsoft.Office.Interop.Word
                 return new Range(doc, r.start, r.end);
             }
         }
-        public void Delete() { doc.bookmarks.Remove(name); }
     }
 
     public class Bookmarks : IEnumerable
@@ -207,29 +190,23 @@ namespace Microsoft.Office.Interop.Word
         internal Bookmarks(Document doc) { this.doc = doc; }
 
         IEnumerable<Bookmark> Items { get { return doc.bookmarks.OrderBy(b => b.Value.start).ThenBy(b => b.Key).Select(b => new Bookmark(doc, b.Key)).ToList(); } }
-        public int Count { get { return doc.bookmarks.Count; } }
         public bool Exists(string Name) { return Name != null && doc.bookmarks.ContainsKey(Name); }
         public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
 
         public Bookmark Item(ref object Index)
         {
-            string name = Index as string;
-            if (name != null) return Exists(name) ? new Bookmark(doc, doc.bookmarks.Keys.First(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase))) : throw Err.Fail("The requested member of the collection does not exist");
-            int i = Convert.ToInt32(Index);
-            if (i < 1 || i > Count) throw Err.Fail("The requested member of the collection does not exist");
-            return Items.ElementAt(i - 1);
+            string name = (string)Index;
+            return Exists(name) ? new Bookmark(doc, doc.bookmarks.Keys.First(k => string.Equals(k, name, StringComparison.OrdinalIgnoreCase))) : throw Err.Fail("The requested member of the collection does not exist");
         }
 
         /// <summary>Marks the range with the name (moving a bookmark of that name); a bookmark never takes in the document's last paragraph mark.</summary>
         public Bookmark Add(string Name, ref object Range)
         {
             if (Name == null || !ValidName.IsMatch(Name)) throw Err.Fail("Bad bookmark name: " + Name);
-            Range r = Range as Range ?? doc.selection.Range;
-            if (r.doc != doc) throw Err.Fail("The range belongs to another document");
+            Range r = (Range)Range;
             int e = Math.Min(r.end, doc.Length - 1);
             doc.bookmarks.Remove(Name);
             doc.bookmarks[Name] = new Range(doc, Math.Min(r.start, e), e);
-            doc.Saved = false;
             return new Bookmark(doc, Name);
         }
     }
@@ -259,7 +236,7 @@ namespace Microsoft.Office.Interop.Word
             get
             {
                 string word = Code.Text.Trim().Split(' ')[0].ToUpperInvariant();
-                return word == "REF" ? WdFieldType.wdFieldRef : word == "PAGE" ? WdFieldType.wdFieldPage : word == "HYPERLINK" ? WdFieldType.wdFieldHyperlink : WdFieldType.wdFieldEmpty;
+                return word == "REF" ? WdFieldType.wdFieldRef : WdFieldType.wdFieldEmpty;
             }
         }
 
@@ -294,7 +271,6 @@ namespace Microsoft.Office.Interop.Word
                 return list;
             }
         }
-        public int Count { get { return Items.Count; } }
         public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
     }
 
@@ -318,9 +294,7 @@ namespace Microsoft.Office.Interop.Word
                 return doc.tables.OrderBy(t => t.anchor.start).Select(t => new Table(doc, t)).ToList();
             }
         }
-        public int Count { get { return Items.Count; } }
         public IEnumerator GetEnumerator() { return Items.GetEnumerator(); }
-        public Table this[int Index] { get { return Items[Index - 1]; } }
 
         /// <summary>A new empty table in place of the range, starting a paragraph of its own.</summary>
         public Table Add(Range Range, int NumRows, int NumColumns, ref object DefaultTableBehavior, ref object AutoFitBehavior)
@@ -371,7 +345,7 @@ namespace Microsoft.Office.Interop.Word
         public Columns Columns { get { int end; return new Columns(Scan(out end)[0].Count); } }
         public Range Range { get { int end; Scan(out end); return new Range(doc, data.anchor.start, end); } }
         public Borders Borders { get { return new Borders(data); } }
-        public bool AllowAutoFit { get { return data.autoFit; } set { data.autoFit = value; } }
+        public bool AllowAutoFit { set { data.autoFit = value; } }
 
         public Cell Cell(int Row, int Column)
         {
@@ -391,9 +365,8 @@ namespace Microsoft.Office.Interop.Word
         public int Count { get { int end; return table.Scan(out end).Count; } }
 
         /// <summary>Appends an empty row with as many cells as the last row.</summary>
-        public void Add(object BeforeRow = null)
+        public void Add()
         {
-            if (!Err.IsMissing(BeforeRow)) throw new NotSupportedException("The Word stand-in appends rows at the end only");
             int end;
             var rows = table.Scan(out end);
             doc.Replace(end, end, Document.RowStart + new string(Document.CellMark, rows[rows.Count - 1].Count) + Document.RowEnd);
@@ -419,7 +392,7 @@ namespace Microsoft.Office.Interop.Word
     {
         readonly TableData data;
         internal Borders(TableData data) { this.data = data; }
-        public WdLineStyle InsideLineStyle { get { return data.inside; } set { data.inside = value; } }
-        public WdLineStyle OutsideLineStyle { get { return data.outside; } set { data.outside = value; } }
+        public WdLineStyle InsideLineStyle { set { data.inside = value; } }
+        public WdLineStyle OutsideLineStyle { set { data.outside = value; } }
     }
 }

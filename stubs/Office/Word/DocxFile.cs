@@ -32,7 +32,6 @@ namespace Microsoft.Office.Interop.Word
                 if (!doc.bookmarks.ContainsKey(m.Item1)) doc.bookmarks[m.Item1] = new Range(doc, m.Item2, Math.Min(m.Item3, doc.Length - 1));
             foreach (var t in tableStarts)
                 doc.tables.Add(new TableData { anchor = new Range(doc, t.Item1, t.Item1 + 1), outside = t.Item2, inside = t.Item3, autoFit = t.Item4 });
-            doc.Saved = true;
         }
 
         static void Blocks(OpenXmlElement parent, StringBuilder sb, Dictionary<string, KeyValuePair<string, int>> starts, List<Tuple<string, int, int>> marks,
