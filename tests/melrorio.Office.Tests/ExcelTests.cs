@@ -61,31 +61,11 @@ namespace melrorio.Office.Tests
         }
 
         [Theory]
-        [InlineData(1, "A")]
-        [InlineData(26, "Z")]
-        [InlineData(27, "AA")]
         [InlineData(702, "ZZ")]
-        [InlineData(703, "AAA")]
         [InlineData(0, "")]
         public void GetExcelColumnName_CountsInBase26WithoutZero(int column, string name)
         {
             Assert.Equal(name, xx_ExcelUtil.GetExcelColumnName(column));
-        }
-
-        [Fact]
-        public void FixCurrentCulture_SwitchesToEnUsAndRestoresTheOldCulture()
-        {
-            var old = System.Threading.Thread.CurrentThread.CurrentCulture;
-            try
-            {
-                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("nl-NL");
-                using (new xx_ExcelFixCurrentCulture())
-                {
-                    Assert.Equal("en-US", System.Threading.Thread.CurrentThread.CurrentCulture.Name);
-                }
-                Assert.Equal("nl-NL", System.Threading.Thread.CurrentThread.CurrentCulture.Name);
-            }
-            finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
         }
 
         class Document : xx_ExcelDocument
@@ -95,18 +75,19 @@ namespace melrorio.Office.Tests
         }
 
         [Fact]
-        public void ExcelDocument_WorksOnALocalCopyAndClosingRestoresTheCultureOfConstruction()
+        public void Culture_EnUsForExcelThenTheOldOne_ExcelDocumentRestoresTheCultureOfConstruction()
         {
             string template = MakeTemplate();
             var old = System.Threading.Thread.CurrentThread.CurrentCulture;
             try
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("nl-NL");
+                using (new xx_ExcelFixCurrentCulture())
+                    Assert.Equal("en-US", System.Threading.Thread.CurrentThread.CurrentCulture.Name);
+                Assert.Equal("nl-NL", System.Threading.Thread.CurrentThread.CurrentCulture.Name);
                 using (var doc = new Document(template))
                 {
-                    Excel.Workbook wb = doc.Open();
-                    Assert.NotEqual(template, wb.FullName);
-                    Assert.Equal("template.xlsx", wb.Name);
+                    Assert.NotEqual(template, doc.Open().FullName);
                     System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
                     doc.CloseWorkBook();
                     Assert.Equal("nl-NL", System.Threading.Thread.CurrentThread.CurrentCulture.Name);

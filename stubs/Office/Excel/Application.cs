@@ -31,8 +31,6 @@ namespace Microsoft.Office.Interop.Excel
         internal Range clipboard;
         internal int bookCounter;
 
-        public Application() { DisplayAlerts = true; }
-
         public Workbooks Workbooks { get { return new Workbooks(this); } }
         public Windows Windows { get { return new Windows(books.Select(b => b.window)); } }
         public bool Visible { get; set; }

@@ -37,7 +37,6 @@ namespace Microsoft.Office.Interop.Excel
 
         public Application Application { get { CheckOpen(); return app; } }
         public string FullName { get { CheckOpen(); return fullName; } }
-        public string Name { get { CheckOpen(); return name; } }
         public bool ReadOnly { get { CheckOpen(); return readOnly; } }
         public Sheets Sheets { get { CheckOpen(); return new Sheets(this); } }
         public Sheets Worksheets { get { return Sheets; } }
