@@ -59,7 +59,6 @@ namespace Microsoft.Office.Interop.Excel
             if (!string.IsNullOrEmpty(TextFileOtherDelimiter)) delims.Add(TextFileOtherDelimiter[0]);
             var lines = System.IO.File.ReadAllLines(file).Where(l => l.Length > 0).ToList();
             var rows = lines.Select(l => Split(l, delims)).ToList();
-            if (ResultRange != null) ResultRange.Clear();
             int cols = Math.Max(1, rows.Count == 0 ? 1 : rows.Max(r => r.Count));
             Range target = destination.get_Resize(Math.Max(1, rows.Count), cols);
             object[,] data = new object[Math.Max(1, rows.Count), cols];
@@ -80,8 +79,7 @@ namespace Microsoft.Office.Interop.Excel
             {
                 if (i == line.Length || (!quoted && delims.Contains(line[i])))
                 {
-                    if (!(TextFileConsecutiveDelimiter && sb.Length == 0 && !wasQuoted && i < line.Length && fields.Count > 0))
-                        fields.Add(wasQuoted ? sb.ToString() : Convert(sb.ToString()));
+                    fields.Add(wasQuoted ? sb.ToString() : Convert(sb.ToString()));
                     sb.Clear(); wasQuoted = false;
                 }
                 else if (line[i] == q)
@@ -99,7 +97,6 @@ namespace Microsoft.Office.Interop.Excel
             if (s.Length == 0) return null;
             string n = s;
             if (!string.IsNullOrEmpty(TextFileThousandsSeparator)) n = n.Replace(TextFileThousandsSeparator, "");
-            if (!string.IsNullOrEmpty(TextFileDecimalSeparator) && TextFileDecimalSeparator != ".") n = n.Replace(".", "\u0001").Replace(TextFileDecimalSeparator, ".");
             double d;
             return double.TryParse(n, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? (object)d : s;
         }

@@ -151,14 +151,12 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>Sorts the rows of the block top to bottom, ascending on the column of Key1.
-        /// Order: numbers, text (case-insensitive unless MatchCase), booleans, empty cells last.</summary>
+        /// Order: numbers, text (case-insensitive), booleans, empty cells last.</summary>
         public object Sort(object Key1, XlSortOrder Order1, object Key2, object Type, XlSortOrder Order2, object Key3, XlSortOrder Order3,
             XlYesNoGuess Header, object OrderCustom, object MatchCase, XlSortOrientation Orientation, XlSortMethod SortMethod)
         {
-            Range key = Key1 as Range;
-            int keyCol = key == null ? c1 : key.c1;
+            int keyCol = ((Range)Key1).c1;
             if (keyCol < c1 || keyCol > c2) throw Err.Fail("The sort key lies outside the range");
-            bool matchCase = MatchCase is bool && (bool)MatchCase;
             int first = r1;
             var rows = new List<Dictionary<int, Cell>>();
             for (int r = first; r <= r2; r++)
@@ -174,7 +172,7 @@ namespace Microsoft.Office.Interop.Excel
                 if (va == null || vb == null) return (va == null ? 1 : 0) - (vb == null ? 1 : 0);
                 int ra = Rank(va), rb = Rank(vb);
                 return ra != rb ? ra.CompareTo(rb)
-                    : va is string ? string.Compare((string)va, (string)vb, matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase)
+                    : va is string ? string.Compare((string)va, (string)vb, StringComparison.OrdinalIgnoreCase)
                     : Comparer<object>.Default.Compare(va is DateTime ? ((DateTime)va).ToOADate() : va, vb is DateTime ? ((DateTime)vb).ToOADate() : vb);
             };
             var sorted = rows.Select((row, i) => new { row, i }).OrderBy(x => x.row, Comparer<Dictionary<int, Cell>>.Create(cmp)).ThenBy(x => x.i).Select(x => x.row).ToList();
