@@ -76,5 +76,28 @@ namespace melrorio.Office.Tests
 
             Assert.Equal(new[] { "Offer", "Customer: Acme", "City: <City>", "" }, Read(output));
         }
+
+        [Fact]
+        public void AppendTable_AddsARowPerDataRowWithItsKeywordsReplaced()
+        {
+            var table = new Table(new TableRow(
+                new TableCell(new Paragraph(new BookmarkStart { Id = "1", Name = "Items" }, new Run(new Text("Nr")), new BookmarkEnd { Id = "1" })),
+                new TableCell(Para("Item"))));
+            string file = MakeDocx(new Body(Para("List"), table, Para("")));
+            string output = Path.Combine(dir, "out.docx");
+            var dt = new xx_DataTable("items");
+            dt.Columns.Add("Nr", typeof(int));
+            dt.Columns.Add("Name");
+            dt.Rows.Add(1, "Bolt");
+            dt.Rows.Add(2, "Nut");
+
+            var doc = new xx_WordDocument();
+            doc.Open(file);
+            doc.AppendTable("Items", dt, "Nr > 1", new[] { "<Nr>", "<name> (<NR>)" });
+            doc.SaveAs(output);
+            doc.Close();
+
+            Assert.Equal(new[] { "List", "|Nr", "|Item", "|2", "|Nut (2)", "" }, Read(output));
+        }
     }
 }
