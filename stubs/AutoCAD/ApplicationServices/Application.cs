@@ -13,14 +13,14 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
     {
         private static readonly Dictionary<string, object> s_vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
         {
-            { "MENUNAME", "acad" }, { "CMDECHO", (short)1 }, { "ACADPREFIX", "" }, { "VIEWDIR", new Autodesk.AutoCAD.Geometry.Point3d(0, 0, 1) }
+            { "MENUNAME", "acad" }, { "ACADPREFIX", "" }, { "VIEWDIR", new Autodesk.AutoCAD.Geometry.Point3d(0, 0, 1) }
         };
 
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
 
         /// <summary>
-        /// DWGTITLED, DWGPREFIX, DWGNAME and CANNOSCALE come from the active drawing; any other
-        /// variable must have been set before. An unknown name throws.
+        /// DWGTITLED and DWGPREFIX come from the active drawing; any other variable must have
+        /// been set before. An unknown name throws.
         /// </summary>
         public static object GetSystemVariable(string name)
         {
@@ -37,8 +37,6 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
             {
                 case "DWGTITLED": return (short)(doc != null && doc.Titled ? 1 : 0);
                 case "DWGPREFIX": return doc == null ? "" : (doc.Titled ? Path.GetDirectoryName(file) + Path.DirectorySeparatorChar : Directory.GetCurrentDirectory() + Path.DirectorySeparatorChar);
-                case "DWGNAME": return doc == null ? "" : Path.GetFileName(doc.Name);
-                case "CANNOSCALE": if (doc != null) return doc.CurrentScale; break;
             }
             object v;
             return s_vars.TryGetValue(name ?? "", out v) ? v : null;
@@ -48,15 +46,9 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
         public static void SetSystemVariable(string name, object value)
         {
             Document doc = DocumentManager.MdiActiveDocument;
-            string n = (name ?? "").ToUpperInvariant();
-            if (n == "DWGTITLED" || n == "DWGPREFIX" || n == "DWGNAME") throw new InvalidOperationException("eIsReadOnly: " + n);
-            if (n == "CANNOSCALE" && doc != null)
-            {
-                if (!doc.Database.ObjectContextManager.GetContextCollection("ACDB_ANNOTATIONSCALES").HasContext(value as string))
-                    throw new ArgumentException("eInvalidInput: no annotation scale " + value);
-                doc.CurrentScale = (string)value;
-                return;
-            }
+            if (string.Equals(name, "CANNOSCALE", StringComparison.OrdinalIgnoreCase) && doc != null
+                && !doc.Database.ObjectContextManager.GetContextCollection("ACDB_ANNOTATIONSCALES").HasContext(value as string))
+                throw new ArgumentException("eInvalidInput: no annotation scale " + value);
             s_vars[name] = value;
         }
 
@@ -80,8 +72,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         /// <summary>Shows the form without waiting for it; the drawing stays usable.</summary>
         public static void ShowModelessDialog(System.Windows.Forms.Form form) { form.Show(); }
-
-        public static System.Windows.Forms.DialogResult ShowModalDialog(System.Windows.Forms.Form form) { return form.ShowDialog(); }
     }
 
     /// <summary>An open drawing: its database and its editor (command line).</summary>
@@ -100,7 +90,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// <summary>The drawing's file, or DrawingN.dwg until it has one.</summary>
         public string Name { get { return Titled ? Database.Filename : m_untitledName; } }
         internal bool Titled { get { return !string.IsNullOrEmpty(Database.Filename); } }
-        internal string CurrentScale { get; set; } = "1:1";
 
         public DocumentLock LockDocument() { return new DocumentLock(); }
     }
@@ -123,8 +112,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
             get { return m_active; }
             set { m_active = value; HostApplicationServices.WorkingDatabase = value == null ? null : value.Database; }
         }
-
-        public int Count { get { return m_documents.Count; } }
 
         /// <summary>Opens a drawing file (JSON drawing shape) and makes it active.</summary>
         public Document Open(string fileName)

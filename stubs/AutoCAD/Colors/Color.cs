@@ -1,7 +1,7 @@
 // Stand-in for AutoCAD's Autodesk.AutoCAD.Colors: colours by index only. Not the real AutoCAD.
 namespace Autodesk.AutoCAD.Colors
 {
-    public enum ColorMethod { ByLayer = 192, ByBlock = 193, ByColor = 194, ByAci = 195, ByPen = 196, Foreground = 197, None = 200 }
+    public enum ColorMethod { ByLayer = 192, ByBlock = 193, ByAci = 195, None = 200 }
 
     public sealed class Color
     {

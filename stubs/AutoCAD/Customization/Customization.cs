@@ -1,7 +1,6 @@
 // Stand-in for AutoCAD's menu customization (Autodesk.AutoCAD.Customization), not the real
 // AutoCAD: a customization file here is JSON: {"popMenus":[{"name":..,"items":[{"macroId":..,"name":..}]}],
 // "macroGroups":[{"name":..,"macros":[{"id":..,"name":..,"command":..,"help":..}]}]}.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -112,15 +111,12 @@ namespace Autodesk.AutoCAD.Customization
         internal void Touch() { m_group.Owner.Section.IsModified = true; }
     }
 
-    public abstract class PopMenuItemBase
-    {
-        protected PopMenuItemBase(PopMenu parent) { Parent = parent; }
-        public PopMenu Parent { get; }
-    }
+    public abstract class PopMenuItemBase { }
 
     public class PopMenuItem : PopMenuItemBase
     {
-        public PopMenuItem(MenuMacro macro, string name, PopMenu owner, int index) : base(owner)
+        public PopMenuItem(MenuMacro macro, string name, PopMenu owner, int index)
+
         {
             MacroID = macro == null ? null : macro.ElementID;
             Name = name;

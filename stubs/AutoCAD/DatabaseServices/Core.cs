@@ -9,22 +9,13 @@ using Autodesk.AutoCAD.Runtime;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public enum OpenMode { ForRead = 0, ForWrite = 1, ForNotify = 2 }
+    public enum OpenMode { ForRead = 0, ForWrite = 1 }
     public enum AnnotativeStates { NotApplicable = 0, False = 1, True = 2 }
-    public enum FileOpenMode { OpenForReadAndWriteNoShare = 1, OpenForReadAndReadShare = 2, OpenForReadAndWriteShare = 3, OpenForReadAndAllShare = 4, OpenTryForReadShare = 5 }
-    public enum FindFileHint { Default = 0, FontFile = 1, CompiledShapeFile = 2, TrueTypeFontFile = 3 }
-    public enum DwgVersion { Current = 33, AC1027 = 31, AC1032 = 33 }
-    public enum DxfCode { Text = 1, Real = 40, Int16 = 70, Int32 = 90, ExtendedDataAsciiString = 1000, ExtendedDataRegAppName = 1001, ExtendedDataReal = 1040, ExtendedDataInteger32 = 1071 }
-
-    public enum LineWeight
-    {
-        ByLineWeightDefault = -3, ByBlock = -2, ByLayer = -1,
-        LineWeight000 = 0, LineWeight005 = 5, LineWeight009 = 9, LineWeight013 = 13, LineWeight015 = 15,
-        LineWeight018 = 18, LineWeight020 = 20, LineWeight025 = 25, LineWeight030 = 30, LineWeight035 = 35,
-        LineWeight040 = 40, LineWeight050 = 50, LineWeight053 = 53, LineWeight060 = 60, LineWeight070 = 70,
-        LineWeight080 = 80, LineWeight090 = 90, LineWeight100 = 100, LineWeight106 = 106, LineWeight120 = 120,
-        LineWeight140 = 140, LineWeight158 = 158, LineWeight200 = 200, LineWeight211 = 211
-    }
+    public enum FileOpenMode { OpenForReadAndAllShare = 4 }
+    public enum FindFileHint { Default = 0 }
+    public enum DwgVersion { Current = 33 }
+    public enum DxfCode { Text = 1 }
+    public enum LineWeight { ByLineWeightDefault = -3, ByBlock = -2, ByLayer = -1, LineWeight025 = 25 }
 
     public struct SecurityParameters { }
 
@@ -86,7 +77,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId this[int index] { get { return m_ids[index]; } }
         public int Add(ObjectId id) { m_ids.Add(id); return m_ids.Count - 1; }
         public bool Contains(ObjectId id) { return m_ids.Contains(id); }
-        public void Remove(ObjectId id) { m_ids.Remove(id); }
         public void RemoveAt(int index) { m_ids.RemoveAt(index); }
         public IEnumerator GetEnumerator() { return m_ids.GetEnumerator(); }
     }
@@ -129,7 +119,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private ObjectId m_ownerId;
         private bool m_erased;
         private ObjectId m_extensionDictionary;
-        private ResultBuffer m_xdata;
         private AnnotativeStates m_annotative = AnnotativeStates.NotApplicable;
         private List<string> m_contexts = new List<string>();
         private object m_acadObject;
@@ -138,10 +127,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId Id { get { return m_id; } }
         public Database Database { get { return m_database; } }
         public long Handle { get { return m_handle; } }
-        public ObjectId OwnerId { get { return m_ownerId; } }
+        internal ObjectId OwnerId { get { return m_ownerId; } }
         public bool IsErased { get { return m_erased; } }
         public ObjectId ExtensionDictionary { get { return m_extensionDictionary; } }
-        public ResultBuffer XData { get { return m_xdata; } set { Modify(); m_xdata = value; } }
         public AnnotativeStates Annotative { get { return m_annotative; } set { Modify(); m_annotative = value; } }
 
         /// <summary>The automation (COM) object of this object: see Interop/AcadInteropFor008.cs.</summary>
@@ -156,13 +144,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         /// <summary>Makes a read-opened object writable; its state is kept for roll-back.</summary>
         public void UpgradeOpen() { Modify(); }
         public void DowngradeOpen() { }
-
-        public void CreateExtensionDictionary()
-        {
-            if (!m_extensionDictionary.IsNull || m_database == null) return;
-            Modify();
-            m_extensionDictionary = m_database.AddObject(new DBDictionary(), m_id);
-        }
 
         public void AddContext(ObjectContext context) { Modify(); if (!m_contexts.Contains(context.Name)) m_contexts.Add(context.Name); }
         public bool HasContext(ObjectContext context) { return m_contexts.Contains(context.Name); }
@@ -179,8 +160,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (m_database != null) throw new InvalidOperationException("eAlreadyInDb");
             m_database = db; m_id = id; m_handle = handle; m_ownerId = owner;
         }
-
-        internal void SetOwner(ObjectId owner) { m_ownerId = owner; }
 
         /// <summary>A copy of the object's state that is in no database.</summary>
         internal DBObject CloneDetached()
@@ -280,8 +259,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return t;
         }
 
-        public Transaction TopTransaction { get { return m_stack.Count == 0 ? null : m_stack[m_stack.Count - 1]; } }
-        public int NumberOfActiveTransactions { get { return m_stack.Count; } }
+        private Transaction TopTransaction { get { return m_stack.Count == 0 ? null : m_stack[m_stack.Count - 1]; } }
 
         /// <summary>The drawing is redrawn when the transaction ends; nothing to draw here.</summary>
         public void QueueForGraphicsFlush() { }
@@ -313,8 +291,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>
-    /// Objects opened for write keep their first state; Commit keeps the changes, while Abort or
-    /// Dispose without Commit puts every changed object back and removes the objects added.
+    /// Objects opened for write keep their first state; Commit keeps the changes, while Dispose
+    /// without Commit puts every changed object back and removes the objects added.
     /// </summary>
     public class Transaction : IDisposable
     {
@@ -326,14 +304,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public TransactionManager TransactionManager { get { return m_manager; } }
 
-        public DBObject GetObject(ObjectId id, OpenMode mode) { return GetObject(id, mode, false); }
-
-        public DBObject GetObject(ObjectId id, OpenMode mode, bool openErased)
+        public DBObject GetObject(ObjectId id, OpenMode mode)
         {
             if (id.IsNull) throw new ArgumentException("eNullObjectId");
             DBObject o = id.Target;
             if (o == null || o.Database == null) throw new ArgumentException("eUnknownHandle");
-            if (o.IsErased && !openErased) throw new InvalidOperationException("eWasErased");
+            if (o.IsErased) throw new InvalidOperationException("eWasErased");
             if (mode == OpenMode.ForWrite) o.UpgradeOpen();
             return o;
         }
@@ -344,8 +320,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (add && !Log.Added.Contains(obj)) Log.Added.Add(obj);
         }
 
-        public void Commit() { if (!m_ended) { m_ended = true; m_manager.End(this, true); } }
-        public void Abort() { if (!m_ended) { m_ended = true; m_manager.End(this, false); } }
-        public void Dispose() { Abort(); }
+        public void Commit() { End(true); }
+        public void Dispose() { End(false); }
+        private void End(bool commit) { if (!m_ended) { m_ended = true; m_manager.End(this, commit); } }
     }
 }

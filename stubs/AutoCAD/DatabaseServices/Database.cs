@@ -2,31 +2,30 @@
 // real AutoCAD: an in-memory drawing read from and saved to one small JSON file shape.
 //
 // Drawing file (whatever its extension, .dwg or .json): one JSON object, every part optional.
-//   "layers":     [ {"id":2, "name":"0", "color":7, "linetype":"Continuous", "locked":false, "frozen":false, "off":false} ]
-//   "textStyles": [ {"id":3, "name":"Standard", "font":"txt", "size":0} ]
+//   "layers":     [ {"id":2, "name":"0", "color":7, "linetype":"Continuous", "locked":false} ]
+//   "textStyles": [ {"id":3, "name":"Standard"} ]
 //   "blocks":     [ {"id":20, "name":"DOOR", "annotative":false,
 //                    "dynamic":[ {"name":"Width", "value":900.0, "allowed":[800.0,900.0], "show":true, "readOnly":false} ],
 //                    "entities":[ ...entities of the definition... ]} ]
 //   "entities":   [ ...model space entities, in drawing order... ]
-//   "groups":     [ {"name":"G1", "selectable":true, "entities":[101,102]} ]      (entity ids)
+//   "groups":     [ {"name":"G1", "entities":[101,102]} ]      (entity ids)
 //   "dictionaries": { "KEY": { "SUBKEY": [[1,"text"]] } }   named objects: an object is a dictionary,
 //                                                            an array an xrecord of [typecode, value] pairs
 // An entity: {"id":101, "class":..., "layer":"0", "color":256, "linetype":"ByLayer", "lineweight":-1,
-//             "visible":true, "xdata":[[1001,"APPNAME"],[1000,"text"],[1040,1.5]]} and by class:
+//             "visible":true} and by class:
 //   "Line": "start":[x,y,z], "end":[x,y,z]
 //   "Text", "AttributeDefinition", "AttributeReference": "position":[x,y,z], "text", "height", "rotation",
-//           "widthFactor", "style" (text style name), and for attributes "tag", "fieldLength", "prompt"
+//           "widthFactor", and for attributes "tag", "fieldLength"
 //   "BlockReference": "block" (name), "position", "rotation", "scale":[x,y,z],
 //           "attributes":[ AttributeReference entities ], "dynamic":[ {"name":"Width", "value":800.0} ]
 //   "Polyline": "points":[[x,y] or [x,y,bulge]], "closed", "elevation";  "Polyline2d": "points":[[x,y,z]], "closed"
-//   "Hatch": "pattern", "patternType" (0 user, 1 predefined, 2 custom), "scale", "angle", "background" (colour index)
+//   "Hatch": "pattern", "scale", "angle", "background" (colour index)
 // Ids are the entities' handles: kept when read, so groups and answers to entity prompts can name them.
 // JSON integers read as dynamic property values become doubles; strings stay strings.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Autodesk.AutoCAD.Geometry;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -37,8 +36,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private readonly Dictionary<long, DBObject> m_objects = new Dictionary<long, DBObject>();
         private long m_nextHandle = 1;
         private bool m_loading;
-
-        public Database() : this(true, false) { }
 
         /// <summary>With buildDefaultDrawing the tables, layer "0", style "Standard" and model space are made.</summary>
         public Database(bool buildDefaultDrawing, bool noDocument)
@@ -107,7 +104,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             NamedObjectsDictionaryId = AddObject(new DBDictionary(), ObjectId.Null);
             GroupDictionaryId = ((DBDictionary)NamedObjectsDictionaryId.Target).SetAt("ACAD_GROUP", new DBDictionary());
             Blocks.Add(new BlockTableRecord { Name = BlockTableRecord.ModelSpace });
-            Blocks.Add(new BlockTableRecord { Name = BlockTableRecord.PaperSpace });
             ((LayerTable)LayerTableId.Target).Add(new LayerTableRecord { Name = "0" });
             ((TextStyleTable)TextStyleTableId.Target).Add(new TextStyleTableRecord { Name = "Standard" });
             m_loading = loading;
@@ -130,8 +126,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             Filename = Path.GetFullPath(fileName);
             Undo.Clear();
         }
-
-        public void SaveAs(string fileName, DwgVersion version) { SaveAs(fileName, false, version, SecurityParameters); }
 
         public void SaveAs(string fileName, bool bakAndRename, DwgVersion version, SecurityParameters security)
         {
@@ -156,7 +150,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     layers.Add(new LayerTableRecord { Name = l.Name, ColorIndex = l.ColorIndex, Linetype = l.Linetype });
                 var styles = (TextStyleTable)t.GetObject(TextStyleTableId, OpenMode.ForWrite);
                 foreach (TextStyleTableRecord s in ((TextStyleTable)dataBase.TextStyleTableId.Target).Records.Where(s => !s.IsErased && !styles.Has(s.Name)).Cast<TextStyleTableRecord>())
-                    styles.Add(new TextStyleTableRecord { Name = s.Name, FileName = s.FileName, TextSize = s.TextSize });
+                    styles.Add(new TextStyleTableRecord { Name = s.Name });
                 foreach (BlockTableRecord b in dataBase.Blocks.Records.Cast<BlockTableRecord>().Where(b => !b.IsLayout && !b.IsErased && !Blocks.Has(b.Name)))
                     CopyBlock(t, b, b.Name);
                 ObjectId id = CopyBlock(t, dataBase.Block(BlockTableRecord.ModelSpace), blockName);
@@ -206,7 +200,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     internal class UndoRecorder
     {
         private readonly List<ChangeLog> m_marks = new List<ChangeLog> { new ChangeLog() };
-        internal int GroupDepth;
         internal ChangeLog Current { get { return m_marks[m_marks.Count - 1]; } }
         internal void Mark() { m_marks.Add(new ChangeLog()); }
         internal void Clear() { m_marks.Clear(); m_marks.Add(new ChangeLog()); }

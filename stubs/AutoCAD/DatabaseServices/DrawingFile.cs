@@ -24,17 +24,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 r.ColorIndex = (short)(l.Value<int?>("color") ?? 7);
                 r.Linetype = (string)l["linetype"] ?? "Continuous";
                 r.IsLocked = l.Value<bool?>("locked") ?? false;
-                r.IsFrozen = l.Value<bool?>("frozen") ?? false;
-                r.IsOff = l.Value<bool?>("off") ?? false;
             }
             var styles = (TextStyleTable)m_db.TextStyleTableId.Target;
             foreach (JObject s in Items(j, "textStyles"))
             {
                 string name = (string)s["name"];
-                var r = styles.Has(name) ? (TextStyleTableRecord)styles[name].Target : null;
-                if (r == null) { r = new TextStyleTableRecord { Name = name }; styles.Add(r); }
-                r.FileName = (string)s["font"] ?? "txt";
-                r.TextSize = s.Value<double?>("size") ?? 0;
+                if (!styles.Has(name)) styles.Add(new TextStyleTableRecord { Name = name });
             }
             foreach (JObject b in Items(j, "blocks"))
             {
@@ -50,7 +45,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             var groups = (DBDictionary)m_db.GroupDictionaryId.Target;
             foreach (JObject g in Items(j, "groups"))
             {
-                var group = new Group((string)g["name"], (bool?)g["selectable"] ?? true);
+                var group = new Group { Name = (string)g["name"] };
                 groups.SetAt((string)g["name"], group);
                 foreach (JToken h in Items(g, "entities"))
                 {
@@ -112,11 +107,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     t.Height = j.Value<double?>("height") ?? 2.5;
                     t.Rotation = j.Value<double?>("rotation") ?? 0;
                     t.WidthFactor = j.Value<double?>("widthFactor") ?? 1;
-                    string style = (string)j["style"];
-                    var styles = (TextStyleTable)m_db.TextStyleTableId.Target;
-                    if (style != null && styles.Has(style)) t.TextStyleId = styles[style];
                     var ad = t as AttributeDefinition;
-                    if (ad != null) { ad.Tag = (string)j["tag"]; ad.FieldLength = j.Value<int?>("fieldLength") ?? 0; ad.Prompt = (string)j["prompt"] ?? ""; }
+                    if (ad != null) { ad.Tag = (string)j["tag"]; ad.FieldLength = j.Value<int?>("fieldLength") ?? 0; }
                     var ar = t as AttributeReference;
                     if (ar != null) { ar.Tag = (string)j["tag"]; ar.FieldLength = j.Value<int?>("fieldLength") ?? 0; }
                     e = t;
@@ -151,7 +143,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     break;
                 case "Hatch":
                     var h = new Hatch();
-                    h.SetHatchPattern((HatchPatternType)(j.Value<int?>("patternType") ?? 1), (string)j["pattern"] ?? "SOLID");
+                    h.SetHatchPattern(HatchPatternType.PreDefined, (string)j["pattern"] ?? "SOLID");
                     h.PatternScale = j.Value<double?>("scale") ?? 1;
                     h.PatternAngle = j.Value<double?>("angle") ?? 0;
                     int bg = j.Value<int?>("background") ?? 257;
@@ -169,7 +161,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             e.Linetype = (string)j["linetype"] ?? "ByLayer";
             e.LineWeight = (LineWeight)(j.Value<int?>("lineweight") ?? -1);
             e.Visible = j.Value<bool?>("visible") ?? true;
-            if (j["xdata"] != null) e.XData = Buffer(j["xdata"]);
             return e;
         }
 
@@ -219,9 +210,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             var j = new JObject();
             j["layers"] = new JArray(db.LayerTableRecords.Where(l => !l.IsErased).Select(l => new JObject {
                 { "id", l.Handle }, { "name", l.Name }, { "color", (int)l.ColorIndex }, { "linetype", l.Linetype },
-                { "locked", l.IsLocked }, { "frozen", l.IsFrozen }, { "off", l.IsOff } }));
+                { "locked", l.IsLocked } }));
             j["textStyles"] = new JArray(((TextStyleTable)db.TextStyleTableId.Target).Records.Where(s => !s.IsErased).Cast<TextStyleTableRecord>()
-                .Select(s => new JObject { { "id", s.Handle }, { "name", s.Name }, { "font", s.FileName }, { "size", s.TextSize } }));
+                .Select(s => new JObject { { "id", s.Handle }, { "name", s.Name } }));
             j["blocks"] = new JArray(db.Blocks.Records.Cast<BlockTableRecord>().Where(b => !b.IsLayout && !b.IsErased).Select(b => new JObject {
                 { "id", b.Handle }, { "name", b.Name }, { "annotative", b.Annotative == AnnotativeStates.True },
                 { "dynamic", new JArray(b.m_dynamic.Select(p => new JObject { { "name", p.PropertyName }, { "value", JToken.FromObject(p.Value) },
@@ -229,7 +220,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 { "entities", new JArray(b.EntitiesInDrawOrder.Select(e => (JToken)WriteEntity(e))) } }));
             j["entities"] = new JArray(db.Block(BlockTableRecord.ModelSpace).EntitiesInDrawOrder.Select(e => (JToken)WriteEntity(e)));
             j["groups"] = new JArray(((DBDictionary)db.GroupDictionaryId.Target).Entries.Select(e => e.Value.Target).OfType<Group>().Select(g => new JObject {
-                { "name", g.Name }, { "selectable", g.Selectable }, { "entities", new JArray(g.GetAllEntityIds().Select(i => i.Handle)) } }));
+                { "name", g.Name }, { "entities", new JArray(g.GetAllEntityIds().Select(i => i.Handle)) } }));
             var nod = WriteDictionary((DBDictionary)db.NamedObjectsDictionaryId.Target);
             nod.Remove("ACAD_GROUP");
             j["dictionaries"] = nod;
@@ -264,9 +255,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 var t = (DBText)e;
                 j["class"] = e is AttributeDefinition ? "AttributeDefinition" : e is AttributeReference ? "AttributeReference" : "Text";
                 j["position"] = P(t.Position); j["text"] = t.TextString; j["height"] = t.Height; j["rotation"] = t.Rotation; j["widthFactor"] = t.WidthFactor;
-                var style = t.TextStyleId.Target as TextStyleTableRecord;
-                if (style != null) j["style"] = style.Name;
-                if (e is AttributeDefinition) { var a = (AttributeDefinition)e; j["tag"] = a.Tag; j["fieldLength"] = a.FieldLength; j["prompt"] = a.Prompt; }
+                if (e is AttributeDefinition) { var a = (AttributeDefinition)e; j["tag"] = a.Tag; j["fieldLength"] = a.FieldLength; }
                 if (e is AttributeReference) { var a = (AttributeReference)e; j["tag"] = a.Tag; j["fieldLength"] = a.FieldLength; }
             }
             else if (e is BlockReference)
@@ -287,13 +276,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
             else if (e is Hatch)
             {
                 var h = (Hatch)e;
-                j["class"] = "Hatch"; j["pattern"] = h.PatternName; j["patternType"] = (int)h.PatternType; j["scale"] = h.PatternScale;
+                j["class"] = "Hatch"; j["pattern"] = h.PatternName; j["scale"] = h.PatternScale;
                 j["angle"] = h.PatternAngle; j["background"] = (int)h.BackgroundColor.ColorIndex;
             }
             else j["class"] = e.GetType().Name;
             j["layer"] = e.Layer; j["color"] = e.ColorIndex; j["linetype"] = e.Linetype; j["lineweight"] = (int)e.LineWeight;
             if (!e.Visible) j["visible"] = false;
-            if (e.XData != null) j["xdata"] = Buffer(e.XData);
             return j;
         }
     }

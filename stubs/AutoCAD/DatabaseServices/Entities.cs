@@ -131,7 +131,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Line(Point3d start, Point3d end) { m_start = start; m_end = end; }
         public Point3d StartPoint { get { return m_start; } set { Modify(); m_start = value; } }
         public Point3d EndPoint { get { return m_end; } set { Modify(); m_end = value; } }
-        public double Length { get { return m_start.DistanceTo(m_end); } }
         internal override void Transform(Matrix3d m) { m_start = m_start.TransformBy(m); m_end = m_end.TransformBy(m); }
         internal override IEnumerable<Point3d> ExtentPoints() { return new[] { m_start, m_end }; }
     }
@@ -141,14 +140,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private Point3d m_position;
         private string m_text = "";
         private double m_height = 2.5, m_rotation, m_widthFactor = 1.0;
-        private ObjectId m_textStyle;
 
         public Point3d Position { get { return m_position; } set { Modify(); m_position = value; } }
         public string TextString { get { return m_text; } set { Modify(); m_text = value ?? ""; } }
         public double Height { get { return m_height; } set { Modify(); m_height = value; } }
         public double Rotation { get { return m_rotation; } set { Modify(); m_rotation = value; } }
         public double WidthFactor { get { return m_widthFactor; } set { Modify(); m_widthFactor = value; } }
-        public ObjectId TextStyleId { get { return m_textStyle; } set { Modify(); m_textStyle = value; } }
 
         internal override void Transform(Matrix3d m) { m_rotation = AngleAfter(m_rotation, m); m_position = m_position.TransformBy(m); }
         /// <summary>The insertion point only (no glyph sizes here).</summary>
@@ -157,11 +154,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class AttributeDefinition : DBText
     {
-        private string m_tag = "", m_prompt = "";
+        private string m_tag = "";
         private int m_fieldLength;
         public AttributeDefinition() { }
         public string Tag { get { return m_tag; } set { Modify(); m_tag = (value ?? "").ToUpperInvariant(); } }
-        public string Prompt { get { return m_prompt; } set { Modify(); m_prompt = value; } }
         public int FieldLength { get { return m_fieldLength; } set { Modify(); m_fieldLength = value; } }
     }
 
@@ -177,7 +173,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void SetAttributeFromBlock(AttributeDefinition definition, Matrix3d blockTransform)
         {
             Tag = definition.Tag; TextString = definition.TextString; Height = definition.Height;
-            WidthFactor = definition.WidthFactor; TextStyleId = definition.TextStyleId; FieldLength = definition.FieldLength;
+            WidthFactor = definition.WidthFactor; FieldLength = definition.FieldLength;
             Position = definition.Position.TransformBy(blockTransform);
             Rotation = AngleAfter(definition.Rotation, blockTransform);
             SetPropertiesFrom(definition);
@@ -288,7 +284,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public struct Extents3d
     {
         private bool m_set;
-        public Extents3d(Point3d min, Point3d max) { MinPoint = min; MaxPoint = max; m_set = true; }
         public Point3d MinPoint { get; private set; }
         public Point3d MaxPoint { get; private set; }
         internal bool IsEmpty { get { return !m_set; } }
@@ -494,19 +489,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override IEnumerable<Point3d> ExtentPoints() { return m_points.ToList(); }
     }
 
-    public enum HatchPatternType { UserDefined = 0, PreDefined = 1, CustomDefined = 2 }
+    public enum HatchPatternType { PreDefined = 1 }
 
     /// <summary>A hatch: its pattern, scale, angle and colours (no boundary geometry here).</summary>
     public class Hatch : Entity
     {
         private string m_patternName = "SOLID";
-        private HatchPatternType m_patternType = HatchPatternType.PreDefined;
         private double m_scale = 1.0, m_angle;
         private Color m_background = Color.FromColorIndex(ColorMethod.None, 257);
 
         public Hatch() { }
         public string PatternName { get { return m_patternName; } }
-        public HatchPatternType PatternType { get { return m_patternType; } }
         public double PatternScale { get { return m_scale; } set { if (value <= 0) throw new ArgumentOutOfRangeException("value"); Modify(); m_scale = value; } }
         public double PatternAngle { get { return m_angle; } set { Modify(); m_angle = value; } }
         public Color BackgroundColor { get { return m_background; } set { Modify(); m_background = value; } }
@@ -514,7 +507,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void SetHatchPattern(HatchPatternType type, string name)
         {
             if (string.IsNullOrEmpty(name)) throw new ArgumentException("eInvalidInput: pattern name");
-            Modify(); m_patternType = type; m_patternName = name.ToUpperInvariant();
+            Modify(); m_patternName = name.ToUpperInvariant();
         }
     }
 }

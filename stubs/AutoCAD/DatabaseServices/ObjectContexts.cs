@@ -16,7 +16,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public double PaperUnits { get; set; } = 1;
         public double DrawingUnits { get; set; } = 1;
-        public double Scale { get { return PaperUnits / DrawingUnits; } }
     }
 
     public class ObjectContextCollection : IEnumerable
@@ -24,7 +23,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private readonly List<ObjectContext> m_items = new List<ObjectContext>();
         internal ObjectContextCollection(string name) { Name = name; }
         public string Name { get; }
-        public bool HasContext(string name) { return m_items.Any(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)); }
+        public bool HasContext(string name) { return GetContext(name) != null; }
         public ObjectContext GetContext(string name) { return m_items.FirstOrDefault(c => string.Equals(c.Name, name, StringComparison.OrdinalIgnoreCase)); }
 
         public void AddContext(ObjectContext context)

@@ -71,28 +71,19 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class LayerTableRecord : SymbolTableRecord
     {
-        private bool m_locked, m_frozen, m_off;
+        private bool m_locked;
         private short m_color = 7;
         private string m_linetype = "Continuous";
         public bool IsLocked { get { return m_locked; } set { Modify(); m_locked = value; } }
-        public bool IsFrozen { get { return m_frozen; } set { Modify(); m_frozen = value; } }
-        public bool IsOff { get { return m_off; } set { Modify(); m_off = value; } }
         public short ColorIndex { get { return m_color; } set { Modify(); m_color = value; } }
         public string Linetype { get { return m_linetype; } set { Modify(); m_linetype = value; } }
     }
 
-    public class TextStyleTableRecord : SymbolTableRecord
-    {
-        private string m_fileName = "txt";
-        private double m_textSize;
-        public string FileName { get { return m_fileName; } set { Modify(); m_fileName = value; } }
-        public double TextSize { get { return m_textSize; } set { Modify(); m_textSize = value; } }
-    }
+    public class TextStyleTableRecord : SymbolTableRecord { }
 
     public class BlockTableRecord : SymbolTableRecord, IEnumerable
     {
         public const string ModelSpace = "*Model_Space";
-        public const string PaperSpace = "*Paper_Space";
 
         internal List<ObjectId> m_entities = new List<ObjectId>();
         private ObjectId m_drawOrderTable;
@@ -113,7 +104,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public BlockTableRecordEnumerator GetEnumerator() { return new BlockTableRecordEnumerator(Entities.Select(e => e.ObjectId).ToList()); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
-        public bool IsLayout { get { return Name.StartsWith("*Model_Space", StringComparison.OrdinalIgnoreCase) || Name.StartsWith("*Paper_Space", StringComparison.OrdinalIgnoreCase); } }
+        internal bool IsLayout { get { return string.Equals(Name, ModelSpace, StringComparison.OrdinalIgnoreCase); } }
         public bool IsDynamicBlock { get { return m_dynamic.Count > 0; } }
 
         /// <summary>The references to this block in its database that are not erased.</summary>
@@ -194,18 +185,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public void MoveToTop(ObjectIdCollection ids) { Move(ids, true); }
         public void MoveToBottom(ObjectIdCollection ids) { Move(ids, false); }
-
-        public ObjectIdCollection GetFullDrawOrder(byte honorSortentsMask)
-        {
-            var ids = new ObjectIdCollection();
-            foreach (Entity e in Sort(((BlockTableRecord)OwnerId.Target).Entities)) ids.Add(e.ObjectId);
-            return ids;
-        }
     }
 
     public struct DBDictionaryEntry
     {
-        public DBDictionaryEntry(string key, ObjectId value) { Key = key; Value = value; }
+        internal DBDictionaryEntry(string key, ObjectId value) { Key = key; Value = value; }
         public string Key { get; }
         public ObjectId Value { get; }
     }
@@ -219,7 +203,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         private int IndexOf(string key) { return m_entries.FindIndex(e => string.Equals(e.Key, key, StringComparison.OrdinalIgnoreCase)); }
 
-        public int Count { get { return m_entries.Count; } }
         public bool Contains(string key) { return IndexOf(key) >= 0; }
 
         public ObjectId GetAt(string key)
@@ -277,14 +260,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         private List<ObjectId> m_entities = new List<ObjectId>();
         private string m_name;
-        private bool m_selectable;
 
         public Group() { }
-        public Group(string name, bool selectable) { m_name = name; m_selectable = selectable; }
+        /// <summary>Whether picking one member selects the group is not kept here.</summary>
+        public Group(string name, bool selectable) { m_name = name; }
 
         public string Name { get { return m_name; } set { Modify(); m_name = value; } }
-        public bool Selectable { get { return m_selectable; } set { Modify(); m_selectable = value; } }
-        public int NumEntities { get { return m_entities.Count; } }
 
         public void Append(ObjectId id)
         {

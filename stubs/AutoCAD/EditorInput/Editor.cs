@@ -14,12 +14,12 @@ using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.EditorInput
 {
-    public enum PromptStatus { None = 5000, Modeless = 5027, Other = 5028, OK = 5100, Keyword = -5005, Cancel = -5002, Error = -5001 }
+    public enum PromptStatus { None = 5000, OK = 5100, Keyword = -5005, Cancel = -5002, Error = -5001 }
 
     [Flags]
     public enum UserInputControls
     {
-        Accept3dCoordinates = 0x80, NullResponseAccepted = 0x1, NoNegativeResponseAccepted = 0x4, NoZeroResponseAccepted = 0x2
+        Accept3dCoordinates = 0x80, NullResponseAccepted = 0x1, NoNegativeResponseAccepted = 0x4
     }
 
     public enum SamplerStatus { OK = 0, NoChange = 1, Cancel = 2 }
@@ -90,7 +90,6 @@ namespace Autodesk.AutoCAD.EditorInput
         private readonly List<Keyword> m_items = new List<Keyword>();
         public void Add(string globalName) { Add(globalName, globalName); }
         public void Add(string globalName, string localName) { m_items.Add(new Keyword(globalName, localName)); }
-        public int Count { get { return m_items.Count; } }
 
         /// <summary>The keyword whose global or local name the answer is, or starts, without case.</summary>
         internal Keyword Match(string answer)
@@ -149,7 +148,6 @@ namespace Autodesk.AutoCAD.EditorInput
         /// <summary>Where prompts read their answers; standard input unless set.</summary>
         public static TextReader Input { get; set; } = Console.In;
 
-        public Document Document { get { return m_document; } }
         public Matrix3d CurrentUserCoordinateSystem { get; set; } = Matrix3d.Identity;
 
         public void WriteMessage(string message) { Console.Write(message); }
@@ -292,9 +290,7 @@ namespace Autodesk.AutoCAD.EditorInput
             string option = words.Count > 1 ? words[1] : "";
             if (option == "M" || option == "MARK") db.Undo.Mark();
             else if (option == "B" || option == "BACK") db.Undo.Back();
-            else if (option == "BE" || option == "BEGIN") db.Undo.GroupDepth++;
-            else if (option == "E" || option == "END") db.Undo.GroupDepth = Math.Max(0, db.Undo.GroupDepth - 1);
-            else throw new InvalidOperationException("eInvalidInput: UNDO " + option);
+            else if (option != "BE" && option != "BEGIN" && option != "E" && option != "END") throw new InvalidOperationException("eInvalidInput: UNDO " + option);
         }
     }
 }

@@ -43,12 +43,10 @@ namespace Autodesk.AutoCAD.Geometry
         internal Point2d Apply(Point2d p) { return new Point2d(p.X + m_dx, p.Y + m_dy); }
     }
 
-    /// <summary>Equality tolerances for points and vectors.</summary>
+    /// <summary>Equality tolerances for points and vectors (not kept: nothing here compares with them).</summary>
     public struct Tolerance
     {
-        public Tolerance(double equalVector, double equalPoint) { EqualVector = equalVector; EqualPoint = equalPoint; }
-        public double EqualVector { get; }
-        public double EqualPoint { get; }
+        public Tolerance(double equalVector, double equalPoint) { }
     }
 
     public struct Vector3d
@@ -64,10 +62,10 @@ namespace Autodesk.AutoCAD.Geometry
         /// <summary>The unit vector; a zero vector stays zero.</summary>
         public Vector3d GetNormal() { double l = Length; return l == 0 ? this : new Vector3d(X / l, Y / l, Z / l); }
         public Vector3d CrossProduct(Vector3d v) { return new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X); }
-        public double DotProduct(Vector3d v) { return X * v.X + Y * v.Y + Z * v.Z; }
+
         public static Vector3d operator -(Vector3d v) { return new Vector3d(-v.X, -v.Y, -v.Z); }
         public static Vector3d operator *(double f, Vector3d v) { return new Vector3d(f * v.X, f * v.Y, f * v.Z); }
-        public Vector3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 0).AsVector(); }
+        public Vector3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 0).GetAsVector(); }
         public override string ToString() { return "(" + X + "," + Y + "," + Z + ")"; }
     }
 
@@ -79,6 +77,8 @@ namespace Autodesk.AutoCAD.Geometry
         public double Z { get; }
         public static Point3d Origin { get { return new Point3d(); } }
         public double this[int index] { get { return index == 0 ? X : index == 1 ? Y : index == 2 ? Z : throw new IndexOutOfRangeException(); } }
+
+
         public double[] ToArray() { return new[] { X, Y, Z }; }
         public Vector3d GetAsVector() { return new Vector3d(X, Y, Z); }
         public Vector3d GetVectorTo(Point3d p) { return new Vector3d(p.X - X, p.Y - Y, p.Z - Z); }
@@ -100,7 +100,7 @@ namespace Autodesk.AutoCAD.Geometry
         public override bool Equals(object obj) { return obj is Point3d && (Point3d)obj == this; }
         public override int GetHashCode() { return X.GetHashCode() ^ Y.GetHashCode() ^ Z.GetHashCode(); }
         public override string ToString() { return "(" + X + "," + Y + "," + Z + ")"; }
-        internal Vector3d AsVector() { return new Vector3d(X, Y, Z); }
+
     }
 
     /// <summary>A plane through an origin with a normal.</summary>
@@ -160,13 +160,14 @@ namespace Autodesk.AutoCAD.Geometry
             return Displacement(center.GetAsVector()) * r * Displacement(new Vector3d(-center.X, -center.Y, -center.Z));
         }
 
-        /// <summary>The origin and axes (the columns) of the coordinate system the matrix maps to.</summary>
+        /// <summary>The axes (the columns) of the coordinate system the matrix maps to.</summary>
         public CoordinateSystem3d CoordinateSystem3d
         {
             get
             {
                 double[] v = V;
-                return new CoordinateSystem3d(new Point3d(v[3], v[7], v[11]), new Vector3d(v[0], v[4], v[8]), new Vector3d(v[1], v[5], v[9]), new Vector3d(v[2], v[6], v[10]));
+                return new CoordinateSystem3d(new Vector3d(v[0], v[4], v[8]), new Vector3d(v[1], v[5], v[9]), new Vector3d(v[2], v[6], v[10]));
+
             }
         }
 
@@ -245,8 +246,8 @@ namespace Autodesk.AutoCAD.Geometry
 
     public struct CoordinateSystem3d
     {
-        public CoordinateSystem3d(Point3d origin, Vector3d xAxis, Vector3d yAxis, Vector3d zAxis) { Origin = origin; Xaxis = xAxis; Yaxis = yAxis; Zaxis = zAxis; }
-        public Point3d Origin { get; }
+        internal CoordinateSystem3d(Vector3d xAxis, Vector3d yAxis, Vector3d zAxis) { Xaxis = xAxis; Yaxis = yAxis; Zaxis = zAxis; }
+
         public Vector3d Xaxis { get; }
         public Vector3d Yaxis { get; }
         public Vector3d Zaxis { get; }
@@ -256,20 +257,15 @@ namespace Autodesk.AutoCAD.Geometry
     {
         private readonly List<Point3d> m_items = new List<Point3d>();
         public Point3dCollection() { }
-        public Point3dCollection(Point3d[] points) { m_items.AddRange(points); }
         public int Count { get { return m_items.Count; } }
-        public Point3d this[int index] { get { return m_items[index]; } set { m_items[index] = value; } }
+        public Point3d this[int index] { get { return m_items[index]; } }
         public int Add(Point3d p) { m_items.Add(p); return m_items.Count - 1; }
-        public void RemoveAt(int index) { m_items.RemoveAt(index); }
         public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
     }
 
     public class Point2dCollection : IEnumerable
     {
         private readonly List<Point2d> m_items = new List<Point2d>();
-        public int Count { get { return m_items.Count; } }
-        public Point2d this[int index] { get { return m_items[index]; } }
-        public int Add(Point2d p) { m_items.Add(p); return m_items.Count - 1; }
         public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
     }
 }

@@ -13,10 +13,6 @@ namespace Autodesk.AutoCAD.GraphicsInterface
 
     public struct FontDescriptor
     {
-        public FontDescriptor(string typeFace, bool bold, bool italic, int characterSet, int pitchAndFamily)
-        {
-            TypeFace = typeFace; Bold = bold; Italic = italic; CharacterSet = characterSet; PitchAndFamily = pitchAndFamily;
-        }
         public string TypeFace { get; }
         public bool Bold { get; }
         public bool Italic { get; }
@@ -26,17 +22,17 @@ namespace Autodesk.AutoCAD.GraphicsInterface
 
     public class TextStyle : RXObject
     {
-        public FontDescriptor Font { get; set; }
+        public FontDescriptor Font { get; }
     }
 }
 
 namespace Autodesk.AutoCAD.PAL.FontUtils
 {
     /// <summary>Pitch: the low two bits of a pitch-and-family byte.</summary>
-    public enum FontPitch { Default = 0, Fixed = 1, Variable = 2 }
+    public enum FontPitch { }
 
     /// <summary>Family: the high four bits of a pitch-and-family byte.</summary>
-    public enum FontFamily { DoNotCare = 0, Roman = 16, Swiss = 32, Modern = 48, Script = 64, Decorative = 80 }
+    public enum FontFamily { }
 
-    public enum Charset { Ansi = 0, Default = 1, Symbol = 2, ShiftJis = 128, Hangul = 129, Gb2312 = 134, ChineseBig5 = 136, Greek = 161, Turkish = 162, Hebrew = 177, Arabic = 178, Baltic = 186, Russian = 204, Thai = 222, EastEurope = 238, Oem = 255 }
+    public enum Charset { }
 }

@@ -79,35 +79,33 @@ namespace Autodesk.AutoCAD.Internal
 
 namespace Autodesk.AutoCAD.Internal.DatabaseServices
 {
+    // Nothing here makes a block's extension dictionary, so these objects are only ever read, and
+    // hold nothing: they carry only the members the readers call.
+
     /// <summary>The evaluation graph of a dynamic block: its nodes by id.</summary>
     public class EvalGraph : DBObject
     {
-        private List<KeyValuePair<uint, DBObject>> m_nodes = new List<KeyValuePair<uint, DBObject>>();
-        public EvalGraph() { }
-        public void AddNode(uint nodeId, DBObject node) { Modify(); m_nodes.Add(new KeyValuePair<uint, DBObject>(nodeId, node)); }
+        private readonly List<KeyValuePair<uint, DBObject>> m_nodes = new List<KeyValuePair<uint, DBObject>>();
         public int[] GetAllNodes() { return m_nodes.Select(n => (int)n.Key).ToArray(); }
         public DBObject GetNode(uint nodeId, OpenMode mode, Transaction transaction) { return m_nodes.FirstOrDefault(n => n.Key == nodeId).Value; }
     }
 
     public class BlockParameterPropertyDescriptor
     {
-        public BlockParameterPropertyDescriptor(string propertyName, bool readOnly) { PropertyName = propertyName; ReadOnly = readOnly; }
         public string PropertyName { get; }
         public bool ReadOnly { get; }
     }
 
     public class BlockParameter : DBObject
     {
-        private readonly List<BlockParameterPropertyDescriptor> m_descriptors;
-        public BlockParameter(params BlockParameterPropertyDescriptor[] descriptors) { m_descriptors = descriptors.ToList(); }
+        private readonly List<BlockParameterPropertyDescriptor> m_descriptors = new List<BlockParameterPropertyDescriptor>();
         public IEnumerable<BlockParameterPropertyDescriptor> PropertyDescription { get { return m_descriptors.ToList(); } }
     }
 
-    public enum PropertyUnits { Undefined = 0, Distance = 1, Angular = 2, Area = 3 }
+    public enum PropertyUnits { }
 
     public class LookupColumnDescriptor
     {
-        public LookupColumnDescriptor(uint connectableId, bool isOutputColumn, PropertyUnits units) { ConnectableId = connectableId; IsOutputColumn = isOutputColumn; PropertyUnits = units; }
         public uint ConnectableId { get; }
         public bool IsOutputColumn { get; }
         public PropertyUnits PropertyUnits { get; }
@@ -115,8 +113,7 @@ namespace Autodesk.AutoCAD.Internal.DatabaseServices
 
     public class LookupColumnDescriptorCollection : IEnumerable
     {
-        private readonly List<LookupColumnDescriptor> m_items;
-        public LookupColumnDescriptorCollection(params LookupColumnDescriptor[] items) { m_items = items.ToList(); }
+        private readonly List<LookupColumnDescriptor> m_items = new List<LookupColumnDescriptor>();
         public int Count { get { return m_items.Count; } }
         public LookupColumnDescriptor this[int index] { get { return m_items[index]; } }
         public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
@@ -125,9 +122,9 @@ namespace Autodesk.AutoCAD.Internal.DatabaseServices
     /// <summary>A lookup action: a table of rows, one value per column, row after row.</summary>
     public class BlockLookupAction : DBObject
     {
-        private readonly object[] m_table;
-        private readonly LookupColumnDescriptorCollection m_columns;
-        public BlockLookupAction(object[] table, LookupColumnDescriptorCollection columns) { m_table = table; m_columns = columns; }
+        private readonly object[] m_table = new object[0];
+        private readonly LookupColumnDescriptorCollection m_columns = new LookupColumnDescriptorCollection();
+
         public int NumberOfRows { get { return m_columns.Count == 0 ? 0 : m_table.Length / m_columns.Count; } }
         public void GetLookupTable(out Array table, out LookupColumnDescriptorCollection columns) { table = (object[])m_table.Clone(); columns = m_columns; }
     }

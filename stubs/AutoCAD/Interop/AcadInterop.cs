@@ -10,7 +10,6 @@ namespace Autodesk.AutoCAD.Interop
     public partial class AcadApplication
     {
         private readonly AcadDocuments m_documents;
-        private readonly List<string> m_loadedArx = new List<string>();
 
         public AcadApplication()
         {
@@ -34,8 +33,6 @@ namespace Autodesk.AutoCAD.Interop
         {
             if (!File.Exists(name))
                 throw new FileNotFoundException("LoadArx failed", name);
-            if (!m_loadedArx.Contains(name))
-                m_loadedArx.Add(name);
         }
     }
 
@@ -70,9 +67,6 @@ namespace Autodesk.AutoCAD.Interop
     {
         string Name { get; }
         void Activate();
-        object GetVariable(string Name);
-        void SetVariable(string Name, object Value);
-        void SendCommand(string Command);
     }
 
     public class AcadDocument : IAcadDocument

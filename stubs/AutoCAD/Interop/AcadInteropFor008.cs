@@ -1,7 +1,6 @@
 // Stand-in for AutoCAD's automation (COM) entity types that melrorio_acad (008) uses
 // (Autodesk.AutoCAD.Interop.Common), not the real AutoCAD: DBObject.AcadObject gives one of
 // these for each database object, so callers can tell entity kinds by interface.
-using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 
@@ -35,60 +34,21 @@ namespace Autodesk.AutoCAD.Interop
 
 namespace Autodesk.AutoCAD.Interop.Common
 {
-    public interface IAcadText : IAcadEntity
-    {
-        string TextString { get; set; }
-    }
+    public interface IAcadText : IAcadEntity { }
 
-    public interface IAcadBlockReference : IAcadEntity
-    {
-        string Name { get; }
-    }
+    /// <summary>The automation object of an entity (IAcadEntity is in AcadInterop.cs).</summary>
+    internal class AcadEntityWrapper : IAcadEntity { }
 
-    public interface IAcadLine : IAcadEntity { }
-
-    /// <summary>The automation object of any database object (IAcadEntity is in AcadInterop.cs).</summary>
-    internal class AcadObjectWrapper
-    {
-        protected readonly DBObject m_obj;
-        internal AcadObjectWrapper(DBObject obj) { m_obj = obj; }
-        public string ObjectName { get { return Runtime.RXObject.GetClass(m_obj.GetType()).Name; } }
-        public long Handle { get { return m_obj.Handle; } }
-    }
-
-    internal class AcadEntityWrapper : AcadObjectWrapper, IAcadEntity
-    {
-        internal AcadEntityWrapper(Entity e) : base(e) { }
-        public string Layer { get { return ((Entity)m_obj).Layer; } set { ((Entity)m_obj).Layer = value; } }
-    }
-
-    internal class AcadTextWrapper : AcadEntityWrapper, IAcadText
-    {
-        internal AcadTextWrapper(DBText e) : base(e) { }
-        public string TextString { get { return ((DBText)m_obj).TextString; } set { ((DBText)m_obj).TextString = value; } }
-    }
-
-    internal class AcadBlockReferenceWrapper : AcadEntityWrapper, IAcadBlockReference
-    {
-        internal AcadBlockReferenceWrapper(BlockReference e) : base(e) { }
-        public string Name { get { return ((BlockReference)m_obj).Name; } }
-    }
-
-    internal class AcadLineWrapper : AcadEntityWrapper, IAcadLine
-    {
-        internal AcadLineWrapper(Line e) : base(e) { }
-    }
+    internal class AcadTextWrapper : IAcadText { }
 
     internal static class AcadObjectFactory
     {
-        /// <summary>Text (not attributes), block references, lines, other entities, other objects.</summary>
+        /// <summary>Text (not attributes), other entities, other objects.</summary>
         internal static object Create(DBObject o)
         {
-            if (o is DBText && !(o is AttributeReference) && !(o is AttributeDefinition)) return new AcadTextWrapper((DBText)o);
-            if (o is BlockReference) return new AcadBlockReferenceWrapper((BlockReference)o);
-            if (o is Line) return new AcadLineWrapper((Line)o);
-            if (o is Entity) return new AcadEntityWrapper((Entity)o);
-            return new AcadObjectWrapper(o);
+            if (o is DBText && !(o is AttributeReference) && !(o is AttributeDefinition)) return new AcadTextWrapper();
+            if (o is Entity) return new AcadEntityWrapper();
+            return new object();
         }
     }
 }

@@ -13,8 +13,6 @@ namespace Autodesk.AutoCAD.Runtime
 
         private RXClass(Type type) { m_type = type; }
 
-        public string Name { get { return "AcDb" + m_type.Name; } }
-
         /// <summary>True when this class is a proper descendant of the other.</summary>
         public bool IsDerivedFrom(RXClass other)
         {
@@ -39,48 +37,17 @@ namespace Autodesk.AutoCAD.Runtime
     }
 
     /// <summary>
-    /// Base of objects that the real program backs by native memory. Here UnmanagedObject is a key
-    /// into a table of live wrappers, and Create finds the wrapper again from that key.
+    /// Base of objects that the real program backs by native memory. Nothing here is, so no
+    /// pointer names a wrapper.
     /// </summary>
     public class DisposableWrapper : IDisposable
     {
-        private static readonly Dictionary<long, DisposableWrapper> s_live = new Dictionary<long, DisposableWrapper>();
-        private static long s_next = 0x1000;
-        private long m_key;
-
-        public IntPtr UnmanagedObject
-        {
-            get
-            {
-                lock (s_live)
-                {
-                    if (m_key == 0) { m_key = ++s_next; s_live[m_key] = this; }
-                    return new IntPtr(m_key);
-                }
-            }
-        }
-
-        public bool IsDisposed { get; private set; }
-
         public static DisposableWrapper Create(Type type, IntPtr unmanagedPointer, bool autoDelete)
         {
-            DisposableWrapper w;
-            lock (s_live)
-                s_live.TryGetValue(unmanagedPointer.ToInt64(), out w);
-            if (w == null || !type.IsInstanceOfType(w))
-                throw new ArgumentException("No " + type.Name + " at " + unmanagedPointer);
-            return w;
+            throw new ArgumentException("No " + type.Name + " at " + unmanagedPointer);
         }
 
-        public void Dispose()
-        {
-            if (IsDisposed) return;
-            IsDisposed = true;
-            lock (s_live)
-                if (m_key != 0) s_live.Remove(m_key);
-            DeleteUnmanagedObject();
-        }
-
-        protected virtual void DeleteUnmanagedObject() { }
+        public void Dispose() { }
     }
+
 }
