@@ -107,10 +107,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     t.Height = j.Value<double?>("height") ?? 2.5;
                     t.Rotation = j.Value<double?>("rotation") ?? 0;
                     t.WidthFactor = j.Value<double?>("widthFactor") ?? 1;
-                    var ad = t as AttributeDefinition;
-                    if (ad != null) { ad.Tag = (string)j["tag"]; ad.FieldLength = j.Value<int?>("fieldLength") ?? 0; }
-                    var ar = t as AttributeReference;
-                    if (ar != null) { ar.Tag = (string)j["tag"]; ar.FieldLength = j.Value<int?>("fieldLength") ?? 0; }
+                    var at = t as AttributeText;
+                    if (at != null) { at.Tag = (string)j["tag"]; at.FieldLength = j.Value<int?>("fieldLength") ?? 0; }
                     e = t;
                     break;
                 case "BlockReference":
@@ -147,7 +145,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     h.PatternScale = j.Value<double?>("scale") ?? 1;
                     h.PatternAngle = j.Value<double?>("angle") ?? 0;
                     int bg = j.Value<int?>("background") ?? 257;
-                    h.BackgroundColor = Colors.Color.FromColorIndex(bg > 256 ? Colors.ColorMethod.None : Colors.ColorMethod.ByAci, (short)bg);
+                    h.BackgroundColor = Colors.Color.FromColorIndex(Colors.ColorMethod.ByAci, (short)bg);
                     e = h;
                     break;
                 default:
@@ -255,8 +253,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 var t = (DBText)e;
                 j["class"] = e is AttributeDefinition ? "AttributeDefinition" : e is AttributeReference ? "AttributeReference" : "Text";
                 j["position"] = P(t.Position); j["text"] = t.TextString; j["height"] = t.Height; j["rotation"] = t.Rotation; j["widthFactor"] = t.WidthFactor;
-                if (e is AttributeDefinition) { var a = (AttributeDefinition)e; j["tag"] = a.Tag; j["fieldLength"] = a.FieldLength; }
-                if (e is AttributeReference) { var a = (AttributeReference)e; j["tag"] = a.Tag; j["fieldLength"] = a.FieldLength; }
+                var a = e as AttributeText;
+                if (a != null) { j["tag"] = a.Tag; j["fieldLength"] = a.FieldLength; }
+
             }
             else if (e is BlockReference)
             {

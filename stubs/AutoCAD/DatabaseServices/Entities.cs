@@ -55,7 +55,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public Color Color
         {
-            get { return Color.FromColorIndex(m_colorIndex == 256 ? ColorMethod.ByLayer : m_colorIndex == 0 ? ColorMethod.ByBlock : ColorMethod.ByAci, (short)m_colorIndex); }
+            get { return Color.FromColorIndex(ColorMethod.ByAci, (short)m_colorIndex); }
             set { ColorIndex = value.ColorIndex; }
         }
 
@@ -152,22 +152,19 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override IEnumerable<Point3d> ExtentPoints() { return new[] { m_position }; }
     }
 
-    public class AttributeDefinition : DBText
+    /// <summary>The tag and field length that attribute definitions and references share.</summary>
+    public abstract class AttributeText : DBText
     {
         private string m_tag = "";
         private int m_fieldLength;
-        public AttributeDefinition() { }
         public string Tag { get { return m_tag; } set { Modify(); m_tag = (value ?? "").ToUpperInvariant(); } }
         public int FieldLength { get { return m_fieldLength; } set { Modify(); m_fieldLength = value; } }
     }
 
-    public class AttributeReference : DBText
+    public class AttributeDefinition : AttributeText { }
+
+    public class AttributeReference : AttributeText
     {
-        private string m_tag = "";
-        private int m_fieldLength;
-        public AttributeReference() { }
-        public string Tag { get { return m_tag; } set { Modify(); m_tag = (value ?? "").ToUpperInvariant(); } }
-        public int FieldLength { get { return m_fieldLength; } set { Modify(); m_fieldLength = value; } }
 
         /// <summary>Takes the definition's tag, text and text properties, placed by the block transform.</summary>
         public void SetAttributeFromBlock(AttributeDefinition definition, Matrix3d blockTransform)
@@ -496,7 +493,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         private string m_patternName = "SOLID";
         private double m_scale = 1.0, m_angle;
-        private Color m_background = Color.FromColorIndex(ColorMethod.None, 257);
+        private Color m_background = Color.FromColorIndex(ColorMethod.ByAci, 257);
 
         public Hatch() { }
         public string PatternName { get { return m_patternName; } }

@@ -46,7 +46,8 @@ namespace Autodesk.AutoCAD.Interop.Common
         /// <summary>Text (not attributes), other entities, other objects.</summary>
         internal static object Create(DBObject o)
         {
-            if (o is DBText && !(o is AttributeReference) && !(o is AttributeDefinition)) return new AcadTextWrapper();
+            if (o is DBText && !(o is AttributeText)) return new AcadTextWrapper();
+
             if (o is Entity) return new AcadEntityWrapper();
             return new object();
         }
