@@ -47,7 +47,8 @@ namespace Autodesk.AutoCAD.Interop
         }
 
         /// <summary>
-        /// Opens a new drawing (from the template when one is given) and makes it the active one.
+        /// Opens a new drawing and makes it the active one; the template is not read here.
+
         /// </summary>
         public AcadDocument Add(object Template)
         {
