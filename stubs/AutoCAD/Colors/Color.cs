@@ -12,5 +12,4 @@ namespace Autodesk.AutoCAD.Colors
 
         public static Color FromColorIndex(ColorMethod method, short index) { return new Color(index); }
     }
-
 }

@@ -116,7 +116,6 @@ namespace Autodesk.AutoCAD.Customization
     public class PopMenuItem : PopMenuItemBase
     {
         public PopMenuItem(MenuMacro macro, string name, PopMenu owner, int index)
-
         {
             MacroID = macro == null ? null : macro.ElementID;
             Name = name;

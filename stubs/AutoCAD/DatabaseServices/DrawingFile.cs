@@ -255,7 +255,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 j["position"] = P(t.Position); j["text"] = t.TextString; j["height"] = t.Height; j["rotation"] = t.Rotation; j["widthFactor"] = t.WidthFactor;
                 var a = e as AttributeText;
                 if (a != null) { j["tag"] = a.Tag; j["fieldLength"] = a.FieldLength; }
-
             }
             else if (e is BlockReference)
             {

@@ -162,7 +162,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     public class AttributeDefinition : AttributeText { }
-
     public class AttributeReference : AttributeText
     {
 

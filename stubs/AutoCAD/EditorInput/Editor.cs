@@ -280,7 +280,6 @@ namespace Autodesk.AutoCAD.EditorInput
         /// <summary>
         /// Runs a built-in command with its answers. Known here: UNDO with Mark, Back, BEgin, End
         /// (the changes since the last mark are undone by Back; BEgin and End group nothing here).
-
         /// </summary>
         public void Command(params object[] parameter)
         {

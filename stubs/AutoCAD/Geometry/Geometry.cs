@@ -62,7 +62,6 @@ namespace Autodesk.AutoCAD.Geometry
         /// <summary>The unit vector; a zero vector stays zero.</summary>
         public Vector3d GetNormal() { double l = Length; return l == 0 ? this : new Vector3d(X / l, Y / l, Z / l); }
         public Vector3d CrossProduct(Vector3d v) { return new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X); }
-
         public static Vector3d operator -(Vector3d v) { return new Vector3d(-v.X, -v.Y, -v.Z); }
         public static Vector3d operator *(double f, Vector3d v) { return new Vector3d(f * v.X, f * v.Y, f * v.Z); }
         public Vector3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 0).GetAsVector(); }
@@ -77,8 +76,6 @@ namespace Autodesk.AutoCAD.Geometry
         public double Z { get; }
         public static Point3d Origin { get { return new Point3d(); } }
         public double this[int index] { get { return index == 0 ? X : index == 1 ? Y : index == 2 ? Z : throw new IndexOutOfRangeException(); } }
-
-
         public double[] ToArray() { return new[] { X, Y, Z }; }
         public Vector3d GetAsVector() { return new Vector3d(X, Y, Z); }
         public Vector3d GetVectorTo(Point3d p) { return new Vector3d(p.X - X, p.Y - Y, p.Z - Z); }
@@ -100,7 +97,6 @@ namespace Autodesk.AutoCAD.Geometry
         public override bool Equals(object obj) { return obj is Point3d && (Point3d)obj == this; }
         public override int GetHashCode() { return X.GetHashCode() ^ Y.GetHashCode() ^ Z.GetHashCode(); }
         public override string ToString() { return "(" + X + "," + Y + "," + Z + ")"; }
-
     }
 
     /// <summary>A plane through an origin with a normal.</summary>
@@ -167,7 +163,6 @@ namespace Autodesk.AutoCAD.Geometry
             {
                 double[] v = V;
                 return new CoordinateSystem3d(new Vector3d(v[0], v[4], v[8]), new Vector3d(v[1], v[5], v[9]), new Vector3d(v[2], v[6], v[10]));
-
             }
         }
 
@@ -247,7 +242,6 @@ namespace Autodesk.AutoCAD.Geometry
     public struct CoordinateSystem3d
     {
         internal CoordinateSystem3d(Vector3d xAxis, Vector3d yAxis, Vector3d zAxis) { Xaxis = xAxis; Yaxis = yAxis; Zaxis = zAxis; }
-
         public Vector3d Xaxis { get; }
         public Vector3d Yaxis { get; }
         public Vector3d Zaxis { get; }

@@ -10,8 +10,6 @@ namespace Autodesk.AutoCAD.Geometry
         public Point2d StartPoint { get; private set; }
         public Point2d EndPoint { get; private set; }
         public double Length { get { return StartPoint.GetDistanceTo(EndPoint); } }
-
-
         public void Set(Point2d start, Point2d end) { StartPoint = start; EndPoint = end; }
 
         /// <summary>The point where the two segments cross, or null when they do not (parallel ones never do here).</summary>

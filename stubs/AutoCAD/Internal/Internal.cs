@@ -81,7 +81,6 @@ namespace Autodesk.AutoCAD.Internal.DatabaseServices
 {
     // Nothing here makes a block's extension dictionary, so these objects are only ever read, and
     // hold nothing: they carry only the members the readers call.
-
     /// <summary>The evaluation graph of a dynamic block: its nodes by id.</summary>
     public class EvalGraph : DBObject
     {
@@ -124,7 +123,6 @@ namespace Autodesk.AutoCAD.Internal.DatabaseServices
     {
         private readonly object[] m_table = new object[0];
         private readonly LookupColumnDescriptorCollection m_columns = new LookupColumnDescriptorCollection();
-
         public int NumberOfRows { get { return m_columns.Count == 0 ? 0 : m_table.Length / m_columns.Count; } }
         public void GetLookupTable(out Array table, out LookupColumnDescriptorCollection columns) { table = (object[])m_table.Clone(); columns = m_columns; }
     }

@@ -48,7 +48,6 @@ namespace Autodesk.AutoCAD.Interop
 
         /// <summary>
         /// Opens a new drawing and makes it the active one; the template is not read here.
-
         /// </summary>
         public AcadDocument Add(object Template)
         {

@@ -47,7 +47,6 @@ namespace Autodesk.AutoCAD.Interop.Common
         internal static object Create(DBObject o)
         {
             if (o is DBText && !(o is AttributeText)) return new AcadTextWrapper();
-
             if (o is Entity) return new AcadEntityWrapper();
             return new object();
         }

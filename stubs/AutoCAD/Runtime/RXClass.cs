@@ -49,5 +49,4 @@ namespace Autodesk.AutoCAD.Runtime
 
         public void Dispose() { }
     }
-
 }
