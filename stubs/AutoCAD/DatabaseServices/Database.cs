@@ -57,7 +57,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public DwgVersion OriginalFileVersion { get; private set; } = DwgVersion.Current;
         public SecurityParameters SecurityParameters { get { return new SecurityParameters(); } }
         internal UndoRecorder Undo { get; }
-        internal bool Loading { get { return m_loading; } }
 
         internal IEnumerable<DBObject> AllObjects { get { return m_objects.Values.ToList(); } }
         internal IEnumerable<LayerTableRecord> LayerTableRecords
