@@ -2,6 +2,7 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.HiddenLineRemoval;
 using Autodesk.AutoCAD.Runtime;
 using System;
 namespace melrorio.Acad
@@ -20,6 +21,14 @@ namespace melrorio.Acad
         public static void SetDrawHiddenLines(bool draw)
         {
             m_drawHiddenLines = draw;
+        }
+        /// <summary>
+        /// Hands the entities to the hidden-line engine for the view direction: the edges seen are
+        /// added to visible, the hidden ones to hidden unless SetDrawHiddenLines(false) left them out.
+        /// </summary>
+        public static void GetHiddenLines(DBObjectCollection entities, Vector3d viewDir, ref DBObjectCollection visible, ref DBObjectCollection hidden)
+        {
+            HlrEngine.Run(entities, viewDir, visible, m_drawHiddenLines ? hidden : new DBObjectCollection());
         }
         protected virtual void Dispose(bool disposing)
         {

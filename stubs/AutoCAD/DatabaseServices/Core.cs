@@ -111,7 +111,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>Any object that can live in a drawing database.</summary>
-    public abstract class DBObject : RXObject
+    public abstract class DBObject : GraphicsInterface.Drawable
     {
         private ObjectId m_id;
         private Database m_database;

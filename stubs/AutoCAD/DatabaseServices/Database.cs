@@ -186,7 +186,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         internal void ForgetFilename() { Filename = ""; }
 
-        public void Dispose() { }
+        public bool IsDisposed { get; private set; }
+        public void Dispose() { IsDisposed = true; }
     }
 
     public struct Handle

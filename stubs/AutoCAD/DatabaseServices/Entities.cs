@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.GraphicsInterface;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
@@ -59,6 +60,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             set { ColorIndex = value.ColorIndex; }
         }
 
+        public EntityColor EntityColor { get { return new EntityColor(ColorMethod.ByAci, (short)m_colorIndex); } }
+        /// <summary>No materials in the stand-in.</summary>
+        public ObjectId MaterialId { get { return ObjectId.Null; } }
         public string Linetype { get { return m_linetype; } set { Modify(); m_linetype = value; } }
         public LineWeight LineWeight { get { return m_lineWeight; } set { Modify(); m_lineWeight = value; } }
 
@@ -133,6 +137,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Point3d EndPoint { get { return m_end; } set { Modify(); m_end = value; } }
         internal override void Transform(Matrix3d m) { m_start = m_start.TransformBy(m); m_end = m_end.TransformBy(m); }
         internal override IEnumerable<Point3d> ExtentPoints() { return new[] { m_start, m_end }; }
+        public override bool WorldDraw(WorldDraw wd) { return wd.Geometry.WorldLine(m_start, m_end); }
     }
 
     public class DBText : Entity
@@ -150,6 +155,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override void Transform(Matrix3d m) { m_rotation = AngleAfter(m_rotation, m); m_position = m_position.TransformBy(m); }
         /// <summary>The insertion point only (no glyph sizes here).</summary>
         internal override IEnumerable<Point3d> ExtentPoints() { return new[] { m_position }; }
+
+        /// <summary>Draws the text along its rotation in a style of its height and width factor.</summary>
+        public override bool WorldDraw(WorldDraw wd)
+        {
+            using (var style = new TextStyle { TextSize = m_height, XScale = m_widthFactor })
+                return wd.Geometry.Text(m_position, Vector3d.ZAxis, new Vector3d(Math.Cos(m_rotation), Math.Sin(m_rotation), 0), m_text, false, style);
+        }
     }
 
     /// <summary>The tag and field length that attribute definitions and references share.</summary>
@@ -161,7 +173,11 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int FieldLength { get { return m_fieldLength; } set { Modify(); m_fieldLength = value; } }
     }
 
-    public class AttributeDefinition : AttributeText { }
+    public class AttributeDefinition : AttributeText
+    {
+        private bool m_invisible;
+        public bool Invisible { get { return m_invisible; } set { Modify(); m_invisible = value; } }
+    }
     public class AttributeReference : AttributeText
     {
 
@@ -276,6 +292,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
+    public struct Extents2d
+    {
+        public Extents2d(double minX, double minY, double maxX, double maxY) { MinPoint = new Point2d(minX, minY); MaxPoint = new Point2d(maxX, maxY); }
+        public Point2d MinPoint { get; }
+        public Point2d MaxPoint { get; }
+    }
+
     /// <summary>A box from a minimum to a maximum point; empty until a point is added.</summary>
     public struct Extents3d
     {
@@ -369,6 +392,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal Point2d Point; internal double Bulge, StartWidth, EndWidth;
     }
 
+    public enum SegmentType { Line = 0, Arc = 1 }
+
     public class Polyline : Entity
     {
         private List<PolylineVertex> m_vertices = new List<PolylineVertex>();
@@ -430,6 +455,23 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double GetEndWidthAt(int index) { Check(index); return m_vertices[index].EndWidth; }
 
         private void Check(int index) { if (index < 0 || index >= m_vertices.Count) throw new ArgumentOutOfRangeException("index"); }
+
+        private int Next(int index) { return m_closed || index < m_vertices.Count - 1 ? (index + 1) % m_vertices.Count : -1; }
+
+        /// <summary>Arc where the vertex has a bulge and a segment follows it, else Line.</summary>
+        public SegmentType GetSegmentType(int index) { Check(index); return m_vertices[index].Bulge != 0 && Next(index) >= 0 ? SegmentType.Arc : SegmentType.Line; }
+
+        /// <summary>The arc from the vertex to the next, through the point the bulge puts at the middle.</summary>
+        public CircularArc3d GetArcSegmentAt(int index)
+        {
+            if (GetSegmentType(index) != SegmentType.Arc) throw new InvalidOperationException("eNotApplicable: no arc segment at " + index);
+            Point3d p = GetPoint3dAt(index), q = GetPoint3dAt(Next(index));
+            double b = m_vertices[index].Bulge;
+            Point3d mid = new Point3d((p.X + q.X + b * (q.Y - p.Y)) / 2, (p.Y + q.Y - b * (q.X - p.X)) / 2, m_elevation);
+            return new CircularArc3d(p, mid, q);
+        }
+
+        public override bool WorldDraw(WorldDraw wd) { return wd.Geometry.Polyline(this, 0, m_vertices.Count); }
 
         /// <summary>Takes the vertices of a Polyline2d (its Z becomes the elevation).</summary>
         public void ConvertFrom(Entity entity, bool transferId)

@@ -62,7 +62,9 @@ namespace Autodesk.AutoCAD.Geometry
         /// <summary>The unit vector; a zero vector stays zero.</summary>
         public Vector3d GetNormal() { double l = Length; return l == 0 ? this : new Vector3d(X / l, Y / l, Z / l); }
         public Vector3d CrossProduct(Vector3d v) { return new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X); }
+        public double DotProduct(Vector3d v) { return X * v.X + Y * v.Y + Z * v.Z; }
         public static Vector3d operator -(Vector3d v) { return new Vector3d(-v.X, -v.Y, -v.Z); }
+        public static Vector3d operator +(Vector3d a, Vector3d b) { return new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static Vector3d operator *(double f, Vector3d v) { return new Vector3d(f * v.X, f * v.Y, f * v.Z); }
         public Vector3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 0).GetAsVector(); }
         public override string ToString() { return "(" + X + "," + Y + "," + Z + ")"; }
@@ -84,6 +86,8 @@ namespace Autodesk.AutoCAD.Geometry
         public static Point3d operator +(Point3d p, Vector3d v) { return new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z); }
         public Point3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 1); }
         public double DistanceTo(Point3d p) { return new Vector3d(p.X - X, p.Y - Y, p.Z - Z).Length; }
+        /// <summary>Equal within 1e-10, the default point tolerance.</summary>
+        public bool IsEqualTo(Point3d p) { return DistanceTo(p) <= 1e-10; }
         /// <summary>Projects the point onto the plane and gives its coordinates in the plane's own axes.</summary>
         public Point2d Convert2d(Plane plane)
         {
@@ -189,6 +193,8 @@ namespace Autodesk.AutoCAD.Geometry
             return FromAxes(Point3d.Origin, x, z.CrossProduct(x), z);
         }
 
+        public static Matrix3d WorldToPlane(Vector3d normal) { return PlaneToWorld(normal).Inverse(); }
+
         public static bool operator ==(Matrix3d a, Matrix3d b) { return a.V.SequenceEqual(b.V); }
         public static bool operator !=(Matrix3d a, Matrix3d b) { return !(a == b); }
         public override bool Equals(object obj) { return obj is Matrix3d && (Matrix3d)obj == this; }
@@ -203,6 +209,9 @@ namespace Autodesk.AutoCAD.Geometry
                         r[i * 4 + j] += x[i * 4 + k] * y[k * 4 + j];
             return new Matrix3d(r);
         }
+
+        public static Point3d operator *(Matrix3d m, Point3d p) { return p.TransformBy(m); }
+        public static Vector3d operator *(Matrix3d m, Vector3d v) { return v.TransformBy(m); }
 
         internal Point3d Apply(double x, double y, double z, double w)
         {
@@ -251,6 +260,7 @@ namespace Autodesk.AutoCAD.Geometry
     {
         private readonly List<Point3d> m_items = new List<Point3d>();
         public Point3dCollection() { }
+        public Point3dCollection(Point3d[] points) { m_items.AddRange(points); }
         public int Count { get { return m_items.Count; } }
         public Point3d this[int index] { get { return m_items[index]; } }
         public int Add(Point3d p) { m_items.Add(p); return m_items.Count - 1; }

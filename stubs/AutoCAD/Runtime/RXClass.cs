@@ -37,16 +37,41 @@ namespace Autodesk.AutoCAD.Runtime
     }
 
     /// <summary>
-    /// Base of objects that the real program backs by native memory. Nothing here is, so no
-    /// pointer names a wrapper.
+    /// Base of objects that the real program backs by native memory. Nothing here is: UnmanagedObject
+    /// is a key into a table of live wrappers, and Create finds the wrapper again from that key.
     /// </summary>
     public class DisposableWrapper : IDisposable
     {
-        public static DisposableWrapper Create(Type type, IntPtr unmanagedPointer, bool autoDelete)
+        private static readonly Dictionary<long, DisposableWrapper> s_live = new Dictionary<long, DisposableWrapper>();
+        private static long s_next = 0x1000;
+        private long m_key;
+
+        public IntPtr UnmanagedObject
         {
-            throw new ArgumentException("No " + type.Name + " at " + unmanagedPointer);
+            get
+            {
+                lock (s_live)
+                {
+                    if (m_key == 0) { m_key = ++s_next; s_live[m_key] = this; }
+                    return new IntPtr(m_key);
+                }
+            }
         }
 
-        public void Dispose() { }
+        public static DisposableWrapper Create(Type type, IntPtr unmanagedPointer, bool autoDelete)
+        {
+            DisposableWrapper w;
+            lock (s_live) s_live.TryGetValue(unmanagedPointer.ToInt64(), out w);
+            if (w == null || !type.IsInstanceOfType(w)) throw new ArgumentException("No " + type.Name + " at " + unmanagedPointer);
+            return w;
+        }
+
+        public void Dispose()
+        {
+            lock (s_live) s_live.Remove(m_key);
+            Dispose(true);
+        }
+
+        protected virtual void Dispose(bool disposing) { }
     }
 }
