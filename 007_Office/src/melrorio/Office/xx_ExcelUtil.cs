@@ -626,7 +626,7 @@ namespace melrorio.Office {
                                 // the first column with no header row.
                                 Excel.Range sortKey = range.Application.get_Range(unionRange.Cells[1, 1], unionRange.Cells[1, 1]);
                                 unionRange.Sort(sortKey, Excel.XlSortOrder.xlAscending, missing, missing, Excel.XlSortOrder.xlAscending, missing, Excel.XlSortOrder.xlAscending, Excel.XlYesNoGuess.xlNo, missing, false, Excel.XlSortOrientation.xlSortColumns, Excel.XlSortMethod.xlStroke);
-                                Marshal.ReleaseComObject(sortKey);
+                                ReleaseComObject(sortKey);
                                 sortKey = null;
                             }
                         }
@@ -638,7 +638,7 @@ namespace melrorio.Office {
                     }
                     if (wsActive != null) {
                         FixActiveSheet(wsActive);
-                        Marshal.ReleaseComObject(wsActive);
+                        ReleaseComObject(wsActive);
                         wsActive = null;
                     }
 
@@ -650,7 +650,7 @@ namespace melrorio.Office {
                             catch (Exception ex) {
                             xx_Debug.Fail("Excel util - Could not safe select initial selection", 76431, ex);
                         }
-                        Marshal.ReleaseComObject(prevRange);
+                        ReleaseComObject(prevRange);
                         prevRange = null;
                     }
                 }
@@ -684,13 +684,13 @@ namespace melrorio.Office {
                         // apply offset
                         if ((rowOffset > 0) || (columnOffset > 0)) {
                             Excel.Range rangeOffset = range.get_Offset(rowOffset, columnOffset);
-                            Marshal.ReleaseComObject(range);
+                            ReleaseComObject(range);
                             range = rangeOffset;
                         }
 
                         range.Value = val;
                     }
-                    Marshal.ReleaseComObject(range);
+                    ReleaseComObject(range);
                     range = null;
                 }
             }
@@ -838,7 +838,7 @@ namespace melrorio.Office {
                     if (wb != null) {
                         Excel.Sheets sheets = wb.Sheets;
                         sheetCount1 = sheets.Count;
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(sheets);
+                        ReleaseComObject(sheets);
                         xx_Debug.Message("SheetCountBeforeDelete{0}", sheetCount1);
                     }
                     Excel.Application app = ws.Application;
@@ -857,15 +857,15 @@ namespace melrorio.Office {
 
                             // verwijder alles
                             range.Delete(missing);
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(range);
+                            ReleaseComObject(range);
                             Excel.Range range2 = ws.Cells;
                             range2.ClearContents();
-                            System.Runtime.InteropServices.Marshal.ReleaseComObject(range2);
+                            ReleaseComObject(range2);
 
                             // close empty
                             try {
                                 ws.Delete();
-                                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(ws);
+                                FinalReleaseComObject(ws);
                             }catch (System.Runtime.InteropServices.COMException ex) {
 
                                 // delete fail?
@@ -903,7 +903,7 @@ namespace melrorio.Office {
                     // controle
                     Excel.Sheets sheets2 = wb.Sheets;
                     Int32 sheetCount2 = sheets2.Count;
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(sheets2);
+                    ReleaseComObject(sheets2);
                     xx_Debug.Message("SheetCountAfterDelete{0}", sheetCount2);
                     // A successful delete must lower the sheet count. An unchanged count means the
                     // sheet silently stayed, which is reported as an error.
@@ -926,13 +926,27 @@ namespace melrorio.Office {
                             sheet = sheetTmp;
                             break;
                         } else {
-                            Marshal.ReleaseComObject(sheetTmp);
+                            ReleaseComObject(sheetTmp);
                         }
                     }
                 }
-                Marshal.ReleaseComObject(sheets);
+                ReleaseComObject(sheets);
             }
             return sheet;
+        }
+
+        /// <summary>
+        /// Releases the runtime callable wrapper of a COM object; an object that is not a COM
+        /// object has none, and is left alone.
+        /// </summary>
+        /// <exclude />
+        private static Int32 ReleaseComObject(Object o) {
+            return Marshal.IsComObject(o) ? Marshal.ReleaseComObject(o) : 0;
+        }
+
+        /// <exclude />
+        private static Int32 FinalReleaseComObject(Object o) {
+            return Marshal.IsComObject(o) ? Marshal.FinalReleaseComObject(o) : 0;
         }
 
         /// <exclude />
@@ -947,13 +961,13 @@ namespace melrorio.Office {
                         while (app.Workbooks.Count > 0) {
                             (app.Workbooks[app.Workbooks.Count] as Excel.Workbook).Close(false, missing, missing);
                         }
-                        Int32 c = System.Runtime.InteropServices.Marshal.FinalReleaseComObject(app.Workbooks);
+                        Int32 c = FinalReleaseComObject(app.Workbooks);
                         xx_Debug.Message("ExportExcel.CloseAppSafe: FinalReleaseComObject (app.Workbooks): {0}", c);
                         // The collection and the application are released with
                         // FinalReleaseComObject, so no runtime callable wrapper keeps the external
                         // process alive after Quit.
                         app.Quit();
-                        c = System.Runtime.InteropServices.Marshal.FinalReleaseComObject(app);
+                        c = FinalReleaseComObject(app);
                         xx_Debug.Message("ExportExcel.CloseAppSafe: FinalReleaseComObject (app): {0}", c);
                     } catch (Exception ex) {
                         xx_Debug.Fail("Unable to close Excel Application", 1203, ex);
@@ -979,9 +993,9 @@ namespace melrorio.Office {
                         Excel.Range range0 = range.get_Offset(rowOffset, 0);
                         rangeCopy.Copy(range0);
                         rowOffset += rangeCopy.Rows.Count;
-                        Marshal.ReleaseComObject(range1);
-                        Marshal.ReleaseComObject(range2);
-                        Marshal.ReleaseComObject(range0);
+                        ReleaseComObject(range1);
+                        ReleaseComObject(range2);
+                        ReleaseComObject(range0);
                     }
                 }
             }
