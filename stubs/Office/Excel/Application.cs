@@ -115,7 +115,7 @@ namespace Microsoft.Office.Interop.Excel
         internal Window(Workbook wb) { this.wb = wb; Visible = true; }
         public bool Visible { get; set; }
         public object ActiveSheet { get { return wb.ActiveSheet; } }
-        public object Selection { get { return wb.ActiveSheet is Worksheet ws ? ws.selection : null; } }
+        public object Selection { get { Range s = (wb.ActiveSheet as Worksheet)?.selection; return s == null ? null : new Range(s.ws, s.r1, s.c1, s.r2, s.c2); } }
         public object Activate()
         {
             wb.CheckOpen();

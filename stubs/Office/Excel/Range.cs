@@ -1,6 +1,6 @@
 // Stand-in for Microsoft Office Excel (Range): a block of cells of a worksheet, by first and last row and
 // column. Values and number formats live in the worksheet's cells; inserting or deleting rows moves the
-// cells below and the names that refer to them.
+// cells below, the names that refer to them and the Range objects on them (the selection keeps its address).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,14 +12,15 @@ namespace Microsoft.Office.Interop.Excel
     public class Range
     {
         internal readonly Worksheet ws;
-        internal readonly int r1, c1, r2, c2;
+        internal int r1, c1, r2, c2;
         readonly RangeKind kind;
 
-        internal Range(Worksheet ws, int r1, int c1, int r2, int c2, RangeKind kind = RangeKind.Cells)
+        internal Range(Worksheet ws, int r1, int c1, int r2, int c2, RangeKind kind = RangeKind.Cells, bool live = true)
         {
             if (r1 < 1 || c1 < 1 || r2 > Worksheet.MaxRows || c2 > Worksheet.MaxCols || r2 < r1 || c2 < c1)
                 throw Err.Fail("The range lies outside the worksheet");
             this.ws = ws; this.r1 = r1; this.c1 = c1; this.r2 = r2; this.c2 = c2; this.kind = kind;
+            if (live) ws.live.Add(new WeakReference<Range>(this));
         }
 
         int RowCount { get { return r2 - r1 + 1; } }
@@ -123,22 +124,30 @@ namespace Microsoft.Office.Interop.Excel
             }
             ws.cells = moved;
             foreach (DefinedName name in ws.wb.names.Where(x => x.ws == ws && x.c1 >= c1 && x.c2 <= c2))
+                if (!Shift(ref name.r1, ref name.r2, at, n)) name.ws = null;
+            // A Range object whose cells are all deleted keeps its address.
+            ws.live.RemoveAll(w => !w.TryGetTarget(out _));
+            foreach (WeakReference<Range> w in ws.live)
+                if (w.TryGetTarget(out Range r) && r.c1 >= c1 && r.c2 <= c2) Shift(ref r.r1, ref r.r2, at, n);
+        }
+
+        /// <summary>Moves the rows r1..r2 for n rows inserted (n &gt; 0) or -n rows deleted at row at; false when they are all deleted.</summary>
+        static bool Shift(ref int r1, ref int r2, int at, int n)
+        {
+            if (n > 0)
             {
-                if (n > 0)
-                {
-                    if (name.r1 >= at) { name.r1 += n; name.r2 += n; }
-                    else if (name.r2 >= at) name.r2 += n;
-                    name.r2 = Math.Min(name.r2, Worksheet.MaxRows);
-                    name.r1 = Math.Min(name.r1, name.r2);
-                }
-                else
-                {
-                    int m = -n;
-                    int s = name.r1 < at ? name.r1 : (name.r1 >= at + m ? name.r1 - m : at);
-                    int e = name.r2 < at ? name.r2 : (name.r2 >= at + m ? name.r2 - m : at - 1);
-                    if (e < s) name.ws = null; else { name.r1 = s; name.r2 = e; }
-                }
+                if (r1 >= at) { r1 += n; r2 += n; }
+                else if (r2 >= at) r2 += n;
+                r2 = Math.Min(r2, Worksheet.MaxRows);
+                r1 = Math.Min(r1, r2);
+                return true;
             }
+            int m = -n;
+            int s = r1 < at ? r1 : (r1 >= at + m ? r1 - m : at);
+            int e = r2 < at ? r2 : (r2 >= at + m ? r2 - m : at - 1);
+            if (e < s) return false;
+            r1 = s; r2 = e;
+            return true;
         }
 
         /// <summary>Selects the block; its sheet must be the active sheet of its workbook.</summary>
@@ -146,7 +155,7 @@ namespace Microsoft.Office.Interop.Excel
         {
             ws.wb.CheckOpen();
             if (ws.wb.active != ws) throw Err.Fail("Select method of Range class failed");
-            ws.selection = this;
+            ws.selection = new Range(ws, r1, c1, r2, c2, RangeKind.Cells, false);
             return true;
         }
 

@@ -21,6 +21,7 @@ namespace Microsoft.Office.Interop.Excel
         internal string name;
         internal Dictionary<long, Cell> cells = new Dictionary<long, Cell>();
         internal Range selection;
+        internal readonly List<WeakReference<Range>> live = new List<WeakReference<Range>>();
         internal readonly List<QueryTable> queryTables = new List<QueryTable>();
         internal readonly PivotTables pivotTables = new PivotTables();
         internal XlSheetVisibility visible = XlSheetVisibility.xlSheetVisible;
@@ -30,7 +31,7 @@ namespace Microsoft.Office.Interop.Excel
         {
             this.wb = wb;
             this.name = name;
-            selection = new Range(this, 1, 1, 1, 1);
+            selection = new Range(this, 1, 1, 1, 1, RangeKind.Cells, false);
             pageSetup = new PageSetup(this);
         }
 
