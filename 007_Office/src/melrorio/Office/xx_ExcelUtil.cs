@@ -632,16 +632,6 @@ namespace melrorio.Office {
                         }
                     }
 
-                    // set visible again if needed
-                    if ((wsVisible != null) && (range.Worksheet != null)) {
-                        range.Worksheet.Visible = wsVisible.Value;
-                    }
-                    if (wsActive != null) {
-                        FixActiveSheet(wsActive);
-                        ReleaseComObject(wsActive);
-                        wsActive = null;
-                    }
-
                     // reselect range
                     if (prevRange != null) {
                         try {
@@ -652,6 +642,16 @@ namespace melrorio.Office {
                         }
                         ReleaseComObject(prevRange);
                         prevRange = null;
+                    }
+
+                    // set visible again if needed
+                    if ((wsVisible != null) && (range.Worksheet != null)) {
+                        range.Worksheet.Visible = wsVisible.Value;
+                    }
+                    if (wsActive != null) {
+                        FixActiveSheet(wsActive);
+                        ReleaseComObject(wsActive);
+                        wsActive = null;
                     }
                 }
             }
