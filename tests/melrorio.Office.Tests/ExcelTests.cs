@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -43,7 +44,7 @@ namespace melrorio.Office.Tests
             Excel.Application app = null;
             Excel.Workbook wbTemplate, wbDocument;
             Excel.Worksheet ws;
-            xx_ExcelUtil.CreateDoc(template, null, doc, null, ref app, out wbTemplate, out wbDocument, out ws, true, false, false, false);
+            xx_ExcelUtil.CreateDoc(template, null, doc, "Orders", ref app, out wbTemplate, out wbDocument, out ws, true, false, false, false);
 
             Assert.Equal("Orders", ws.Name);
             var ranges = xx_ExcelUtil.FindRanges(Orders(), ws, "p");
@@ -58,6 +59,92 @@ namespace melrorio.Office.Tests
                 Assert.Contains(x.DefinedNames, n => n.Name == "p_Orders_Customer");
                 Assert.Contains(x.DefinedNames, n => n.Name == "p_Orders");
             }
+        }
+
+        [Fact]
+        public void CreateDoc_OverwriteTab_CopiesTheTemplateTabAndDeletesTheOldOne()
+        {
+            string template = MakeTemplate();
+            string doc = Path.Combine(dir, "doc.xlsx");
+            Excel.Application app = null;
+            Excel.Workbook wbTemplate, wbDocument;
+            Excel.Worksheet old, ws;
+            xx_ExcelUtil.CreateDoc(template, null, doc, null, ref app, out wbTemplate, out wbDocument, out old, true, false, false, false);
+            xx_ExcelUtil.CreateDoc(template, "Orders", doc, "Orders", ref app, out wbTemplate, out wbDocument, out ws, false, false, true, false);
+
+            Assert.NotSame(old, ws);
+            Assert.Equal(new[] { "Sheet1", "Orders" }, wbDocument.Sheets.Cast<Excel.Worksheet>().Select(s => s.Name));
+        }
+
+        static Excel.Worksheet Sheet() { return (Excel.Worksheet)new Excel.Application().Workbooks.Add("").Sheets[1]; }
+        static string Address(object range) { return ((Excel.Range)range).get_Address(true, true, Excel.XlReferenceStyle.xlA1, null, null); }
+
+        /// <summary>The cells that hold a value, as "A1=text", once the workbook is saved.</summary>
+        string[] Saved(Excel.Worksheet ws)
+        {
+            string file = Path.Combine(dir, Guid.NewGuid().ToString("N") + ".xlsx");
+            ((Excel.Workbook)ws.Parent).SaveAs(file, Type.Missing, null, null, null, null, Excel.XlSaveAsAccessMode.xlNoChange, null, null, null, null);
+            using (var x = new XLWorkbook(file))
+                return x.Worksheet(ws.Name).CellsUsed().Select(c => c.Address + "=" + c.GetString()).ToArray();
+        }
+
+        [Fact]
+        public void FillName_WritesSortedRowsAndTheNameCoversThem_RefillKeepsTheRowBelow()
+        {
+            Excel.Worksheet ws = Sheet();
+            ws.get_Range("A2", "B2").Name = "Block";
+            ((Excel.Range)ws.Cells[3, 1]).Value = "Below";
+            Excel.Name name = xx_ExcelUtil.FindName(ws, "Block");
+            xx_ExcelUtil.Fill(name, new object[,] { { 3, "c" }, { 1, "a" }, { 2, "b" } }, Excel.XlInsertShiftDirection.xlShiftDown);
+            Assert.Equal("$A$2:$B$4", Address(name.RefersToRange));
+            Assert.Equal(new[] { "A2=1", "B2=a", "A3=2", "B3=b", "A4=3", "B4=c", "A5=Below" }, Saved(ws));
+
+            xx_ExcelUtil.Fill(name, new object[,] { { 9, "z" }, { 8, "y" } }, Excel.XlInsertShiftDirection.xlShiftDown);
+            Assert.Equal("$A$2:$B$3", Address(name.RefersToRange));
+            Assert.Equal(new[] { "A2=8", "B2=y", "A3=9", "B3=z", "A4=Below" }, Saved(ws));
+        }
+
+        [Fact]
+        public void FillRange_OnAHiddenSheet_ItsVisibilityTheActiveSheetAndItsSelectionComeBack()
+        {
+            Excel.Worksheet ws = Sheet();
+            Excel.Workbook wb = (Excel.Workbook)ws.Parent;
+            ws.get_Range("D9", Type.Missing).Select();
+            object other = wb.Worksheets.Add(Type.Missing, Type.Missing, 1, Type.Missing);
+            ws.Visible = Excel.XlSheetVisibility.xlSheetHidden;
+
+            Assert.Equal("$A$1:$A$2", Address(xx_ExcelUtil.Fill(ws.get_Range("A1", Type.Missing), new object[,] { { 2 }, { 1 } }, null)));
+            Assert.Equal(Excel.XlSheetVisibility.xlSheetHidden, ws.Visible);
+            Assert.Same(other, wb.ActiveSheet);
+            ws.Visible = Excel.XlSheetVisibility.xlSheetVisible;
+            ws.Activate();
+            Assert.Equal("$D$9", Address(wb.Windows[1].Selection));
+        }
+
+        [Fact]
+        public void FillKeywords_EachNamedCellGetsItsValue_AlsoAtAnOffsetThroughTheNameCache()
+        {
+            Excel.Worksheet ws = Sheet();
+            ((Excel.Range)ws.Cells[1, 1]).Name = "Customer";
+            ((Excel.Range)ws.Cells[1, 2]).Name = "City";
+            var keywords = new Dictionary<string, object> { { "Customer", "Acme" }, { "City", "Gent" }, { "Unnamed", "x" } };
+            xx_ExcelUtil.Fill(ws, keywords, null);
+            xx_ExcelUtil.Fill(ws, keywords, 1, 0, xx_ExcelUtil.CreateNameCache(ws, keywords));
+
+            Assert.Equal(new[] { "A1=Acme", "B1=Gent", "A2=Acme", "B2=Gent" }, Saved(ws));
+        }
+
+        [Fact]
+        public void CopyAndInsertRange_PastesTheBlockAtTheOffsetAndReturnsTheNextOffset()
+        {
+            Excel.Worksheet ws = Sheet();
+            ((Excel.Range)ws.Cells[1, 1]).Value = "Item";
+            ws.get_Range("A1", "B1").Name = "Line";
+            ((Excel.Range)ws.Cells[5, 1]).Value = "Total";
+            Excel.Range at = ws.get_Range("A4", Type.Missing);
+
+            Assert.Equal(2, xx_ExcelUtil.CopyAndInsertRange(at, xx_ExcelUtil.CopyAndInsertRange(at, 0, "Line"), "Line"));
+            Assert.Equal(new[] { "A1=Item", "A4=Item", "A5=Item", "A7=Total" }, Saved(ws));
         }
 
         [Theory]
