@@ -125,10 +125,8 @@ namespace Microsoft.Office.Interop.Excel
             ws.cells = moved;
             foreach (DefinedName name in ws.wb.names.Where(x => x.ws == ws && x.c1 >= c1 && x.c2 <= c2))
                 if (!Shift(ref name.r1, ref name.r2, at, n)) name.ws = null;
-            // A Range object whose cells are all deleted keeps its address.
-            ws.live.RemoveAll(w => !w.TryGetTarget(out _));
-            foreach (WeakReference<Range> w in ws.live)
-                if (w.TryGetTarget(out Range r) && r.c1 >= c1 && r.c2 <= c2) Shift(ref r.r1, ref r.r2, at, n);
+            // Range objects move too; one whose cells are all deleted keeps its address and moves no more.
+            ws.live.RemoveAll(w => !w.TryGetTarget(out Range r) || (r.c1 >= c1 && r.c2 <= c2 && !Shift(ref r.r1, ref r.r2, at, n)));
         }
 
         /// <summary>Moves the rows r1..r2 for n rows inserted (n &gt; 0) or -n rows deleted at row at; false when they are all deleted.</summary>
