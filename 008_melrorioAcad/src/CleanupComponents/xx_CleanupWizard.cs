@@ -344,6 +344,13 @@ namespace melrorio.Acad.CleanupComponents
 
 			this.comboBox_ApplyTo.Items.Clear();
 
+			// Item 0 is ByLayer (colour index 256) and item k is colour index k - 1, as the
+			// preselection below and GetCurrentActionString read them.
+			this.comboBox_Color.Items.Clear();
+			this.comboBox_Color.Items.Add("ByLayer");
+			for (int color = 0; color < 256; color++)
+				this.comboBox_Color.Items.Add(color == 0 ? "ByBlock" : color.ToString());
+
 
 
 			// A snapshot of the pickfirst set taken at reset time. Execution and counting use this
