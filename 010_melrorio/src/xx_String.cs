@@ -18,8 +18,8 @@ namespace melrorio
         }
 
         /// <summary>
-        /// True when the whole text matches the pattern, where * stands for any run of characters
-        /// and ? for one character; case is ignored.
+        /// True when the whole text matches the pattern, where * stands for any run of characters,
+        /// ? for one character and a comma separates alternatives ("Line,Polyline"); case is ignored.
         /// </summary>
         public static bool WildcardMatch(string text, string pattern)
         {
@@ -27,7 +27,7 @@ namespace melrorio
             {
                 return false;
             }
-            string regex = "^" + Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$";
+            string regex = "^(?:" + Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".").Replace(",", "|") + ")$";
             return Regex.IsMatch(text, regex, RegexOptions.IgnoreCase | RegexOptions.Singleline);
         }
     }
