@@ -21,14 +21,19 @@ namespace melrorio.Acad.CleanupComponents
 
         /// <summary>
         /// Writes the default settings file with its folder. Its first key is the file info, which
-        /// the wizard skips when it lists the presets. Returns false when the file cannot be written.
+        /// the wizard skips when it lists the presets; then the section of each function that reads
+        /// settings ("Cleanup/" + its key without spaces and slashes), with the tolerance and the
+        /// Trim/Extend margins in drawing units. Returns false when the file cannot be written.
         /// </summary>
         public static bool CreateDefaultINI(string fileName)
         {
             try
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(fileName));
-                File.WriteAllText(fileName, "[Cleanup/Presets]\r\nFileInfo=Drawing cleanup presets\r\n");
+                File.WriteAllText(fileName, "[Cleanup/Presets]\r\nFileInfo=Drawing cleanup presets\r\n"
+                    + "[Cleanup/JoinPseudoNodes]\r\nPrecision=0.0001\r\n"
+                    + "[Cleanup/RemoveDoubleVertices]\r\nPrecision=0.0001\r\n"
+                    + "[Cleanup/TrimExtend]\r\nPrecision=0.0001\r\nUndershootMarge=1\r\nOvershootMarge=1\r\n");
                 return true;
             }
             catch (Exception)
