@@ -12,6 +12,7 @@ namespace melrorio.Acad.CleanupComponents
         private string m_description;
         private ObjectIdCollection m_temporaryObjectIds;
         private ObjectIdCollection m_originalIds;
+        private ObjectIdCollection m_shownOriginalIds = new ObjectIdCollection();
         private Point3d? m_location;
 
         public xx_CleanupCorrection(string description, ObjectIdCollection temporaryObjectIds, ObjectIdCollection originalIds)
@@ -25,11 +26,25 @@ namespace melrorio.Acad.CleanupComponents
             m_temporaryObjectIds = temporaryObjectIds;
             m_originalIds = originalIds;
             m_location = location;
+            using (Transaction tr = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectId id in originalIds)
+                {
+                    Entity ent = id.IsErased ? null : tr.GetObject(id, OpenMode.ForRead) as Entity;
+                    if (ent != null && ent.Visible) m_shownOriginalIds.Add(id);
+                }
+                tr.Commit();
+            }
         }
 
         public string Description { get { return m_description; } }
         public ObjectIdCollection TemporaryObjectIds { get { return m_temporaryObjectIds; } }
-        public ObjectIdCollection OriginalIds { get { return m_originalIds; } }
+        /// <summary>
+        /// The originals that were shown when the correction was made: showing the fix hides them,
+        /// showing the original (and the correction dialog) shows them again. A hidden original,
+        /// such as the entity an Unhide shows, is left hidden.
+        /// </summary>
+        public ObjectIdCollection OriginalIds { get { return m_shownOriginalIds; } }
         /// <summary>
         /// Null when the correction was made without a location.
         /// </summary>
@@ -40,15 +55,15 @@ namespace melrorio.Acad.CleanupComponents
         /// </summary>
         public void ShowFixed()
         {
-            SetVisibility(m_originalIds, m_temporaryObjectIds);
+            SetVisibility(m_shownOriginalIds, m_temporaryObjectIds);
         }
 
         /// <summary>
-        /// Hides the temporary objects and shows the originals.
+        /// Hides the temporary objects and shows the originals that were shown.
         /// </summary>
         public void ShowOriginal()
         {
-            SetVisibility(m_temporaryObjectIds, m_originalIds);
+            SetVisibility(m_temporaryObjectIds, m_shownOriginalIds);
         }
 
         /// <summary>

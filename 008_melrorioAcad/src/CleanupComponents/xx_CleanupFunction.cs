@@ -340,10 +340,12 @@ namespace melrorio.Acad.CleanupComponents
         {
             bool retval = false;
             // In preview mode the correction is only recorded so it can be shown and rolled back
-            // later. Nothing is applied.
+            // later. Nothing is applied, but its fix is shown at once (originals hidden, copies
+            // shown), so the rest of the run sees the previewed drawing.
             if (m_preview)
             {
                 AddCorrection(correction);
+                correction.ShowFixed();
             }
             else
             {
