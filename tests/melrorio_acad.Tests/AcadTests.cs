@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Autodesk.AutoCAD.ApplicationServices.Core;
+using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
 using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Interop.Common;
 using melrorio.Acad;
@@ -245,6 +248,105 @@ namespace melrorio_acad.Tests
             Assert.False(pline.IsErased);
             Assert.True(Get<Entity>(pline).Visible);
             Assert.Equal(3, Get<Polyline>(pline).NumberOfVertices);
+        }
+
+        private static T Ctl<T>(Control form, string name) where T : Control { return (T)form.Controls.Find(name, true)[0]; }
+
+        private Point2d[] Vertices(ObjectId id)
+        {
+            Polyline p = Get<Polyline>(id);
+            return Enumerable.Range(0, p.NumberOfVertices).Select(p.GetPoint2dAt).ToArray();
+        }
+
+        [Fact]
+        public void Join_pseudo_nodes_previews_the_joined_polyline_then_joins_them()
+        {
+            Open(@"{ ""entities"": [ {""id"":101,""class"":""Polyline"",""points"":[[0,0],[5,0]]},
+                                    {""id"":102,""class"":""Polyline"",""points"":[[5,0],[10,0]]} ] }");
+            xx_CleanupWizard wizard = NewWizard();
+            var join = new xx_JoinPseudoNodesFunction(xx_JoinPseudoNodesFunction.KEY, "*", "*", "*", "*");
+            join.Run(wizard, true);
+            ObjectId joined = join.Corrections.Single().TemporaryObjectIds[0];
+            Assert.Equal(new[] { new Point2d(0, 0), new Point2d(5, 0), new Point2d(10, 0) }, Vertices(joined));
+            join.Corrections.Single().ShowOriginal();
+            join.RollBack();
+            Assert.Equal(2, xx_EntityBase.AllEntities<IAcadEntity>().Count);
+
+            join.FixAll = true;
+            join.Run(wizard, false);
+            ObjectId left = xx_EntityBase.AllEntities<IAcadEntity>().Cast<ObjectId>().Single();
+            Assert.Equal(new[] { new Point2d(0, 0), new Point2d(5, 0), new Point2d(10, 0) }, Vertices(left));
+        }
+
+        [Fact]
+        public void Trim_extend_on_the_default_settings_moves_each_end_to_the_nearest_boundary()
+        {
+            Open(@"{ ""entities"": [ {""id"":101,""class"":""Polyline"",""points"":[[20,-5],[20,5]]},
+                                    {""id"":102,""class"":""Polyline"",""points"":[[22,-5],[22,5]]},
+                                    {""id"":103,""class"":""Polyline"",""points"":[[12,1],[19.5,1]]},
+                                    {""id"":104,""class"":""Polyline"",""points"":[[12,-1],[20.4,-1]]} ] }");
+            ObjectIdCollection ids = xx_EntityBase.AllEntities<IAcadEntity>();
+            var trim = new xx_TrimAndExtendFunction(xx_TrimAndExtendFunction.KEY, "*", "*", "*", "*");
+            trim.FixAll = true;
+            trim.Run(NewWizard(), false);
+            Assert.Equal(new Point2d(20, 1), Vertices(ids[2])[1]);
+            Assert.Equal(new Point2d(20, -1), Vertices(ids[3])[1]);
+        }
+
+        [Fact]
+        public void Unhide_preview_and_ignore_leave_the_entity_hidden()
+        {
+            Open(@"{ ""entities"": [ {""id"":101,""class"":""Line"",""start"":[0,0,0],""end"":[5,0,0],""visible"":false} ] }");
+            ObjectId line = xx_EntityBase.AllEntities<IAcadEntity>()[0];
+            xx_CleanupWizard wizard = NewWizard();
+            var unhide = new xx_UnhideFunction(xx_UnhideFunction.KEY, "*", "*", "*", "*");
+            unhide.Run(wizard, true);
+            unhide.Corrections.Single().ShowFixed();
+            unhide.Corrections.Single().ShowOriginal();
+            Assert.False(Get<Entity>(line).Visible);
+
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) => { foreach (Form f in System.Windows.Forms.Application.OpenForms.OfType<xx_CorrectionDialog>().ToList()) Ctl<Button>(f, "buttonIgnore").PerformClick(); };
+            timer.Start();
+            unhide.Run(wizard, false);
+            timer.Dispose();
+            Assert.False(Get<Entity>(line).Visible);
+        }
+
+        [Fact]
+        public void Wizard_rows_filter_by_colour_and_picked_lists_and_come_back_from_a_saved_preset()
+        {
+            Open(@"{ ""entities"": [ {""id"":101,""class"":""Line"",""layer"":""WALLS"",""color"":1},
+                                    {""id"":102,""class"":""Text"",""layer"":""TEXT"",""color"":3},
+                                    {""id"":103,""class"":""Line"",""layer"":""WALLS""},
+                                    {""id"":104,""class"":""Line"",""layer"":""OTHER"",""color"":1} ] }");
+            xx_CleanupWizard wizard = NewWizard();
+            Autodesk.AutoCAD.ApplicationServices.Application.ShowModelessDialog(wizard);
+            Ctl<CheckBox>(wizard, "checkBoxType").Checked = Ctl<CheckBox>(wizard, "checkBoxLayer").Checked = false;
+            Ctl<ComboBox>(wizard, "comboBox_Color").SelectedIndex = 2;
+            Ctl<Button>(wizard, "buttonAdd").PerformClick();
+            Ctl<CheckBox>(wizard, "checkBoxType").Checked = Ctl<CheckBox>(wizard, "checkBoxLayer").Checked = true;
+            Ctl<CheckBox>(wizard, "checkBoxColor").Checked = false;
+            Editor.Input = new StringReader("101 102");
+            Ctl<Button>(wizard, "buttonSelect").PerformClick();
+            Editor.Input = Console.In;
+            Ctl<Button>(wizard, "buttonAdd").PerformClick();
+            Func<Form, string[]> rows = f => Ctl<ListView>(f, "listViewActions").Items.Cast<ListViewItem>()
+                .Select(i => string.Join(";", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+            string[] saved = { "*;*;1;*;Erase;2", "Line,DBText;WALLS,TEXT;*;*;Erase;3" };
+            Assert.Equal(saved, rows(wizard));
+            Ctl<ComboBox>(wizard, "comboBoxPreset").Text = "P";
+            Ctl<Button>(wizard, "buttonSave").PerformClick();
+            wizard.Close();
+
+            xx_Editor.SelectImplied = new ObjectIdCollection(new[] { xx_EntityBase.AllEntities<IAcadEntity>()[0] });
+            wizard = NewWizard();
+            Autodesk.AutoCAD.ApplicationServices.Application.ShowModelessDialog(wizard);
+            Assert.Equal(2, Ctl<ComboBox>(wizard, "comboBox_Color").SelectedIndex);
+            Ctl<ComboBox>(wizard, "comboBox_ApplyTo").SelectedIndex = 0;
+            Ctl<ComboBox>(wizard, "comboBoxPreset").SelectedItem = "P";
+            Assert.Equal(saved, rows(wizard));
+            wizard.Close();
         }
 
         [Fact]
