@@ -1,6 +1,7 @@
 // Stand-in for the AutoCAD host program (not the real AutoCAD): `mono AutoCADHost.exe [drawing.json]`
 // opens the drawing (the JSON shape of stubs/AutoCAD/DatabaseServices/Database.cs; a new empty
-// drawing without it), then reads standard input: NETLOAD <dll> loads an assembly and runs
+// drawing without it), then reads standard input, after the commands the add-ins send to the command
+// line (AcadDocument.SendCommand; a system variable name sets it): NETLOAD <dll> loads an assembly and runs
 // Initialize of each IExtensionApplication in it; any other word runs the [CommandMethod] or
 // [LispFunction] of that name (a LISP function gets the rest of the line as its arguments: numbers
 // as Int16/Double, other words or "quoted text" as Text); the Editor's prompts read their answers
@@ -23,8 +24,11 @@ namespace AutoCADHost
         static readonly List<IExtensionApplication> s_applications = new List<IExtensionApplication>();
         static readonly Dictionary<Type, object> s_commandObjects = new Dictionary<Type, object>();
 
+        [STAThread]
         public static int Main(string[] args)
         {
+            try { WatchModalDialogs(); }
+            catch (System.Exception) { Console.WriteLine("No display: windows cannot be shown (run under xvfb-run)."); }
             if (args.Length > 0)
             {
                 Application.DocumentManager.Open(args[0]);
@@ -33,9 +37,10 @@ namespace AutoCADHost
             else
                 Application.DocumentManager.Add(null);
             string line;
-            while ((line = Console.ReadLine()) != null)
+            var sent = Autodesk.AutoCAD.Interop.AcadDocument.SentCommands;
+            while ((line = sent.Count > 0 ? sent.Dequeue() : Console.ReadLine()) != null)
             {
-                line = line.Trim();
+                line = line.Trim().TrimStart('_', '.');
                 if (line.Length == 0) continue;
                 Console.WriteLine("Command: " + line);
                 string word = line.Split(' ')[0];
@@ -44,7 +49,7 @@ namespace AutoCADHost
                     if (word.Equals("QUIT", StringComparison.OrdinalIgnoreCase)) break;
                     if (word.Equals("NETLOAD", StringComparison.OrdinalIgnoreCase))
                         NetLoad(line.Substring(word.Length).Trim().Trim('"'));
-                    else
+                    else if (!SetVariable(word, line.Substring(word.Length).Trim()))
                         RunCommand(word, line.Substring(word.Length).Trim());
                 }
                 catch (System.Exception ex)
@@ -68,6 +73,34 @@ namespace AutoCADHost
                 app.Initialize();
                 s_applications.Add(app);
             }
+        }
+
+        /// <summary>A system variable of the active drawing's automation object takes the value typed after its name.</summary>
+        static bool SetVariable(string name, string value)
+        {
+            var document = ((Autodesk.AutoCAD.Interop.AcadApplication)Autodesk.AutoCAD.ApplicationServices.Application.AcadApplication).ActiveDocument;
+            try { document.GetVariable(name); }
+            catch (ArgumentException) { return false; }
+            document.SetVariable(name, value);
+            Console.WriteLine(name + " = " + value);
+            return true;
+        }
+
+        /// <summary>Stands in for the user at modal dialogs: each is printed (title and texts) and closed with OK.</summary>
+        static void WatchModalDialogs()
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                foreach (var form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal && f.Visible).ToList())
+                {
+                    var texts = form.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(form) as string)
+                        .Concat(form.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<System.Windows.Forms.Control>())).OfType<System.Windows.Forms.Label>().Select(l => l.Text));
+                    Console.WriteLine("[Dialog] " + form.Text + ": " + texts.FirstOrDefault(t => !string.IsNullOrEmpty(t) && t != form.Text) + " -> OK");
+                    form.DialogResult = System.Windows.Forms.DialogResult.OK;
+                }
+            };
+            timer.Start();
         }
 
         static void RunCommand(string name, string arguments)

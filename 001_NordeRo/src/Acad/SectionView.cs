@@ -12,10 +12,10 @@ using Autodesk.AutoCAD.Geometry;
 using melrorio.Acad;
 using melrorio.Settings.Legacy;
 
-using Resource = NordeRo.Resource.Translate;
-
 namespace NordeRo.Acad
 {
+    using Resource = NordeRo.Resource.Translate;
+
     /// <summary>
     /// Section or view cut for a building model. Draws a closed 3D polyline with four corner arrow
     /// blocks, and four view depth blocks for sections. It implements ICustomTypeDescriptor so the

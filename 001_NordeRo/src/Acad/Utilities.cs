@@ -1277,6 +1277,141 @@ namespace NordeRo.Acad
         }
 
         /// <summary>
+        /// Draws one view or section of the objects, with the objects near them, into the working
+        /// drawing: scaled, with the lower left corner of its frame (the extents grown by the margin)
+        /// at drawPt, which then moves to the frame's upper right corner. A view shows the lines seen
+        /// and hidden along its direction; a section the region where its plane cuts the solids and
+        /// the lines beyond it up to its view depth. Lines are clipped to the frame. Each object made
+        /// gets the element's "Revit" xdata and the view's "PriteVo" xdata (view string, margin,
+        /// rectangle), which GetViewStringObjectIdsFromRevitId reads back.
+        /// </summary>
+        public static ObjectIdCollection GenerateViewSection(ref Point3d drawPt, double scale, ObjectIdCollection ids,
+            ObjectIdCollection nearbyIds, SectionView view, List<SectionView> all, Autodesk.AutoCAD.DatabaseServices.Database db, bool showSmoothSide)
+        {
+            ObjectIdCollection result = new ObjectIdCollection();
+            string visibleLayer = "", hiddenLayer = "", regionLayer = "", blockLayer = "", centroidBlock = "", sectionBlock = "";
+            bool? drawRectangle = false, createGroups = false, exportMassCenter = false;
+            xx_IniEdit iniEdit = new xx_IniEdit(NordeRo.Constants.GetFileName("NordeRo.ini"));
+            if (iniEdit.Open())
+            {
+                visibleLayer = iniEdit.GetString("VisibleLinesLayer", true);
+                hiddenLayer = iniEdit.GetString("HiddenLinesLayer", true);
+                regionLayer = iniEdit.GetString("SectionRegionsLayer", true);
+                blockLayer = iniEdit.GetString("BlockLayer", true);
+                drawRectangle = iniEdit.GetBool("DrawRectangle");
+                createGroups = iniEdit.GetBool("CreateGroups");
+                centroidBlock = iniEdit.GetString("CentroidBlock", true);
+                sectionBlock = iniEdit.GetString("SectionBlock", true);
+                exportMassCenter = iniEdit.GetBool("ExportMassCenter", true);
+                iniEdit.Close();
+            }
+            foreach (string layer in new[] { visibleLayer, hiddenLayer, regionLayer, blockLayer })
+                if (!string.IsNullOrEmpty(layer)) xx_Database.CreateLayer(layer);
+            InitXData();
+
+            DBObjectCollection ents = new DBObjectCollection();
+            using (Transaction currentTrans = db.TransactionManager.StartTransaction())
+            {
+                foreach (ObjectIdCollection coll in new[] { ids, nearbyIds })
+                    foreach (ObjectId oid in coll)
+                    {
+                        Entity ent = currentTrans.GetObject(oid, OpenMode.ForRead) as Entity;
+                        if (ent != null) ents.Add(ent);
+                    }
+                currentTrans.Commit();
+            }
+            if (ids.Count == 0 || ents.Count == 0) return result;
+            string revitId = GetEntityIdString((Entity)ents[0]);
+
+            // From the view's coordinates (X across, Y along the view direction, Z up) to the
+            // drawing: X and Z, scaled, from the frame's lower left corner at drawPt.
+            Point3dCollection pts = view.GetCalculatedPoints();
+            Point3d low = pts[0].TransformBy(view.DirectionToYaxisMatrix), high = pts[2].TransformBy(view.DirectionToYaxisMatrix);
+            Matrix3d toDrawing = new Matrix3d(new double[] {
+                scale, 0, 0, drawPt.X - scale * low.X,
+                0, 0, scale, drawPt.Y - scale * low.Z,
+                0, 0, 0, drawPt.Z,
+                0, 0, 0, 1 }) * view.DirectionToYaxisMatrix;
+            Point3d top = new Point3d(drawPt.X + scale * (high.X - low.X), drawPt.Y + scale * (high.Z - low.Z), drawPt.Z);
+
+            DBObjectCollection lines = new DBObjectCollection(), hiddenLines = new DBObjectCollection();
+            List<Entity> made = new List<Entity>();
+            if (view.IsSection)
+            {
+                Plane plane = new Plane(pts[0], view.Direction);
+                GetSectionLines(ents, plane, view.AbsoluteViewDepth, ref lines, ref hiddenLines);
+                Region region = GetSection(ents, plane);
+                if (region != null) { region.TransformBy(toDrawing); made.Add(OnLayer(region, regionLayer)); }
+            }
+            else GetViewLines(ents, view.Direction, ref lines, ref hiddenLines);
+            foreach (DBObjectCollection coll in new[] { lines, hiddenLines })
+            {
+                DBObjectCollection clipped = coll;
+                foreach (Entity line in clipped) line.TransformBy(toDrawing);
+                ClipLines(ref clipped, drawPt.X, drawPt.Y, top.X, top.Y);
+                foreach (Entity line in clipped) made.Add(OnLayer(line, coll == lines ? visibleLayer : hiddenLayer));
+            }
+            if (drawRectangle == true)
+            {
+                Polyline frame = new Polyline();
+                foreach (Point2d corner in new[] { new Point2d(drawPt.X, drawPt.Y), new Point2d(top.X, drawPt.Y), new Point2d(top.X, top.Y), new Point2d(drawPt.X, top.Y) })
+                    frame.AddVertexAt(frame.NumberOfVertices, corner, 0, 0, 0);
+                frame.Closed = true;
+                frame.Elevation = drawPt.Z;
+                made.Add(OnLayer(frame, visibleLayer));
+            }
+
+            // The mass centre, and where the other checked sections cut this view (their plane seen
+            // edge on: from one corner of the cut to the opposite one, turned to where they look).
+            string blockFolder = Path.Combine(Path.GetDirectoryName(typeof(Utilities).Assembly.Location), "Blocks");
+            List<Tuple<string, Point3d, double>> marks = new List<Tuple<string, Point3d, double>>();
+            if (exportMassCenter == true && !string.IsNullOrEmpty(centroidBlock))
+                marks.Add(Tuple.Create(centroidBlock, GetCentroid(ids).TransformBy(toDrawing), 0.0));
+            foreach (SectionView other in all)
+            {
+                if (other == view || !other.IsSection || !other.Checked || string.IsNullOrEmpty(sectionBlock)
+                    || Math.Abs(other.Direction.GetNormal().DotProduct(view.Direction.GetNormal())) > 1e-9) continue;
+                Vector3d look = other.Direction.TransformBy(toDrawing);
+                Point3dCollection cut = other.GetCalculatedPoints();
+                foreach (Point3d end in new[] { cut[0], cut[2] })
+                    marks.Add(Tuple.Create(sectionBlock, end.TransformBy(toDrawing), Math.Atan2(look.Y, look.X)));
+            }
+            foreach (var mark in marks)
+            {
+                ObjectId btrId = xx_Database.GetBlockRecordId(Path.Combine(blockFolder, mark.Item1));
+                if (btrId == ObjectId.Null) continue;
+                BlockReference br = new BlockReference(mark.Item2, btrId);
+                br.Rotation = mark.Item3;
+                br.ScaleFactors = new Scale3d(scale, scale, scale);
+                made.Add(OnLayer(br, blockLayer));
+            }
+
+            ResultBuffer xdata = new ResultBuffer(
+                new TypedValue((int)DxfCode.ExtendedDataRegAppName, "Revit"),
+                new TypedValue((int)DxfCode.ExtendedDataInteger16, 1),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, revitId),
+                new TypedValue((int)DxfCode.ExtendedDataRegAppName, "PriteVo"),
+                new TypedValue((int)DxfCode.ExtendedDataAsciiString, view.ViewString),
+                new TypedValue((int)DxfCode.ExtendedDataReal, view.Margin),
+                new TypedValue((int)DxfCode.ExtendedDataInteger16, (short)(drawRectangle == true ? 1 : 0)));
+            foreach (Entity ent in made)
+            {
+                ent.XData = xdata;
+                result.Add(xx_Database.AddEntityToModelSpace(ent));
+            }
+            if (createGroups == true && result.Count > 0)
+                xx_Database.CreateGroup(result, string.Format("PriteVo {0} {1}", revitId, view.Name));
+            drawPt = top;
+            return result;
+        }
+
+        private static Entity OnLayer(Entity ent, string layer)
+        {
+            if (!string.IsNullOrEmpty(layer)) ent.Layer = layer;
+            return ent;
+        }
+
+        /// <summary>
         /// Draws every checked view and section for each object group, moving along X within a
         /// group and along Y between groups, and returns the next free draw point. When units is 1
         /// the scale is 0.001, when 2 it is 0.1, and otherwise it is 1.

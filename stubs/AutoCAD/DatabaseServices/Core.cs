@@ -14,8 +14,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public enum FileOpenMode { OpenForReadAndAllShare = 4 }
     public enum FindFileHint { Default = 0 }
     public enum DwgVersion { Current = 33 }
-    public enum DxfCode { Text = 1 }
-    public enum LineWeight { ByLineWeightDefault = -3, ByBlock = -2, ByLayer = -1, LineWeight025 = 25 }
+    public enum DxfCode { Text = 1, ExtendedDataAsciiString = 1000, ExtendedDataRegAppName = 1001, ExtendedDataReal = 1040, ExtendedDataInteger16 = 1070 }
+    public enum LineWeight { ByLineWeightDefault = -3, ByBlock = -2, ByLayer = -1, LineWeight000 = 0, LineWeight018 = 18, LineWeight025 = 25, LineWeight030 = 30 }
 
     public struct SecurityParameters { }
 
@@ -78,6 +78,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int Add(ObjectId id) { m_ids.Add(id); return m_ids.Count - 1; }
         public bool Contains(ObjectId id) { return m_ids.Contains(id); }
         public void RemoveAt(int index) { m_ids.RemoveAt(index); }
+        public void Remove(ObjectId id) { m_ids.Remove(id); }
         public IEnumerator GetEnumerator() { return m_ids.GetEnumerator(); }
     }
 
@@ -87,6 +88,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public int Count { get { return m_items.Count; } }
         public DBObject this[int index] { get { return m_items[index]; } }
         public int Add(DBObject o) { m_items.Add(o); return m_items.Count - 1; }
+        public void RemoveAt(int index) { m_items.RemoveAt(index); }
         public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
         public void Dispose() { }
     }
@@ -106,8 +108,20 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ResultBuffer(params TypedValue[] values) { m_values.AddRange(values); }
         public void Add(TypedValue value) { m_values.Add(value); }
         public TypedValue[] AsArray() { return m_values.ToArray(); }
-        public IEnumerator GetEnumerator() { return m_values.GetEnumerator(); }
+        public ResultBufferEnumerator GetEnumerator() { return new ResultBufferEnumerator(m_values); }
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
         public void Dispose() { }
+    }
+
+    public class ResultBufferEnumerator : IEnumerator
+    {
+        private readonly List<TypedValue> m_values;
+        private int m_index = -1;
+        internal ResultBufferEnumerator(List<TypedValue> values) { m_values = values; }
+        public TypedValue Current { get { return m_values[m_index]; } }
+        object IEnumerator.Current { get { return Current; } }
+        public bool MoveNext() { return ++m_index < m_values.Count; }
+        public void Reset() { m_index = -1; }
     }
 
     /// <summary>Any object that can live in a drawing database.</summary>
@@ -136,6 +150,43 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public object AcadObject
         {
             get { return m_acadObject ?? (m_acadObject = Interop.Common.AcadObjectFactory.Create(this)); }
+        }
+
+        private List<TypedValue> m_xdata = new List<TypedValue>();
+
+        /// <summary>
+        /// The extended data, each application's group led by its name (code 1001). Setting it
+        /// replaces the groups of the applications it names; the application must be registered
+        /// in the object's drawing.
+        /// </summary>
+        public ResultBuffer XData
+        {
+            get { return m_xdata.Count == 0 ? null : new ResultBuffer(m_xdata.ToArray()); }
+            set
+            {
+                var groups = Groups(value.AsArray().ToList());
+                if (m_database != null && groups.Any(g => !((RegAppTable)m_database.RegAppTableId.Target).Has((string)g[0].Value)))
+                    throw new InvalidOperationException("eRegappIdNotFound");
+                Modify();
+                m_xdata = Groups(m_xdata).Where(g => !groups.Any(n => (string)n[0].Value == (string)g[0].Value)).Concat(groups).SelectMany(g => g).ToList();
+            }
+        }
+
+        public ResultBuffer GetXDataForApplication(string applicationName)
+        {
+            var g = Groups(m_xdata).FirstOrDefault(x => (string)x[0].Value == applicationName);
+            return g == null ? null : new ResultBuffer(g.ToArray());
+        }
+
+        private static List<List<TypedValue>> Groups(List<TypedValue> values)
+        {
+            var groups = new List<List<TypedValue>>();
+            foreach (TypedValue v in values)
+            {
+                if (v.TypeCode == (int)DxfCode.ExtendedDataRegAppName) groups.Add(new List<TypedValue>());
+                if (groups.Count > 0) groups[groups.Count - 1].Add(v);
+            }
+            return groups;
         }
 
         public void Erase() { Erase(true); }
@@ -321,6 +372,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public void Commit() { End(true); }
+        public void Abort() { End(false); }
         public void Dispose() { End(false); }
         private void End(bool commit) { if (!m_ended) { m_ended = true; m_manager.End(this, commit); } }
     }

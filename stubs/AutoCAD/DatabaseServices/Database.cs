@@ -26,6 +26,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Autodesk.AutoCAD.Geometry;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -36,6 +37,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         private readonly Dictionary<long, DBObject> m_objects = new Dictionary<long, DBObject>();
         private long m_nextHandle = 1;
         private bool m_loading;
+
+        /// <summary>A new drawing with its tables, layer "0", style "Standard" and model space.</summary>
+        public Database() : this(true, false) { }
 
         /// <summary>With buildDefaultDrawing the tables, layer "0", style "Standard" and model space are made.</summary>
         public Database(bool buildDefaultDrawing, bool noDocument)
@@ -51,6 +55,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectId BlockTableId { get; private set; }
         public ObjectId LayerTableId { get; private set; }
         public ObjectId TextStyleTableId { get; private set; }
+        public ObjectId RegAppTableId { get; private set; }
         public ObjectId NamedObjectsDictionaryId { get; private set; }
         public ObjectId GroupDictionaryId { get; private set; }
         public string Filename { get; private set; } = "";
@@ -100,6 +105,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             BlockTableId = AddObject(new BlockTable(), ObjectId.Null);
             LayerTableId = AddObject(new LayerTable(), ObjectId.Null);
             TextStyleTableId = AddObject(new TextStyleTable(), ObjectId.Null);
+            RegAppTableId = AddObject(new RegAppTable(), ObjectId.Null);
             NamedObjectsDictionaryId = AddObject(new DBDictionary(), ObjectId.Null);
             GroupDictionaryId = ((DBDictionary)NamedObjectsDictionaryId.Target).SetAt("ACAD_GROUP", new DBDictionary());
             Blocks.Add(new BlockTableRecord { Name = BlockTableRecord.ModelSpace });
@@ -124,6 +130,34 @@ namespace Autodesk.AutoCAD.DatabaseServices
             finally { m_loading = false; }
             Filename = Path.GetFullPath(fileName);
             Undo.Clear();
+        }
+
+        public void ReadDwgFile(string fileName, FileShare shareMode, bool allowCPConversion, string password)
+        {
+            ReadDwgFile(fileName, FileOpenMode.OpenForReadAndAllShare, allowCPConversion, password);
+        }
+
+        /// <summary>The drawing is read whole by ReadDwgFile: no file stays open.</summary>
+        public void CloseInput(bool closeFile) { }
+
+        /// <summary>
+        /// Copies the entities into the model space of the other drawing, with their layers and the
+        /// applications of their extended data (names that are there already are kept).
+        /// </summary>
+        public void Wblock(Database outputDatabase, ObjectIdCollection outObjIds, Point3d basePoint, DuplicateRecordCloning cloning)
+        {
+            var reader = new DrawingReader(outputDatabase);
+            using (Transaction t = outputDatabase.TransactionManager.StartTransaction())
+            {
+                BlockTableRecord ms = outputDatabase.Block(BlockTableRecord.ModelSpace);
+                foreach (ObjectId id in outObjIds)
+                {
+                    JObject je = DrawingWriter.WriteEntity((Entity)id.Target);
+                    je.Remove("id");
+                    reader.ReadEntity(je, ms);
+                }
+                t.Commit();
+            }
         }
 
         public void SaveAs(string fileName, bool bakAndRename, DwgVersion version, SecurityParameters security)
@@ -189,6 +223,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public bool IsDisposed { get; private set; }
         public void Dispose() { IsDisposed = true; }
     }
+
+    public enum DuplicateRecordCloning { Ignore = 1 }
 
     public struct Handle
     {

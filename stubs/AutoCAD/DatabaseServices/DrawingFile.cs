@@ -78,6 +78,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
             ObjectId id = m_db.AddObject(e, owner.ObjectId, handle);
             owner.UpgradeOpen();
             owner.m_entities.Add(id);
+            var xdata = j["xdata"] as JArray;
+            if (xdata != null)
+            {
+                var apps = (RegAppTable)m_db.RegAppTableId.Target;
+                foreach (JArray p in xdata.Where(p => (int)p[0] == (int)DxfCode.ExtendedDataRegAppName && !apps.Has((string)p[1])))
+                    apps.Add(new RegAppTableRecord { Name = (string)p[1] });
+                e.XData = Buffer(xdata);
+            }
             var br = e as BlockReference;
             if (br != null)
                 foreach (JObject a in Items(j, "attributes"))
@@ -148,6 +156,21 @@ namespace Autodesk.AutoCAD.DatabaseServices
                     h.BackgroundColor = Colors.Color.FromColorIndex(Colors.ColorMethod.ByAci, (short)bg);
                     e = h;
                     break;
+                case "Solid3d":
+                    e = new Solid3d { m_boxes = Items(j, "boxes").Select(b => new Box(P3(b["size"]).GetAsVector(), new Matrix3d(b["transform"].Select(v => (double)v).ToArray()))).ToList() };
+                    break;
+                case "Region":
+                    e = new Region { m_loops = Items(j, "loops").Select(l => l.Select(P3).ToArray()).ToList() };
+                    break;
+                case "Polyline3d":
+                    e = new Polyline3d(Poly3dType.SimplePoly, new Point3dCollection(Items(j, "points").Select(P3).ToArray()), (bool?)j["closed"] ?? false);
+                    break;
+                case "Body":
+                    e = new Body();
+                    break;
+                case "Surface":
+                    e = new Surface();
+                    break;
                 default:
                     throw new NotSupportedException("Entity class '" + cls + "' is not in the drawing file shape");
             }
@@ -192,7 +215,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 int code = (int)p[0];
                 object v;
                 if ((code >= 40 && code < 60) || (code >= 1010 && code < 1060)) v = (double)p[1];
-                else if (code >= 60 && code < 80) v = (short)p[1];
+                else if ((code >= 60 && code < 80) || code == 1070) v = (short)p[1];
                 else if ((code >= 90 && code < 100) || code == 1071) v = (int)p[1];
                 else v = (string)p[1];
                 rb.Add(new TypedValue(code, v));
@@ -277,9 +300,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
                 j["class"] = "Hatch"; j["pattern"] = h.PatternName; j["scale"] = h.PatternScale;
                 j["angle"] = h.PatternAngle; j["background"] = (int)h.BackgroundColor.ColorIndex;
             }
+            else if (e is Solid3d)
+            {
+                j["class"] = "Solid3d";
+                j["boxes"] = new JArray(((Solid3d)e).m_boxes.Select(b => new JObject { { "size", P(new Point3d(b.Size.X, b.Size.Y, b.Size.Z)) }, { "transform", new JArray(b.Place.ToArray()) } }));
+            }
+            else if (e is Region) { j["class"] = "Region"; j["loops"] = new JArray(((Region)e).m_loops.Select(l => new JArray(l.Select(P)))); }
+            else if (e is Polyline3d) { var p = (Polyline3d)e; j["class"] = "Polyline3d"; j["closed"] = p.Closed; j["points"] = new JArray(p.Points.Select(P)); }
             else j["class"] = e.GetType().Name;
             j["layer"] = e.Layer; j["color"] = e.ColorIndex; j["linetype"] = e.Linetype; j["lineweight"] = (int)e.LineWeight;
             if (!e.Visible) j["visible"] = false;
+            if (e.XData != null) j["xdata"] = Buffer(e.XData);
             return j;
         }
     }

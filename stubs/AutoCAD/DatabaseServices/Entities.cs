@@ -95,12 +95,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
             var c = (Entity)CloneDetached();
             var r = c as BlockReference;
             if (r != null) r.m_attributes = new List<ObjectId>();
+            var p3 = c as Polyline3d;
+            if (p3 != null) p3.m_vertices = p3.m_vertices.Select(v => new PolylineVertex3d(v.Position)).ToList();
             c.Transform(transform);
             return c;
         }
 
         /// <summary>The points that bound the entity's geometry; none for an entity without geometry.</summary>
         internal virtual IEnumerable<Point3d> ExtentPoints() { return Enumerable.Empty<Point3d>(); }
+
+        /// <summary>The geometric extents, or null for an entity without geometry.</summary>
+        public Extents3d? Bounds { get { return ExtentPoints().Any() ? GeometricExtents : (Extents3d?)null; } }
 
         public Extents3d GeometricExtents
         {
@@ -128,17 +133,22 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public class Line : Entity
+    public class Line : Curve
     {
         private Point3d m_start, m_end;
         public Line() { }
         public Line(Point3d start, Point3d end) { m_start = start; m_end = end; }
         public Point3d StartPoint { get { return m_start; } set { Modify(); m_start = value; } }
         public Point3d EndPoint { get { return m_end; } set { Modify(); m_end = value; } }
+        internal override Point3d Start { get { return m_start; } }
+        internal override Point3d End { get { return m_end; } }
         internal override void Transform(Matrix3d m) { m_start = m_start.TransformBy(m); m_end = m_end.TransformBy(m); }
         internal override IEnumerable<Point3d> ExtentPoints() { return new[] { m_start, m_end }; }
         public override bool WorldDraw(WorldDraw wd) { return wd.Geometry.WorldLine(m_start, m_end); }
     }
+
+    public enum TextVerticalMode { TextBase = 0, TextBottom = 1, TextVerticalMid = 2, TextTop = 3 }
+    public enum TextHorizontalMode { TextLeft = 0, TextCenter = 1, TextRight = 2 }
 
     public class DBText : Entity
     {
@@ -151,6 +161,15 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public double Height { get { return m_height; } set { Modify(); m_height = value; } }
         public double Rotation { get { return m_rotation; } set { Modify(); m_rotation = value; } }
         public double WidthFactor { get { return m_widthFactor; } set { Modify(); m_widthFactor = value; } }
+        /// <summary>The alignment is kept, not applied: the text is drawn from Position.</summary>
+        public TextVerticalMode VerticalMode { get { return m_vertical; } set { Modify(); m_vertical = value; } }
+        public TextHorizontalMode HorizontalMode { get { return m_horizontal; } set { Modify(); m_horizontal = value; } }
+        public Point3d AlignmentPoint { get { return m_alignment; } set { Modify(); m_alignment = value; } }
+        public ObjectId TextStyleId { get { return m_style; } set { Modify(); m_style = value; } }
+        private TextVerticalMode m_vertical;
+        private TextHorizontalMode m_horizontal;
+        private Point3d m_alignment;
+        private ObjectId m_style;
 
         internal override void Transform(Matrix3d m) { m_rotation = AngleAfter(m_rotation, m); m_position = m_position.TransformBy(m); }
         /// <summary>The insertion point only (no glyph sizes here).</summary>
@@ -306,6 +325,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Point3d MinPoint { get; private set; }
         public Point3d MaxPoint { get; private set; }
         internal bool IsEmpty { get { return !m_set; } }
+        public Extents3d(Point3d min, Point3d max) : this() { Set(min, max); }
         public void Set(Point3d min, Point3d max) { MinPoint = min; MaxPoint = max; m_set = true; }
 
         public void AddPoint(Point3d p)
@@ -313,6 +333,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
             if (!m_set) { Set(p, p); return; }
             MinPoint = new Point3d(Math.Min(MinPoint.X, p.X), Math.Min(MinPoint.Y, p.Y), Math.Min(MinPoint.Z, p.Z));
             MaxPoint = new Point3d(Math.Max(MaxPoint.X, p.X), Math.Max(MaxPoint.Y, p.Y), Math.Max(MaxPoint.Z, p.Z));
+        }
+
+        /// <summary>Grows the box to take in its corner moved by the vector.</summary>
+        public void ExpandBy(Vector3d vector)
+        {
+            AddPoint(MinPoint + vector); AddPoint(MaxPoint + vector);
         }
 
         public void AddExtents(Extents3d other)

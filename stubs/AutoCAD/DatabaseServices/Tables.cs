@@ -66,6 +66,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     public class LayerTable : SymbolTable { }
+    public class RegAppTable : SymbolTable { }
+    public class RegAppTableRecord : SymbolTableRecord { }
     public class TextStyleTable : SymbolTable { }
     public class BlockTable : SymbolTable { }
 

@@ -19,7 +19,7 @@ namespace Autodesk.AutoCAD.EditorInput
     [Flags]
     public enum UserInputControls
     {
-        Accept3dCoordinates = 0x80, NullResponseAccepted = 0x1, NoNegativeResponseAccepted = 0x4
+        Accept3dCoordinates = 0x80, NullResponseAccepted = 0x1, NoNegativeResponseAccepted = 0x4, NoZeroResponseAccepted = 0x2
     }
 
     public enum SamplerStatus { OK = 0, NoChange = 1, Cancel = 2 }
@@ -136,6 +136,13 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         protected EntityJig(Entity entity) { Entity = entity; }
         protected Entity Entity { get; }
+    }
+
+    /// <summary>A jig that draws what it drags itself (WorldDraw); the host runner shows no graphics.</summary>
+    public abstract class DrawJig : Jig
+    {
+        protected abstract bool WorldDraw(GraphicsInterface.WorldDraw draw);
+        protected override bool Update() { return true; }
     }
 
     public class Editor

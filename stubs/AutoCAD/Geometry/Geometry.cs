@@ -64,8 +64,11 @@ namespace Autodesk.AutoCAD.Geometry
         public Vector3d CrossProduct(Vector3d v) { return new Vector3d(Y * v.Z - Z * v.Y, Z * v.X - X * v.Z, X * v.Y - Y * v.X); }
         public double DotProduct(Vector3d v) { return X * v.X + Y * v.Y + Z * v.Z; }
         public static Vector3d operator -(Vector3d v) { return new Vector3d(-v.X, -v.Y, -v.Z); }
+        public bool IsParallelTo(Vector3d v) { return CrossProduct(v).Length <= 1e-10 * Length * v.Length; }
+        public bool IsCodirectionalTo(Vector3d v) { return IsParallelTo(v) && DotProduct(v) > 0; }
         public static Vector3d operator +(Vector3d a, Vector3d b) { return new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
         public static Vector3d operator *(double f, Vector3d v) { return new Vector3d(f * v.X, f * v.Y, f * v.Z); }
+        public static Vector3d operator *(Vector3d v, double f) { return f * v; }
         public Vector3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 0).GetAsVector(); }
         public override string ToString() { return "(" + X + "," + Y + "," + Z + ")"; }
     }
@@ -84,6 +87,7 @@ namespace Autodesk.AutoCAD.Geometry
         /// <summary>The point moved away from (factor above 1) or towards the base point.</summary>
         public Point3d ScaleBy(double factor, Point3d basePoint) { return basePoint + factor * basePoint.GetVectorTo(this); }
         public static Point3d operator +(Point3d p, Vector3d v) { return new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z); }
+        public static Point3d operator -(Point3d p, Vector3d v) { return new Point3d(p.X - v.X, p.Y - v.Y, p.Z - v.Z); }
         public Point3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 1); }
         public double DistanceTo(Point3d p) { return new Vector3d(p.X - X, p.Y - Y, p.Z - Z).Length; }
         /// <summary>Equal within 1e-10, the default point tolerance.</summary>
@@ -109,6 +113,14 @@ namespace Autodesk.AutoCAD.Geometry
         public Plane(Point3d origin, Vector3d normal) { Origin = origin; Normal = normal; }
         public Point3d Origin { get; }
         public Vector3d Normal { get; }
+
+        /// <summary>The plane's origin and axes; X x Y is the normal.</summary>
+        public CoordinateSystem3d GetCoordinateSystem()
+        {
+            Vector3d u, v;
+            Axes(out u, out v);
+            return new CoordinateSystem3d(Origin, u, v, Normal.GetNormal());
+        }
 
         internal void Axes(out Vector3d u, out Vector3d v)
         {
@@ -250,7 +262,9 @@ namespace Autodesk.AutoCAD.Geometry
 
     public struct CoordinateSystem3d
     {
-        internal CoordinateSystem3d(Vector3d xAxis, Vector3d yAxis, Vector3d zAxis) { Xaxis = xAxis; Yaxis = yAxis; Zaxis = zAxis; }
+        internal CoordinateSystem3d(Vector3d xAxis, Vector3d yAxis, Vector3d zAxis) : this(Point3d.Origin, xAxis, yAxis, zAxis) { }
+        internal CoordinateSystem3d(Point3d origin, Vector3d xAxis, Vector3d yAxis, Vector3d zAxis) { Origin = origin; Xaxis = xAxis; Yaxis = yAxis; Zaxis = zAxis; }
+        public Point3d Origin { get; }
         public Vector3d Xaxis { get; }
         public Vector3d Yaxis { get; }
         public Vector3d Zaxis { get; }

@@ -105,12 +105,16 @@ namespace Autodesk.AutoCAD.Interop
         }
 
         /// <summary>
-        /// The drawing has no command line of its own: the command text is echoed as typed.
+        /// The command text goes to the host's command line (SentCommands), to run when the current
+        /// command is done; without a host runner it stays there unrun.
         /// </summary>
         public void SendCommand(string Command)
         {
-            Console.WriteLine("Command: " + Command.TrimEnd('\n'));
+            SentCommands.Enqueue(Command.TrimEnd('\n'));
         }
+
+        /// <summary>Commands sent to the command line and not run yet.</summary>
+        public static Queue<string> SentCommands { get; } = new Queue<string>();
     }
 }
 

@@ -35,6 +35,8 @@ namespace Autodesk.AutoCAD.Interop
 namespace Autodesk.AutoCAD.Interop.Common
 {
     public interface IAcadText : IAcadEntity { }
+    public interface IAcadBlockReference : IAcadEntity { }
+    internal class AcadBlockReferenceWrapper : IAcadBlockReference { }
 
     /// <summary>The automation object of an entity (IAcadEntity is in AcadInterop.cs).</summary>
     internal class AcadEntityWrapper : IAcadEntity { }
@@ -43,10 +45,11 @@ namespace Autodesk.AutoCAD.Interop.Common
 
     internal static class AcadObjectFactory
     {
-        /// <summary>Text (not attributes), other entities, other objects.</summary>
+        /// <summary>Text (not attributes), block references, other entities, other objects.</summary>
         internal static object Create(DBObject o)
         {
             if (o is DBText && !(o is AttributeText)) return new AcadTextWrapper();
+            if (o is BlockReference) return new AcadBlockReferenceWrapper();
             if (o is Entity) return new AcadEntityWrapper();
             return new object();
         }

@@ -1,6 +1,9 @@
 // Stand-in for AutoCAD's Autodesk.AutoCAD.Runtime: only the types the project's files use.
 // AutoCAD is a host program that cannot be had here; stubs/AutoCADHost plays its part.
 using System;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("NordeRo.Acad")]
 
 namespace Autodesk.AutoCAD.Runtime
 {
@@ -10,6 +13,19 @@ namespace Autodesk.AutoCAD.Runtime
         void Initialize();
         void Terminate();
     }
+
+    /// <summary>
+    /// An error the host reports (the stand-in throws plain .NET exceptions). Internal, seen only by
+    /// NordeRo.Acad, which names it: files that import this namespace and System and write a bare
+    /// Exception would find it ambiguous.
+    /// </summary>
+    internal class Exception : System.Exception
+    {
+        public Exception(string message) : base(message) { }
+    }
+
+    [Flags]
+    public enum CommandFlags { Modal = 0, Redraw = 0x4, UsePickSet = 0x8 }
 
     public enum LispDataType
     {
@@ -26,6 +42,9 @@ namespace Autodesk.AutoCAD.Runtime
         {
             GlobalName = globalName;
         }
+
+        /// <summary>The flags say how the host runs the command; the host runner runs every command the same way.</summary>
+        public CommandMethodAttribute(string globalName, CommandFlags flags) : this(globalName) { }
 
         public string GlobalName { get; private set; }
     }

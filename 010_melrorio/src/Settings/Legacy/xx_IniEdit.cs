@@ -87,7 +87,15 @@ namespace melrorio.Settings.Legacy
         /// </summary>
         public bool? GetBool(string key)
         {
-            xx_Value val = Find(key, false);
+            return GetBool(key, false);
+        }
+
+        /// <summary>
+        /// As GetBool(key); <paramref name="warning"/> traces a warning for a missing key.
+        /// </summary>
+        public bool? GetBool(string key, bool warning)
+        {
+            xx_Value val = Find(key, warning);
             return val == null ? null : val.As<bool?>(false);
         }
 
@@ -98,6 +106,15 @@ namespace melrorio.Settings.Legacy
         {
             xx_Value val = Find(key, false);
             return val == null ? null : val.As<int?>(null);
+        }
+
+        /// <summary>
+        /// Null when the key is missing or not a number (with '.' as decimal point).
+        /// </summary>
+        public double? GetDouble(string key)
+        {
+            xx_Value val = Find(key, false);
+            return val == null ? null : val.As<double?>(null);
         }
 
         /// <summary>
