@@ -1279,7 +1279,8 @@ namespace NordeRo.Acad
         /// <summary>
         /// Draws one view or section of the objects, with the objects near them, into the working
         /// drawing: scaled, with the lower left corner of its frame (the extents grown by the margin)
-        /// at drawPt, which then moves to the frame's upper right corner. A view shows the lines seen
+        /// at drawPt, which then moves on by the frame's size in the model's units (the caller scales
+        /// the step, as it does the offsets). A view shows the lines seen
         /// and hidden along its direction; a section the region where its plane cuts the solids and
         /// the lines beyond it up to its view depth. Lines are clipped to the frame. Each object made
         /// gets the element's "Revit" xdata and the view's "PriteVo" xdata (view string, margin,
@@ -1401,7 +1402,7 @@ namespace NordeRo.Acad
             }
             if (createGroups == true && result.Count > 0)
                 xx_Database.CreateGroup(result, string.Format("PriteVo {0} {1}", revitId, view.Name));
-            drawPt = top;
+            drawPt = new Point3d(drawPt.X + high.X - low.X, drawPt.Y + high.Z - low.Z, drawPt.Z);
             return result;
         }
 

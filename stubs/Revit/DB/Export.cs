@@ -1,8 +1,9 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): document units (millimetres), sub-components, floor span
 // direction and the DWG export. The export writes the elements the view shows into a drawing file
 // of the AutoCAD stand-in's JSON shape (see stubs/AutoCAD/DatabaseServices/Database.cs): per
-// element a closed polyline round its box in plan at the box's bottom (or a line along its location
-// curve), on a layer named after its category, with the element id as "Revit" xdata.
+// element its box as a solid (the export asks for ACIS solids; the AutoCAD stand-in's solid is a
+// box), or a line along its location curve, on a layer named after its category, with the element
+// id as "Revit" xdata.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -65,9 +66,9 @@ namespace Autodesk.Revit.DB
                     JObject je;
                     if (e.Box != null)
                     {
-                        XYZ a = e.Box.Min * scale, b = e.Box.Max * scale;
-                        je = new JObject { ["class"] = "Polyline", ["closed"] = true, ["elevation"] = a.Z,
-                            ["points"] = new JArray(new JArray(a.X, a.Y), new JArray(b.X, a.Y), new JArray(b.X, b.Y), new JArray(a.X, b.Y)) };
+                        XYZ a = e.Box.Min * scale, b = e.Box.Max * scale, c = a - (a - b) * 0.5;
+                        je = new JObject { ["class"] = "Solid3d", ["boxes"] = new JArray(new JObject { ["size"] = new JArray(b.X - a.X, b.Y - a.Y, b.Z - a.Z),
+                            ["transform"] = new JArray(1, 0, 0, c.X, 0, 1, 0, c.Y, 0, 0, 1, c.Z, 0, 0, 0, 1) }) };
                     }
                     else if (e.Location is LocationCurve lc)
                     {
