@@ -20,6 +20,11 @@
 //           "attributes":[ AttributeReference entities ], "dynamic":[ {"name":"Width", "value":800.0} ]
 //   "Polyline": "points":[[x,y] or [x,y,bulge]], "closed", "elevation";  "Polyline2d": "points":[[x,y,z]], "closed"
 //   "Hatch": "pattern", "scale", "angle", "background" (colour index)
+//   "Solid3d": "boxes":[ {"size":[x,y,z], "transform":[16 numbers, row by row]} ]  (each box centred on
+//           the origin, then placed by the transform; the solid is their union)
+//   "Region": "loops":[ [[x,y,z], ...] ];  "Polyline3d": "points":[[x,y,z]], "closed";  "Body", "Surface": no geometry
+//   any entity: "xdata":[[1001,"APP"],[1070,1],[1000,"text"],[1040,0.5], ...] (extended data, each
+//           application's group led by its name; reading registers the applications it names)
 // Ids are the entities' handles: kept when read, so groups and answers to entity prompts can name them.
 // JSON integers read as dynamic property values become doubles; strings stay strings.
 using System;
