@@ -29,10 +29,10 @@ static class Model
         return dir;
     }
 
-    public static UIApplication Open()
+    public static UIApplication Open(string json = Json)
     {
         var file = Path.Combine(TempDir(), "model.json");
-        File.WriteAllText(file, Json);
+        File.WriteAllText(file, json);
         var ui = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
         ui.OpenAndActivateDocument(file);
         return ui;

@@ -27,7 +27,9 @@ namespace Altavan.RevitXT.View
 		public UI.Result Execute(UI.ExternalCommandData commandData,
 			ref string message, ElementSet elements)
 		{
-			using (Transaction transaction = new Transaction(commandData.Application.ActiveUIDocument.Document)) {
+			// A group, since the toggle below runs a transaction of its own, and a transaction cannot
+			// start inside another.
+			using (TransactionGroup transaction = new TransactionGroup(commandData.Application.ActiveUIDocument.Document)) {
 				transaction.Start("RefPlanesAndDimensionsOffCommand");
 
 				// Reference lines and dimensions are kept out of the bulk list. They are switched

@@ -10,6 +10,7 @@ using Altavan.RevitXT.Library.Extensions;
 namespace Altavan.RevitXT.Library
 {
     using Family = Autodesk.Revit.DB.Family; // the namespace Altavan.RevitXT.Family would be found first
+    using View = Autodesk.Revit.DB.View; // and Altavan.RevitXT.View
     /// <summary>
     /// Methods to narrow down elements
     /// </summary>

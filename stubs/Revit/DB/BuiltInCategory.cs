@@ -127,6 +127,9 @@ namespace Autodesk.Revit.DB
         OST_Walls = -2000127,
         OST_Windows = -2000128,
         OST_Wire = -2000129,
-        OST_SharedBasePoint = -2000131
+        OST_SharedBasePoint = -2000131,
+        OST_ReferenceLines = -2000132,
+        OST_Elev = -2000133,
+        OST_RoomSeparationLines = -2000134
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): a document holds the elements of the in-memory model by id;
-// changes are allowed inside a started transaction and reported by DocumentChanged when it commits.
+// changes are allowed inside a started transaction and reported by DocumentChanged when it commits; a rolled back
+// transaction, sub-transaction or group undoes the changes made in it.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.Events;
@@ -19,6 +21,8 @@ namespace Autodesk.Revit.DB
         public string PathName { get; internal set; } = "";
         public string Title { get; internal set; } = "Project1";
         public BindingMap ParameterBindings { get; }
+        public DocumentSettings Settings { get; } = new DocumentSettings();
+        public bool IsModifiable => OpenTransaction != null;
         public View ActiveView { get; internal set; }
         public ProjectLocation ActiveProjectLocation => _location ?? (_location = new ProjectLocation { Document = this });
         ProjectLocation _location;
@@ -41,6 +45,16 @@ namespace Autodesk.Revit.DB
             if (_loaded && OpenTransaction == null)
                 throw new InvalidOperationException("Attempt to modify the model outside of transaction.");
         }
+        /// <summary>Stand-in's own: how to take back a change made in the open transaction.</summary>
+        internal readonly List<Action> Undo = new List<Action>();
+        internal TransactionGroup OpenGroup;
+        internal void AddUndo(Action undo) { if (OpenTransaction != null) Undo.Add(undo); }
+        internal static void RunUndo(List<Action> undo, int from)
+        {
+            for (int i = undo.Count - 1; i >= from; i--) undo[i]();
+            undo.RemoveRange(from, undo.Count - from);
+        }
+
         internal void MarkModified(ElementId id)
         {
             if (!_loaded) return;
@@ -51,6 +65,9 @@ namespace Autodesk.Revit.DB
         internal void EndTransaction(string name, bool commit)
         {
             OpenTransaction = null;
+            if (!commit) RunUndo(Undo, 0);
+            else if (OpenGroup != null) OpenGroup.Undo.AddRange(Undo);
+            Undo.Clear();
             var modified = Modified.ToList();
             Modified.Clear();
             if (commit && modified.Count > 0)
@@ -88,6 +105,8 @@ namespace Autodesk.Revit.DB
             return _status = TransactionStatus.Started;
         }
         public TransactionStatus Commit() => End(true, TransactionStatus.Committed);
+        public TransactionStatus RollBack() => End(false, TransactionStatus.RolledBack);
+        public TransactionStatus GetStatus() => _status;
         TransactionStatus End(bool commit, TransactionStatus status)
         {
             if (_status != TransactionStatus.Started) throw new InvalidOperationException("The transaction has not been started.");
@@ -95,5 +114,62 @@ namespace Autodesk.Revit.DB
             return _status = status;
         }
         public void Dispose() { if (_status == TransactionStatus.Started) End(false, TransactionStatus.RolledBack); }
+    }
+
+    /// <summary>A step inside an open transaction that can be taken back on its own.</summary>
+    public class SubTransaction : IDisposable
+    {
+        readonly Document _doc;
+        int _from = -1;
+        public SubTransaction(Document doc) { _doc = doc; }
+        public TransactionStatus Start()
+        {
+            if (_doc.OpenTransaction == null) throw new InvalidOperationException("A sub-transaction needs an open transaction.");
+            _from = _doc.Undo.Count;
+            return TransactionStatus.Started;
+        }
+        public TransactionStatus Commit() { Check(); _from = -1; return TransactionStatus.Committed; }
+        public TransactionStatus RollBack() { Check(); Document.RunUndo(_doc.Undo, _from); _from = -1; return TransactionStatus.RolledBack; }
+        void Check() { if (_from < 0 || _doc.OpenTransaction == null) throw new InvalidOperationException("The sub-transaction has not been started."); }
+        public void Dispose() { if (_from >= 0 && _doc.OpenTransaction != null) RollBack(); }
+    }
+
+    /// <summary>Transactions run one after another inside it; rolling the group back undoes the committed ones.</summary>
+    public class TransactionGroup : IDisposable
+    {
+        readonly Document _doc;
+        internal readonly List<Action> Undo = new List<Action>();
+        public TransactionGroup(Document doc) { _doc = doc; }
+        public TransactionStatus Start(string name)
+        {
+            if (_doc.OpenTransaction != null || _doc.OpenGroup != null) throw new InvalidOperationException("A transaction or group is already open in this document.");
+            _doc.OpenGroup = this;
+            return TransactionStatus.Started;
+        }
+        public TransactionStatus Commit() { End(); Undo.Clear(); return TransactionStatus.Committed; }
+        public TransactionStatus RollBack() { End(); Document.RunUndo(Undo, 0); return TransactionStatus.RolledBack; }
+        void End()
+        {
+            if (_doc.OpenGroup != this) throw new InvalidOperationException("The transaction group has not been started.");
+            if (_doc.OpenTransaction != null) throw new InvalidOperationException("A transaction in the group is still open.");
+            _doc.OpenGroup = null;
+        }
+        public void Dispose() { if (_doc.OpenGroup == this && _doc.OpenTransaction == null) RollBack(); }
+    }
+
+    /// <summary>Revit's Settings class. No caller names the type, and under its own name it would clash with the
+    /// add-in's Properties.Settings in the files that import both namespaces.</summary>
+    public class DocumentSettings
+    {
+        internal DocumentSettings() { }
+        public Categories Categories { get; } = new Categories();
+    }
+
+    /// <summary>The document's categories: every named BuiltInCategory; another value is not a category of the document.</summary>
+    public class Categories : IEnumerable
+    {
+        internal Categories() { }
+        public Category get_Item(BuiltInCategory bic) => Enum.IsDefined(typeof(BuiltInCategory), bic) ? Category.Get(bic) : null;
+        public IEnumerator GetEnumerator() => ((BuiltInCategory[])Enum.GetValues(typeof(BuiltInCategory))).Select(Category.Get).Where(c => c != null).GetEnumerator();
     }
 }

@@ -6,7 +6,8 @@
 //   "activeView": 10,                id of the view that is active when the model opens
 //   "elements": [
 //     { "id": 10, "class": "View", "name": "Level 1", "viewType": "FloorPlan",
-//       "overrides": { "20": [255, 0, 0] } },                     written by SaveAs: projection line colour per element
+//       "overrides": { "20": [255, 0, 0] },                       written by SaveAs: projection line colour per element
+//       "viewTemplateId": 11, "hiddenCategories": ["OST_Doors"] },  the view template that drives it; categories hidden in it
 //     { "id": 20, "class": "Wall", "category": "OST_Walls", "name": "Wall A", "typeId": 30, "levelId": 5,
 //       "ownerViewId": 10, "groupId": 50,                         only for view-specific / grouped elements
 //       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
@@ -59,7 +60,13 @@ namespace Autodesk.Revit.DB
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
                     ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], Id(l["material"]))));
                 ViewType vt;
-                if (e is View v && Enum.TryParse((string)je["viewType"] ?? "", out vt)) v.ViewType = vt;
+                if (e is View v)
+                {
+                    if (Enum.TryParse((string)je["viewType"] ?? "", out vt)) v.ViewType = vt;
+                    v.ViewTemplateId = Id(je["viewTemplateId"]);
+                    foreach (var c in (je["hiddenCategories"] as JArray) ?? new JArray())
+                        if (Enum.TryParse((string)c, out bic)) v.HiddenCategories.Add(new ElementId(bic));
+                }
                 doc.AddElement(e, (int)je["id"]);
             }
             doc.ActiveView = doc.GetElement(Id(root["activeView"])) as View ?? doc.Elements.OfType<View>().FirstOrDefault();
@@ -93,6 +100,8 @@ namespace Autodesk.Revit.DB
                     foreach (var kv in v.Overrides)
                         if (kv.Value.ProjectionLineColor.IsValid) ov[kv.Key.IntegerValue.ToString()] = new JArray(kv.Value.ProjectionLineColor.Red, kv.Value.ProjectionLineColor.Green, kv.Value.ProjectionLineColor.Blue);
                     if (ov.Count > 0) je["overrides"] = ov;
+                    if (v.ViewTemplateId != ElementId.InvalidElementId) je["viewTemplateId"] = v.ViewTemplateId.IntegerValue;
+                    if (v.HiddenCategories.Count > 0) je["hiddenCategories"] = new JArray(v.HiddenCategories.Select(c => ((BuiltInCategory)c.IntegerValue).ToString()));
                 }
                 elements.Add(je);
             }

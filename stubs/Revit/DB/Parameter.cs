@@ -65,7 +65,9 @@ namespace Autodesk.Revit.DB
             if (IsReadOnly) throw new InvalidOperationException("The parameter is read-only.");
             _owner.Document?.CheckModifiable();
             if (HasValue && StorageType != t) return false;
+            var old = _value;
             SetRaw(v);
+            _owner.Document?.AddUndo(() => SetRaw(old));
             _owner.Touch();
             return true;
         }

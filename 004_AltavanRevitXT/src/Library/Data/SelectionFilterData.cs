@@ -4,6 +4,8 @@ using Autodesk.Revit.DB;
 
 namespace Altavan.RevitXT.Library.Data
 {
+    using View = Autodesk.Revit.DB.View; // the namespace Altavan.RevitXT.View would be found first
+
     /// <summary>
     /// One entry of a filter tree: the elements that agree in every grouping property
     /// (category, family, type, level, workset, room, space, phase).

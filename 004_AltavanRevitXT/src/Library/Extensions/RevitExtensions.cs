@@ -1,9 +1,13 @@
+using System;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Altavan.RevitXT.Library.Data;
 
 namespace Altavan.RevitXT.Library.Extensions
 {
+    using View = Autodesk.Revit.DB.View; // the namespace Altavan.RevitXT.View would be found first
+
     internal static class RevitExtensions
     {
         /// <summary>
@@ -38,6 +42,24 @@ namespace Altavan.RevitXT.Library.Extensions
         /// The point relative to the survey point.
         /// </summary>
         public static XYZ ToSharedCoordinates(this XYZ p, UIDocument uidoc) => p - BasePointPosition(uidoc.Document, true);
+
+        /// <summary>
+        /// The built-in category the category is, or INVALID for one of the document's own (an imported file's, a subcategory added by the user).
+        /// </summary>
+        public static BuiltInCategory ToBuiltinCategory(this Category category)
+        {
+            var bic = (BuiltInCategory)category.Id.IntegerValue;
+            return Enum.IsDefined(typeof(BuiltInCategory), bic) ? bic : BuiltInCategory.INVALID;
+        }
+
+        /// <summary>
+        /// Shows or hides the category in the view, inside the open transaction, and redraws the active view.
+        /// </summary>
+        public static void ToggleCategory(this View view, UIDocument uidoc, CategoryData2 category, bool visible)
+        {
+            view.SetCategoryHidden(category.CategoryObj.Id, !visible);
+            uidoc.RefreshActiveView();
+        }
 
         static XYZ BasePointPosition(Document doc, bool shared)
         {
