@@ -4,6 +4,15 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
+namespace Telerik.WinControls
+{
+    /// <summary>The application-wide theme name; the stand-in's controls draw no themes.</summary>
+    public static class ThemeResolutionService
+    {
+        public static string ApplicationThemeName { get; set; }
+    }
+}
+
 namespace Telerik.WinControls.UI
 {
     /// <summary>A colour value with a swatch; clicking it opens the colour dialog.</summary>

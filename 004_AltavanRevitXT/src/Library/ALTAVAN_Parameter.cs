@@ -4,7 +4,8 @@ namespace Altavan.RevitXT.Library
 {
     /// <summary>
     /// A parameter the add-in reads or writes: a built-in one, one found by name, or a shared parameter
-    /// of the add-in with its group in the shared parameter file, type, category and parameter group.
+    /// of the add-in with its group in the shared parameter file, type, category, parameter group and
+    /// visibility.
     /// </summary>
     public class ALTAVAN_Parameter
     {
@@ -19,13 +20,14 @@ namespace Altavan.RevitXT.Library
             BuiltIn = builtIn;
         }
 
-        public ALTAVAN_Parameter(string name, string group, ParameterType type, BuiltInCategory category, BuiltInParameterGroup parameterGroup, bool instance = false)
+        public ALTAVAN_Parameter(string name, string group, ParameterType type, BuiltInCategory category, BuiltInParameterGroup parameterGroup, bool visible = false)
         {
             Name = name;
             Group = group;
             Type = type;
             Category = category;
             ParameterGroup = parameterGroup;
+            Visible = visible;
         }
 
         public string Name { get; }
@@ -34,5 +36,9 @@ namespace Altavan.RevitXT.Library
         public ParameterType Type { get; }
         public BuiltInCategory Category { get; }
         public BuiltInParameterGroup ParameterGroup { get; }
+        /// <summary>
+        /// Whether the user sees the shared parameter (it is made so in the shared parameter file).
+        /// </summary>
+        public bool Visible { get; }
     }
 }

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Altavan.RevitXT.Library
 {
@@ -14,5 +15,10 @@ namespace Altavan.RevitXT.Library
             if (!dir.Exists) return null;
             return dir.GetFiles(pattern).OrderBy(f => f.Name).FirstOrDefault();
         }
+
+        /// <summary>
+        /// A backup copy Revit keeps of a project or family file: name.0001.rvt, name.0012.rfa.
+        /// </summary>
+        public static bool IsBackupFile(string path) => Regex.IsMatch(Path.GetFileName(path), @"\.\d{4}\.(rvt|rfa|rte|rft)$", RegexOptions.IgnoreCase);
     }
 }

@@ -50,7 +50,7 @@ namespace Altavan.RevitXT.Library
         /// <summary>
         /// This will filter the selected elements by the integer value of their category id
         /// </summary>
-        public static List<Element> FilterSelectionSet(Autodesk.Revit.UI.Selection.Selection selection, Func<int, bool> filter, Document doc)
+        public static List<Element> FilterSelectionSet(this Autodesk.Revit.UI.Selection.Selection selection, Func<int, bool> filter, Document doc)
         {
             List<Element> list = new List<Element>();
             // The ids are copied to a list first, so the loop works on a snapshot of the current
@@ -422,6 +422,11 @@ namespace Altavan.RevitXT.Library
         /// <summary>
         /// This will get Families or Symbols by BuiltInCategory
         /// </summary>
+        public static List<Element> GetFamilies(Document doc, BuiltInCategory bic)
+        {
+            return GetFamilies(doc, new[] { bic });
+        }
+
         public static List<Element> GetFamilies(Document doc, BuiltInCategory[] bics)
         {
             // The result lists Family elements first and then element types, for the same

@@ -13,8 +13,10 @@ namespace Autodesk.Revit.ApplicationServices
         public Application() { }
 
         internal object ActiveUIDocument;
-        /// <summary>The shared parameter file named in the options, or null: no file is named in the stand-in's session.</summary>
-        public DefinitionFile OpenSharedParameterFile() => null;
+        /// <summary>The shared parameter file named in the options (none in a new session).</summary>
+        public string SharedParametersFilename { get; set; } = "";
+        /// <summary>The named shared parameter file, or null when none is named or it does not exist.</summary>
+        public DefinitionFile OpenSharedParameterFile() => System.IO.File.Exists(SharedParametersFilename) ? new DefinitionFile(SharedParametersFilename) : null;
         public DocumentSet Documents { get { var s = new DocumentSet(); s._items.AddRange(_docs); return s; } }
 
         internal event EventHandler<DocumentChangedEventArgs> DocumentChanged;

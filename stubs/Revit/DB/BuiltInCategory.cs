@@ -130,6 +130,7 @@ namespace Autodesk.Revit.DB
         OST_SharedBasePoint = -2000131,
         OST_ReferenceLines = -2000132,
         OST_Elev = -2000133,
-        OST_RoomSeparationLines = -2000134
+        OST_RoomSeparationLines = -2000134,
+        OST_Viewports = -2000135
     }
 }

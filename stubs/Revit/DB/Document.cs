@@ -170,6 +170,8 @@ namespace Autodesk.Revit.DB
     {
         internal Categories() { }
         public Category get_Item(BuiltInCategory bic) => Enum.IsDefined(typeof(BuiltInCategory), bic) ? Category.Get(bic) : null;
+        [System.Runtime.CompilerServices.IndexerName("Items")]
+        public Category this[BuiltInCategory bic] => get_Item(bic);
         public IEnumerator GetEnumerator() => ((BuiltInCategory[])Enum.GetValues(typeof(BuiltInCategory))).Select(Category.Get).Where(c => c != null).GetEnumerator();
     }
 }

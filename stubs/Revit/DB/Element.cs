@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public class Element
+    public partial class Element
     {
         internal readonly List<Parameter> _params = new List<Parameter>();
         protected Element() { }
@@ -14,7 +14,8 @@ namespace Autodesk.Revit.DB
         public string Name { get; internal set; } = "";
         public Category Category { get; set; }
         public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
-        internal ElementId OwnerViewId = ElementId.InvalidElementId, GroupId = ElementId.InvalidElementId, TypeId = ElementId.InvalidElementId;
+        internal ElementId GroupId = ElementId.InvalidElementId, TypeId = ElementId.InvalidElementId;
+        public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
         public Location Location { get; internal set; }
         internal BoundingBoxXYZ Box;
         public bool IsValidObject => Document != null;
@@ -44,23 +45,31 @@ namespace Autodesk.Revit.DB
     public class FamilySymbol : ElementType
     {
         public Family Family => Document?.GetElement(IdParameter("Family")) as Family;
+        /// <summary>A type is active once an instance of it is placed, or once it is activated.</summary>
+        public bool IsActive => _active || (Document?.Elements.Any(e => e.TypeId == Id) ?? false);
+        bool _active;
+        public void Activate() { _active = true; }
     }
     public class Family : Element
     {
         public Category FamilyCategory => Category;
     }
-    public partial class FamilyInstance : Element
+    public partial class FamilyInstance : Instance
     {
         public FamilySymbol Symbol => Document?.GetElement(TypeId) as FamilySymbol;
         public Element Host => Document?.GetElement(IdParameter("Host"));
         public XYZ FacingOrientation { get; set; } = XYZ.BasisY;
         public XYZ HandOrientation { get; } = XYZ.BasisX;
         /// <summary>The room whose box holds the instance's location point.</summary>
-        public Architecture.Room Room => Around<Architecture.Room>();
-        public Mechanical.Space Space => Around<Mechanical.Space>();
-        T Around<T>() where T : SpatialElement
+        public Architecture.Room Room => Around<Architecture.Room>(XYZ.Zero);
+        public Mechanical.Space Space => Around<Mechanical.Space>(XYZ.Zero);
+        /// <summary>For a door or window: the room its facing side opens to, and the room behind it (a foot from its location point).</summary>
+        public Architecture.Room ToRoom => Around<Architecture.Room>(FacingOrientation);
+        public Architecture.Room FromRoom => Around<Architecture.Room>(-FacingOrientation);
+        T Around<T>(XYZ offset) where T : SpatialElement
         {
             var p = (Location as LocationPoint)?.Point;
+            if (p != null) p = p + offset;
             return p == null || Document == null ? null : Document.Elements.OfType<T>().FirstOrDefault(r => r.Contains(p));
         }
     }
@@ -82,11 +91,22 @@ namespace Autodesk.Revit.DB
     public class FootPrintRoof : RoofBase { }
     public class Level : Element
     {
+        public static Level Create(Document doc, double elevation)
+        {
+            var level = new Level { Category = Category.Get(BuiltInCategory.OST_Levels) };
+            level.AddParameter("Elevation", elevation);
+            doc.Add(level);
+            level.Name = "Level " + level.Id.IntegerValue;
+            return level;
+        }
         public double Elevation => LookupParameter("Elevation")?.AsDouble() ?? 0;
         public double ProjectElevation => Elevation;
     }
     public class SpatialElement : Element
     {
+        public string Number => get_Parameter(BuiltInParameter.ROOM_NUMBER)?.AsString() ?? "";
+        /// <summary>The floor area of its box (square feet); none when it has no box.</summary>
+        public double Area => Box == null ? 0 : (Box.Max.X - Box.Min.X) * (Box.Max.Y - Box.Min.Y);
         internal bool Contains(XYZ p) { var b = Box; return b != null && p.X >= b.Min.X && p.X <= b.Max.X && p.Y >= b.Min.Y && p.Y <= b.Max.Y && p.Z >= b.Min.Z && p.Z <= b.Max.Z; }
     }
     public class Group : Element
@@ -99,11 +119,55 @@ namespace Autodesk.Revit.DB
         public bool IsShared => Category?.Id.IntegerValue == (int)BuiltInCategory.OST_SharedBasePoint;
         public XYZ Position => (Location as LocationPoint)?.Point ?? XYZ.Zero;
     }
+    public class Phase : Element { }
+    public class Material : Element
+    {
+        public ElementId CutPatternId => IdParameter("CutPatternId");
+        public ElementId SurfacePatternId => IdParameter("SurfacePatternId");
+    }
+    public class FillPatternElement : Element { }
+    public class TextNoteType : ElementType { }
+    public class AssemblyInstance : Element { }
+    public class FilterElement : Element { }
+    public class SelectionFilterElement : FilterElement { }
+    public class ParameterFilterElement : FilterElement { }
+    /// <summary>A grid line along its location curve.</summary>
+    public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve; }
+    public class MultiSegmentGrid : Element { }
+    public class Viewport : Element
+    {
+        /// <summary>Places the view on the sheet (as a viewport owned by the sheet, at the point).</summary>
+        public static Viewport Create(Document doc, ElementId sheetId, ElementId viewId, XYZ point)
+        {
+            var vp = new Viewport { Category = Category.Get(BuiltInCategory.OST_Viewports), OwnerViewId = sheetId, Location = new LocationPoint(point) };
+            vp.AddParameter("ViewId", viewId);
+            vp.AddParameter(nameof(BuiltInParameter.VIEW_NAME), doc.GetElement(viewId)?.Name ?? "");
+            vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_SHEET_NUMBER), doc.GetElement(sheetId)?.get_Parameter(BuiltInParameter.SHEET_NUMBER)?.AsString() ?? "");
+            doc.Add(vp);
+            return vp;
+        }
+        public ElementId ViewId => IdParameter("ViewId");
+    }
+    public class ScheduleSheetInstance : Element
+    {
+        public static ScheduleSheetInstance Create(Document doc, ElementId sheetId, ElementId scheduleId, XYZ point)
+        {
+            var si = new ScheduleSheetInstance { Category = Category.Get(BuiltInCategory.OST_ScheduleGraphics), OwnerViewId = sheetId, Location = new LocationPoint(point), Name = doc.GetElement(scheduleId)?.Name ?? "" };
+            si.AddParameter("ScheduleId", scheduleId);
+            doc.Add(si);
+            return si;
+        }
+    }
+
+    public partial class Element
+    {
+        public ElementId CreatedPhaseId => get_Parameter(BuiltInParameter.PHASE_CREATED)?.AsElementId() ?? ElementId.InvalidElementId;
+        public ElementId DemolishedPhaseId => get_Parameter(BuiltInParameter.PHASE_DEMOLISHED)?.AsElementId() ?? ElementId.InvalidElementId;
+    }
+
     // Element classes the add-ins only test an element against.
-    public class Viewport : Element { }
     public class RevitLinkType : ElementType { }
     public class ImportInstance : Element { }
-    public class ScheduleSheetInstance : Element { }
     public class GenericForm : Element { }
     public class CombinableElement : Element { }
 
@@ -118,14 +182,15 @@ namespace Autodesk.Revit.DB
         internal LocationCurve(Curve c) { Curve = c; }
         public Curve Curve { get; }
     }
-    /// <summary>A straight line between two points.</summary>
+    /// <summary>A curve between two ends: a straight line unless it is an arc.</summary>
     public class Curve
     {
         readonly XYZ _a, _b;
         internal Curve(XYZ a, XYZ b) { _a = a; _b = b; }
-        internal XYZ GetEndPoint(int i) => i == 0 ? _a : _b;
-        public double Length => (_b - _a).GetLength();
-        public IList<XYZ> Tessellate() => new List<XYZ> { _a, _b };
+        public XYZ GetEndPoint(int i) => i == 0 ? _a : _b;
+        public double Length => Tessellate().Zip(Tessellate().Skip(1), (p, q) => (q - p).GetLength()).Sum();
+        public virtual IList<XYZ> Tessellate() => new List<XYZ> { _a, _b };
+        internal virtual Curve Moved(XYZ d) => new Line(_a + d, _b + d);
         public double ApproximateLength => Length;
     }
 }

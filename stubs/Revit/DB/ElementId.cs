@@ -61,10 +61,12 @@ namespace Autodesk.Revit.DB
         public double Y { get; }
         public double Z { get; }
         public static XYZ operator -(XYZ a, XYZ b) => new XYZ(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
+        public static XYZ operator +(XYZ a, XYZ b) => new XYZ(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static XYZ operator -(XYZ a) => new XYZ(-a.X, -a.Y, -a.Z);
         public static XYZ operator *(XYZ a, double d) => new XYZ(a.X * d, a.Y * d, a.Z * d);
         public XYZ CrossProduct(XYZ o) => new XYZ(Y * o.Z - Z * o.Y, Z * o.X - X * o.Z, X * o.Y - Y * o.X);
-        internal double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
+        public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
+        public double DotProduct(XYZ o) => X * o.X + Y * o.Y + Z * o.Z;
         public XYZ Normalize() { var l = GetLength(); return l == 0 ? this : this * (1 / l); }
     }
 

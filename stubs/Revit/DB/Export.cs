@@ -1,9 +1,12 @@
-// Stand-in for the Revit API (Autodesk.Revit.DB): document units (millimetres), sub-components, floor span
+// Stand-in for the Revit API (Autodesk.Revit.DB): document units (millimetres, square metres; unit conversion,
+// formatting and parsing), sub-components, floor span
 // direction and the DWG export. The export writes the elements the view shows into a drawing file
 // of the AutoCAD stand-in's JSON shape (see stubs/AutoCAD/DatabaseServices/Database.cs): per
 // element a closed polyline round its box in plan at the box's bottom (or a line along its location
 // curve), on a layer named after its category, with the element id as "Revit" xdata.
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
@@ -11,18 +14,71 @@ using Newtonsoft.Json.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum UnitType { UT_Length }
-    public enum DisplayUnitType { DUT_METERS, DUT_CENTIMETERS, DUT_MILLIMETERS }
+    public enum UnitType { UT_Length, UT_Area }
+    public enum DisplayUnitType { DUT_METERS, DUT_CENTIMETERS, DUT_MILLIMETERS, DUT_SQUARE_METERS }
+    public enum DecimalSymbol { Dot, Comma }
 
     public class FormatOptions
     {
-        public DisplayUnitType DisplayUnits { get; } = DisplayUnitType.DUT_MILLIMETERS;
+        internal FormatOptions(DisplayUnitType units, double accuracy) { DisplayUnits = units; Accuracy = accuracy; }
+        public DisplayUnitType DisplayUnits { get; }
+        public double Accuracy { get; }
     }
 
-    /// <summary>The stand-in's documents show every unit type in millimetres.</summary>
+    public static class UnitUtils
+    {
+        static double PerFoot(DisplayUnitType u)
+        {
+            switch (u)
+            {
+                case DisplayUnitType.DUT_METERS: return 0.3048;
+                case DisplayUnitType.DUT_CENTIMETERS: return 30.48;
+                case DisplayUnitType.DUT_SQUARE_METERS: return 0.3048 * 0.3048;
+                default: return 304.8;
+            }
+        }
+        /// <summary>Internal units are feet (square feet for areas).</summary>
+        public static double ConvertFromInternalUnits(double value, DisplayUnitType u) => value * PerFoot(u);
+        public static double ConvertToInternalUnits(double value, DisplayUnitType u) => value / PerFoot(u);
+    }
+
+    /// <summary>Lengths shown and typed in the document's units: a number with the decimal symbol, no unit symbol;
+    /// typed text may end in mm, cm or m.</summary>
+    public static class UnitFormatUtils
+    {
+        public static string Format(Units units, UnitType unitType, double value, bool maxAccuracy, bool forEditing)
+        {
+            var fo = units.GetFormatOptions(unitType);
+            var v = UnitUtils.ConvertFromInternalUnits(value, fo.DisplayUnits);
+            v = maxAccuracy ? Math.Round(v, 9) : Math.Round(v / fo.Accuracy) * fo.Accuracy;
+            return v.ToString("0.#########", CultureInfo.InvariantCulture).Replace(".", units.DecimalSymbol == DecimalSymbol.Comma ? "," : ".");
+        }
+
+        public static bool TryParse(Units units, UnitType unitType, string text, out double value)
+        {
+            value = 0;
+            var t = (text ?? "").Trim().Replace(units.DecimalSymbol == DecimalSymbol.Comma ? "," : ".", ".");
+            var u = units.GetFormatOptions(unitType).DisplayUnits;
+            foreach (var suffix in new[] { "mm", "cm", "m" })
+                if (unitType == UnitType.UT_Length && t.EndsWith(suffix))
+                {
+                    u = suffix == "mm" ? DisplayUnitType.DUT_MILLIMETERS : suffix == "cm" ? DisplayUnitType.DUT_CENTIMETERS : DisplayUnitType.DUT_METERS;
+                    t = t.Substring(0, t.Length - suffix.Length).Trim();
+                    break;
+                }
+            double v;
+            if (!double.TryParse(t, NumberStyles.Float, CultureInfo.InvariantCulture, out v)) return false;
+            value = UnitUtils.ConvertToInternalUnits(v, u);
+            return true;
+        }
+    }
+
+    /// <summary>The stand-in's documents show lengths in millimetres (to 1 mm) and areas in square metres (to 0.01).</summary>
     public class Units
     {
-        public FormatOptions GetFormatOptions(UnitType unitType) => new FormatOptions();
+        public FormatOptions GetFormatOptions(UnitType unitType) => unitType == UnitType.UT_Area
+            ? new FormatOptions(DisplayUnitType.DUT_SQUARE_METERS, 0.01) : new FormatOptions(DisplayUnitType.DUT_MILLIMETERS, 1);
+        public DecimalSymbol DecimalSymbol => DecimalSymbol.Dot;
     }
 
     public enum SolidGeometry { ACIS }

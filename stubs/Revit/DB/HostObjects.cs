@@ -55,7 +55,7 @@ namespace Autodesk.Revit.DB.Structure
             if (_e.Location is LocationCurve lc) return lc.Curve;
             var p = (_e.Location as LocationPoint)?.Point ?? XYZ.Zero;
             var b = _e.Box;
-            return new Curve(new XYZ(p.X, p.Y, b?.Min.Z ?? p.Z), new XYZ(p.X, p.Y, b?.Max.Z ?? p.Z));
+            return new Line(new XYZ(p.X, p.Y, b?.Min.Z ?? p.Z), new XYZ(p.X, p.Y, b?.Max.Z ?? p.Z));
         }
     }
 }

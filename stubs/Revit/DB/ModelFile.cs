@@ -4,10 +4,12 @@
 // {
 //   "title": "Demo",                 document title (default: file name without extension)
 //   "activeView": 10,                id of the view that is active when the model opens
+//   "worksets": [ { "id": 1, "name": "Shared Levels and Grids" } ],   the user worksets of a workshared model
 //   "elements": [
 //     { "id": 10, "class": "View", "name": "Level 1", "viewType": "FloorPlan",
 //       "overrides": { "20": [255, 0, 0] },                       written by SaveAs: projection line colour per element
-//       "viewTemplateId": 11, "hiddenCategories": ["OST_Doors"] },  the view template that drives it; categories hidden in it
+//       "viewTemplateId": 11, "hiddenCategories": ["OST_Doors"],   the view template that drives it; categories hidden in it
+//       "isTemplate": false },                                    true for a view template
 //     { "id": 20, "class": "Wall", "category": "OST_Walls", "name": "Wall A", "typeId": 30, "levelId": 5,
 //       "ownerViewId": 10, "groupId": 50,                         only for view-specific / grouped elements
 //       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
@@ -17,11 +19,14 @@
 //   ]
 // }
 // "class" is a class name of Autodesk.Revit.DB (or .Architecture, .Structure, .Mechanical); unknown names load as Element.
-// A view's "viewType" is FloorPlan (default), Elevation, Section or ThreeD.
+// A view's "viewType" is FloorPlan (default), Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan or
+// DrawingSheet; the classes ViewSheet, View3D and ViewSchedule are views too.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
 // {"id": n} an element id, true/false 1/0; a parameter named like a BuiltInParameter member answers get_Parameter(that member).
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
-// "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id).
+// "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
+// a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
+// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER; a room's area is that of its box.
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;
@@ -55,7 +60,7 @@ namespace Autodesk.Revit.DB
                 e.GroupId = Id(je["groupId"]);
                 foreach (var p in (je["parameters"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>()) e.AddParameter(p.Name, Value(p.Value));
                 if (je["location"] is JArray loc)
-                    e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Curve(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
+                    e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Line(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
                 if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
                     ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], Id(l["material"]))));
@@ -64,10 +69,17 @@ namespace Autodesk.Revit.DB
                 {
                     if (Enum.TryParse((string)je["viewType"] ?? "", out vt)) v.ViewType = vt;
                     v.ViewTemplateId = Id(je["viewTemplateId"]);
+                    v.IsTemplate = (bool?)je["isTemplate"] ?? false;
                     foreach (var c in (je["hiddenCategories"] as JArray) ?? new JArray())
                         if (Enum.TryParse((string)c, out bic)) v.HiddenCategories.Add(new ElementId(bic));
                 }
                 doc.AddElement(e, (int)je["id"]);
+            }
+            foreach (JObject jw in (JArray)root["worksets"] ?? new JArray())
+            {
+                var w = new Workset { Name = (string)jw["name"] ?? "" };
+                w.Id.IntegerValue = (int)jw["id"];
+                doc.Worksets.Add(w);
             }
             doc.ActiveView = doc.GetElement(Id(root["activeView"])) as View ?? doc.Elements.OfType<View>().FirstOrDefault();
             doc._loaded = true;
@@ -101,11 +113,13 @@ namespace Autodesk.Revit.DB
                         if (kv.Value.ProjectionLineColor.IsValid) ov[kv.Key.IntegerValue.ToString()] = new JArray(kv.Value.ProjectionLineColor.Red, kv.Value.ProjectionLineColor.Green, kv.Value.ProjectionLineColor.Blue);
                     if (ov.Count > 0) je["overrides"] = ov;
                     if (v.ViewTemplateId != ElementId.InvalidElementId) je["viewTemplateId"] = v.ViewTemplateId.IntegerValue;
+                    if (v.IsTemplate) je["isTemplate"] = true;
                     if (v.HiddenCategories.Count > 0) je["hiddenCategories"] = new JArray(v.HiddenCategories.Select(c => ((BuiltInCategory)c.IntegerValue).ToString()));
                 }
                 elements.Add(je);
             }
             var root = new JObject { ["title"] = doc.Title, ["activeView"] = doc.ActiveView?.Id.IntegerValue ?? -1, ["elements"] = elements };
+            if (doc.Worksets.Count > 0) root["worksets"] = new JArray(doc.Worksets.Select(w => new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name }));
             File.WriteAllText(path, root.ToString(Formatting.Indented));
         }
 

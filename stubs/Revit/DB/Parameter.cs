@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -14,6 +15,7 @@ namespace Autodesk.Revit.DB
     {
         internal Definition() { }
         public string Name { get; internal set; }
+        public ParameterType ParameterType { get; internal set; }
         internal BuiltInParameter BuiltInParameter = BuiltInParameter.INVALID;
     }
 
@@ -29,6 +31,8 @@ namespace Autodesk.Revit.DB
             if (Enum.TryParse(name, out bip)) Definition.BuiltInParameter = bip;
         }
         public Definition Definition { get; }
+        /// <summary>A built-in parameter's id is its BuiltInParameter value; another's is made from its name.</summary>
+        public ElementId Id => new ElementId(Definition.BuiltInParameter != BuiltInParameter.INVALID ? (int)Definition.BuiltInParameter : Definition.Name.Aggregate(17, (h, c) => (h * 31 + c) & 0xFFFFFF));
         public bool IsReadOnly { get; internal set; }
         public bool HasValue => _value != null;
         public StorageType StorageType { get; private set; } = StorageType.String;
@@ -44,7 +48,7 @@ namespace Autodesk.Revit.DB
         }
 
         public string AsString() => StorageType == StorageType.String ? (string)_value : null;
-        internal int AsInteger() => _value is int i ? i : 0;
+        public int AsInteger() => _value is int i ? i : 0;
         public double AsDouble() => _value is double d ? d : 0;
         public ElementId AsElementId() => _value as ElementId ?? ElementId.InvalidElementId;
         public string AsValueString()
@@ -57,6 +61,21 @@ namespace Autodesk.Revit.DB
                 default: return AsString();
             }
         }
+        /// <summary>A value as AsValueString writes it: a number with a point, or an element's name.</summary>
+        public bool SetValueString(string text)
+        {
+            double d; int i;
+            switch (StorageType)
+            {
+                case StorageType.Double: return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d) && Set(d);
+                case StorageType.Integer: return int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) && Set(i);
+                case StorageType.ElementId:
+                    var e = _owner.Document?.Elements.FirstOrDefault(x => x.Name == text);
+                    return e != null && Put(e.Id, StorageType.ElementId);
+                default: return Set(text);
+            }
+        }
+        public bool Set(ElementId v) => Put(v, StorageType.ElementId);
         public bool Set(string v) => Put(v, StorageType.String);
         public bool Set(int v) => Put(v, StorageType.Integer);
         public bool Set(double v) => Put(v, StorageType.Double);

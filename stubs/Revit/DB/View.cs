@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ViewType { FloorPlan, Elevation, Section, ThreeD }
+    public enum ViewType { FloorPlan, Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan, DrawingSheet }
     public enum TemporaryViewMode { TemporaryHideIsolate }
 
     public class View : Element
@@ -16,6 +16,12 @@ namespace Autodesk.Revit.DB
 
         public ViewType ViewType { get; internal set; } = ViewType.FloorPlan;
         public ElementId ViewTemplateId { get; internal set; } = ElementId.InvalidElementId;
+        public bool IsTemplate { get; internal set; }
+        public SketchPlane SketchPlane { get; set; }
+        /// <summary>Towards the viewer: up for plans, 3D and sheets (the stand-in's other views look the same way).</summary>
+        public XYZ ViewDirection => XYZ.BasisZ;
+        public XYZ Origin => XYZ.Zero;
+        public ElementId AssociatedAssemblyInstanceId => IdParameter("Assembly");
 
         internal bool IsElementHidden(Element e) => (_isolated != null && !_isolated.Contains(e.Id)) || (e.Category != null && HiddenCategories.Contains(e.Category.Id));
         public bool GetCategoryHidden(ElementId categoryId) => HiddenCategories.Contains(categoryId);
@@ -50,5 +56,25 @@ namespace Autodesk.Revit.DB
         public OverrideGraphicSettings SetProjectionLineColor(Color c) { ProjectionLineColor = c; return this; }
         public OverrideGraphicSettings SetSurfaceForegroundPatternColor(Color c) => this;
         public OverrideGraphicSettings SetCutLineColor(Color c) => this;
+        public OverrideGraphicSettings SetHalftone(bool halftone) => this;
+    }
+
+    public class View3D : View { View3D() { ViewType = ViewType.ThreeD; } }
+    public class ViewSchedule : View { }
+
+    public class ViewSheet : View
+    {
+        ViewSheet() { ViewType = ViewType.DrawingSheet; }
+        /// <summary>A new sheet with an instance of the title block type on it.</summary>
+        public static ViewSheet Create(Document doc, ElementId titleBlockTypeId)
+        {
+            var sheet = new ViewSheet { Category = Category.Get(BuiltInCategory.OST_Sheets) };
+            doc.Add(sheet);
+            sheet.Name = "Sheet " + sheet.Id.IntegerValue;
+            sheet.AddParameter(nameof(BuiltInParameter.SHEET_NUMBER), sheet.Id.IntegerValue.ToString());
+            if (titleBlockTypeId != ElementId.InvalidElementId)
+                doc.Add(new FamilyInstance { Category = Category.Get(BuiltInCategory.OST_TitleBlocks), TypeId = titleBlockTypeId, OwnerViewId = sheet.Id, Name = doc.GetElement(titleBlockTypeId)?.Name ?? "" });
+            return sheet;
+        }
     }
 }

@@ -49,6 +49,15 @@ namespace Autodesk.Revit.UI
         // Zooming and redrawing change nothing in the model: the stand-in has no screen.
         public void ShowElements(ICollection<ElementId> ids) { }
         public void RefreshActiveView() { }
+        /// <summary>The views open in the window: the active one.</summary>
+        public IList<UIView> GetOpenUIViews() => new List<UIView> { new UIView(Document.ActiveView.Id) };
+    }
+
+    public class UIView
+    {
+        internal UIView(ElementId viewId) { ViewId = viewId; }
+        public ElementId ViewId { get; }
+        public void ZoomAndCenterRectangle(XYZ corner1, XYZ corner2) { }
     }
 
     public class UIControlledApplication

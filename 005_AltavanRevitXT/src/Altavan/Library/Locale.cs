@@ -37,7 +37,7 @@ namespace Altavan.Library
             _texts = texts;
         }
 
-        public static string _T(string key)
+        public static string _T(this string key)
         {
             if (key == null) return null;
             string text;

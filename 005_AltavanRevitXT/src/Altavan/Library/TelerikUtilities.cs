@@ -1,3 +1,4 @@
+using Telerik.WinControls;
 using Telerik.WinControls.UI;
 
 namespace Altavan.Library
@@ -12,6 +13,14 @@ namespace Altavan.Library
         public static void SetTheme(RadColorBox control)
         {
             control.ThemeName = THEME;
+        }
+
+        /// <summary>
+        /// Makes THEME the theme of every Telerik control that names none.
+        /// </summary>
+        public static void SetGlobalTheme()
+        {
+            ThemeResolutionService.ApplicationThemeName = THEME;
         }
     }
 }

@@ -19,6 +19,8 @@ namespace Altavan.Library
 
         public IntPtr Handle => _hwnd;
 
+        public static implicit operator IntPtr(WindowHandle window) => window._hwnd;
+
         /// <summary>
         /// A form laid out at 96 dpi and not scaled by Windows Forms itself is scaled to the screen's dpi.
         /// </summary>
@@ -40,6 +42,16 @@ namespace Altavan.Library
         public static WindowHandle GetCurrentProcessHandle()
         {
             return new WindowHandle(Process.GetCurrentProcess().MainWindowHandle);
+        }
+
+        /// <summary>
+        /// The window's screen rectangle as left, top, right, bottom; zeros for a window this process does not draw.
+        /// </summary>
+        public static int[] GetRectangle(IntPtr hwnd)
+        {
+            var control = Control.FromHandle(hwnd);
+            var r = control == null ? Rectangle.Empty : control.RectangleToScreen(control.ClientRectangle);
+            return new[] { r.Left, r.Top, r.Right, r.Bottom };
         }
     }
 }

@@ -16,7 +16,8 @@ namespace Altavan.Library.Components
         {
             TreeView = new AdvTree { Dock = DockStyle.Fill };
             ButtonCheckAll = Button(ResourceMgr.CheckImage(), "Check all", (s, e) => SetChecked(TreeView.Nodes, true));
-            ButtonUncheckAll = Button(ResourceMgr.CheckNoneImage(), "Uncheck all", (s, e) => SetChecked(TreeView.Nodes, false));
+            ButtonCheckNone = Button(ResourceMgr.CheckNoneImage(), "Uncheck all", (s, e) => SetChecked(TreeView.Nodes, false));
+            ButtonInvert = Button(ResourceMgr.RevertImage(), "Invert checks", (s, e) => Invert(TreeView.Nodes));
             ButtonCheckSelected = Button(ResourceMgr.CheckSelectedImage(), "Check selected", (s, e) => { foreach (var n in TreeView.SelectedNodes) SetChecked(n.Nodes, true); });
             ButtonUncheckSelected = Button(ResourceMgr.UncheckSelectedImage(), "Uncheck selected", (s, e) => { foreach (var n in TreeView.SelectedNodes) SetChecked(n.Nodes, false); });
             ButtonExpandAll = Button(ResourceMgr.ExpandAllImage(), "Expand all", (s, e) => TreeView.ExpandAll());
@@ -29,7 +30,7 @@ namespace Altavan.Library.Components
             ToolStripLabel = new ToolStripLabel();
             TextBoxFilter = new ToolStripTextBox();
             ToolStrip = new ToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden };
-            ToolStrip.Items.AddRange(new ToolStripItem[] { ButtonCheckAll, ButtonUncheckAll, ButtonCheckSelected, ButtonUncheckSelected, new ToolStripSeparator(),
+            ToolStrip.Items.AddRange(new ToolStripItem[] { ButtonCheckAll, ButtonCheckNone, ButtonInvert, ButtonCheckSelected, ButtonUncheckSelected, new ToolStripSeparator(),
                 ButtonExpandAll, ButtonCollapseAll, ButtonExpandFirst, ButtonExpandSelected, ButtonCollapseSelected, ToolStripSeparator2, ButtonFilter, TextBoxFilter, ToolStripLabel });
             TreeView.NodeMouseUp += (s, e) => { if (TALNENIX_ExpandOnClick && e.Node != null && e.Node.HasChildNodes) { if (e.Node.Expanded) e.Node.Collapse(); else e.Node.Expand(); } };
             Controls.Add(TreeView);
@@ -49,7 +50,8 @@ namespace Altavan.Library.Components
         public ToolStripLabel ToolStripLabel { get; }
         public ToolStripSeparator ToolStripSeparator2 { get; }
         public ToolStripButton ButtonCheckAll { get; }
-        public ToolStripButton ButtonUncheckAll { get; }
+        public ToolStripButton ButtonCheckNone { get; }
+        public ToolStripButton ButtonInvert { get; }
         public ToolStripButton ButtonCheckSelected { get; }
         public ToolStripButton ButtonUncheckSelected { get; }
         public ToolStripButton ButtonExpandAll { get; }
@@ -61,7 +63,7 @@ namespace Altavan.Library.Components
 
         public bool TALNENIX_ExpandOnClick { get; set; }
         public bool TALNENIX_ShowCheckBox { get { return _showCheckBox; } set { _showCheckBox = value; } }
-        public bool TALNENIX_ShowCheckButtons { get { return _showCheckButtons; } set { _showCheckButtons = ButtonCheckAll.Visible = ButtonUncheckAll.Visible = value; } }
+        public bool TALNENIX_ShowCheckButtons { get { return _showCheckButtons; } set { _showCheckButtons = ButtonCheckAll.Visible = ButtonCheckNone.Visible = ButtonInvert.Visible = value; } }
         public bool TALNENIX_ShowCheckSelectedButton { get { return _showCheckSelected; } set { _showCheckSelected = ButtonCheckSelected.Visible = ButtonUncheckSelected.Visible = value; } }
         public bool TALNENIX_ShowExpandSelected { get { return _showExpandSelected; } set { _showExpandSelected = ButtonExpandSelected.Visible = ButtonCollapseSelected.Visible = value; } }
         public bool TALNENIX_ShowFilterButton { get { return _showFilterButton; } set { _showFilterButton = ButtonFilter.Visible = value; } }
@@ -96,6 +98,20 @@ namespace Altavan.Library.Components
             TreeView.BeginUpdate();
             foreach (Node node in TreeView.Nodes) node.Expand();
             TreeView.EndUpdate();
+        }
+
+        public void TALNENIX_CheckAllNodes() => SetChecked(TreeView.Nodes, true);
+
+        /// <summary>
+        /// Checks the unchecked leaves and unchecks the checked ones.
+        /// </summary>
+        static void Invert(NodeCollection nodes)
+        {
+            foreach (Node node in nodes)
+            {
+                if (!node.HasChildNodes) node.Checked = !node.Checked;
+                else Invert(node.Nodes);
+            }
         }
 
         static void SetChecked(NodeCollection nodes, bool value)

@@ -1,0 +1,221 @@
+// Stand-in for the Revit API (Autodesk.Revit.DB): plain geometry. Planes, sketch planes, lines and arcs; model and
+// detail curves; copying, moving and rotating elements (their location and box); element geometry as boxes: an
+// element's geometry is one box solid (its bounding box), a family instance's a symbol box placed by a translation.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Plane
+    {
+        Plane(XYZ normal, XYZ origin) { Normal = normal.Normalize(); Origin = origin; }
+        public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin) => new Plane(normal, origin);
+        public XYZ Normal { get; }
+        public XYZ Origin { get; }
+    }
+
+    public class SketchPlane : Element
+    {
+        Plane _plane;
+        public static SketchPlane Create(Document doc, Plane plane)
+        {
+            var sp = new SketchPlane { _plane = plane };
+            doc.Add(sp);
+            return sp;
+        }
+        public Plane GetPlane() => _plane;
+    }
+
+    public class Line : Curve
+    {
+        internal Line(XYZ a, XYZ b) : base(a, b) { }
+        public static Line CreateBound(XYZ a, XYZ b) => new Line(a, b);
+        /// <summary>An endless line, held by its origin and a point one direction away.</summary>
+        public static Line CreateUnbound(XYZ origin, XYZ direction) => new Line(origin, origin + direction) { IsBound = false };
+        public bool IsBound { get; private set; } = true;
+    }
+
+    /// <summary>A circular arc through its two ends and a point on it.</summary>
+    public class Arc : Curve
+    {
+        readonly XYZ _mid;
+        Arc(XYZ a, XYZ b, XYZ mid) : base(a, b) { _mid = mid; }
+        public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc) => new Arc(end0, end1, pointOnArc);
+        public override IList<XYZ> Tessellate() => new List<XYZ> { GetEndPoint(0), _mid, GetEndPoint(1) };
+        internal override Curve Moved(XYZ d) => new Arc(GetEndPoint(0) + d, GetEndPoint(1) + d, _mid + d);
+    }
+
+    /// <summary>A curve drawn in the model (model line) or in one view (detail line).</summary>
+    public class CurveElement : Element
+    {
+        public Curve GeometryCurve => (Location as LocationCurve)?.Curve;
+    }
+    public class ModelCurve : CurveElement { }
+    public class DetailCurve : CurveElement { }
+
+    public static class ElementTransformUtils
+    {
+        public static ICollection<ElementId> CopyElement(Document doc, ElementId id, XYZ translation)
+        {
+            var e = doc.GetElement(id);
+            var copy = (Element)Activator.CreateInstance(e.GetType(), true);
+            copy.Name = e.Name; copy.Category = e.Category; copy.LevelId = e.LevelId; copy.TypeId = e.TypeId; copy.OwnerViewId = e.OwnerViewId;
+            foreach (var p in e._params) copy.AddParameter(p.Definition.Name, p.Raw);
+            copy.Location = e.Location; copy.Box = e.Box;
+            doc.Add(copy);
+            MoveElement(doc, copy.Id, translation);
+            return new List<ElementId> { copy.Id };
+        }
+
+        public static void MoveElement(Document doc, ElementId id, XYZ translation)
+        {
+            var e = doc.GetElement(id);
+            doc.CheckModifiable();
+            Location oldLocation = e.Location; var oldBox = e.Box;
+            if (e.Location is LocationPoint lp) e.Location = new LocationPoint(lp.Point + translation);
+            else if (e.Location is LocationCurve lc) e.Location = new LocationCurve(lc.Curve.Moved(translation));
+            if (e.Box != null) e.Box = new BoundingBoxXYZ { Min = e.Box.Min + translation, Max = e.Box.Max + translation };
+            doc.AddUndo(() => { e.Location = oldLocation; e.Box = oldBox; });
+            e.Touch();
+        }
+
+        /// <summary>Turns the element's location and box about the axis (taken as vertical through its origin).</summary>
+        public static void RotateElement(Document doc, ElementId id, Line axis, double angle)
+        {
+            var e = doc.GetElement(id);
+            doc.CheckModifiable();
+            var o = axis.GetEndPoint(0);
+            Func<XYZ, XYZ> turn = p => new XYZ(o.X + (p.X - o.X) * Math.Cos(angle) - (p.Y - o.Y) * Math.Sin(angle), o.Y + (p.X - o.X) * Math.Sin(angle) + (p.Y - o.Y) * Math.Cos(angle), p.Z);
+            Location oldLocation = e.Location; var oldBox = e.Box;
+            if (e.Location is LocationPoint lp) e.Location = new LocationPoint(turn(lp.Point));
+            else if (e.Location is LocationCurve lc) e.Location = new LocationCurve(new Line(turn(lc.Curve.GetEndPoint(0)), turn(lc.Curve.GetEndPoint(1))));
+            if (e.Box != null)
+            {
+                var corners = new[] { e.Box.Min, new XYZ(e.Box.Max.X, e.Box.Min.Y, e.Box.Min.Z), new XYZ(e.Box.Min.X, e.Box.Max.Y, e.Box.Min.Z), e.Box.Max }.Select(turn).ToList();
+                e.Box = new BoundingBoxXYZ { Min = new XYZ(corners.Min(c => c.X), corners.Min(c => c.Y), e.Box.Min.Z), Max = new XYZ(corners.Max(c => c.X), corners.Max(c => c.Y), e.Box.Max.Z) };
+            }
+            doc.AddUndo(() => { e.Location = oldLocation; e.Box = oldBox; });
+            e.Touch();
+        }
+    }
+
+    public class Options { }
+
+    /// <summary>A translation (the stand-in's model has no rotated instances).</summary>
+    public class Transform
+    {
+        Transform(XYZ origin) { Origin = origin; }
+        public static Transform Identity => new Transform(XYZ.Zero);
+        public static Transform CreateTranslation(XYZ v) => new Transform(v);
+        public XYZ Origin { get; }
+        public Transform Inverse => new Transform(-Origin);
+        public XYZ OfPoint(XYZ p) => p + Origin;
+    }
+
+    public class GeometryObject { }
+
+    public class GeometryElement : GeometryObject, IEnumerable<GeometryObject>
+    {
+        readonly List<GeometryObject> _items;
+        internal GeometryElement(IEnumerable<GeometryObject> items) { _items = items.ToList(); }
+        public GeometryElement GetTransformed(Transform t) => new GeometryElement(_items.Select(o => o is Solid s ? s.Transformed(t) : o));
+        public IEnumerator<GeometryObject> GetEnumerator() => _items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class GeometryInstance : GeometryObject
+    {
+        internal GeometryInstance(GeometryElement symbol, Transform t) { SymbolGeometry = symbol; Transform = t; }
+        public GeometryElement SymbolGeometry { get; }
+        public Transform Transform { get; }
+    }
+
+    /// <summary>A box: six faces, twelve edges.</summary>
+    public class Solid : GeometryObject
+    {
+        readonly BoundingBoxXYZ _box;
+        internal Solid(BoundingBoxXYZ box) { _box = box; }
+        public FaceArray Faces { get; } = new FaceArray { Size = 6 };
+        public EdgeArray Edges { get; } = new EdgeArray { Size = 12 };
+        public BoundingBoxXYZ GetBoundingBox() => new BoundingBoxXYZ { Min = _box.Min, Max = _box.Max };
+        internal Solid Transformed(Transform t) => new Solid(new BoundingBoxXYZ { Min = t.OfPoint(_box.Min), Max = t.OfPoint(_box.Max) });
+    }
+    public class FaceArray { public int Size { get; internal set; } }
+    public class EdgeArray { public int Size { get; internal set; } }
+
+    /// <summary>An element placed by a transform: a family instance.</summary>
+    public class Instance : Element
+    {
+        public Transform GetTransform() => Transform.CreateTranslation((Location as LocationPoint)?.Point ?? XYZ.Zero);
+    }
+
+    public partial class Element
+    {
+        /// <summary>The element's box as one solid; for a family instance, its box around its location point as the symbol's geometry.</summary>
+        public GeometryElement get_Geometry(Options options)
+        {
+            if (Box == null) return new GeometryElement(Enumerable.Empty<GeometryObject>());
+            if (this is Instance inst)
+            {
+                var t = inst.GetTransform();
+                var symbol = new GeometryElement(new[] { new Solid(Box).Transformed(t.Inverse) });
+                return new GeometryElement(new[] { new GeometryInstance(symbol, t) });
+            }
+            return new GeometryElement(new[] { new Solid(Box) });
+        }
+    }
+
+    public partial class Document
+    {
+        public Creation.Document Create => new Creation.Document(this);
+
+        /// <summary>Stand-in's own: puts a new element into the document, inside the open transaction.</summary>
+        internal void Add(Element e)
+        {
+            CheckModifiable();
+            AddElement(e, _elements.Count == 0 ? 1 : Math.Max(_elements.Keys.Max() + 1, 1));
+            AddUndo(() => _elements.Remove(e.Id.IntegerValue));
+            MarkModified(e.Id);
+        }
+
+        public ICollection<ElementId> Delete(ElementId id)
+        {
+            CheckModifiable();
+            Element e;
+            if (!_elements.TryGetValue(id.IntegerValue, out e)) throw new ArgumentException("The element does not exist in the document.");
+            _elements.Remove(id.IntegerValue);
+            AddUndo(() => _elements[id.IntegerValue] = e);
+            MarkModified(id);
+            return new List<ElementId> { id };
+        }
+
+        /// <summary>Nothing to bring up to date: the stand-in keeps no derived geometry.</summary>
+        public void Regenerate() { }
+    }
+}
+
+namespace Autodesk.Revit.Creation
+{
+    using Autodesk.Revit.DB;
+
+    /// <summary>Document.Create: makes model and detail curves.</summary>
+    public class Document
+    {
+        readonly DB.Document _doc;
+        internal Document(DB.Document doc) { _doc = doc; }
+
+        public ModelCurve NewModelCurve(Curve curve, SketchPlane sketchPlane) => Add(new ModelCurve(), curve, ElementId.InvalidElementId, BuiltInCategory.OST_Lines);
+        public DetailCurve NewDetailCurve(View view, Curve curve) => Add(new DetailCurve(), curve, view.Id, BuiltInCategory.OST_Lines);
+
+        T Add<T>(T e, Curve curve, ElementId viewId, BuiltInCategory bic) where T : CurveElement
+        {
+            e.Category = Category.Get(bic);
+            e.Location = new LocationCurve(curve);
+            e.OwnerViewId = viewId;
+            _doc.Add(e);
+            return e;
+        }
+    }
+}
