@@ -8,6 +8,7 @@
 //   sync                        raise DocumentSynchronizingWithCentral for the active document
 //   save <model.json>           save the active document to a model file
 //   quit                        call OnShutdown and exit
+// While a command runs, each pick (Selection.PickObject) takes the next line: an element id, or Escape (or an empty line) to cancel it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,6 +53,13 @@ namespace RevitHost
             AppDomain.CurrentDomain.AssemblyResolve += Resolve;
             _ui = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
             _uic = new UIControlledApplication(_ui);
+            Autodesk.Revit.UI.Selection.Selection.PickInput = prompt =>
+            {
+                Console.WriteLine("Pick: " + prompt);
+                var answer = Console.ReadLine();
+                Console.WriteLine("> " + answer);
+                return answer;
+            };
             LoadManifest(Path.GetFullPath(args[0]));
             PrintRibbon();
 

@@ -52,5 +52,17 @@ namespace Altavan.RevitXT.Properties
 
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool BQViewProperties { get { return (bool)this[nameof(BQViewProperties)]; } set { this[nameof(BQViewProperties)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiRebarVisibilityModel { get { return (string)this[nameof(UiRebarVisibilityModel)]; } set { this[nameof(UiRebarVisibilityModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiMarkByPickModel { get { return (string)this[nameof(UiMarkByPickModel)]; } set { this[nameof(UiMarkByPickModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiMarkByRoomSetting { get { return (string)this[nameof(UiMarkByRoomSetting)]; } set { this[nameof(UiMarkByRoomSetting)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string ToUpperCaseExceptions { get { return (string)this[nameof(ToUpperCaseExceptions)]; } set { this[nameof(ToUpperCaseExceptions)] = value; } }
     }
 }

@@ -17,6 +17,7 @@ namespace Autodesk.Revit.ApplicationServices
         public string SharedParametersFilename { get; set; } = "";
         /// <summary>The named shared parameter file, or null when none is named or it does not exist.</summary>
         public DefinitionFile OpenSharedParameterFile() => System.IO.File.Exists(SharedParametersFilename) ? new DefinitionFile(SharedParametersFilename) : null;
+        public Creation.Application Create { get; } = new Creation.Application();
         public DocumentSet Documents { get { var s = new DocumentSet(); s._items.AddRange(_docs); return s; } }
 
         internal event EventHandler<DocumentChangedEventArgs> DocumentChanged;
@@ -52,6 +53,16 @@ namespace Autodesk.Revit.ApplicationServices
         public event EventHandler<DocumentClosedEventArgs> DocumentClosed { add { } remove { } }
         public event EventHandler<DocumentSavingEventArgs> DocumentSaving { add { _app.DocumentSaving += value; } remove { _app.DocumentSaving -= value; } }
         public event EventHandler<DocumentSynchronizingWithCentralEventArgs> DocumentSynchronizingWithCentral { add { _app.DocumentSynchronizingWithCentral += value; } remove { _app.DocumentSynchronizingWithCentral -= value; } }
+    }
+}
+
+namespace Autodesk.Revit.Creation
+{
+    /// <summary>Application.Create: makes geometry options.</summary>
+    public class Application
+    {
+        internal Application() { }
+        public DB.Options NewGeometryOptions() => new DB.Options();
     }
 }
 

@@ -84,6 +84,7 @@ namespace Autodesk.Revit.DB
 
     public class Reference
     {
+        internal Reference(ElementId id) { ElementId = id; }
         public ElementId ElementId { get; }
     }
 

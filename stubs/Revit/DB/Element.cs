@@ -127,6 +127,15 @@ namespace Autodesk.Revit.DB
     }
     public class FillPatternElement : Element { }
     public class TextNoteType : ElementType { }
+    /// <summary>A text note: its text is its "Text" parameter.</summary>
+    public class TextNote : Element
+    {
+        public string Text
+        {
+            get => LookupParameter("Text")?.AsString() ?? "";
+            set { if (LookupParameter("Text") == null) AddParameter("Text", ""); LookupParameter("Text").Set(value); }
+        }
+    }
     public class AssemblyInstance : Element { }
     public class FilterElement : Element { }
     public class SelectionFilterElement : FilterElement { }
@@ -142,6 +151,8 @@ namespace Autodesk.Revit.DB
             var vp = new Viewport { Category = Category.Get(BuiltInCategory.OST_Viewports), OwnerViewId = sheetId, Location = new LocationPoint(point) };
             vp.AddParameter("ViewId", viewId);
             vp.AddParameter(nameof(BuiltInParameter.VIEW_NAME), doc.GetElement(viewId)?.Name ?? "");
+            vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_VIEW_NAME), doc.GetElement(viewId)?.Name ?? "");
+            vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_DETAIL_NUMBER), (doc.Elements.OfType<Viewport>().Count(v => v.OwnerViewId == sheetId) + 1).ToString());
             vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_SHEET_NUMBER), doc.GetElement(sheetId)?.get_Parameter(BuiltInParameter.SHEET_NUMBER)?.AsString() ?? "");
             doc.Add(vp);
             return vp;
@@ -161,6 +172,10 @@ namespace Autodesk.Revit.DB
 
     public partial class Element
     {
+        /// <summary>A grid's name, and a viewport's detail number on its sheet, is held by one element only.</summary>
+        internal bool IsTaken(BuiltInParameter bip, string value) =>
+            (bip == BuiltInParameter.DATUM_TEXT && this is Grid || bip == BuiltInParameter.VIEWPORT_DETAIL_NUMBER && this is Viewport) && Document != null
+            && Document.Elements.Any(e => e != this && e.GetType() == GetType() && e.OwnerViewId == OwnerViewId && e.get_Parameter(bip)?.AsString() == value);
         public ElementId CreatedPhaseId => get_Parameter(BuiltInParameter.PHASE_CREATED)?.AsElementId() ?? ElementId.InvalidElementId;
         public ElementId DemolishedPhaseId => get_Parameter(BuiltInParameter.PHASE_DEMOLISHED)?.AsElementId() ?? ElementId.InvalidElementId;
     }
@@ -183,7 +198,7 @@ namespace Autodesk.Revit.DB
         public Curve Curve { get; }
     }
     /// <summary>A curve between two ends: a straight line unless it is an arc.</summary>
-    public class Curve
+    public class Curve : GeometryObject
     {
         readonly XYZ _a, _b;
         internal Curve(XYZ a, XYZ b) { _a = a; _b = b; }

@@ -29,6 +29,8 @@ namespace Autodesk.Revit.DB
         }
         public ElementId Id { get; }
         public string Name { get; }
+        /// <summary>As Revit's: the integer value of the category's id.</summary>
+        public override int GetHashCode() => Id.IntegerValue;
         public static Category GetCategory(Document doc, BuiltInCategory bic) => Get(bic);
         internal static Category Get(BuiltInCategory bic)
         {

@@ -101,7 +101,12 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Options { }
+    /// <summary>The stand-in's geometry is the same in every view and has no references.</summary>
+    public class Options
+    {
+        public View View { get; set; }
+        public bool ComputeReferences { get; set; }
+    }
 
     /// <summary>A translation (the stand-in's model has no rotated instances).</summary>
     public class Transform
@@ -138,12 +143,36 @@ namespace Autodesk.Revit.DB
         readonly BoundingBoxXYZ _box;
         internal Solid(BoundingBoxXYZ box) { _box = box; }
         public FaceArray Faces { get; } = new FaceArray { Size = 6 };
-        public EdgeArray Edges { get; } = new EdgeArray { Size = 12 };
+        /// <summary>The twelve edges of the box: between the corners that differ in one coordinate.</summary>
+        public EdgeArray Edges
+        {
+            get
+            {
+                Func<int, XYZ> corner = i => new XYZ((i & 1) == 0 ? _box.Min.X : _box.Max.X, (i & 2) == 0 ? _box.Min.Y : _box.Max.Y, (i & 4) == 0 ? _box.Min.Z : _box.Max.Z);
+                var edges = new EdgeArray();
+                for (int i = 0; i < 8; i++)
+                    foreach (var bit in new[] { 1, 2, 4 })
+                        if ((i & bit) == 0) edges.Items.Add(new Edge(corner(i), corner(i | bit)));
+                return edges;
+            }
+        }
         public BoundingBoxXYZ GetBoundingBox() => new BoundingBoxXYZ { Min = _box.Min, Max = _box.Max };
         internal Solid Transformed(Transform t) => new Solid(new BoundingBoxXYZ { Min = t.OfPoint(_box.Min), Max = t.OfPoint(_box.Max) });
     }
     public class FaceArray { public int Size { get; internal set; } }
-    public class EdgeArray { public int Size { get; internal set; } }
+    public class EdgeArray : IEnumerable
+    {
+        internal readonly List<Edge> Items = new List<Edge>();
+        public int Size => Items.Count;
+        public IEnumerator GetEnumerator() => Items.GetEnumerator();
+    }
+    /// <summary>A straight edge between two points.</summary>
+    public class Edge : GeometryObject
+    {
+        readonly XYZ _a, _b;
+        internal Edge(XYZ a, XYZ b) { _a = a; _b = b; }
+        public IList<XYZ> Tessellate() => new List<XYZ> { _a, _b };
+    }
 
     /// <summary>An element placed by a transform: a family instance.</summary>
     public class Instance : Element

@@ -15,6 +15,8 @@
 //       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
 //       "location": [[0,0,0],[4,0,0]],                            a point [x,y,z] or a line [[x,y,z],[x,y,z]]
 //       "box": [[0,0,0],[4,0.2,3]] },                             bounding box min and max
+//     { "id": 60, "class": "Rebar", "category": "OST_Rebar",
+//       "unobscuredIn": [10], "solidIn": [12] },                  views showing it unobscured; 3D views showing it solid
 //     { "id": 30, "class": "WallType", "name": "Basic 200", "layers": [{ "width": 0.2, "material": 40 }] }
 //   ]
 // }
@@ -22,11 +24,12 @@
 // A view's "viewType" is FloorPlan (default), Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan or
 // DrawingSheet; the classes ViewSheet, View3D and ViewSchedule are views too.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
-// {"id": n} an element id, true/false 1/0; a parameter named like a BuiltInParameter member answers get_Parameter(that member).
+// {"id": n} an element id, true/false 1/0 (a Yes/No parameter); a parameter named like a BuiltInParameter member answers get_Parameter(that member).
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
-// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER; a room's area is that of its box.
+// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a text note's "Text"; a room's area is that of its box.
+// A grid's DATUM_TEXT, and a viewport's VIEWPORT_DETAIL_NUMBER on its sheet, can't be set to one another element holds.
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;
@@ -58,12 +61,21 @@ namespace Autodesk.Revit.DB
                 e.LevelId = Id(je["levelId"]);
                 e.OwnerViewId = Id(je["ownerViewId"]);
                 e.GroupId = Id(je["groupId"]);
-                foreach (var p in (je["parameters"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>()) e.AddParameter(p.Name, Value(p.Value));
+                foreach (var p in (je["parameters"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                {
+                    e.AddParameter(p.Name, Value(p.Value));
+                    if (p.Value.Type == JTokenType.Boolean) e.LookupParameter(p.Name).Definition.ParameterType = ParameterType.YesNo;
+                }
                 if (je["location"] is JArray loc)
                     e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Line(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
                 if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
                     ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], Id(l["material"]))));
+                if (e is Structure.Rebar rb)
+                {
+                    foreach (var i in (je["unobscuredIn"] as JArray) ?? new JArray()) rb.Unobscured.Add((int)i);
+                    foreach (var i in (je["solidIn"] as JArray) ?? new JArray()) rb.Solid.Add((int)i);
+                }
                 ViewType vt;
                 if (e is View v)
                 {
@@ -99,12 +111,15 @@ namespace Autodesk.Revit.DB
                 if (e.GroupId != ElementId.InvalidElementId) je["groupId"] = e.GroupId.IntegerValue;
                 if (e._params.Count > 0)
                     je["parameters"] = new JObject(e._params.Select(p => new JProperty(p.Definition.Name,
-                        p.Raw is ElementId id ? new JObject { ["id"] = id.IntegerValue } : p.Raw == null ? JValue.CreateNull() : new JValue(p.Raw))));
+                        p.Raw is ElementId id ? new JObject { ["id"] = id.IntegerValue } : p.Raw == null ? JValue.CreateNull()
+                        : p.Definition.ParameterType == ParameterType.YesNo ? new JValue(p.AsInteger() != 0) : new JValue(p.Raw))));
                 if (e.Location is LocationPoint lp) je["location"] = Arr(lp.Point);
                 else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
                 if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
                 if (e is HostObjAttributes ha && ha.Structure != null)
                     je["layers"] = new JArray(ha.Structure.GetLayers().Select(l => new JObject { ["width"] = l.Width, ["material"] = l.MaterialId.IntegerValue }));
+                if (e is Structure.Rebar rb && rb.Unobscured.Count > 0) je["unobscuredIn"] = new JArray(rb.Unobscured);
+                if (e is Structure.Rebar rs && rs.Solid.Count > 0) je["solidIn"] = new JArray(rs.Solid);
                 if (e is View v)
                 {
                     je["viewType"] = v.ViewType.ToString();

@@ -84,6 +84,7 @@ namespace Autodesk.Revit.DB
             if (IsReadOnly) throw new InvalidOperationException("The parameter is read-only.");
             _owner.Document?.CheckModifiable();
             if (HasValue && StorageType != t) return false;
+            if (v is string s && _owner.IsTaken(Definition.BuiltInParameter, s)) throw new ArgumentException("The name is already in use.");
             var old = _value;
             SetRaw(v);
             _owner.Document?.AddUndo(() => SetRaw(old));

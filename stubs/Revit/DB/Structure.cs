@@ -35,5 +35,19 @@ namespace Autodesk.Revit.DB.Structure
     public class Rebar : Element
     {
         public ElementId GetHostId() => IdParameter("Host");
+        /// <summary>The views (ids) in which the rebar is drawn over other elements, and the 3D views in which it is solid.</summary>
+        internal readonly HashSet<int> Unobscured = new HashSet<int>(), Solid = new HashSet<int>();
+        public bool IsUnobscuredInView(View view) => Unobscured.Contains(view.Id.IntegerValue);
+        public void SetUnobscuredInView(View view, bool unobscured) => Show(Unobscured, view, unobscured);
+        public bool IsSolidInView(View3D view) => Solid.Contains(view.Id.IntegerValue);
+        public void SetSolidInView(View3D view, bool solid) => Show(Solid, view, solid);
+        void Show(HashSet<int> views, View view, bool on)
+        {
+            Document?.CheckModifiable();
+            var id = view.Id.IntegerValue;
+            if (on ? !views.Add(id) : !views.Remove(id)) return;
+            Document?.AddUndo(() => { if (on) views.Remove(id); else views.Add(id); });
+            Touch();
+        }
     }
 }

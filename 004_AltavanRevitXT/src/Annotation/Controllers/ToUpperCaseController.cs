@@ -13,6 +13,15 @@ using Altavan.RevitXT.Properties;
 namespace Altavan.RevitXT.Annotation.Controllers
 {
     /// <summary>
+    /// The case a text is turned to.
+    /// </summary>
+    enum TextCaseE
+    {
+        UpperCase,
+        LowerCase
+    }
+
+    /// <summary>
     /// Switches the case of the selected text notes, leaving the listed exception words unchanged.
     /// </summary>
     class ToUpperCaseController : RvtController

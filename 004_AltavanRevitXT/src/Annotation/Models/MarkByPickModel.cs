@@ -9,6 +9,18 @@ using System.Reflection;
 namespace Altavan.RevitXT.Annotation.Models
 {
     /// <summary>
+    /// What a renumbering by pick writes: the Mark, a room's number, a grid's name or a viewport's
+    /// detail number.
+    /// </summary>
+    internal enum RenumberMethodT
+    {
+        Mark,
+        Number,
+        Grid,
+        Viewport
+    }
+
+    /// <summary>
     /// Store settings for UI, which then can be dumped to Json in StringExtension
     /// Please refer to http://www.newtonsoft.com/json/help/html/T_Newtonsoft_Json_JsonObjectAttribute.htm
     /// </summary>

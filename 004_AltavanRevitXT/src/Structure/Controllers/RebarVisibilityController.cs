@@ -12,6 +12,18 @@ namespace Altavan.RevitXT.Structure.Controllers
 	using Newtonsoft.Json;
 
 	/// <summary>
+	/// How the rebar commands show rebar: hidden by or drawn over other elements (any view), solid or
+	/// wireframe (3D views).
+	/// </summary>
+	internal enum VisibilityMethod
+	{
+		MakeObscured,
+		MakeUnobscured,
+		MakeSolid,
+		MakeWireframe
+	}
+
+	/// <summary>
 	/// Applies one visibility method to the selected rebars, or to all rebars when nothing is
 	/// selected.
 	/// </summary>

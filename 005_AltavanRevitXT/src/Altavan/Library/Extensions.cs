@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -138,6 +139,25 @@ namespace Altavan.Library.Extensions
 
         /// <summary>Splits on the whole separator string, keeping empty parts.</summary>
         public static string[] Split(this string s, string separator) => s.Split(new[] { separator }, StringSplitOptions.None);
+
+        /// <summary>The text in upper case, but for the parts that one of the patterns (regular expressions, as
+        /// "\d mm") matches: those keep their case.</summary>
+        public static string ToUpper(this string s, List<string> exceptions) => s.ChangeCase(exceptions, char.ToUpper);
+
+        /// <summary>The text in lower case, but for the parts that one of the patterns matches.</summary>
+        public static string ToLower(this string s, List<string> exceptions) => s.ChangeCase(exceptions, char.ToLower);
+
+        static string ChangeCase(this string s, List<string> exceptions, Func<char, char> change)
+        {
+            var chars = (s ?? "").ToCharArray();
+            var keep = new bool[chars.Length];
+            foreach (var pattern in exceptions)
+                foreach (Match m in Regex.Matches(s ?? "", pattern))
+                    for (int i = m.Index; i < m.Index + m.Length; i++) keep[i] = true;
+            for (int i = 0; i < chars.Length; i++)
+                if (!keep[i]) chars[i] = change(chars[i]);
+            return new string(chars);
+        }
 
         /// <summary>"true"/"false" in any case; anything else is false.</summary>
         public static bool ToBoolean(this string s)
