@@ -121,11 +121,12 @@ namespace Altavan.RevitXT.Annotation.Controllers
                     break;
             }
 
+            var index = UiModel.InitialIndex;
             try
             {
                 while (true)
                 {
-                    var prompt = _T("Pick the elements in order, Esc to finish").ConcatWith(": ", GetMark(UiModel.InitialIndex));
+                    var prompt = _T("Pick the elements in order, Esc to finish").ConcatWith(": ", GetMark(index));
                     var e = Doc.GetElement(RvtSelection.PickObject(ObjectType.Element, filter, prompt).ElementId);
 
                     // Marks: the elements of the first picked element's category.
@@ -137,6 +138,7 @@ namespace Altavan.RevitXT.Annotation.Controllers
                     if (ModelElements.All(m => m.Id != e.Id))
                     {
                         ModelElements.Add(new MarkByPickModel(e, Method));
+                        index = NextIndex(index);
                     }
                 }
             }
