@@ -392,7 +392,8 @@ public class TabPageUserControl : UserControl
         // grid's child controls; the loop stops once one has been handled.
         foreach (Control ctrl in this.SectionViewPropertyGrid.Controls)
         {
-            if (ctrl.GetType() == typeof(ToolStrip))
+            // The grid's tool strip, which some frameworks derive from ToolStrip.
+            if (ctrl is ToolStrip)
             {
                 var toolStrip = ctrl as ToolStrip;
 

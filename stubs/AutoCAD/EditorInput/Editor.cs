@@ -273,6 +273,8 @@ namespace Autodesk.AutoCAD.EditorInput
             }
         }
 
+        public PromptPointResult GetPoint(string message) { return ReadPoint(message, new KeywordCollection(), false); }
+
         /// <summary>One sample from the input; when the jig takes it, Update runs.</summary>
         public PromptResult Drag(Jig jig)
         {

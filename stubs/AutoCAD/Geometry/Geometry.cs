@@ -70,6 +70,11 @@ namespace Autodesk.AutoCAD.Geometry
         public static Vector3d operator *(double f, Vector3d v) { return new Vector3d(f * v.X, f * v.Y, f * v.Z); }
         public static Vector3d operator *(Vector3d v, double f) { return f * v; }
         public Vector3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 0).GetAsVector(); }
+        /// <summary>The vector moved along the projection direction onto the plane with the normal.</summary>
+        public Vector3d ProjectTo(Vector3d planeNormal, Vector3d projectionDirection)
+        {
+            return this + -(DotProduct(planeNormal) / projectionDirection.DotProduct(planeNormal)) * projectionDirection;
+        }
         public override string ToString() { return "(" + X + "," + Y + "," + Z + ")"; }
     }
 
@@ -90,6 +95,12 @@ namespace Autodesk.AutoCAD.Geometry
         public static Point3d operator -(Point3d p, Vector3d v) { return new Point3d(p.X - v.X, p.Y - v.Y, p.Z - v.Z); }
         public Point3d TransformBy(Matrix3d m) { return m.Apply(X, Y, Z, 1); }
         public double DistanceTo(Point3d p) { return new Vector3d(p.X - X, p.Y - Y, p.Z - Z).Length; }
+        /// <summary>The foot of the perpendicular from the point onto the plane.</summary>
+        public Point3d OrthoProject(Plane plane)
+        {
+            Vector3d n = plane.Normal.GetNormal();
+            return this - plane.Origin.GetVectorTo(this).DotProduct(n) * n;
+        }
         /// <summary>Equal within 1e-10, the default point tolerance.</summary>
         public bool IsEqualTo(Point3d p) { return DistanceTo(p) <= 1e-10; }
         /// <summary>Projects the point onto the plane and gives its coordinates in the plane's own axes.</summary>
@@ -154,6 +165,13 @@ namespace Autodesk.AutoCAD.Geometry
         public double this[int row, int column] { get { return V[row * 4 + column]; } }
 
         public double[] ToArray() { return (double[])V.Clone(); }
+
+        /// <summary>The scale factor: the longest of the transformed unit axes.</summary>
+        public double GetScale()
+        {
+            double[] v = V;
+            return Enumerable.Range(0, 3).Max(c => new Vector3d(v[c], v[4 + c], v[8 + c]).Length);
+        }
 
         public static Matrix3d Displacement(Vector3d v)
         {
