@@ -192,4 +192,88 @@ public class AcadTests
         Assert.Equal(new[] { 100.0, 1 }, new[] { margin, rectangle ? 1 : 0 });
         Assert.Equal(new[] { "PV_Blocks", "PV_Hidden", "PV_Visible" }, made.Cast<ObjectId>().Select(i => ((Entity)Working.TransactionManager.StartTransaction().GetObject(i, OpenMode.ForRead)).Layer).Distinct().OrderBy(l => l));
     }
+
+    static IEnumerable<System.Windows.Forms.Control> All(System.Windows.Forms.Control c)
+    {
+        return c.Controls.Cast<System.Windows.Forms.Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+    }
+
+    static T Field<T>(object o, string name) { return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
+
+    /// <summary>PriteVoImport's window on 003's export, shown: one TabPageUserControl per family.</summary>
+    ImportDialog Import()
+    {
+        var dialog = new ImportDialog { DwgFileName = Path.Combine(m_temp, "tmpPritevo.dwg") };
+        dialog.Show();
+        System.Windows.Forms.Application.DoEvents();
+        return dialog;
+    }
+
+    static string Names(TabPageUserControl page) { return string.Join(",", All(page).OfType<System.Windows.Forms.ListView>().Single().Items.Cast<System.Windows.Forms.ListViewItem>().Select(i => i.Text)); }
+
+    static Dictionary<string, ObjectIdCollection> Generated(int revitId)
+    {
+        double margin = 0;
+        bool rectangle = false;
+        return Utilities.GetViewStringObjectIdsFromRevitId(revitId, Working, ref margin, ref rectangle);
+    }
+
+    [Fact]
+    public void ImportGeneratesTheDefaultViewsOfEachFamilyFromThePointToPlace()
+    {
+        Export("W7");
+        using (ImportDialog dialog = Import())
+        {
+            Assert.Equal(new[] { "Walls", "Floors" }, All(dialog).OfType<System.Windows.Forms.TabPage>().Select(p => p.Text));
+            All(dialog).OfType<System.Windows.Forms.TextBox>().First(t => t.Text == "0,0,0").Text = "5000,7000";
+            All(dialog).OfType<System.Windows.Forms.Button>().Single(b => b.Text == NordeRo.Resource.Translate.GenerateAll).PerformClick();
+        }
+        Assert.Equal(new[] { "Front,1,0;1;0", "Section A,0,1;0;0,50,1000", "Top,1,0;0;-1" }, Generated(20).Keys.OrderBy(k => k));
+        Assert.Equal(new[] { "Section A,0,0;1;0,50,1000", "Top,1,0;0;-1" }, Generated(21).Keys.OrderBy(k => k));
+        // The first view's frame (the element grown by the margin, 100) has its lower left corner at the point.
+        Assert.Equal(5100, Utilities.GetEntityExtents(Generated(20)["Front,1,0;1;0"]).Value.MinPoint.X, 6);
+    }
+
+    [Fact]
+    public void ADeletedViewIsGoneAndTheSavedDefaultsOfItsFamilyAreReadBackAlone()
+    {
+        Export("W7");
+        using (ImportDialog dialog = Import())
+        {
+            TabPageUserControl walls = All(dialog).OfType<TabPageUserControl>().First();
+            var list = All(walls).OfType<System.Windows.Forms.ListView>().Single();
+            var top = (NordeRo.Acad.SectionView)list.Items[1].Tag;
+            list.Items[1].Selected = true;
+            typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Delete) });
+            Assert.Equal("Front,Section A", Names(walls));
+            Assert.True(top.PolylineId.IsNull);
+            list.Items[0].Checked = false;
+            Field<System.Windows.Forms.ToolStripButton>(walls, "m_saveDefaultSettingsButton").PerformClick();
+        }
+        string ini = File.ReadAllText(IniPath);
+        Assert.Contains("[Walls]\nViewsSections=Front,1,0;1;0,0,1000,0|Section A,0,1;0;0,50,1000,0\nChecked=Section A\n", ini.Replace("\r", ""));
+        Assert.Contains("[Floors]\nViewsSections=Top,1,0;0;-1,0,1000,0|Section A,0,0;1;0,50,1000,0\n", ini.Replace("\r", ""));
+        using (ImportDialog dialog = Import())
+        {
+            var pages = All(dialog).OfType<TabPageUserControl>().ToList();
+            Assert.Equal(new[] { "Front,Section A", "Top,Section A" }, pages.Select(Names));
+            Assert.Equal(new[] { false, true }, All(pages[0]).OfType<System.Windows.Forms.ListView>().Single().Items.Cast<System.Windows.Forms.ListViewItem>().Select(i => i.Checked));
+        }
+    }
+
+    [Fact]
+    public void ANewSectionLooksAlongTheEyeDirectionOfThePreview()
+    {
+        Export("W7");
+        using (ImportDialog dialog = Import())
+        {
+            TabPageUserControl walls = All(dialog).OfType<TabPageUserControl>().First();
+            All(walls).OfType<melrorio.Acad.xx_ViewToolStrip>().Single().View = melrorio.Acad.xx_View.Front;
+            Field<System.Windows.Forms.Button>(walls, "buttonNewSection").PerformClick();
+            var added = (NordeRo.Acad.SectionView)All(walls).OfType<System.Windows.Forms.PropertyGrid>().Single().SelectedObject;
+            Assert.Equal("Front,Top,Section A," + added.Name, Names(walls));
+            Assert.True(added.IsSection);
+            Assert.True(added.Direction.IsCodirectionalTo(Vector3d.YAxis));
+        }
+    }
 }

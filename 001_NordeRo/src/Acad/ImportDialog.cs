@@ -34,7 +34,7 @@ namespace NordeRo.Acad
             ClientSize = new Size(760, 560);
             StartPosition = FormStartPosition.CenterScreen;
             tabControl = new TabControl { Dock = DockStyle.Fill };
-            Panel panel = new Panel { Dock = DockStyle.Bottom, Height = 40 };
+            Panel panel = new Panel { Dock = DockStyle.Bottom, Size = new Size(760, 40) };
             Label labelPoint = new Label { Text = Translate.PointToPlace, Location = new Point(8, 12), AutoSize = true };
             textBoxPoint = new TextBox { Text = "0,0,0", Location = new Point(96, 9), Width = 110 };
             Button buttonSelect = new Button { Text = Translate.Select, Location = new Point(212, 8), Width = 70 };
@@ -46,7 +46,6 @@ namespace NordeRo.Acad
             panel.Controls.AddRange(new Control[] { labelPoint, textBoxPoint, buttonSelect, checkBoxCreateGroups, checkBoxPromptPlacement, buttonGenerateAll });
             Controls.Add(tabControl);
             Controls.Add(panel);
-            AcceptButton = buttonGenerateAll;
 
             xx_IniEdit ini = new xx_IniEdit(Constants.GetFileName("NordeRo.ini"));
             if (ini.Open())
