@@ -68,6 +68,16 @@ namespace Altavan.RevitXT
         public const string CARDINAL_DIRECTION_SEQUENCE = "WNES";
 
         /// <summary>
+        /// The keys of a calculated parameter's formulas that change no parameter: the element's colour in the
+        /// active view ("R,G,B"), its family and type ("Family: Type"), its visibility in the active view
+        /// (Show, Hide, Halftone) and a schedule copy (DuplicateSchedule).
+        /// </summary>
+        public const string COLOR_PARMETER = "SetColor";
+        public const string FAMILY_AND_TYPE_PARAMETER = "SetFamilyAndType";
+        public const string CALC_PARAM_VISIBILITY = "SetVisibility";
+        public const string CALC_PARAM_DUPLICATE = "Duplicate";
+
+        /// <summary>
         /// Settings setters below only change memory; nothing persists until this is called.
         /// </summary>
         internal static void SaveProperties() => Settings.Default.Save();

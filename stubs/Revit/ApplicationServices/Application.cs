@@ -32,6 +32,7 @@ namespace Autodesk.Revit.ApplicationServices
             DocumentOpened?.Invoke(this, new DocumentOpenedEventArgs());
             return doc;
         }
+        internal void Close(Document doc) => _docs.Remove(doc);
         internal void Raise(Document doc, EventArgs e)
         {
             if (e is DocumentChangedEventArgs c) DocumentChanged?.Invoke(this, c);

@@ -23,6 +23,7 @@ namespace Autodesk.Revit.DB
         public BindingMap ParameterBindings { get; }
         public DocumentSettings Settings { get; } = new DocumentSettings();
         public bool IsModifiable => OpenTransaction != null;
+        public bool IsFamilyDocument { get; internal set; }
         public View ActiveView { get; internal set; }
         public ProjectLocation ActiveProjectLocation => _location ?? (_location = new ProjectLocation { Document = this });
         ProjectLocation _location;

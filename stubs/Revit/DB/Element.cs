@@ -52,7 +52,19 @@ namespace Autodesk.Revit.DB
     }
     public class Family : Element
     {
-        public Category FamilyCategory => Category;
+        /// <summary>The family's category; a family document can change it (inside a transaction).</summary>
+        public Category FamilyCategory
+        {
+            get { return Category; }
+            set
+            {
+                Document?.CheckModifiable();
+                var old = Category;
+                Document?.AddUndo(() => Category = old);
+                Category = value;
+                Touch();
+            }
+        }
     }
     public partial class FamilyInstance : Instance
     {

@@ -30,6 +30,7 @@
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
 // "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a text note's "Text"; a room's area is that of its box.
 // A grid's DATUM_TEXT, and a viewport's VIEWPORT_DETAIL_NUMBER on its sheet, can't be set to one another element holds.
+// A family document has "familyParameters" (see FamilyManager.cs).
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;
@@ -93,6 +94,7 @@ namespace Autodesk.Revit.DB
                 w.Id.IntegerValue = (int)jw["id"];
                 doc.Worksets.Add(w);
             }
+            if (root["familyParameters"] is JArray fps) doc.LoadFamily(fps);
             doc.ActiveView = doc.GetElement(Id(root["activeView"])) as View ?? doc.Elements.OfType<View>().FirstOrDefault();
             doc._loaded = true;
             return doc;
@@ -134,6 +136,7 @@ namespace Autodesk.Revit.DB
                 elements.Add(je);
             }
             var root = new JObject { ["title"] = doc.Title, ["activeView"] = doc.ActiveView?.Id.IntegerValue ?? -1, ["elements"] = elements };
+            if (doc.IsFamilyDocument) root["familyParameters"] = doc.SaveFamily();
             if (doc.Worksets.Count > 0) root["worksets"] = new JArray(doc.Worksets.Select(w => new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name }));
             File.WriteAllText(path, root.ToString(Formatting.Indented));
         }
