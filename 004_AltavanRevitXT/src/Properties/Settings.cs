@@ -52,5 +52,14 @@ namespace Altavan.RevitXT.Properties
 
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool BQViewProperties { get { return (bool)this[nameof(BQViewProperties)]; } set { this[nameof(BQViewProperties)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiAssemblyViewCreateModel { get { return (string)this[nameof(UiAssemblyViewCreateModel)]; } set { this[nameof(UiAssemblyViewCreateModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiRoomViewsSettingsModel { get { return (string)this[nameof(UiRoomViewsSettingsModel)]; } set { this[nameof(UiRoomViewsSettingsModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string ViewDepthOverrideSettings { get { return (string)this[nameof(ViewDepthOverrideSettings)]; } set { this[nameof(ViewDepthOverrideSettings)] = value; } }
     }
 }

@@ -25,6 +25,8 @@ namespace Autodesk.Revit.DB
         VIEW_NAME = -1000059,
         VIEW_DETAIL_NUMBER = -1000060,
         VIEWER_VOLUME_OF_INTEREST_CROP = -1000061,
-        ROOM_NUMBER = -1000062
+        ROOM_NUMBER = -1000062,
+        ROOM_NAME = -1000063,
+        UNIFORMAT_CODE = -1000064
     }
 }

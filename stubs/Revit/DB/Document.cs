@@ -23,6 +23,9 @@ namespace Autodesk.Revit.DB
         public BindingMap ParameterBindings { get; }
         public DocumentSettings Settings { get; } = new DocumentSettings();
         public bool IsModifiable => OpenTransaction != null;
+        public bool IsFamilyDocument { get; internal set; }
+        /// <summary>A document is linked when another open one holds a link type of its title.</summary>
+        public bool IsLinked => Application.Documents.Cast<Document>().Any(d => d != this && d.Elements.OfType<RevitLinkType>().Any(t => t.Name == Title));
         public View ActiveView { get; internal set; }
         public ProjectLocation ActiveProjectLocation => _location ?? (_location = new ProjectLocation { Document = this });
         ProjectLocation _location;

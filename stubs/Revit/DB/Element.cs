@@ -11,7 +11,18 @@ namespace Autodesk.Revit.DB
 
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
         public Document Document { get; internal set; }
-        public string Name { get; internal set; } = "";
+        string _name = "";
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                if (Document != null) { Document.CheckModifiable(); CheckName(value); var old = _name; Document.AddUndo(() => _name = old); }
+                _name = value;
+                Touch();
+            }
+        }
+        internal virtual void CheckName(string name) { }
         public Category Category { get; set; }
         public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
         internal ElementId GroupId = ElementId.InvalidElementId, TypeId = ElementId.InvalidElementId;
@@ -107,7 +118,24 @@ namespace Autodesk.Revit.DB
         public string Number => get_Parameter(BuiltInParameter.ROOM_NUMBER)?.AsString() ?? "";
         /// <summary>The floor area of its box (square feet); none when it has no box.</summary>
         public double Area => Box == null ? 0 : (Box.Max.X - Box.Min.X) * (Box.Max.Y - Box.Min.Y);
+        /// <summary>Its outline: the four sides of its box, at the box's bottom, counter-clockwise.</summary>
+        public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options)
+        {
+            var loops = new List<IList<BoundarySegment>>();
+            if (Box == null) return loops;
+            var z = Box.Min.Z;
+            var p = new[] { new XYZ(Box.Min.X, Box.Min.Y, z), new XYZ(Box.Max.X, Box.Min.Y, z), new XYZ(Box.Max.X, Box.Max.Y, z), new XYZ(Box.Min.X, Box.Max.Y, z) };
+            loops.Add(p.Select((a, i) => new BoundarySegment(Line.CreateBound(a, p[(i + 1) % 4]))).ToList());
+            return loops;
+        }
         internal bool Contains(XYZ p) { var b = Box; return b != null && p.X >= b.Min.X && p.X <= b.Max.X && p.Y >= b.Min.Y && p.Y <= b.Max.Y && p.Z >= b.Min.Z && p.Z <= b.Max.Z; }
+    }
+    public class SpatialElementBoundaryOptions { }
+    public class BoundarySegment
+    {
+        readonly Curve _curve;
+        internal BoundarySegment(Curve curve) { _curve = curve; }
+        public Curve GetCurve() => _curve;
     }
     public class Group : Element
     {
@@ -136,13 +164,17 @@ namespace Autodesk.Revit.DB
     public class MultiSegmentGrid : Element { }
     public class Viewport : Element
     {
-        /// <summary>Places the view on the sheet (as a viewport owned by the sheet, at the point).</summary>
+        /// <summary>Places the view on the sheet (as a viewport owned by the sheet, centred on the point).</summary>
         public static Viewport Create(Document doc, ElementId sheetId, ElementId viewId, XYZ point)
         {
             var vp = new Viewport { Category = Category.Get(BuiltInCategory.OST_Viewports), OwnerViewId = sheetId, Location = new LocationPoint(point) };
             vp.AddParameter("ViewId", viewId);
             vp.AddParameter(nameof(BuiltInParameter.VIEW_NAME), doc.GetElement(viewId)?.Name ?? "");
             vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_SHEET_NUMBER), doc.GetElement(sheetId)?.get_Parameter(BuiltInParameter.SHEET_NUMBER)?.AsString() ?? "");
+            // On the sheet the viewport is the view's crop box at the view's scale, centred on the point.
+            var view = doc.GetElement(viewId) as View;
+            var half = view?.CropBox == null ? XYZ.Zero : (view.CropBox.Max - view.CropBox.Min) * (0.5 / view.Scale);
+            vp.Box = new BoundingBoxXYZ { Min = point - half, Max = point + half };
             doc.Add(vp);
             return vp;
         }
@@ -167,6 +199,7 @@ namespace Autodesk.Revit.DB
 
     // Element classes the add-ins only test an element against.
     public class RevitLinkType : ElementType { }
+    public class RevitLinkInstance : Instance { public RevitLinkType GetRevitLinkType() => Document?.GetElement(TypeId) as RevitLinkType; }
     public class ImportInstance : Element { }
     public class GenericForm : Element { }
     public class CombinableElement : Element { }

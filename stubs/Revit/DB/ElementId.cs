@@ -74,5 +74,6 @@ namespace Autodesk.Revit.DB
     {
         public XYZ Min { get; set; } = XYZ.Zero;
         public XYZ Max { get; set; } = XYZ.Zero;
+        public Transform Transform { get; set; } = Transform.Identity;
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): views keep temporarily isolated elements, graphic overrides, hidden
-// categories and their view template.
+// categories and their view template; a view's crop box is its box (always active); views are duplicated, and a
+// template's hidden categories applied; two views of one type (in one assembly) can't share a name.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ViewType { FloorPlan, Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan, DrawingSheet }
+    public enum ViewType { FloorPlan, Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan, DrawingSheet, ProjectBrowser }
     public enum TemporaryViewMode { TemporaryHideIsolate }
+    public enum ViewDuplicateOption { Duplicate, WithDetailing, AsDependent }
 
     public class View : Element
     {
@@ -18,10 +21,42 @@ namespace Autodesk.Revit.DB
         public ElementId ViewTemplateId { get; internal set; } = ElementId.InvalidElementId;
         public bool IsTemplate { get; internal set; }
         public SketchPlane SketchPlane { get; set; }
-        /// <summary>Towards the viewer: up for plans, 3D and sheets (the stand-in's other views look the same way).</summary>
-        public XYZ ViewDirection => XYZ.BasisZ;
-        public XYZ Origin => XYZ.Zero;
+        /// <summary>Towards the viewer: up for plans, 3D and sheets and the views of the model file; an elevation's looks
+        /// back at its marker.</summary>
+        public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
+        public XYZ Origin { get; internal set; } = XYZ.Zero;
         public ElementId AssociatedAssemblyInstanceId => IdParameter("Assembly");
+        /// <summary>The view's scale (1:Scale), from its "Scale" parameter; 100 when it has none.</summary>
+        public int Scale => LookupParameter("Scale")?.AsInteger() is int s && s > 0 ? s : 100;
+        public BoundingBoxXYZ CropBox
+        {
+            get { return Box; }
+            set { Document?.CheckModifiable(); var old = Box; Box = value; Document?.AddUndo(() => Box = old); Touch(); }
+        }
+        /// <summary>A name another view of its type (in its assembly) holds is refused, as Revit does.</summary>
+        internal override void CheckName(string name)
+        {
+            if (Document != null && !(this is ViewSheet) && Document.Elements.OfType<View>().Any(v => v != this && v.Name == name && v.ViewType == ViewType && v.AssociatedAssemblyInstanceId == AssociatedAssemblyInstanceId))
+                throw new ArgumentException("Name must be unique: " + name);
+        }
+        /// <summary>A copy of the view (same class, type, level, template, hidden categories, crop box) named "name Copy n".</summary>
+        public ElementId Duplicate(ViewDuplicateOption option)
+        {
+            var copy = (View)Activator.CreateInstance(GetType(), true);
+            copy.ViewType = ViewType; copy.LevelId = LevelId; copy.Category = Category; copy.ViewTemplateId = ViewTemplateId; copy.Box = Box;
+            foreach (var p in _params) copy.AddParameter(p.Definition.Name, p.Raw);
+            copy.HiddenCategories.UnionWith(HiddenCategories);
+            Document.Add(copy);
+            var n = 1;
+            while (Document.Elements.OfType<View>().Any(v => v.Name == Name + " Copy " + n)) n++;
+            copy.Name = Name + " Copy " + n;
+            return copy.Id;
+        }
+        /// <summary>Takes on the template's view settings: of those, the stand-in keeps the hidden categories.</summary>
+        public void ApplyViewTemplateParameters(View template)
+        {
+            foreach (var c in template.HiddenCategories) SetCategoryHidden(c, true);
+        }
 
         internal bool IsElementHidden(Element e) => (_isolated != null && !_isolated.Contains(e.Id)) || (e.Category != null && HiddenCategories.Contains(e.Category.Id));
         public bool GetCategoryHidden(ElementId categoryId) => HiddenCategories.Contains(categoryId);
@@ -47,25 +82,85 @@ namespace Autodesk.Revit.DB
             Document?.AddUndo(() => { if (had) Overrides[id] = old; else Overrides.Remove(id); });
             Touch();
         }
+        public OverrideGraphicSettings GetElementOverrides(ElementId id) { OverrideGraphicSettings ogs; return Overrides.TryGetValue(id, out ogs) ? ogs : new OverrideGraphicSettings(); }
     }
 
-    /// <summary>The stand-in draws nothing: of the colours only the projection line colour is kept (the model file saves it).</summary>
+    /// <summary>The stand-in draws nothing: it keeps the line colours and weights and the transparency (the model file saves
+    /// the projection line colour); the other colours are taken and dropped.</summary>
     public class OverrideGraphicSettings
     {
-        internal Color ProjectionLineColor { get; private set; } = Color.InvalidColorValue;
+        public Color ProjectionLineColor { get; private set; } = Color.InvalidColorValue;
+        public Color CutLineColor { get; private set; } = Color.InvalidColorValue;
+        public int ProjectionLineWeight { get; private set; } = -1;
+        public int CutLineWeight { get; private set; } = -1;
+        public int Transparency { get; private set; }
         public OverrideGraphicSettings SetProjectionLineColor(Color c) { ProjectionLineColor = c; return this; }
         public OverrideGraphicSettings SetSurfaceForegroundPatternColor(Color c) => this;
-        public OverrideGraphicSettings SetCutLineColor(Color c) => this;
+        public OverrideGraphicSettings SetCutLineColor(Color c) { CutLineColor = c; return this; }
         public OverrideGraphicSettings SetHalftone(bool halftone) => this;
+        public OverrideGraphicSettings SetProjectionFillColor(Color c) => this;
+        public OverrideGraphicSettings SetCutFillColor(Color c) => this;
+        public OverrideGraphicSettings SetProjectionLineWeight(int w) { ProjectionLineWeight = w; return this; }
+        public OverrideGraphicSettings SetCutLineWeight(int w) { CutLineWeight = w; return this; }
+        public OverrideGraphicSettings SetSurfaceTransparency(int t) { Transparency = t; return this; }
     }
 
-    public class View3D : View { View3D() { ViewType = ViewType.ThreeD; } }
+    public class View3D : View { internal View3D() { ViewType = ViewType.ThreeD; } }
+    /// <summary>A section, an elevation or an assembly's detail view.</summary>
+    public class ViewSection : View { internal ViewSection() { ViewType = ViewType.Section; } }
     public class ViewSchedule : View { }
+
+    public enum ViewFamily { Invalid, FloorPlan, CeilingPlan, Elevation, Section, ThreeDimensional, Drafting, Sheet }
+    /// <summary>A view type; its family from its "ViewFamily" parameter (e.g. "Elevation").</summary>
+    public class ViewFamilyType : ElementType
+    {
+        public ViewFamily ViewFamily { get { ViewFamily f; return Enum.TryParse(LookupParameter("ViewFamily")?.AsString(), out f) ? f : ViewFamily.Invalid; } }
+    }
+
+    /// <summary>An elevation marker: up to four elevations looking west, north, east and south (index 0 to 3). Inside a
+    /// room an elevation's crop box is the room's side that it looks at, as Revit fits it to the walls.</summary>
+    public class ElevationMarker : Element
+    {
+        static readonly XYZ[] Looks = { -XYZ.BasisX, XYZ.BasisY, XYZ.BasisX, -XYZ.BasisY };
+        int _scale;
+        public static ElevationMarker CreateElevationMarker(Document doc, ElementId viewFamilyTypeId, XYZ origin, int initialViewScale)
+        {
+            if ((doc.GetElement(viewFamilyTypeId) as ViewFamilyType)?.ViewFamily != ViewFamily.Elevation) throw new ArgumentException("viewFamilyTypeId is not an elevation view type.");
+            var marker = new ElevationMarker { Category = Category.Get(BuiltInCategory.OST_Elev), TypeId = viewFamilyTypeId, Location = new LocationPoint(origin), _scale = initialViewScale };
+            doc.Add(marker);
+            return marker;
+        }
+        public int MaximumViewCount => 4;
+        public int CurrentViewCount => Document.Elements.Count(e => e is ViewSection && e.IdParameter("Marker") == Id);
+        public ViewSection CreateElevation(Document doc, ElementId viewPlanId, int index)
+        {
+            var plan = doc.GetElement(viewPlanId) as View;
+            if (plan == null || (plan.ViewType != ViewType.FloorPlan && plan.ViewType != ViewType.CeilingPlan)) throw new ArgumentException("viewPlanId is not a plan view.");
+            var origin = ((LocationPoint)Location).Point;
+            var look = Looks[index];
+            var view = new ViewSection { ViewType = ViewType.Elevation, Category = Category.Get(BuiltInCategory.OST_Views), LevelId = plan.LevelId, Origin = origin, ViewDirection = -look };
+            view.AddParameter("Marker", Id);
+            view.AddParameter("Scale", _scale);
+            var room = doc.Elements.OfType<SpatialElement>().FirstOrDefault(r => r.Contains(origin));
+            if (room != null)
+            {
+                var b = room.Box;
+                var across = look.X != 0 ? b.Max.Y - b.Min.Y : b.Max.X - b.Min.X;
+                var size = new XYZ(across, b.Max.Z - b.Min.Z, 0);
+                view.Box = new BoundingBoxXYZ { Min = size * -0.5, Max = size * 0.5 };
+            }
+            doc.Add(view);
+            var n = 1;
+            while (doc.Elements.OfType<View>().Any(v => v.Name == "Elevation " + n)) n++;
+            view.Name = "Elevation " + n;
+            return view;
+        }
+    }
 
     public class ViewSheet : View
     {
         ViewSheet() { ViewType = ViewType.DrawingSheet; }
-        /// <summary>A new sheet with an instance of the title block type on it.</summary>
+        /// <summary>A new sheet with an instance of the title block type on it (as large as the type's box, the sheet's size).</summary>
         public static ViewSheet Create(Document doc, ElementId titleBlockTypeId)
         {
             var sheet = new ViewSheet { Category = Category.Get(BuiltInCategory.OST_Sheets) };
@@ -73,7 +168,7 @@ namespace Autodesk.Revit.DB
             sheet.Name = "Sheet " + sheet.Id.IntegerValue;
             sheet.AddParameter(nameof(BuiltInParameter.SHEET_NUMBER), sheet.Id.IntegerValue.ToString());
             if (titleBlockTypeId != ElementId.InvalidElementId)
-                doc.Add(new FamilyInstance { Category = Category.Get(BuiltInCategory.OST_TitleBlocks), TypeId = titleBlockTypeId, OwnerViewId = sheet.Id, Name = doc.GetElement(titleBlockTypeId)?.Name ?? "" });
+                doc.Add(new FamilyInstance { Category = Category.Get(BuiltInCategory.OST_TitleBlocks), TypeId = titleBlockTypeId, OwnerViewId = sheet.Id, Name = doc.GetElement(titleBlockTypeId)?.Name ?? "", Box = doc.GetElement(titleBlockTypeId)?.Box });
             return sheet;
         }
     }

@@ -46,6 +46,7 @@ namespace Autodesk.Revit.UI
         internal UIDocument(Document doc) { Document = doc; Selection = new Selection.Selection(doc); }
         public Document Document { get; }
         public Selection.Selection Selection { get; }
+        public View ActiveView => Document.ActiveView;
         // Zooming and redrawing change nothing in the model: the stand-in has no screen.
         public void ShowElements(ICollection<ElementId> ids) { }
         public void RefreshActiveView() { }

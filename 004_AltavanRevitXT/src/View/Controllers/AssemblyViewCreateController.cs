@@ -12,6 +12,8 @@ using Altavan.RevitXT.View.Models;
 
 namespace Altavan.RevitXT.View.Controllers
 {
+  using Family = Autodesk.Revit.DB.Family; // the namespace Altavan.RevitXT.Family would be found first
+
   /// <summary>
   /// Backs the assembly sheet dialog. It holds the lists the dialog offers and creates a sheet with
   /// its viewports for one assembly per call.
@@ -117,13 +119,15 @@ namespace Altavan.RevitXT.View.Controllers
               qXYZ = new XYZ(bb.Min.X + hOffset / 2, bb.Max.Y - vOffset / 2, 0);
               break;
           }
+          // Viewport centres are measured from that point into the sheet, in sheet units (feet):
+          // CenterX away from the left or right edge, CenterY away from the top or bottom. Top Left
+          // without offsets, title block Min.X 0 and Max.Y 2: centre (0.5, 0.35) lands at (0.5, 1.65).
+          var right = UiModel.Alignment == 2 || UiModel.Alignment == 3;
+          var bottom = UiModel.Alignment == 1 || UiModel.Alignment == 3;
           foreach (var agmSheetVpModel in agmDef.Viewports)
           {
-            // Viewport centres are measured from the title block's top-left corner, with CenterY
-            // running downward, in sheet units (feet). With Min.X 0 and Max.Y 2, centre (0.5,
-            // 0.35) lands at (0.5, 1.65).
-            qXYZ = new XYZ(bb.Min.X + agmSheetVpModel.CenterX, bb.Max.Y - agmSheetVpModel.CenterY, 0);
-            AddView(sheet, agm, agmSheetVpModel, qXYZ);
+            var vpXYZ = new XYZ(qXYZ.X + (right ? -agmSheetVpModel.CenterX : agmSheetVpModel.CenterX), qXYZ.Y + (bottom ? agmSheetVpModel.CenterY : -agmSheetVpModel.CenterY), 0);
+            AddView(sheet, agm, agmSheetVpModel, vpXYZ);
           }
         }
       }
@@ -231,7 +235,7 @@ namespace Altavan.RevitXT.View.Controllers
           var elevation = AssemblyViewUtils.CreateDetailSection(Doc, ad.RvtElement.Id,
             asvdm.Orientation);
           elevation.Name = asvm.Name;
-          if (asvm.ViewTemplate[0] != null)
+          if (asvm.ViewTemplate.FirstOrDefault() != null)
           {
             elevation.ApplyViewTemplateParameters(asvm.ViewTemplate[0]);
           }
@@ -375,6 +379,7 @@ namespace Altavan.RevitXT.View.Controllers
         vp1.ViewTemplate.Add(view);
       }
       sh1.Viewports.Add(vp1);
+      Definitions.Add(sh1);
     }
   }
 }

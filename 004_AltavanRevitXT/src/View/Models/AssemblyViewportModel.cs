@@ -4,8 +4,8 @@ using Autodesk.Revit.DB;
 
 using Altavan.RevitXT.View.Controllers;
 using Autodesk.Revit.DB.Architecture;
-using Altavan.RevitXT.Library.Selection;
-using Altavan.RevitXT.Library.Geometry;
+using static Altavan.RevitXT.Library.Selection;
+using static Altavan.RevitXT.Library.Geometry;
 using Newtonsoft.Json;
 
 namespace Altavan.RevitXT.View.Models
