@@ -14,7 +14,7 @@ namespace Altavan.RevitXT.View
   /// views are aligned to and the offsets from it. Create makes the views and a sheet per checked assembly in
   /// the command's transaction and keeps the settings.
   /// </summary>
-  internal class AssemblyViewCreateForm : Form
+  public class AssemblyViewCreateForm : Form
   {
     readonly CheckedListBox _assemblies = new CheckedListBox { CheckOnClick = true, IntegralHeight = false, Size = new Size(260, 150), DisplayMember = "AssemblyName" };
     readonly ComboBox _definitions = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 260 };

@@ -15,7 +15,7 @@ namespace Altavan.RevitXT.View
   /// plan offset around it) and the elevations of each room (of the chosen elevation type), each kind with the
   /// parameters its names are made of. OK makes the views in the command's transaction and keeps the settings.
   /// </summary>
-  internal class RoomViewsForm : Form
+  public class RoomViewsForm : Form
   {
     readonly UIApplication _uiapp;
     readonly List<Element> _rooms;

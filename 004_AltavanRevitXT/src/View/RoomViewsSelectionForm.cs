@@ -15,7 +15,7 @@ namespace Altavan.RevitXT.View
   /// The placed rooms and spaces of the model, by number ("number name (level)"), each with a check box;
   /// OK hands the checked ones on as SelectedElements.
   /// </summary>
-  internal class RoomViewsSelectionForm : Form
+  public class RoomViewsSelectionForm : Form
   {
     readonly CheckedListBox _list = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true, IntegralHeight = false };
     readonly List<Element> _rooms;

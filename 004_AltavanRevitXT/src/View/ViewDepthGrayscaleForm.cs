@@ -14,7 +14,7 @@ namespace Altavan.RevitXT.View
   /// Override greys the active view's elements by their depth, Reset takes the overrides off; both run in the
   /// command's transaction and keep the settings.
   /// </summary>
-  internal class ViewDepthGrayscaleForm : Form
+  public class ViewDepthGrayscaleForm : Form
   {
     readonly NumericUpDown _divisions = new NumericUpDown { Maximum = 20, Width = 60 };
     readonly Button _color = new Button { Width = 60, FlatStyle = FlatStyle.Flat };

@@ -29,6 +29,8 @@ namespace Autodesk.Revit.DB
         }
         public ElementId Id { get; }
         public string Name { get; }
+        /// <summary>As in Revit: the category id's integer value (a BuiltInCategory's hash code, too).</summary>
+        public override int GetHashCode() => Id.IntegerValue;
         public static Category GetCategory(Document doc, BuiltInCategory bic) => Get(bic);
         internal static Category Get(BuiltInCategory bic)
         {

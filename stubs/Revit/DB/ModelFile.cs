@@ -26,7 +26,9 @@
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
-// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER; a room's area is that of its box.
+// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a view's "Scale" (1:n), a view type's
+// (ViewFamilyType) "ViewFamily" (e.g. "Elevation"); a room's area and outline are those of its box. A view's box is its
+// crop box; a title block type's box is the size of the sheets it is placed on.
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;

@@ -30,7 +30,7 @@ namespace Altavan.RevitXT.View.Controllers
     public UiRoomViewsSettingsModel Settings { get; set; }
 
     /// <summary>
-    /// What a view name can be made of: the sequences, then the rooms' parameters with the first room's value.
+    /// What a view name can be made of: the rooms' parameters (with the first room's value), then the sequences.
     /// </summary>
     public List<ParameterModel> Parameters { get; private set; }
 
@@ -60,11 +60,12 @@ namespace Altavan.RevitXT.View.Controllers
 
     public override void ReadData()
     {
-      Parameters = Sequences.Select(id => new ParameterModel { Id = id, ParameterName = _T(id) }).ToList();
-      Parameters.AddRange(Rooms.SelectMany(r => r.Parameters.Cast<Parameter>())
+      Parameters = Rooms.SelectMany(r => r.Parameters.Cast<Parameter>())
         .GroupBy(p => p.Definition.Name)
         .OrderBy(g => g.Key)
-        .Select(g => new ParameterModel { RvtParameter = g.First(), ParameterName = g.Key, Value = g.First().ParseParameter(Doc) }));
+        .Select(g => new ParameterModel { RvtParameter = g.First(), ParameterName = g.Key, Value = g.First().ParseParameter(Doc) })
+        .ToList();
+      Parameters.AddRange(Sequences.Select(id => new ParameterModel { Id = id, ParameterName = _T(id) }));
       ElevationTypes = new FilteredElementCollector(Doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>()
         .Where(t => t.ViewFamily == ViewFamily.Elevation).ToList();
     }
