@@ -49,7 +49,7 @@ namespace Altavan.RevitXT.Annotation
             var m = Controller.UiModel;
             txtPrefix.Text = m.Prefix;
             txtStart.Text = m.InitialIndex;
-            numIncrement.Value = Math.Max(numIncrement.Minimum, Math.Min(numIncrement.Maximum, m.Increment));
+            numIncrement.Value = System.Math.Max(numIncrement.Minimum, System.Math.Min(numIncrement.Maximum, m.Increment));
             txtSuffix.Text = m.Suffix;
             chkNumeric.Checked = m.NumericSequence;
             txtFormat.Text = m.Format;

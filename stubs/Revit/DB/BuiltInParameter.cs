@@ -26,6 +26,7 @@ namespace Autodesk.Revit.DB
         VIEW_DETAIL_NUMBER = -1000060,
         VIEWER_VOLUME_OF_INTEREST_CROP = -1000061,
         ROOM_NUMBER = -1000062,
+        UNIFORMAT_CODE = -1000064,
         ALL_MODEL_MARK = -1001601,
         ROOM_NAME = -1001602,
         DATUM_TEXT = -1001603,
