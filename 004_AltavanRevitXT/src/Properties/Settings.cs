@@ -64,5 +64,14 @@ namespace Altavan.RevitXT.Properties
 
         [UserScopedSetting, DefaultSettingValue("")]
         public string ToUpperCaseExceptions { get { return (string)this[nameof(ToUpperCaseExceptions)]; } set { this[nameof(ToUpperCaseExceptions)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiAssemblyViewCreateModel { get { return (string)this[nameof(UiAssemblyViewCreateModel)]; } set { this[nameof(UiAssemblyViewCreateModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiRoomViewsSettingsModel { get { return (string)this[nameof(UiRoomViewsSettingsModel)]; } set { this[nameof(UiRoomViewsSettingsModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string ViewDepthOverrideSettings { get { return (string)this[nameof(ViewDepthOverrideSettings)]; } set { this[nameof(ViewDepthOverrideSettings)] = value; } }
     }
 }

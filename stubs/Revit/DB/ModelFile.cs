@@ -28,7 +28,9 @@
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
-// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a text note's "Text"; a room's area is that of its box.
+// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a text note's "Text", a view's "Scale" (1:n),
+// a view type's (ViewFamilyType) "ViewFamily" (e.g. "Elevation"); a room's area and outline are those of its box. A view's
+// box is its crop box; a title block type's box is the size of the sheets it is placed on.
 // A grid's DATUM_TEXT, and a viewport's VIEWPORT_DETAIL_NUMBER on its sheet, can't be set to one another element holds.
 // A family document has "familyParameters" (see FamilyManager.cs).
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
