@@ -35,7 +35,7 @@ namespace Altavan.RevitXT.BELNETRO
         }
 
         public BuiltInParameterGroup SelectedGroup => Enum.GetValues(typeof(BuiltInParameterGroup)).Cast<BuiltInParameterGroup>()
-            .Where(g => g != BuiltInParameterGroup.INVALID).ElementAt(Math.Max(0, _group.SelectedIndex));
+            .Where(g => g != BuiltInParameterGroup.INVALID).ElementAt(System.Math.Max(0, _group.SelectedIndex));
 
         public bool IsInstance => _instance.Checked;
     }

@@ -18,6 +18,8 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>The named shared parameter file, or null when none is named or it does not exist.</summary>
         public DefinitionFile OpenSharedParameterFile() => System.IO.File.Exists(SharedParametersFilename) ? new DefinitionFile(SharedParametersFilename) : null;
         public Creation.Application Create { get; } = new Creation.Application();
+        /// <summary>The user name of the session: the system's user.</summary>
+        public string Username { get; set; } = Environment.UserName;
         public DocumentSet Documents { get { var s = new DocumentSet(); s._items.AddRange(_docs); return s; } }
 
         internal event EventHandler<DocumentChangedEventArgs> DocumentChanged;

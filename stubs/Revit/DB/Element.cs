@@ -1,4 +1,5 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): elements of the in-memory model with their parameters and location.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -49,7 +50,7 @@ namespace Autodesk.Revit.DB
         internal ElementId IdParameter(string name) => LookupParameter(name)?.AsElementId() ?? ElementId.InvalidElementId;
     }
 
-    public class ElementType : Element
+    public partial class ElementType : Element
     {
         public string FamilyName => LookupParameter("Family Name")?.AsString() ?? "";
     }
@@ -79,7 +80,18 @@ namespace Autodesk.Revit.DB
     }
     public partial class FamilyInstance : Instance
     {
-        public FamilySymbol Symbol => Document?.GetElement(TypeId) as FamilySymbol;
+        public FamilySymbol Symbol
+        {
+            get { return Document?.GetElement(TypeId) as FamilySymbol; }
+            set
+            {
+                Document?.CheckModifiable();
+                var old = TypeId;
+                Document?.AddUndo(() => TypeId = old);
+                TypeId = value.Id;
+                Touch();
+            }
+        }
         public Element Host => Document?.GetElement(IdParameter("Host"));
         public XYZ FacingOrientation { get; set; } = XYZ.BasisY;
         public XYZ HandOrientation { get; } = XYZ.BasisX;
@@ -179,7 +191,15 @@ namespace Autodesk.Revit.DB
     public class AssemblyInstance : Element { }
     public class FilterElement : Element { }
     public class SelectionFilterElement : FilterElement { }
-    public class ParameterFilterElement : FilterElement { }
+    /// <summary>A view filter: the categories of its "Categories" parameter (comma-separated, "OST_Doors,OST_Windows"),
+    /// the rules of its "Rules" parameter ("name=value", ';' between rules): a parameter of that name showing that value.</summary>
+    public class ParameterFilterElement : FilterElement
+    {
+        public ICollection<ElementId> GetCategories() => (LookupParameter("Categories")?.AsString() ?? "").Split(',')
+            .Select(c => { BuiltInCategory bic; return Enum.TryParse(c.Trim(), out bic) ? new ElementId(bic) : null; }).Where(id => id != null).ToList();
+        public IList<FilterRule> GetRules() => (LookupParameter("Rules")?.AsString() ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+            .Select(r => r.Split(new[] { '=' }, 2)).Where(r => r.Length == 2).Select(r => new FilterRule(r[0].Trim(), r[1].Trim())).ToList();
+    }
     /// <summary>A grid line along its location curve.</summary>
     public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve; }
     public class MultiSegmentGrid : Element { }

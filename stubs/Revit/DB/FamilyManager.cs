@@ -226,6 +226,7 @@ namespace Autodesk.Revit.DB
         public FamilyParameter AddParameter(string parameterName, BuiltInParameterGroup parameterGroup, ParameterType parameterType, bool isInstance)
         {
             _doc.CheckModifiable();
+            if (parameterType == ParameterType.Invalid) throw new ArgumentException("The parameter type is invalid.");
             return Create(parameterName, parameterGroup, parameterType, isInstance);
         }
 

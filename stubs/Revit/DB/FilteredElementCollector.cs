@@ -57,6 +57,8 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector WherePasses(ElementFilter f) => Where(f.Test);
         public IList<Element> ToElements() => _items.ToList();
         public int GetElementCount() => _items.Count();
+        public Element FirstElement() => _items.FirstOrDefault();
+        public ElementId FirstElementId() => _items.FirstOrDefault()?.Id ?? ElementId.InvalidElementId;
         public IEnumerator<Element> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public FilteredElementIterator GetElementIterator() => new FilteredElementIterator(_items.GetEnumerator());

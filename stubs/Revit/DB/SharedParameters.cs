@@ -22,6 +22,7 @@ namespace Autodesk.Revit.DB
         public Guid GUID { get; internal set; }
         public bool Visible { get; internal set; }
         internal DefinitionGroup Group;
+        public DefinitionGroup OwnerGroup => Group;
     }
     public class Definitions : IEnumerable
     {

@@ -58,7 +58,18 @@ namespace Autodesk.Revit.DB
             foreach (var c in template.HiddenCategories) SetCategoryHidden(c, true);
         }
 
-        internal bool IsElementHidden(Element e) => (_isolated != null && !_isolated.Contains(e.Id)) || (e.Category != null && HiddenCategories.Contains(e.Category.Id));
+        internal bool IsElementHidden(Element e) => (_isolated != null && !_isolated.Contains(e.Id)) || (e.Category != null && HiddenCategories.Contains(e.Category.Id)) || HiddenElements.Contains(e.Id);
+        internal readonly HashSet<ElementId> HiddenElements = new HashSet<ElementId>();
+        public void HideElements(ICollection<ElementId> ids) => SetHidden(ids, true);
+        public void UnhideElements(ICollection<ElementId> ids) => SetHidden(ids, false);
+        void SetHidden(ICollection<ElementId> ids, bool hide)
+        {
+            Document?.CheckModifiable();
+            var changed = ids.Where(id => HiddenElements.Contains(id) != hide).ToList();
+            foreach (var id in changed) if (hide) HiddenElements.Add(id); else HiddenElements.Remove(id);
+            Document?.AddUndo(() => { foreach (var id in changed) if (hide) HiddenElements.Remove(id); else HiddenElements.Add(id); });
+            Touch();
+        }
         public bool GetCategoryHidden(ElementId categoryId) => HiddenCategories.Contains(categoryId);
         /// <summary>Project information has no graphics: it is the one category a view cannot hide.</summary>
         public bool CanCategoryBeHidden(ElementId categoryId) => categoryId.IntegerValue != (int)BuiltInCategory.OST_ProjectInformation;
@@ -105,7 +116,19 @@ namespace Autodesk.Revit.DB
         public OverrideGraphicSettings SetSurfaceTransparency(int t) { Transparency = t; return this; }
     }
 
-    public class View3D : View { internal View3D() { ViewType = ViewType.ThreeD; } }
+    public class View3D : View
+    {
+        internal View3D() { ViewType = ViewType.ThreeD; }
+        /// <summary>A new 3D view of the 3D view type.</summary>
+        public static View3D CreateIsometric(Document document, ElementId viewFamilyTypeId)
+        {
+            if ((document.GetElement(viewFamilyTypeId) as ViewFamilyType)?.ViewFamily != ViewFamily.ThreeDimensional) throw new ArgumentException("viewFamilyTypeId is not a 3D view type.");
+            var view = new View3D { Category = Category.Get(BuiltInCategory.OST_Views), TypeId = viewFamilyTypeId };
+            document.Add(view);
+            view.Name = "{3D} " + view.Id.IntegerValue;
+            return view;
+        }
+    }
     /// <summary>A section, an elevation or an assembly's detail view.</summary>
     public class ViewSection : View { internal ViewSection() { ViewType = ViewType.Section; } }
     public class ViewSchedule : View { }

@@ -60,6 +60,11 @@ namespace Altavan.RevitXT.Library.Extensions
 
         public static List<FloorType> GetFloorTypes(this Document doc) => Of<FloorType>(doc).ToList();
 
+        /// <summary>
+        /// The document's levels, lowest first.
+        /// </summary>
+        public static List<Level> GetLevels(this Document doc) => Of<Level>(doc).OrderBy(l => l.Elevation).ToList();
+
         public static List<TextNoteType> GetTextNoteTypes(this Document doc) => Of<TextNoteType>(doc).ToList();
 
         public static Level GetLevelByName(this Document doc, string name) => Of<Level>(doc).FirstOrDefault(l => l.Name.IsEqualTo(name));
@@ -119,6 +124,28 @@ namespace Altavan.RevitXT.Library.Extensions
             var sheetId = sheet?.Id ?? Of<ViewSheet>(doc).FirstOrDefault(s => s.get_Parameter(BuiltInParameter.SHEET_NUMBER)?.AsString() == sheetNumber)?.Id;
             return Of<FamilyInstance>(doc).Where(f => f.Category?.Id.IntegerValue == (int)BuiltInCategory.OST_TitleBlocks && f.OwnerViewId == sheetId).ToList();
         }
+
+        /// <summary>
+        /// The Revit session the document is open in.
+        /// </summary>
+        public static Autodesk.Revit.UI.UIApplication GetUiApplication(this Document doc) => new Autodesk.Revit.UI.UIApplication(doc.Application);
+
+        /// <summary>
+        /// A new isometric 3D view of the document's 3D view type, named so.
+        /// </summary>
+        public static View3D Create3DView(this Document doc, string name)
+        {
+            var type = Of<ViewFamilyType>(doc).FirstOrDefault(t => t.ViewFamily == ViewFamily.ThreeDimensional);
+            var view = View3D.CreateIsometric(doc, type?.Id ?? ElementId.InvalidElementId);
+            view.Name = name;
+            return view;
+        }
+
+        /// <summary>
+        /// A pipe of the type and system between the points, on the lowest level.
+        /// </summary>
+        public static Autodesk.Revit.DB.Plumbing.Pipe CreatePipe(this Document doc, XYZ start, XYZ end, Autodesk.Revit.DB.Plumbing.PipeType pipeType, ElementId systemTypeId) =>
+            Autodesk.Revit.DB.Plumbing.Pipe.Create(doc, systemTypeId, pipeType.Id, doc.GetLevels().FirstOrDefault()?.Id ?? ElementId.InvalidElementId, start, end);
 
         public static SelectionFilterElement GetSelectionFilterElement(this Document doc, string name) => Of<SelectionFilterElement>(doc).FirstOrDefault(f => f.Name.IsEqualTo(name));
 

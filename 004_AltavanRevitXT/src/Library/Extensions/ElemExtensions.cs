@@ -185,6 +185,24 @@ namespace Altavan.RevitXT.Library.Extensions
             new FilteredElementCollector(family.Document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().Where(s => s.Family?.Id == family.Id).ToList();
 
         /// <summary>
+        /// The family's type of that name; null when it has none.
+        /// </summary>
+        public static FamilySymbol GetFamilySymbol(this Family family, string name) => family.GetFamilySymbols().FirstOrDefault(s => s.Name.IsEqualTo(name));
+
+        /// <summary>
+        /// The element nearest to the point along the direction, as the 3D view shows the model (the instance itself
+        /// left out), and its distance (feet); none: null and 0.
+        /// </summary>
+        public static double GetClosestElement(this FamilyInstance fi, XYZ origin, View3D view3D, XYZ direction, out Element closestElement)
+        {
+            var filter = new LogicalOrFilter(new List<ElementFilter> { new ElementClassFilter(typeof(Element)) });
+            var hit = new ReferenceIntersector(filter, FindReferenceTarget.Face, view3D).Find(origin, direction)
+                .FirstOrDefault(h => h.GetReference().ElementId != fi.Id);
+            closestElement = hit == null ? null : fi.Document.GetElement(hit.GetReference().ElementId);
+            return hit?.Proximity ?? 0.0;
+        }
+
+        /// <summary>
         /// Makes the type placeable.
         /// </summary>
         public static void ActivateSymbol(this FamilySymbol symbol)
@@ -195,6 +213,15 @@ namespace Altavan.RevitXT.Library.Extensions
         // Rooms and spaces
 
         public static Room GetRoom(this Element e) => (e as FamilyInstance)?.Room;
+
+        /// <summary>
+        /// An instance's room; for another element, with atMidPoint, the room at the middle of its box.
+        /// </summary>
+        public static Room GetRoom(this Element e, bool atMidPoint)
+        {
+            var box = e.get_BoundingBox(null);
+            return e.GetRoom() ?? (atMidPoint && box != null && !(e is FamilyInstance) ? e.Document.GetRoomAtPoint(box.GetMidPoint()) : null);
+        }
 
         public static Room GetFromRoom(this Element e) => (e as FamilyInstance)?.FromRoom;
 
@@ -289,6 +316,24 @@ namespace Altavan.RevitXT.Library.Extensions
         /// A sheet's number, or the number of the sheet a view or viewport is placed on.
         /// </summary>
         public static string SheetNumber(this Element e) => e.ParseParameter(e is ViewSheet ? BuiltInParameter.SHEET_NUMBER : BuiltInParameter.VIEWPORT_SHEET_NUMBER);
+
+        /// <summary>
+        /// A sheet's name, or the name of the sheet a view is placed on.
+        /// </summary>
+        public static string SheetName(this Element e) => e.ParseParameter(e is ViewSheet ? BuiltInParameter.SHEET_NAME : BuiltInParameter.VIEWPORT_SHEET_NAME);
+
+        /// <summary>
+        /// The sheet's number and name ("A101 - Plans"); empty when the view is on no sheet.
+        /// </summary>
+        public static string SheetNumberName(this Element e) => e.SheetNumber().IsEmpty() ? string.Empty : e.SheetNumber().ConcatWith(" - ", e.SheetName());
+
+        public static string GetCategoryName(this Element e) => e.Category?.Name ?? string.Empty;
+
+        /// <summary>
+        /// What the user knows the element by: a room's or space's number and name, a type's family and name, else its name.
+        /// </summary>
+        public static string GetElementDescription(this Element e) => e is Room r ? r.GetRoomDescription() : e is Space s ? s.GetSpaceDescription()
+            : e is ElementType t && t.FamilyName.IsNotEmpty() ? t.FamilyName.ConcatWith(": ", t.Name) : e.Name;
 
         /// <summary>
         /// The elements the schedule lists.

@@ -131,6 +131,9 @@ namespace Altavan.Library.Extensions
             return byte.TryParse((s ?? "").Trim(), out b) ? b : (byte)0;
         }
 
+        /// <summary>Each word with a capital first letter and the rest in small letters.</summary>
+        public static string ToTitleCase(this string s) => CultureInfo.CurrentCulture.TextInfo.ToTitleCase((s ?? "").ToLower());
+
         /// <summary>The text in the user's language.</summary>
         public static string Translate(this string s) => Locale._T(s);
 

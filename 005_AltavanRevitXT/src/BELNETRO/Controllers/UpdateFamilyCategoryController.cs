@@ -17,6 +17,8 @@ using System.Linq;
 
 namespace Altavan.RevitXT.BELNETRO.Controllers
 {
+    using View = Autodesk.Revit.DB.View;
+
     /// <summary>
     /// Updates Revit family's actual category and other essential parameters. Also updates family's parameters and their order to match the selected JSON definition file.
     /// </summary>

@@ -19,6 +19,8 @@ using DocumentExtensions = Altavan.RevitXT.Library.Extensions.DocumentExtensions
 
 namespace Altavan.RevitXT.BELNETRO.Models
 {
+    using Family = Autodesk.Revit.DB.Family;
+
     [Obfuscation(Feature = "renaming", ApplyToMembers = true)]
     internal class CalculatedParameterModel
     {

@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Altavan.Library;
+using Altavan.RevitXT;
+using Altavan.RevitXT.Library.Data;
+using Altavan.RevitXT.Library.Extensions;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Xunit;
+
+/// <summary>Part 10: family parameters in family documents, the family category update and calculated parameters.</summary>
+public class FamilyParameterTests
+{
+    /// <summary>A chair family: two types; Width (type, length), Material Name (instance, text), Depth (a formula).</summary>
+    const string Family = @"{ ""title"": ""Chair"", ""activeView"": 4, ""elements"": [
+      { ""id"": 1, ""class"": ""Family"", ""name"": ""Chair"", ""category"": ""OST_GenericModel"", ""parameters"": { ""OMNICLASS_CODE"": """", ""FAMILY_SHARED"": 0 } },
+      { ""id"": 2, ""class"": ""FamilySymbol"", ""name"": ""Small"", ""parameters"": { ""Width"": 1.0, ""Material Name"": ""Oak"" } },
+      { ""id"": 3, ""class"": ""FamilySymbol"", ""name"": ""Large"", ""parameters"": { ""Width"": 2.0, ""Material Name"": ""Oak"" } },
+      { ""id"": 4, ""class"": ""View3D"", ""name"": ""View 1"" } ],
+      ""familyParameters"": [ { ""id"": 900, ""name"": ""Width"", ""type"": ""Length"", ""group"": ""PG_GEOMETRY"" },
+        { ""id"": 901, ""name"": ""Material Name"", ""type"": ""Text"", ""group"": ""PG_DATA"", ""instance"": true },
+        { ""id"": 902, ""name"": ""Depth"", ""type"": ""Length"", ""group"": ""PG_GEOMETRY"", ""formula"": ""Width * 2"" } ] }";
+
+    static object New(string type, params object[] args) =>
+        Activator.CreateInstance(typeof(Startup).Assembly.GetType(type), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
+
+    static object Call(object target, string method, params object[] args)
+    {
+        var t = target as Type ?? target.GetType();
+        return t.GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target is Type ? null : target, args);
+    }
+
+    static void Set(object target, string property, object value) => target.GetType().GetProperty(property).SetValue(target, value);
+
+    static string[] Names(Document doc) => doc.FamilyManager.GetParameters().Select(p => p.Definition.Name).ToArray();
+
+    static object Value(Document doc, string type, string parameter) =>
+        doc.FamilyManager.Types.Cast<FamilyType>().First(t => t.Name == type).ParseParameter(doc.FamilyManager.get_Parameter(parameter));
+
+    [Fact]
+    public void UpdateFamilyCategory_SetsCategoryOmniClassAndTheJsonDefinition_InEveryFamilyOfTheFolder()
+    {
+        var dir = Model.TempDir();
+        File.WriteAllText(Path.Combine(dir, "Chair.rfa"), Family);
+        File.WriteAllText(Path.Combine(dir, "Stool.rfa"), string.Join("\n", Family.Split('\n').Where(l => !l.Contains("FamilySymbol"))));
+        File.WriteAllText(Path.Combine(dir, "Chair.0001.rfa"), Family);
+        var json = Path.Combine(dir, "definition.json");
+        File.WriteAllText(json, @"{ ""ExportList"": [ { ""ParameterName"": ""Height"", ""IsInstance"": false, ""ParameterDefinitionType"": 3, ""ParameterDefinitionGroup"": 3 } ],
+            ""DeleteList"": [ ""Material Name"" ], ""OrderDirection"": ""asc"", ""OrderFirstList"": [ ""Width"" ], ""OrderLastList"": [],
+            ""TypeList"": [ { ""FamilyName"": ""*"", ""TypeName"": ""Large"", ""ParameterValues"": [ { ""ParameterName"": ""Height"", ""ParameterValue"": ""600"" } ] } ] }");
+
+        var ui = Model.Open();
+        var controller = New("Altavan.RevitXT.BELNETRO.Controllers.UpdateFamilyCategoryController", ui);
+        var model = controller.GetType().GetProperty("UiModel").GetValue(controller);
+        Set(model, "FamilyPath", dir);
+        Set(model, "UpdateOmniClassNumber", true);
+        Set(model, "OmniClassNumber", "23.30.20");
+        Set(model, "JsonDefinitionFile", json);
+        var categories = (List<CategoryData2>)controller.GetType().GetProperty("ModelElements").GetValue(controller);
+        Set(controller, "SelectedCategory", categories.First(c => c.CategoryNameProperty == "Furniture"));
+        Call(controller, "Execute");
+
+        var app = new Autodesk.Revit.ApplicationServices.Application();
+        var chair = new UIApplication(app).OpenAndActivateDocument(Path.Combine(dir, "Chair.rfa")).Document;
+        Assert.Equal("Furniture", chair.OwnerFamily.FamilyCategory.Name);
+        Assert.Equal("23.30.20", chair.OwnerFamily.get_Parameter(BuiltInParameter.OMNICLASS_CODE).AsString());
+        Assert.Equal(new[] { "Width", "Depth", "Height" }, Names(chair));
+        Assert.Equal(ParameterType.Length, chair.FamilyManager.get_Parameter("Height").Definition.ParameterType);
+        Assert.Equal(600 / 304.8, (double)Value(chair, "Large", "Height"), 9);
+        Assert.Equal(0.0, Value(chair, "Small", "Height"));
+        var stool = new UIApplication(app).OpenAndActivateDocument(Path.Combine(dir, "Stool.rfa")).Document;
+        Assert.Equal(new[] { "Type 1" }, stool.FamilyManager.Types.Cast<FamilyType>().Select(t => t.Name));
+        Assert.Equal("GenericModel", new UIApplication(app).OpenAndActivateDocument(Path.Combine(dir, "Chair.0001.rfa")).Document.OwnerFamily.FamilyCategory.Name);
+    }
+}
