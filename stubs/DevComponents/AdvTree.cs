@@ -14,7 +14,7 @@ namespace DevComponents.AdvTree
     public class Cell
     {
         internal Cell(Node parent, string text) { Parent = parent; Text = text; }
-        internal readonly string Text;
+        internal string Text;
         public Node Parent { get; }
     }
 
@@ -22,9 +22,19 @@ namespace DevComponents.AdvTree
     {
         bool _checked;
         internal readonly List<Cell> Cells = new List<Cell>();
-        internal Node(string text, AdvTree tree) { Tree = tree; Nodes = new NodeCollection(tree); Cells.Add(new Cell(this, text)); }
-        internal readonly AdvTree Tree;
-        public string Text => Cells[0].Text;
+        public Node() : this("") { }
+        public Node(string text) { Nodes = new NodeCollection(null, this); Cells.Add(new Cell(this, text)); }
+        internal AdvTree _tree;
+        internal NodeCollection _collection;
+        internal AdvTree Tree => Parent != null ? Parent.Tree : _tree;
+        public string Text { get { return Cells[0].Text; } set { Cells[0].Text = value; } }
+        public string Name { get; set; }
+        public object Tag { get; set; }
+        public System.Drawing.Image Image { get; set; }
+        public System.Drawing.Image ImageExpanded { get; set; }
+        public Node Parent { get; internal set; }
+        /// <summary>The texts of the node and its parents, joined by the tree's PathSeparator.</summary>
+        public string FullPath => Parent == null ? Text : Parent.FullPath + (Tree?.PathSeparator ?? ";") + Text;
         public NodeCollection Nodes { get; }
         public int BindingIndex { get; internal set; } = -1;
         public bool CheckBoxVisible { get; set; } = true;
@@ -36,26 +46,38 @@ namespace DevComponents.AdvTree
             set
             {
                 if (_checked == value) return;
-                Tree.OnBeforeCheck(this);
+                Tree?.OnBeforeCheck(this);
                 _checked = value;
-                Tree.OnAfterCheck(this);
+                Tree?.OnAfterCheck(this);
             }
         }
         public void Expand() { Expanded = true; }
         public void Collapse() { Expanded = false; }
         public void ExpandAll() { Expanded = true; foreach (Node n in Nodes) n.ExpandAll(); }
         public void CollapseAll() { Expanded = false; foreach (Node n in Nodes) n.CollapseAll(); }
+        public void Remove() { _collection?.Remove(this); }
+        /// <summary>A copy of the node and all nodes below it, in no tree.</summary>
+        public Node DeepCopy()
+        {
+            var copy = new Node(Text) { Name = Name, Tag = Tag, Image = Image, ImageExpanded = ImageExpanded, CheckBoxVisible = CheckBoxVisible, BindingIndex = BindingIndex, Expanded = Expanded, _checked = _checked };
+            copy.Cells.AddRange(Cells.Skip(1).Select(c => new Cell(copy, c.Text)));
+            foreach (Node n in Nodes) copy.Nodes.Add(n.DeepCopy());
+            return copy;
+        }
     }
 
     public class NodeCollection : IEnumerable<Node>
     {
         readonly List<Node> _nodes = new List<Node>();
-        internal readonly AdvTree Tree;
-        internal NodeCollection(AdvTree tree) { Tree = tree; }
-        internal int Count => _nodes.Count;
+        readonly AdvTree _tree;
+        readonly Node _owner;
+        internal NodeCollection(AdvTree tree, Node owner = null) { _tree = tree; _owner = owner; }
+        public int Count => _nodes.Count;
         public Node this[int i] => _nodes[i];
-        internal Node Add(string text) { var n = new Node(text, Tree); _nodes.Add(n); return n; }
-        internal void Clear() { _nodes.Clear(); }
+        internal Node Add(string text) { var n = new Node(text); Add(n); return n; }
+        public int Add(Node n) { n.Remove(); n.Parent = _owner; n._tree = _tree; n._collection = this; _nodes.Add(n); return _nodes.Count - 1; }
+        internal void Remove(Node n) { _nodes.Remove(n); n.Parent = null; n._tree = null; n._collection = null; }
+        public void Clear() { foreach (var n in _nodes.ToList()) Remove(n); }
         public IEnumerator<Node> GetEnumerator() => _nodes.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -71,6 +93,12 @@ namespace DevComponents.AdvTree
         internal TreeNodeMouseEventArgs(Node node, MouseButtons b, int clicks, int x, int y) : base(b, clicks, x, y, 0) { Node = node; }
         public Node Node { get; }
     }
+    public class AdvTreeNodeEventArgs : EventArgs
+    {
+        internal AdvTreeNodeEventArgs(Node node) { Node = node; }
+        public Node Node { get; }
+    }
+    public delegate void AdvTreeNodeEventHandler(object sender, AdvTreeNodeEventArgs e);
     public delegate void AdvTreeCellEventHandler(object sender, AdvTreeCellEventArgs e);
     public delegate void AdvTreeCellCancelEventHandler(object sender, AdvTreeCellBeforeCheckEventArgs e);
     public delegate void TreeNodeMouseEventHandler(object sender, TreeNodeMouseEventArgs e);
@@ -88,7 +116,7 @@ namespace DevComponents.AdvTree
             Nodes = new NodeCollection(this);
             Controls.Add(_view);
             _view.AfterCheck += (s, e) => { if (!_syncing && e.Node.Tag is Node n) n.Checked = e.Node.Checked; };
-            _view.AfterSelect += (s, e) => { SelectedNodes.Clear(); if (e.Node.Tag is Node n) SelectedNodes.Add(n); };
+            _view.AfterSelect += (s, e) => { if (!_syncing) SelectedNode = e.Node.Tag as Node; };
             _view.NodeMouseClick += (s, e) => NodeMouseUp?.Invoke(this, new TreeNodeMouseEventArgs(e.Node.Tag as Node, e.Button, e.Clicks, e.X, e.Y));
         }
 
@@ -96,6 +124,19 @@ namespace DevComponents.AdvTree
         public bool MultiSelect { get; set; }
         public eMultiSelectRule MultiSelectRule { get; set; }
         public List<Node> SelectedNodes { get; } = new List<Node>();
+        public string PathSeparator { get; set; } = ";";
+        public event AdvTreeNodeEventHandler AfterNodeSelect;
+        /// <summary>The first selected node; setting it selects that node alone.</summary>
+        public Node SelectedNode
+        {
+            get { return SelectedNodes.FirstOrDefault(); }
+            set
+            {
+                SelectedNodes.Clear();
+                if (value != null) SelectedNodes.Add(value);
+                AfterNodeSelect?.Invoke(this, new AdvTreeNodeEventArgs(value));
+            }
+        }
         public event AdvTreeCellEventHandler AfterCheck;
         public event AdvTreeCellCancelEventHandler BeforeCheck;
         public event TreeNodeMouseEventHandler NodeMouseUp;
@@ -142,6 +183,8 @@ namespace DevComponents.AdvTree
         }
         static string[] Members(string s) => (s ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToArray();
         static string Value(object item, string member) => item?.GetType().GetProperty(member)?.GetValue(item, null)?.ToString() ?? "";
+
+        protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); Show(); }
 
         /// <summary>Puts the nodes into the Windows Forms tree that shows them.</summary>
         void Show()

@@ -6,7 +6,7 @@ using Autodesk.Revit.DB.Events;
 
 namespace Autodesk.Revit.ApplicationServices
 {
-    public class Application
+    public partial class Application
     {
         readonly List<Document> _docs = new List<Document>();
         /// <summary>Stand-in's own: a new application session (the host runner and tests make one).</summary>

@@ -41,7 +41,13 @@ namespace Autodesk.Revit.DB
         internal static Document Load(ApplicationServices.Application app, string path)
         {
             if (!File.Exists(path)) throw new InvalidOperationException("The model file does not exist: " + path);
-            var root = JObject.Parse(File.ReadAllText(path));
+            return Load(app, path, File.ReadAllText(path));
+        }
+
+        /// <summary>A model given as text (a family file keeps its model in a stream).</summary>
+        internal static Document Load(ApplicationServices.Application app, string path, string json)
+        {
+            var root = JObject.Parse(json);
             var doc = new Document(app)
             {
                 PathName = Path.GetFullPath(path),
