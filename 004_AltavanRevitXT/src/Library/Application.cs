@@ -36,6 +36,11 @@ namespace Altavan.RevitXT.Library
 
         public static string LogFilename => Path.Combine(CurrentUserFolder, "Fabrikam", "Revit Tools", "Altavan.RevitXT.log");
 
+        /// <summary>
+        /// The family library shared by the users of the machine, ending with a separator.
+        /// </summary>
+        public static string DefaultFamilyPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Fabrikam", "Revit Tools", "Families") + Path.DirectorySeparatorChar;
+
         public static string LanguageFile() => ApplicationPath + LANGUAGE_FILE;
 
         public static string LicenseFile() => ApplicationPath + LICENSE_FILE;

@@ -106,7 +106,7 @@ namespace Altavan.RevitXT.Loader
       chkDismissAttachFloor.Checked = Settings.Default.DismissAttachFloorDialog;
 
       // Mark options
-      txtSequence.Text = Altavan.RevitXT.Library.ResourceMgr.AlphabeticSequence;
+      txtSequence.Text = Altavan.RevitXT.ResourceMgr.AlphabeticSequence;
 
       // Swing direction
       chkCalculateWindowSwing.Checked = Settings.Default.CalculateWindowSwing;
@@ -119,7 +119,7 @@ namespace Altavan.RevitXT.Loader
       chkReportYesNo.Checked = Settings.Default.BQReportYesNo;
       chkReportPhase.Checked = Settings.Default.BQReportPhase;
       chkExportNumbersAsText.Checked = Settings.Default.BQExportNumbersAsText;
-      chkViewProperties.Checked = Library.ResourceMgr.BQViewProperties;
+      chkViewProperties.Checked = ResourceMgr.BQViewProperties;
 
       // Update Shared Parameter Values
       chkOnSave.Checked = Settings.Default.UpdateValuesOnSave;
@@ -181,7 +181,7 @@ namespace Altavan.RevitXT.Loader
       Altavan.RevitXT.Properties.Settings.Default.BQReportYesNo = chkReportYesNo.Checked;
       Altavan.RevitXT.Properties.Settings.Default.BQReportPhase = chkReportPhase.Checked;
       Altavan.RevitXT.Properties.Settings.Default.BQExportNumbersAsText = chkExportNumbersAsText.Checked;
-      Library.ResourceMgr.BQViewProperties = chkViewProperties.Checked;
+      ResourceMgr.BQViewProperties = chkViewProperties.Checked;
 
       // SaveSettings already calls Settings.Default.Save(), so the sync flag and alphabetic
       // sequence assigned after it are persisted only by the final Save() at the end of this
@@ -191,7 +191,7 @@ namespace Altavan.RevitXT.Loader
       // Update Shared Parameter Values
       Altavan.RevitXT.Properties.Settings.Default.UpdateValuesOnSync = chkSync.Checked;
 
-      Library.ResourceMgr.AlphabeticSequence = txtSequence.Text;
+      ResourceMgr.AlphabeticSequence = txtSequence.Text;
 
       // Save settings:
 

@@ -52,5 +52,43 @@ namespace Altavan.RevitXT.Properties
 
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool BQViewProperties { get { return (bool)this[nameof(BQViewProperties)]; } set { this[nameof(BQViewProperties)] = value; } }
+
+        // Family import (Family/ImportForm) and the settings form (Loader/SettingsForm).
+        [UserScopedSetting, DefaultSettingValue("128")]
+        public int ThumbnailSize { get { return (int)this[nameof(ThumbnailSize)]; } set { this[nameof(ThumbnailSize)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool OverwriteParameters { get { return (bool)this[nameof(OverwriteParameters)]; } set { this[nameof(OverwriteParameters)] = value; } }
+
+        /// <summary>The family folders browsed before, separated by ';'.</summary>
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string PathList { get { return (string)this[nameof(PathList)]; } set { this[nameof(PathList)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string LastSelectedPath { get { return (string)this[nameof(LastSelectedPath)]; } set { this[nameof(LastSelectedPath)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool ShowBackupFiles { get { return (bool)this[nameof(ShowBackupFiles)]; } set { this[nameof(ShowBackupFiles)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool CollapseImportFamilyTree { get { return (bool)this[nameof(CollapseImportFamilyTree)]; } set { this[nameof(CollapseImportFamilyTree)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool CalculateWindowSwing { get { return (bool)this[nameof(CalculateWindowSwing)]; } set { this[nameof(CalculateWindowSwing)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool ReportPlacement { get { return (bool)this[nameof(ReportPlacement)]; } set { this[nameof(ReportPlacement)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool ReveresedInstanceFlipHand { get { return (bool)this[nameof(ReveresedInstanceFlipHand)]; } set { this[nameof(ReveresedInstanceFlipHand)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string ToUpperCaseExceptions { get { return (string)this[nameof(ToUpperCaseExceptions)]; } set { this[nameof(ToUpperCaseExceptions)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiDimensionByLineModel { get { return (string)this[nameof(UiDimensionByLineModel)]; } set { this[nameof(UiDimensionByLineModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiToggleTranspatencyModel { get { return (string)this[nameof(UiToggleTranspatencyModel)]; } set { this[nameof(UiToggleTranspatencyModel)] = value; } }
     }
 }

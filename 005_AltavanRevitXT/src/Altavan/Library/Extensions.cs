@@ -23,6 +23,9 @@ namespace Altavan.Library.Extensions
 
         public static bool ContainsIgnoreCase(this string s, string part) => s != null && part != null && s.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0;
 
+        /// <summary>string.Contains with a comparison, which .NET Framework lacks.</summary>
+        public static bool Contains(this string s, string part, StringComparison comparison) => s.IndexOf(part, comparison) >= 0;
+
         public static string EnsureEndsWith(this string s, string end) => s.EndsWith(end) ? s : s + end;
 
         public static string EnsureEndsWithBackslash(this string s) => s.EnsureEndsWith(@"\");
