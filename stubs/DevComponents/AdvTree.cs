@@ -134,6 +134,8 @@ namespace DevComponents.AdvTree
             {
                 SelectedNodes.Clear();
                 if (value != null) SelectedNodes.Add(value);
+                var shown = Find(_view.Nodes, value);
+                if (shown != null && _view.SelectedNode != shown) { _syncing = true; _view.SelectedNode = shown; _syncing = false; }
                 AfterNodeSelect?.Invoke(this, new AdvTreeNodeEventArgs(value));
             }
         }
@@ -199,6 +201,11 @@ namespace DevComponents.AdvTree
                 _view.EndUpdate();
             }
             finally { _syncing = false; }
+        }
+        static TreeNode Find(TreeNodeCollection nodes, Node node)
+        {
+            foreach (TreeNode t in nodes) { var found = t.Tag == node ? t : Find(t.Nodes, node); if (found != null) return found; }
+            return null;
         }
         static void Fill(TreeNodeCollection target, NodeCollection nodes)
         {
