@@ -62,6 +62,7 @@ public class ImportAndSettingsTests
     {
         Settings["LastSelectedPath"] = dir;
         Settings["ShowBackupFiles"] = false;
+        Settings["ThumbnailSize"] = 128;
         using (var t = new Transaction(doc, "Import"))
         using (var form = new ImportForm(doc, ui))
         {
