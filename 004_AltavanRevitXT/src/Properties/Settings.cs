@@ -53,6 +53,18 @@ namespace Altavan.RevitXT.Properties
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool BQViewProperties { get { return (bool)this[nameof(BQViewProperties)]; } set { this[nameof(BQViewProperties)] = value; } }
 
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiRebarVisibilityModel { get { return (string)this[nameof(UiRebarVisibilityModel)]; } set { this[nameof(UiRebarVisibilityModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiMarkByPickModel { get { return (string)this[nameof(UiMarkByPickModel)]; } set { this[nameof(UiMarkByPickModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiMarkByRoomSetting { get { return (string)this[nameof(UiMarkByRoomSetting)]; } set { this[nameof(UiMarkByRoomSetting)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string ToUpperCaseExceptions { get { return (string)this[nameof(ToUpperCaseExceptions)]; } set { this[nameof(ToUpperCaseExceptions)] = value; } }
+
         // Family import (Family/ImportForm) and the settings form (Loader/SettingsForm).
         [UserScopedSetting, DefaultSettingValue("128")]
         public int ThumbnailSize { get { return (int)this[nameof(ThumbnailSize)]; } set { this[nameof(ThumbnailSize)] = value; } }
@@ -81,9 +93,6 @@ namespace Altavan.RevitXT.Properties
 
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool ReveresedInstanceFlipHand { get { return (bool)this[nameof(ReveresedInstanceFlipHand)]; } set { this[nameof(ReveresedInstanceFlipHand)] = value; } }
-
-        [UserScopedSetting, DefaultSettingValue("")]
-        public string ToUpperCaseExceptions { get { return (string)this[nameof(ToUpperCaseExceptions)]; } set { this[nameof(ToUpperCaseExceptions)] = value; } }
 
         [UserScopedSetting, DefaultSettingValue("")]
         public string UiDimensionByLineModel { get { return (string)this[nameof(UiDimensionByLineModel)]; } set { this[nameof(UiDimensionByLineModel)] = value; } }
