@@ -41,6 +41,9 @@ namespace DevComponents.AdvTree
                 Tree.OnAfterCheck(this);
             }
         }
+        /// <summary>Checked, or indeterminate when only some of the nodes below it are checked.</summary>
+        public CheckState CheckState => _checked ? CheckState.Checked : Tree_Any(Nodes) ? CheckState.Indeterminate : CheckState.Unchecked;
+        static bool Tree_Any(NodeCollection nodes) => nodes.Any(n => n.Checked || Tree_Any(n.Nodes));
         public void Expand() { Expanded = true; }
         public void Collapse() { Expanded = false; }
         public void ExpandAll() { Expanded = true; foreach (Node n in Nodes) n.ExpandAll(); }
@@ -55,7 +58,7 @@ namespace DevComponents.AdvTree
         internal int Count => _nodes.Count;
         public Node this[int i] => _nodes[i];
         internal Node Add(string text) { var n = new Node(text, Tree); _nodes.Add(n); return n; }
-        internal void Clear() { _nodes.Clear(); }
+        public void Clear() { _nodes.Clear(); }
         public IEnumerator<Node> GetEnumerator() => _nodes.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -88,7 +91,7 @@ namespace DevComponents.AdvTree
             Nodes = new NodeCollection(this);
             Controls.Add(_view);
             _view.AfterCheck += (s, e) => { if (!_syncing && e.Node.Tag is Node n) n.Checked = e.Node.Checked; };
-            _view.AfterSelect += (s, e) => { SelectedNodes.Clear(); if (e.Node.Tag is Node n) SelectedNodes.Add(n); };
+            _view.AfterSelect += (s, e) => { SelectedNodes.Clear(); if (e.Node.Tag is Node n) SelectedNodes.Add(n); SelectionChanged?.Invoke(this, EventArgs.Empty); };
             _view.NodeMouseClick += (s, e) => NodeMouseUp?.Invoke(this, new TreeNodeMouseEventArgs(e.Node.Tag as Node, e.Button, e.Clicks, e.X, e.Y));
         }
 
@@ -96,6 +99,19 @@ namespace DevComponents.AdvTree
         public bool MultiSelect { get; set; }
         public eMultiSelectRule MultiSelectRule { get; set; }
         public List<Node> SelectedNodes { get; } = new List<Node>();
+        /// <summary>The first selected node; setting it selects that node alone (null: none).</summary>
+        public Node SelectedNode
+        {
+            get { return SelectedNodes.FirstOrDefault(); }
+            set { SelectedNodes.Clear(); if (value != null) SelectedNodes.Add(value); SelectionChanged?.Invoke(this, EventArgs.Empty); }
+        }
+        /// <summary>The index of the selected node among the top nodes (-1: none); -1 clears the selection.</summary>
+        public int SelectedIndex
+        {
+            get { return SelectedNode == null ? -1 : Nodes.ToList().IndexOf(SelectedNode); }
+            set { SelectedNode = value < 0 ? null : Nodes[value]; }
+        }
+        public event EventHandler SelectionChanged;
         public event AdvTreeCellEventHandler AfterCheck;
         public event AdvTreeCellCancelEventHandler BeforeCheck;
         public event TreeNodeMouseEventHandler NodeMouseUp;

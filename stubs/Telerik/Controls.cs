@@ -1,4 +1,4 @@
-// Stand-in for Telerik WinForms controls: a colour box and a desktop alert, built on Windows Forms.
+// Stand-in for Telerik WinForms controls: a colour box and a desktop alert, built on Windows Forms (the drop-down list: DropDownList.cs).
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -22,6 +22,8 @@ using Selection = Autodesk.Revit.UI.Selection.Selection;
 
 namespace Altavan.RevitXT.Geometry
 {
+ using Family = Autodesk.Revit.DB.Family;
+
  public class SelectionFilterForm : System.Windows.Forms.Form
  {
   private Document _doc;

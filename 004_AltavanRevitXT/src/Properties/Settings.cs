@@ -52,5 +52,29 @@ namespace Altavan.RevitXT.Properties
 
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool BQViewProperties { get { return (bool)this[nameof(BQViewProperties)]; } set { this[nameof(BQViewProperties)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiDimensionCleanupModel { get { return (string)this[nameof(UiDimensionCleanupModel)]; } set { this[nameof(UiDimensionCleanupModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string FloorFamily { get { return (string)this[nameof(FloorFamily)]; } set { this[nameof(FloorFamily)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool JoinSelectedFloors { get { return (bool)this[nameof(JoinSelectedFloors)]; } set { this[nameof(JoinSelectedFloors)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool TakeDoorIntoAccount { get { return (bool)this[nameof(TakeDoorIntoAccount)]; } set { this[nameof(TakeDoorIntoAccount)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("Finish Boundary Location")]
+        public string BoundaryLocation { get { return (string)this[nameof(BoundaryLocation)]; } set { this[nameof(BoundaryLocation)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double OffsetFromFloor { get { return (double)this[nameof(OffsetFromFloor)]; } set { this[nameof(OffsetFromFloor)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string SelectionString { get { return (string)this[nameof(SelectionString)]; } set { this[nameof(SelectionString)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool SelectAnnotationCategories { get { return (bool)this[nameof(SelectAnnotationCategories)]; } set { this[nameof(SelectAnnotationCategories)] = value; } }
     }
 }

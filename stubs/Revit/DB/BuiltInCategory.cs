@@ -8,6 +8,8 @@ namespace Autodesk.Revit.DB
         OST_AreaRein = -2000002,
         OST_AreaTags = -2000003,
         OST_Areas = -2000004,
+        OST_FloorOpening = -2019001,
+        OST_ImportObjectStyles = -2019002,
         OST_Assemblies = -2000005,
         OST_CLines = -2000006,
         OST_CableTray = -2000007,

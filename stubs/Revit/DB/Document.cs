@@ -23,6 +23,8 @@ namespace Autodesk.Revit.DB
         public BindingMap ParameterBindings { get; }
         public DocumentSettings Settings { get; } = new DocumentSettings();
         public bool IsModifiable => OpenTransaction != null;
+        /// <summary>A document opened in the stand-in is never a linked one.</summary>
+        public bool IsLinked => false;
         public View ActiveView { get; internal set; }
         public ProjectLocation ActiveProjectLocation => _location ?? (_location = new ProjectLocation { Document = this });
         ProjectLocation _location;
@@ -84,7 +86,9 @@ namespace Autodesk.Revit.DB
 
     public class Reference
     {
+        internal Reference(ElementId id, GeometryObject o = null) { ElementId = id; Object = o; }
         public ElementId ElementId { get; }
+        internal readonly GeometryObject Object;
     }
 
     public enum TransactionStatus { Uninitialized, Started, RolledBack, Committed }
@@ -165,13 +169,24 @@ namespace Autodesk.Revit.DB
         public Categories Categories { get; } = new Categories();
     }
 
-    /// <summary>The document's categories: every named BuiltInCategory; another value is not a category of the document.</summary>
+    /// <summary>The document's categories: every named BuiltInCategory, then those made in the document (imported files');
+    /// another value is not a category of the document.</summary>
     public class Categories : IEnumerable
     {
+        readonly Dictionary<BuiltInCategory, Category> _own = new Dictionary<BuiltInCategory, Category>();
+        internal readonly List<Category> Made = new List<Category>();
         internal Categories() { }
-        public Category get_Item(BuiltInCategory bic) => Enum.IsDefined(typeof(BuiltInCategory), bic) ? Category.Get(bic) : null;
+        public Category get_Item(BuiltInCategory bic)
+        {
+            if (bic == BuiltInCategory.INVALID || !Enum.IsDefined(typeof(BuiltInCategory), bic)) return null;
+            Category c;
+            if (!_own.TryGetValue(bic, out c)) _own[bic] = c = new Category(bic);
+            return c;
+        }
         [System.Runtime.CompilerServices.IndexerName("Items")]
         public Category this[BuiltInCategory bic] => get_Item(bic);
-        public IEnumerator GetEnumerator() => ((BuiltInCategory[])Enum.GetValues(typeof(BuiltInCategory))).Select(Category.Get).Where(c => c != null).GetEnumerator();
+        public IEnumerator GetEnumerator() => ((BuiltInCategory[])Enum.GetValues(typeof(BuiltInCategory))).Select(get_Item).Where(c => c != null).Concat(Made).GetEnumerator();
+        /// <summary>Stand-in's own: every category and subcategory of the document.</summary>
+        internal IEnumerable<Category> All => this.Cast<Category>().SelectMany(c => new[] { c }.Concat(c.Subs));
     }
 }

@@ -49,6 +49,8 @@ namespace Autodesk.Revit.DB
         public bool IsActive => _active || (Document?.Elements.Any(e => e.TypeId == Id) ?? false);
         bool _active;
         public void Activate() { _active = true; }
+        /// <summary>A blank picture: the stand-in renders no previews.</summary>
+        public System.Drawing.Bitmap GetPreviewImage(System.Drawing.Size size) => new System.Drawing.Bitmap(size.Width, size.Height);
     }
     public class Family : Element
     {
@@ -73,19 +75,31 @@ namespace Autodesk.Revit.DB
             return p == null || Document == null ? null : Document.Elements.OfType<T>().FirstOrDefault(r => r.Contains(p));
         }
     }
-    public class Wall : Element
+    public class Wall : HostObject
     {
         public WallType WallType => Document?.GetElement(TypeId) as WallType;
+        public double Width => WallType?.Width ?? 0;
         public XYZ Orientation { get; } = XYZ.BasisY;
     }
-    public partial class Floor : Element { public FloorType FloorType => Document?.GetElement(TypeId) as FloorType; }
+    public partial class Floor : HostObject
+    {
+        public FloorType FloorType
+        {
+            get { return Document?.GetElement(TypeId) as FloorType; }
+            set { Document?.CheckModifiable(); var old = TypeId; TypeId = value.Id; Document?.AddUndo(() => TypeId = old); Touch(); }
+        }
+    }
     public class HostObjAttributes : ElementType
     {
         internal CompoundStructure Structure;
         public CompoundStructure GetCompoundStructure() => Structure;
     }
-    public class WallType : HostObjAttributes { public WallKind Kind => Structure == null ? WallKind.Curtain : WallKind.Basic; }
-    public class FloorType : HostObjAttributes { }
+    public class WallType : HostObjAttributes
+    {
+        public WallKind Kind => Structure == null ? WallKind.Curtain : WallKind.Basic;
+        public double Width => Structure?.GetLayers().Sum(l => l.Width) ?? 0;
+    }
+    public class FloorType : HostObjAttributes { public bool IsFoundationSlab => LookupParameter("IsFoundationSlab")?.AsInteger() == 1; }
     public class RoofType : HostObjAttributes { }
     public class RoofBase : Element { public RoofType RoofType => Document?.GetElement(TypeId) as RoofType; }
     public class FootPrintRoof : RoofBase { }
@@ -102,7 +116,7 @@ namespace Autodesk.Revit.DB
         public double Elevation => LookupParameter("Elevation")?.AsDouble() ?? 0;
         public double ProjectElevation => Elevation;
     }
-    public class SpatialElement : Element
+    public partial class SpatialElement : Element
     {
         public string Number => get_Parameter(BuiltInParameter.ROOM_NUMBER)?.AsString() ?? "";
         /// <summary>The floor area of its box (square feet); none when it has no box.</summary>
@@ -129,7 +143,21 @@ namespace Autodesk.Revit.DB
     public class TextNoteType : ElementType { }
     public class AssemblyInstance : Element { }
     public class FilterElement : Element { }
-    public class SelectionFilterElement : FilterElement { }
+    /// <summary>A named set of elements.</summary>
+    public class SelectionFilterElement : FilterElement
+    {
+        List<ElementId> _ids = new List<ElementId>();
+        public static SelectionFilterElement Create(Document doc, string name)
+        {
+            var f = new SelectionFilterElement { Name = name };
+            doc.Add(f);
+            return f;
+        }
+        public ICollection<ElementId> GetElementIds() => _ids.ToList();
+        public void Clear() => Change(new List<ElementId>());
+        public void AddSingle(ElementId id) => Change(_ids.Concat(new[] { id }).ToList());
+        void Change(List<ElementId> ids) { Document?.CheckModifiable(); var old = _ids; _ids = ids; Document?.AddUndo(() => _ids = old); Touch(); }
+    }
     public class ParameterFilterElement : FilterElement { }
     /// <summary>A grid line along its location curve.</summary>
     public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve; }

@@ -18,18 +18,26 @@ namespace Autodesk.Revit.DB
         public static bool operator !=(ElementId a, ElementId b) => !(a == b);
     }
 
+    /// <summary>A category: built in, or made in the document (an imported file's category, a subcategory). Each document has its
+    /// own category objects (Document.Settings.Categories), holding its subcategories; an element's Category is the shared one.
+    /// A built-in subcategory (negative id) is read-only and can't be deleted.</summary>
     public class Category
     {
         static readonly Dictionary<BuiltInCategory, Category> _all = new Dictionary<BuiltInCategory, Category>();
-        Category(BuiltInCategory bic)
+        internal Category(BuiltInCategory bic)
         {
             Id = new ElementId(bic);
             var n = bic.ToString();
             Name = n.StartsWith("OST_") ? n.Substring(4) : n;
         }
+        internal Category(int id, string name, Category parent) { Id = new ElementId(id); Name = name; Parent = parent; }
         public ElementId Id { get; }
         public string Name { get; }
-        public static Category GetCategory(Document doc, BuiltInCategory bic) => Get(bic);
+        public Category Parent { get; }
+        internal readonly List<Category> Subs = new List<Category>();
+        public CategoryNameMap SubCategories => new CategoryNameMap(Subs);
+        public bool IsReadOnly => Parent != null && Id.IntegerValue < 0;
+        public static Category GetCategory(Document doc, BuiltInCategory bic) => doc.Settings.Categories.get_Item(bic);
         internal static Category Get(BuiltInCategory bic)
         {
             if (bic == BuiltInCategory.INVALID) return null;
@@ -37,6 +45,14 @@ namespace Autodesk.Revit.DB
             if (!_all.TryGetValue(bic, out c)) _all[bic] = c = new Category(bic);
             return c;
         }
+    }
+
+    public class CategoryNameMap : System.Collections.IEnumerable
+    {
+        readonly List<Category> _items;
+        internal CategoryNameMap(IEnumerable<Category> items) { _items = new List<Category>(items); }
+        public int Size => _items.Count;
+        public System.Collections.IEnumerator GetEnumerator() => _items.GetEnumerator();
     }
 
     public class Color
@@ -68,6 +84,7 @@ namespace Autodesk.Revit.DB
         public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
         public double DotProduct(XYZ o) => X * o.X + Y * o.Y + Z * o.Z;
         public XYZ Normalize() { var l = GetLength(); return l == 0 ? this : this * (1 / l); }
+        public bool IsAlmostEqualTo(XYZ o) => (this - o).GetLength() < 1e-9;
     }
 
     public class BoundingBoxXYZ

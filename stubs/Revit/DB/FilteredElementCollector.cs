@@ -55,6 +55,8 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
         public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
         public FilteredElementCollector WherePasses(ElementFilter f) => Where(f.Test);
+        public FilteredElementCollector UnionWith(FilteredElementCollector other) { _items = _items.Union(other._items).ToList(); return this; }
+        public FilteredElementCollector Excluding(ICollection<ElementId> ids) => Where(e => !ids.Contains(e.Id));
         public IList<Element> ToElements() => _items.ToList();
         public int GetElementCount() => _items.Count();
         public IEnumerator<Element> GetEnumerator() => _items.GetEnumerator();

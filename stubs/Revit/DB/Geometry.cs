@@ -184,10 +184,22 @@ namespace Autodesk.Revit.DB
         {
             CheckModifiable();
             Element e;
-            if (!_elements.TryGetValue(id.IntegerValue, out e)) throw new ArgumentException("The element does not exist in the document.");
+            if (!_elements.TryGetValue(id.IntegerValue, out e)) return DeleteSubcategory(id);
             _elements.Remove(id.IntegerValue);
             AddUndo(() => _elements[id.IntegerValue] = e);
             MarkModified(id);
+            return new List<ElementId> { id };
+        }
+
+        /// <summary>A subcategory made in the document is deleted with its own subcategories; a built-in one can't be.</summary>
+        ICollection<ElementId> DeleteSubcategory(ElementId id)
+        {
+            var sub = Settings.Categories.All.FirstOrDefault(c => c.Parent != null && c.Id == id);
+            if (sub == null) throw new ArgumentException("The element does not exist in the document.");
+            if (sub.IsReadOnly) throw new ArgumentException("The built-in subcategory " + sub.Name + " can't be deleted.");
+            var index = sub.Parent.Subs.IndexOf(sub);
+            sub.Parent.Subs.Remove(sub);
+            AddUndo(() => sub.Parent.Subs.Insert(index, sub));
             return new List<ElementId> { id };
         }
 
@@ -198,6 +210,8 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.Creation
 {
+    using System;
+    using System.Linq;
     using Autodesk.Revit.DB;
 
     /// <summary>Document.Create: makes model and detail curves.</summary>
@@ -208,6 +222,32 @@ namespace Autodesk.Revit.Creation
 
         public ModelCurve NewModelCurve(Curve curve, SketchPlane sketchPlane) => Add(new ModelCurve(), curve, ElementId.InvalidElementId, BuiltInCategory.OST_Lines);
         public DetailCurve NewDetailCurve(View view, Curve curve) => Add(new DetailCurve(), curve, view.Id, BuiltInCategory.OST_Lines);
+
+        /// <summary>A floor of the document's first floor type on the outline, at the active view's level (or none).</summary>
+        public Floor NewFloor(CurveArray profile, bool structural)
+        {
+            var floor = new Floor { Category = Category.Get(BuiltInCategory.OST_Floors), TypeId = _doc.Elements.OfType<FloorType>().FirstOrDefault()?.Id ?? ElementId.InvalidElementId };
+            floor.Loops.Add(Floor.Loop(profile, true));
+            var points = floor.Loops[0];
+            floor.Box = new BoundingBoxXYZ { Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), 0), Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), 0) };
+            floor.AddParameter(nameof(BuiltInParameter.LEVEL_PARAM), _doc.ActiveView?.LevelId ?? ElementId.InvalidElementId);
+            floor.AddParameter(nameof(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM), 0.0);
+            _doc.Add(floor);
+            return floor;
+        }
+
+        /// <summary>An opening cut in a floor on the outline: the floor gets the outline as a hole.</summary>
+        public Opening NewOpening(Element host, CurveArray profile, bool perpendicularFace)
+        {
+            var floor = host as Floor ?? throw new ArgumentException("The host can't take an opening.");
+            var opening = new Opening { Category = Category.Get(BuiltInCategory.OST_FloorOpening) };
+            opening.AddParameter("Host", host.Id);
+            _doc.Add(opening);
+            var loop = Floor.Loop(profile, false);
+            floor.Loops.Add(loop);
+            _doc.AddUndo(() => floor.Loops.Remove(loop));
+            return opening;
+        }
 
         T Add<T>(T e, Curve curve, ElementId viewId, BuiltInCategory bic) where T : CurveElement
         {

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum WallKind { Basic, Curtain }
+    public enum WallKind { Basic, Curtain, Stacked }
 
     public class CompoundStructureLayer
     {

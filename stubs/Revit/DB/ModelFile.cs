@@ -5,6 +5,9 @@
 //   "title": "Demo",                 document title (default: file name without extension)
 //   "activeView": 10,                id of the view that is active when the model opens
 //   "worksets": [ { "id": 1, "name": "Shared Levels and Grids" } ],   the user worksets of a workshared model
+//   "categories": [ { "id": 900, "name": "Red dashed", "parent": "OST_Lines" },   a subcategory (negative id: a built-in one,
+//     { "id": 910, "name": "plan.dwg" }, { "id": 911, "name": "A-WALL", "parent": 910 } ],   read-only); a category made in the
+//                                                                 document (an imported file's) and its subcategories
 //   "elements": [
 //     { "id": 10, "class": "View", "name": "Level 1", "viewType": "FloorPlan",
 //       "overrides": { "20": [255, 0, 0] },                       written by SaveAs: projection line colour per element
@@ -75,6 +78,15 @@ namespace Autodesk.Revit.DB
                 }
                 doc.AddElement(e, (int)je["id"]);
             }
+            var categories = doc.Settings.Categories;
+            foreach (JObject jc in (JArray)root["categories"] ?? new JArray())
+            {
+                var jp = jc["parent"];
+                var parent = jp == null || jp.Type == JTokenType.Null ? null : jp.Type == JTokenType.Integer ? categories.Made.First(c => c.Id.IntegerValue == (int)jp)
+                    : categories.get_Item((BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)jp));
+                var cat = new Category((int)jc["id"], (string)jc["name"], parent);
+                if (parent == null) categories.Made.Add(cat); else parent.Subs.Add(cat);
+            }
             foreach (JObject jw in (JArray)root["worksets"] ?? new JArray())
             {
                 var w = new Workset { Name = (string)jw["name"] ?? "" };
@@ -119,6 +131,9 @@ namespace Autodesk.Revit.DB
                 elements.Add(je);
             }
             var root = new JObject { ["title"] = doc.Title, ["activeView"] = doc.ActiveView?.Id.IntegerValue ?? -1, ["elements"] = elements };
+            var cats = new JArray(doc.Settings.Categories.All.Where(c => c.Parent != null || c.Id.IntegerValue > 0).Select(c => new JObject { ["id"] = c.Id.IntegerValue, ["name"] = c.Name,
+                ["parent"] = c.Parent == null ? null : c.Parent.Id.IntegerValue > 0 ? (JToken)c.Parent.Id.IntegerValue : ((BuiltInCategory)c.Parent.Id.IntegerValue).ToString() }));
+            if (cats.Count > 0) root["categories"] = cats;
             if (doc.Worksets.Count > 0) root["worksets"] = new JArray(doc.Worksets.Select(w => new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name }));
             File.WriteAllText(path, root.ToString(Formatting.Indented));
         }

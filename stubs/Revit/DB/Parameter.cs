@@ -102,7 +102,7 @@ namespace Autodesk.Revit.DB
     {
         readonly List<Category> _items = new List<Category>();
         public bool Insert(Category c) { if (_items.Contains(c)) return false; _items.Add(c); return true; }
-        internal bool Contains(Category c) => _items.Contains(c);
+        internal bool Contains(Category c) => _items.Any(x => x.Id == c.Id);
     }
 
     /// <summary>The elements a command hands back to the host: none in the stand-in.</summary>

@@ -2,6 +2,7 @@
 // categories and their view template.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -60,7 +61,24 @@ namespace Autodesk.Revit.DB
     }
 
     public class View3D : View { View3D() { ViewType = ViewType.ThreeD; } }
-    public class ViewSchedule : View { }
+    /// <summary>A schedule lists the elements (not types) of the category its "ScheduleCategory" parameter names, one column for
+    /// each parameter its "ScheduleFields" parameter names (comma-separated; "Name": the element's name).</summary>
+    public class ViewSchedule : View
+    {
+        /// <summary>Writes the title, the column headers and a row for each element, quoted, comma-separated.</summary>
+        public void Export(string folder, string name, ViewScheduleExportOptions options)
+        {
+            BuiltInCategory bic;
+            Enum.TryParse(LookupParameter("ScheduleCategory")?.AsString() ?? "", out bic);
+            var fields = (LookupParameter("ScheduleFields")?.AsString() ?? "Name").Split(',');
+            var lines = new List<string> { Quote(Name), string.Join(",", fields.Select(Quote)) };
+            foreach (var e in Document.Elements.Where(x => !(x is ElementType) && x.Category?.Id.IntegerValue == (int)bic))
+                lines.Add(string.Join(",", fields.Select(f => Quote(f == "Name" ? e.Name : e.LookupParameter(f)?.AsValueString() ?? ""))));
+            System.IO.File.WriteAllLines(System.IO.Path.Combine(folder, name), lines);
+        }
+        static string Quote(string s) => "\"" + s.Replace("\"", "\"\"") + "\"";
+    }
+    public class ViewScheduleExportOptions { }
 
     public class ViewSheet : View
     {

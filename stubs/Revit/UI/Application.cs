@@ -26,6 +26,8 @@ namespace Autodesk.Revit.UI
         public ApplicationServices.Application Application { get; }
         /// <summary>The active document is the session's: every UIApplication over one Application sees the same.</summary>
         public UIDocument ActiveUIDocument => Application.ActiveUIDocument as UIDocument;
+        /// <summary>The drawing area: the screen's working area.</summary>
+        public Rectangle DrawingAreaExtents { get { var a = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea; return new Rectangle(a.Left, a.Top, a.Right, a.Bottom); } }
         public event EventHandler<IdlingEventArgs> Idling;
         internal event EventHandler<DialogBoxShowingEventArgs> DialogBoxShowing;
 
@@ -39,6 +41,15 @@ namespace Autodesk.Revit.UI
         public void RaiseIdling() => Idling?.Invoke(this, new IdlingEventArgs());
         /// <summary>Stand-in's own: the host shows a dialog; handlers may answer it. Returns the answer, or 0 when it is left to the user.</summary>
         public int RaiseDialogBoxShowing(DialogBoxShowingEventArgs e) { DialogBoxShowing?.Invoke(this, e); return e.OverriddenResult; }
+    }
+
+    public class Rectangle
+    {
+        public Rectangle(int left, int top, int right, int bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+        public int Left { get; }
+        public int Top { get; }
+        public int Right { get; }
+        public int Bottom { get; }
     }
 
     public class UIDocument

@@ -5,6 +5,7 @@ using Newtonsoft.Json;
 using Altavan.Library.Extensions;
 using System.Reflection;
 using System.Drawing;
+using Color = System.Drawing.Color;
 
 namespace Altavan.RevitXT.Family.Models
 {

@@ -38,7 +38,7 @@ namespace Altavan.RevitXT.Geometry.Controllers
             RoomModels = new List<RoomToInstanceModel>();
 
             // Get Revit levels
-            RvtLevels = Library.Document.GetLevels(Doc);
+            RvtLevels = Doc.GetLevels();
 
             // Get doors from model
             List<Element> RvtDoors = Selection.GetFromModel(Doc, BuiltInCategory.OST_Doors);

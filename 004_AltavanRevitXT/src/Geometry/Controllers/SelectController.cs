@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Altavan.Library.Extensions;
 using Altavan.RevitXT.Library;
+using Altavan.RevitXT.Library.Data;
 using Altavan.RevitXT.Library.Extensions;
 using Altavan.RevitXT.Library.Controllers;
 using System;

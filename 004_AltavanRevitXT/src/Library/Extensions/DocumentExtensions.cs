@@ -60,6 +60,11 @@ namespace Altavan.RevitXT.Library.Extensions
 
         public static List<FloorType> GetFloorTypes(this Document doc) => Of<FloorType>(doc).ToList();
 
+        /// <summary>
+        /// The document's levels, lowest first.
+        /// </summary>
+        public static List<Level> GetLevels(this Document doc) => Of<Level>(doc).OrderBy(l => l.Elevation).ToList();
+
         public static List<TextNoteType> GetTextNoteTypes(this Document doc) => Of<TextNoteType>(doc).ToList();
 
         public static Level GetLevelByName(this Document doc, string name) => Of<Level>(doc).FirstOrDefault(l => l.Name.IsEqualTo(name));

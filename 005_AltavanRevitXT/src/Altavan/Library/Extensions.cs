@@ -21,6 +21,11 @@ namespace Altavan.Library.Extensions
         /// <summary>The text with a space after it.</summary>
         public static string AddSpace(this string s) => s + " ";
 
+        /// <summary>
+        /// The text with the value added after the separator; an empty text becomes the value.
+        /// </summary>
+        public static string Append(this string s, string value, string separator) => s.IsEmpty() ? value : s + separator + value;
+
         public static bool ContainsIgnoreCase(this string s, string part) => s != null && part != null && s.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0;
 
         public static string EnsureEndsWith(this string s, string end) => s.EndsWith(end) ? s : s + end;
