@@ -37,6 +37,9 @@ public class CleanupSelectTests
       { ""id"": 50, ""class"": ""TextNoteType"", ""name"": ""2.5mm"", ""category"": ""OST_TextNotes"" },
       { ""id"": 52, ""class"": ""TextNoteType"", ""name"": ""5mm"", ""category"": ""OST_TextNotes"" },
       { ""id"": 51, ""class"": ""TextNote"", ""category"": ""OST_TextNotes"", ""typeId"": 50, ""ownerViewId"": 10 },
+      { ""id"": 70, ""class"": ""Dimension"", ""category"": ""OST_Dimensions"", ""ownerViewId"": 10, ""parameters"": { ""Value"": 3.5, ""ValueOverride"": ""about 1m"", ""DIM_EQ_DISPLAY_FORMULA"": 0 } },
+      { ""id"": 71, ""class"": ""Dimension"", ""category"": ""OST_Dimensions"", ""ownerViewId"": 10, ""parameters"": { ""Value"": 2.0, ""ValueOverride"": ""approx"", ""DIM_EQ_DISPLAY_FORMULA"": 0 } },
+      { ""id"": 72, ""class"": ""Dimension"", ""category"": ""OST_Dimensions"", ""ownerViewId"": 10, ""parameters"": { ""Value"": 1.0, ""DIM_EQ_DISPLAY_FORMULA"": 0 } },
       { ""id"": 60, ""class"": ""ViewSchedule"", ""name"": ""Door Schedule"", ""parameters"": { ""ScheduleCategory"": ""OST_Doors"", ""ScheduleFields"": ""Name,Mark"" } } ],
       ""categories"": [ { ""id"": -2019101, ""name"": ""Thin Lines"", ""parent"": ""OST_Lines"" }, { ""id"": 900, ""name"": ""Red dashed"", ""parent"": ""OST_Lines"" },
         { ""id"": -2019102, ""name"": ""Panel"", ""parent"": ""OST_Doors"" }, { ""id"": 901, ""name"": ""Glass"", ""parent"": ""OST_Doors"" }, { ""id"": 902, ""name"": ""Frame"", ""parent"": ""OST_Doors"" },
@@ -131,6 +134,19 @@ public class CleanupSelectTests
         Call(export, "Execute");
         Assert.Equal(new[] { "\"Door Schedule\"", "\"Name\",\"Mark\"", "\"0915 x 2134\",\"D1\"", "\"0915 x 2134\",\"D2\"" },
             File.ReadAllLines(Path.Combine(dir, "Door Schedule.csv")));
+    }
+
+    [Fact]
+    public void DimensionCleanup_ExportsTheOverriddenDimensions_OneRowEach()
+    {
+        var (ui, doc, t) = Open();
+        var dims = New("Family.Controllers.DimensionCleanupController", ui);
+        Set(Get(dims, "UiModel"), "OverrideText", true);
+        Call(dims, "ReadData");
+        Call(dims, "FilterData", "");
+        var file = Path.Combine(Model.TempDir(), "dims.csv");
+        Call(dims, "ExecuteTxtExport", file);
+        Assert.Equal(new[] { "70,about 1m,,,,,3.5,about 1m,Level 1,,,0", "71,approx,,,,,2,approx,Level 1,,,0" }, File.ReadAllLines(file).Skip(1));
     }
 
     [Fact]

@@ -29,7 +29,9 @@
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
-// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER; a room's area is that of its box.
+// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER; a room's area is that of its box; a floor type's
+// "IsFoundationSlab" (1); a schedule's "ScheduleCategory" (OST_...) and "ScheduleFields" (parameter names, comma-separated);
+// a dimension's "Value", "ValueOverride", "Prefix", "Suffix", "Above", "Below". A floor's "outline": its loops of points.
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;
@@ -65,6 +67,8 @@ namespace Autodesk.Revit.DB
                 if (je["location"] is JArray loc)
                     e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Line(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
                 if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
+                if (e is Floor fl && je["outline"] is JArray ol)
+                    fl.Loops.AddRange(ol.Select(l => l.Select(Xyz).ToList()));
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
                     ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], Id(l["material"]))));
                 ViewType vt;
@@ -115,6 +119,7 @@ namespace Autodesk.Revit.DB
                 if (e.Location is LocationPoint lp) je["location"] = Arr(lp.Point);
                 else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
                 if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
+                if (e is Floor fl && fl.Loops.Count > 0) je["outline"] = new JArray(fl.Loops.Select(l => new JArray(l.Select(Arr))));
                 if (e is HostObjAttributes ha && ha.Structure != null)
                     je["layers"] = new JArray(ha.Structure.GetLayers().Select(l => new JObject { ["width"] = l.Width, ["material"] = l.MaterialId.IntegerValue }));
                 if (e is View v)

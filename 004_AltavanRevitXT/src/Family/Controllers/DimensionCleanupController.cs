@@ -136,7 +136,7 @@ namespace Altavan.RevitXT.Family.Controllers
             {
                 // Header columns must stay in step with the fields written by GetExportString;
                 // each row supplies its own line ending.
-                file.WriteLine(Locale._T("Id,Value,Prefix,Suffix,Above,Below,Value,Replaced Value,View Name,Sheet Number,Detail Number"));
+                file.WriteLine(Locale._T("Id,Value,Prefix,Suffix,Above,Below,Value,Replaced Value,View Name,Sheet Number,Detail Number,Equality"));
                 FilteredElements.ForEach(m =>
                 {
                     file.Write(m.GetExportString());

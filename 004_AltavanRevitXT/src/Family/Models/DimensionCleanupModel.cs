@@ -251,9 +251,9 @@ namespace Altavan.RevitXT.Family.Models
             {
                 // Fields are joined with commas without quoting, so a comma inside an override
                 // shifts the columns.
-                exportStr = exportStr.ConcatWith(string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10}\n",
+                exportStr = exportStr.ConcatWith(string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8},{9},{10},",
                       this.RvtElement.Id.ToString(), OverrideText[i], Prefix[i], Suffix[i], Above[i], Below[i],
-                      GetString(this.Value), GetString(this.ReplaceValue), GetString(this.ViewName), GetString(this.SheetNumber), GetString(this.DetailNumber)), Equality[i].ToString());
+                      GetString(this.Value), GetString(this.ReplaceValue), GetString(this.ViewName), GetString(this.SheetNumber), GetString(this.DetailNumber)), Equality[i].ToString(), "\n");
             }
             return exportStr;
         }
