@@ -76,6 +76,7 @@ public class CleanupSelectTests
         var categories = lists.Single(l => l.DisplayMember == "CategoryNameProperty");
         var subcategories = lists.Single(l => l.DisplayMember == "Description");
         var names = categories.Items.Cast<CategoryData2>().Select(c => c.CategoryNameProperty).ToList();
+        Assert.Contains("FireAlarmDeviceTags", names);
         categories.SetItemChecked(names.IndexOf("Doors"), true);
         categories.SetItemChecked(names.IndexOf("DWG files"), true);
         Assert.Equal(new[] { "plan.dwg: A-DOOR", "plan.dwg: A-WALL", "Doors: Frame", "Doors: Glass" }, subcategories.Items.Cast<object>().Select(subcategories.GetItemText));

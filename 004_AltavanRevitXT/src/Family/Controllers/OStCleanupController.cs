@@ -55,7 +55,7 @@ namespace Altavan.RevitXT.Family.Controllers
             var PipingModelCategories = CategoryModel.GetModelCategoriesPiping();
             var PipingAnnotationCategories = CategoryModel.GetAnnotationCategoriesPiping();
             var ElectricalModelCategories = CategoryModel.GetModelCategoriesElectrical();
-            var ElectricalAnnotationCategories = CategoryModel.GetAnnotationCategoriesPiping();
+            var ElectricalAnnotationCategories = CategoryModel.GetAnnotationCategoriesElectrical();
 
             // The first matching group wins, so a category found in several lists is filed under
             // the earliest test here.
