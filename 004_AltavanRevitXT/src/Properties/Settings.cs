@@ -76,5 +76,16 @@ namespace Altavan.RevitXT.Properties
 
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool SelectAnnotationCategories { get { return (bool)this[nameof(SelectAnnotationCategories)]; } set { this[nameof(SelectAnnotationCategories)] = value; } }
+
+        public string UiRebarVisibilityModel { get { return (string)this[nameof(UiRebarVisibilityModel)]; } set { this[nameof(UiRebarVisibilityModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiMarkByPickModel { get { return (string)this[nameof(UiMarkByPickModel)]; } set { this[nameof(UiMarkByPickModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiMarkByRoomSetting { get { return (string)this[nameof(UiMarkByRoomSetting)]; } set { this[nameof(UiMarkByRoomSetting)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string ToUpperCaseExceptions { get { return (string)this[nameof(ToUpperCaseExceptions)]; } set { this[nameof(ToUpperCaseExceptions)] = value; } }
     }
 }

@@ -56,6 +56,18 @@ namespace Autodesk.Revit.ApplicationServices
     }
 }
 
+namespace Autodesk.Revit.Creation
+{
+    /// <summary>Application.Create: makes geometry options, curve arrays and points.</summary>
+    public class Application
+    {
+        internal Application() { }
+        public DB.Options NewGeometryOptions() => new DB.Options();
+        public DB.CurveArray NewCurveArray() => new DB.CurveArray();
+        public DB.XYZ NewXYZ(double x, double y, double z) => new DB.XYZ(x, y, z);
+    }
+}
+
 namespace Autodesk.Revit.DB
 {
     public class DocumentSet : System.Collections.IEnumerable

@@ -1,4 +1,4 @@
-// Stand-in for the Revit API (Autodesk.Revit.DB): dimensions, text notes and line patterns of the in-memory model.
+// Stand-in for the Revit API (Autodesk.Revit.DB): dimensions and line patterns of the in-memory model.
 // A dimension's value, texts and view come from its parameters and owner view ("Value" in feet, "ValueOverride",
 // "Prefix", "Suffix", "Above", "Below"); it has no segments.
 using System.Collections;
@@ -39,11 +39,6 @@ namespace Autodesk.Revit.DB
         readonly List<DimensionSegment> _items = new List<DimensionSegment>();
         public int Size => _items.Count;
         public IEnumerator GetEnumerator() => _items.GetEnumerator();
-    }
-
-    public class TextNote : Element
-    {
-        public TextNoteType TextNoteType => Document?.GetElement(TypeId) as TextNoteType;
     }
 
     public class LinePatternElement : Element { }

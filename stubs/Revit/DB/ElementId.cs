@@ -37,6 +37,8 @@ namespace Autodesk.Revit.DB
         internal readonly List<Category> Subs = new List<Category>();
         public CategoryNameMap SubCategories => new CategoryNameMap(Subs);
         public bool IsReadOnly => Parent != null && Id.IntegerValue < 0;
+        /// <summary>As Revit's: the integer value of the category's id.</summary>
+        public override int GetHashCode() => Id.IntegerValue;
         public static Category GetCategory(Document doc, BuiltInCategory bic) => doc.Settings.Categories.get_Item(bic);
         internal static Category Get(BuiltInCategory bic)
         {

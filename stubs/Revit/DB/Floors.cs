@@ -68,16 +68,3 @@ namespace Autodesk.Revit.DB
         public GeometryObject GetGeometryObjectFromReference(Reference reference) => reference.ElementId == Id ? reference.Object : null;
     }
 }
-
-namespace Autodesk.Revit.Creation
-{
-    using Autodesk.Revit.DB;
-
-    /// <summary>Application.Create: makes curve arrays and points.</summary>
-    public class Application
-    {
-        internal Application() { }
-        public CurveArray NewCurveArray() => new CurveArray();
-        public XYZ NewXYZ(double x, double y, double z) => new XYZ(x, y, z);
-    }
-}
