@@ -51,6 +51,9 @@ namespace DevComponents.AdvTree
                 Tree?.OnAfterCheck(this);
             }
         }
+        /// <summary>Checked, or indeterminate when only some of the nodes below it are checked.</summary>
+        public CheckState CheckState => _checked ? CheckState.Checked : Tree_Any(Nodes) ? CheckState.Indeterminate : CheckState.Unchecked;
+        static bool Tree_Any(NodeCollection nodes) => nodes.Any(n => n.Checked || Tree_Any(n.Nodes));
         public void Expand() { Expanded = true; }
         public void Collapse() { Expanded = false; }
         public void ExpandAll() { Expanded = true; foreach (Node n in Nodes) n.ExpandAll(); }
@@ -137,8 +140,16 @@ namespace DevComponents.AdvTree
                 var shown = Find(_view.Nodes, value);
                 if (shown != null && _view.SelectedNode != shown) { _syncing = true; _view.SelectedNode = shown; _syncing = false; }
                 AfterNodeSelect?.Invoke(this, new AdvTreeNodeEventArgs(value));
+                SelectionChanged?.Invoke(this, EventArgs.Empty);
             }
         }
+        /// <summary>The index of the selected node among the top nodes (-1: none); -1 clears the selection.</summary>
+        public int SelectedIndex
+        {
+            get { return SelectedNode == null ? -1 : Nodes.ToList().IndexOf(SelectedNode); }
+            set { SelectedNode = value < 0 ? null : Nodes[value]; }
+        }
+        public event EventHandler SelectionChanged;
         public event AdvTreeCellEventHandler AfterCheck;
         public event AdvTreeCellCancelEventHandler BeforeCheck;
         public event TreeNodeMouseEventHandler NodeMouseUp;

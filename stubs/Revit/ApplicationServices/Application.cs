@@ -13,11 +13,11 @@ namespace Autodesk.Revit.ApplicationServices
         public Application() { }
 
         internal object ActiveUIDocument;
+        public Creation.Application Create { get; } = new Creation.Application();
         /// <summary>The shared parameter file named in the options (none in a new session).</summary>
         public string SharedParametersFilename { get; set; } = "";
         /// <summary>The named shared parameter file, or null when none is named or it does not exist.</summary>
         public DefinitionFile OpenSharedParameterFile() => System.IO.File.Exists(SharedParametersFilename) ? new DefinitionFile(SharedParametersFilename) : null;
-        public Creation.Application Create { get; } = new Creation.Application();
         public DocumentSet Documents { get { var s = new DocumentSet(); s._items.AddRange(_docs); return s; } }
 
         internal event EventHandler<DocumentChangedEventArgs> DocumentChanged;
@@ -58,11 +58,13 @@ namespace Autodesk.Revit.ApplicationServices
 
 namespace Autodesk.Revit.Creation
 {
-    /// <summary>Application.Create: makes geometry options.</summary>
+    /// <summary>Application.Create: makes geometry options, curve arrays and points.</summary>
     public class Application
     {
         internal Application() { }
         public DB.Options NewGeometryOptions() => new DB.Options();
+        public DB.CurveArray NewCurveArray() => new DB.CurveArray();
+        public DB.XYZ NewXYZ(double x, double y, double z) => new DB.XYZ(x, y, z);
     }
 }
 
