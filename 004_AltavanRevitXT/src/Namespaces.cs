@@ -30,3 +30,4 @@ namespace Altavan.RevitXT.Library.Project.WPF.Controllers { }
 namespace Altavan.RevitXT.Library.Project.WPF.Data { }
 namespace Autodesk.Revit.DB.Electrical { }
 namespace Autodesk.Revit.DB.Analysis { }
+namespace Altavan.RevitXT.Library.Properties { }

@@ -25,6 +25,9 @@ public class FamilyParameterTests
         { ""id"": 901, ""name"": ""Material Name"", ""type"": ""Text"", ""group"": ""PG_DATA"", ""instance"": true },
         { ""id"": 902, ""name"": ""Depth"", ""type"": ""Length"", ""group"": ""PG_GEOMETRY"", ""formula"": ""Width * 2"" } ] }";
 
+    /// <summary>The family model saved as a family file of the stand-in.</summary>
+    static void Rfa(string path, string json) => Model.Open(json).ActiveUIDocument.Document.SaveAs(path);
+
     static object New(string type, params object[] args) =>
         Activator.CreateInstance(typeof(Startup).Assembly.GetType(type), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
 
@@ -45,9 +48,9 @@ public class FamilyParameterTests
     public void UpdateFamilyCategory_SetsCategoryOmniClassAndTheJsonDefinition_InEveryFamilyOfTheFolder()
     {
         var dir = Model.TempDir();
-        File.WriteAllText(Path.Combine(dir, "Chair.rfa"), Family);
-        File.WriteAllText(Path.Combine(dir, "Stool.rfa"), string.Join("\n", Family.Split('\n').Where(l => !l.Contains("FamilySymbol"))));
-        File.WriteAllText(Path.Combine(dir, "Chair.0001.rfa"), Family);
+        Rfa(Path.Combine(dir, "Chair.rfa"), Family);
+        Rfa(Path.Combine(dir, "Stool.rfa"), string.Join("\n", Family.Split('\n').Where(l => !l.Contains("FamilySymbol"))));
+        Rfa(Path.Combine(dir, "Chair.0001.rfa"), Family);
         var json = Path.Combine(dir, "definition.json");
         File.WriteAllText(json, @"{ ""ExportList"": [ { ""ParameterName"": ""Height"", ""IsInstance"": false, ""ParameterDefinitionType"": 3, ""ParameterDefinitionGroup"": 3 } ],
             ""DeleteList"": [ ""Material Name"" ], ""OrderDirection"": ""asc"", ""OrderFirstList"": [ ""Width"" ], ""OrderLastList"": [],

@@ -5,6 +5,9 @@
 //   "title": "Demo",                 document title (default: file name without extension)
 //   "activeView": 10,                id of the view that is active when the model opens
 //   "worksets": [ { "id": 1, "name": "Shared Levels and Grids" } ],   the user worksets of a workshared model
+//   "categories": [ { "id": 900, "name": "Red dashed", "parent": "OST_Lines" },   a subcategory (negative id: a built-in one,
+//     { "id": 910, "name": "plan.dwg" }, { "id": 911, "name": "A-WALL", "parent": 910 } ],   read-only); a category made in the
+//                                                                 document (an imported file's) and its subcategories
 //   "elements": [
 //     { "id": 10, "class": "View", "name": "Level 1", "viewType": "FloorPlan",
 //       "overrides": { "20": [255, 0, 0] },                       written by SaveAs: projection line colour per element
@@ -32,7 +35,11 @@
 // a view type's (ViewFamilyType) "ViewFamily" (e.g. "Elevation"); a room's area and outline are those of its box. A view's
 // box is its crop box; a title block type's box is the size of the sheets it is placed on.
 // A grid's DATUM_TEXT, and a viewport's VIEWPORT_DETAIL_NUMBER on its sheet, can't be set to one another element holds.
-// A family document has "familyParameters" (see FamilyManager.cs).
+// A floor type's "IsFoundationSlab" (1); a schedule's "ScheduleCategory" (OST_...) and "ScheduleFields" (parameter names,
+// comma-separated); a dimension's "Value", "ValueOverride", "Prefix", "Suffix", "Above", "Below". A floor's "outline": its
+// loops of points.
+// A family document has "familyParameters" (see FamilyManager.cs); opened from or saved as a family file (.rfa), its model
+// is the family file's "Model" stream (see Family.cs).
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;
@@ -47,7 +54,17 @@ namespace Autodesk.Revit.DB
         internal static Document Load(ApplicationServices.Application app, string path)
         {
             if (!File.Exists(path)) throw new InvalidOperationException("The model file does not exist: " + path);
-            var root = JObject.Parse(File.ReadAllText(path));
+            if (IsFamilyFile(path))
+                using (var root = OpenMcdf.RootStorage.OpenRead(path))
+                using (var reader = new StreamReader(root.OpenStream("Model")))
+                    return Load(app, path, reader.ReadToEnd());
+            return Load(app, path, File.ReadAllText(path));
+        }
+
+        /// <summary>A model given as text (a family file keeps its model in a stream).</summary>
+        internal static Document Load(ApplicationServices.Application app, string path, string json)
+        {
+            var root = JObject.Parse(json);
             var doc = new Document(app)
             {
                 PathName = Path.GetFullPath(path),
@@ -72,6 +89,8 @@ namespace Autodesk.Revit.DB
                 if (je["location"] is JArray loc)
                     e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Line(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
                 if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
+                if (e is Floor fl && je["outline"] is JArray ol)
+                    fl.Loops.AddRange(ol.Select(l => l.Select(Xyz).ToList()));
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
                     ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], Id(l["material"]))));
                 if (e is Structure.Rebar rb)
@@ -89,6 +108,15 @@ namespace Autodesk.Revit.DB
                         if (Enum.TryParse((string)c, out bic)) v.HiddenCategories.Add(new ElementId(bic));
                 }
                 doc.AddElement(e, (int)je["id"]);
+            }
+            var categories = doc.Settings.Categories;
+            foreach (JObject jc in (JArray)root["categories"] ?? new JArray())
+            {
+                var jp = jc["parent"];
+                var parent = jp == null || jp.Type == JTokenType.Null ? null : jp.Type == JTokenType.Integer ? categories.Made.First(c => c.Id.IntegerValue == (int)jp)
+                    : categories.get_Item((BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)jp));
+                var cat = new Category((int)jc["id"], (string)jc["name"], parent);
+                if (parent == null) categories.Made.Add(cat); else parent.Subs.Add(cat);
             }
             foreach (JObject jw in (JArray)root["worksets"] ?? new JArray())
             {
@@ -120,6 +148,7 @@ namespace Autodesk.Revit.DB
                 if (e.Location is LocationPoint lp) je["location"] = Arr(lp.Point);
                 else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
                 if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
+                if (e is Floor fl && fl.Loops.Count > 0) je["outline"] = new JArray(fl.Loops.Select(l => new JArray(l.Select(Arr))));
                 if (e is HostObjAttributes ha && ha.Structure != null)
                     je["layers"] = new JArray(ha.Structure.GetLayers().Select(l => new JObject { ["width"] = l.Width, ["material"] = l.MaterialId.IntegerValue }));
                 if (e is Structure.Rebar rb && rb.Unobscured.Count > 0) je["unobscuredIn"] = new JArray(rb.Unobscured);
@@ -139,8 +168,30 @@ namespace Autodesk.Revit.DB
             }
             var root = new JObject { ["title"] = doc.Title, ["activeView"] = doc.ActiveView?.Id.IntegerValue ?? -1, ["elements"] = elements };
             if (doc.IsFamilyDocument) root["familyParameters"] = doc.SaveFamily();
+            var cats = new JArray(doc.Settings.Categories.All.Where(c => c.Parent != null || c.Id.IntegerValue > 0).Select(c => new JObject { ["id"] = c.Id.IntegerValue, ["name"] = c.Name,
+                ["parent"] = c.Parent == null ? null : c.Parent.Id.IntegerValue > 0 ? (JToken)c.Parent.Id.IntegerValue : ((BuiltInCategory)c.Parent.Id.IntegerValue).ToString() }));
+            if (cats.Count > 0) root["categories"] = cats;
             if (doc.Worksets.Count > 0) root["worksets"] = new JArray(doc.Worksets.Select(w => new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name }));
-            File.WriteAllText(path, root.ToString(Formatting.Indented));
+            if (!doc.IsFamilyDocument || !path.EndsWith(".rfa", StringComparison.OrdinalIgnoreCase))
+            {
+                File.WriteAllText(path, root.ToString(Formatting.Indented));
+                return;
+            }
+            // A family document saved as a family file: its model in the "Model" stream (the thumbnail stays).
+            var bytes = System.Text.Encoding.UTF8.GetBytes(root.ToString(Formatting.Indented));
+            using (var storage = IsFamilyFile(path) ? OpenMcdf.RootStorage.Open(path, FileMode.Open, FileAccess.ReadWrite) : OpenMcdf.RootStorage.Create(path))
+            {
+                if (storage.EnumerateEntries().Any(en => en.Name == "Model")) storage.Delete("Model");
+                using (var s = storage.CreateStream("Model")) s.Write(bytes, 0, bytes.Length);
+            }
+        }
+
+        /// <summary>A family file: an OLE compound file (see Family.cs).</summary>
+        static bool IsFamilyFile(string path)
+        {
+            var head = new byte[8];
+            using (var f = File.OpenRead(path)) f.Read(head, 0, 8);
+            return head.SequenceEqual(new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 });
         }
 
         static Element Create(string cls)
