@@ -54,7 +54,7 @@ public class FamilyParameterTests
         var json = Path.Combine(dir, "definition.json");
         File.WriteAllText(json, @"{ ""ExportList"": [ { ""ParameterName"": ""Height"", ""IsInstance"": false, ""ParameterDefinitionType"": 3, ""ParameterDefinitionGroup"": 3 } ],
             ""DeleteList"": [ ""Material Name"" ], ""OrderDirection"": ""asc"", ""OrderFirstList"": [ ""Width"" ], ""OrderLastList"": [],
-            ""TypeList"": [ { ""FamilyName"": ""*"", ""TypeName"": ""Large"", ""ParameterValues"": [ { ""ParameterName"": ""Height"", ""ParameterValue"": ""600"" } ] } ] }");
+            ""TypeList"": [ { ""FamilyName"": ""*"", ""TypeName"": ""Large"", ""ParameterValues"": [ { ""ParameterName"": ""Height"", ""ParameterValue"": ""600 mm"" } ] } ] }");
 
         var ui = Model.Open();
         var controller = New("Altavan.RevitXT.BELNETRO.Controllers.UpdateFamilyCategoryController", ui);
@@ -78,5 +78,58 @@ public class FamilyParameterTests
         var stool = new UIApplication(app).OpenAndActivateDocument(Path.Combine(dir, "Stool.rfa")).Document;
         Assert.Equal(new[] { "Type 1" }, stool.FamilyManager.Types.Cast<FamilyType>().Select(t => t.Name));
         Assert.Equal("GenericModel", new UIApplication(app).OpenAndActivateDocument(Path.Combine(dir, "Chair.0001.rfa")).Document.OwnerFamily.FamilyCategory.Name);
+    }
+
+    /// <summary>A shared parameter file of the session with Fire Rating (text) and Thickness (length) in group Walls.</summary>
+    static void SharedFile(UIApplication ui)
+    {
+        var file = Path.Combine(Model.TempDir(), "shared.txt");
+        File.WriteAllLines(file, new[] { "*GROUP\tID\tNAME", "GROUP\t1\tWalls", "*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE",
+            "PARAM\t" + Guid.NewGuid() + "\tFire Rating\tTEXT\t\t1\t1", "PARAM\t" + Guid.NewGuid() + "\tThickness\tLENGTH\t\t1\t1" });
+        ui.Application.SharedParametersFilename = file;
+    }
+
+    [Fact]
+    public void DocumentParameters_BindTheCheckedSharedParametersToTheCheckedCategories()
+    {
+        var ui = Model.Open();
+        SharedFile(ui);
+        var doc = ui.ActiveUIDocument.Document;
+        var controller = New("Altavan.RevitXT.BELNETRO.Controllers.DocumentParametersController", ui);
+        Call(controller, "FilterCategories", "walls");
+        var categories = (List<CategoryData2>)controller.GetType().GetProperty("FilteredCategoryElements").GetValue(controller);
+        Call(controller, "CheckedCategoryToSelected", categories.FindIndex(c => c.CategoryNameProperty == "Walls"));
+        Call(controller, "FilterSharedParameters", "");
+        Call(controller, "CheckedParameterToSelected", 1);
+        Set(controller, "IsInstanceParameter", true);
+        using (var t = new Transaction(doc)) { t.Start("Parameters"); Call(controller, "Execute"); t.Commit(); }
+        Assert.NotNull(doc.GetElement(new ElementId(20)).LookupParameter("Thickness"));
+        Assert.Null(doc.GetElement(new ElementId(20)).LookupParameter("Fire Rating"));
+        Assert.Null(doc.GetElement(new ElementId(30)).LookupParameter("Thickness"));
+    }
+
+    [Fact]
+    public void ParameterType_FromItsName_OrItsNumberInADefinition_InvalidOnesLogged()
+    {
+        Assert.Equal(ParameterType.Length, "LENGTH".GetParameterType());
+        Assert.Equal(ParameterType.Text, "Colour".GetParameterType());
+
+        var doc = Model.Open(Family).ActiveUIDocument.Document;
+        var logs = new List<LogModel>();
+        var args = new object[] { doc, doc.FamilyManager, FamilyProcess(@"[ { ""ParameterName"": ""Height"", ""ParameterDefinitionType"": 3, ""ParameterDefinitionGroup"": 3 },
+            { ""ParameterName"": ""Flag"", ""ParameterDefinitionType"": 99 }, { ""ParameterName"": ""Width"", ""ParameterDefinitionType"": 0 } ]"),
+            ParameterData.GetListOfParameters(doc, true), logs, null, "" };
+        using (var t = new Transaction(doc)) { t.Start("Import"); Call(typeof(Altavan.RevitXT.Library.ParameterUtils), "ImportJsonDefinition", args); t.Commit(); }
+        var height = doc.FamilyManager.get_Parameter("Height");
+        Assert.Equal(ParameterType.Length, height.Definition.ParameterType);
+        Assert.Equal(BuiltInParameterGroup.PG_GEOMETRY, height.Definition.ParameterGroup);
+        Assert.Null(doc.FamilyManager.get_Parameter("Flag"));
+        Assert.Equal(new[] { LogLevel.Information, LogLevel.Error, LogLevel.Warning }, ((List<LogModel>)args[4]).Select(l => l.Level).ToArray());
+    }
+
+    static object FamilyProcess(string exportList)
+    {
+        var model = Call(typeof(Startup).Assembly.GetType("Altavan.RevitXT.Library.Models.FamilyProcessModel"), "LoadJson", exportList);
+        return model.GetType().GetProperty("ExportList").GetValue(model);
     }
 }

@@ -190,6 +190,7 @@ namespace Autodesk.Revit.DB
         static bool IsFamilyFile(string path)
         {
             var head = new byte[8];
+            if (!File.Exists(path)) return false;
             using (var f = File.OpenRead(path)) f.Read(head, 0, 8);
             return head.SequenceEqual(new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 });
         }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using Autodesk.Revit.DB;
 using Altavan.Library.Extensions;
 
@@ -33,17 +34,22 @@ namespace Altavan.RevitXT.Library.Extensions
         public static string ParseParameterString(this FamilyType t, FamilyParameter p) => t.AsValueString(p) ?? string.Empty;
 
         /// <summary>
-        /// Sets the current type's value: a value of the parameter's kind as it is, or a text as Revit shows it.
+        /// Sets the current type's value: a value of the parameter's kind as it is; a text holding a number as that
+        /// number (feet for a length, as ParseParameter gives it) or an element's id; another text as Revit shows
+        /// values (a length with its unit, an element's name).
         /// </summary>
         public static void SetParameter(this FamilyManager fm, Document doc, FamilyParameter p, object value)
         {
             if (value == null) return;
-            if (p.StorageType == StorageType.String) fm.Set(p, value.ToString());
-            else if (value is double d && p.StorageType == StorageType.Double) fm.Set(p, d);
-            else if (value is int i && p.StorageType == StorageType.Integer) fm.Set(p, i);
-            else if (value is ElementId id && p.StorageType == StorageType.ElementId) fm.Set(p, id);
-            else if (p.StorageType == StorageType.ElementId && doc.GetElement(new ElementId(value.ToString().ToInt())) is Element e) fm.Set(p, e.Id);
-            else fm.SetValueString(p, value.ToString());
+            var text = value.ToString();
+            double d;
+            int i;
+            if (p.StorageType == StorageType.String) fm.Set(p, text);
+            else if (p.StorageType == StorageType.Double && (value is double || double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d) || double.TryParse(text, out d)))
+                fm.Set(p, value is double v ? v : text.ToDouble());
+            else if (p.StorageType == StorageType.Integer && int.TryParse(text, out i)) fm.Set(p, i);
+            else if (p.StorageType == StorageType.ElementId && (value as ElementId ?? (int.TryParse(text, out i) ? doc.GetElement(new ElementId(i))?.Id : null)) is ElementId id) fm.Set(p, id);
+            else fm.SetValueString(p, text);
         }
 
         /// <summary>
