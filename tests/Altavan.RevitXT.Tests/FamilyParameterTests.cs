@@ -132,4 +132,83 @@ public class FamilyParameterTests
         var model = Call(typeof(Startup).Assembly.GetType("Altavan.RevitXT.Library.Models.FamilyProcessModel"), "LoadJson", exportList);
         return model.GetType().GetProperty("ExportList").GetValue(model);
     }
+
+    /// <summary>A wall with two doors of one type in a room, a floor below them, levels and the project information.</summary>
+    const string Project = @"{ ""activeView"": 10, ""elements"": [
+      { ""id"": 5, ""class"": ""Level"", ""name"": ""Level 1"", ""parameters"": { ""Elevation"": 0.0 } },
+      { ""id"": 6, ""class"": ""Level"", ""name"": ""Level 2"", ""parameters"": { ""Elevation"": 30.0 } },
+      { ""id"": 10, ""class"": ""View"", ""name"": ""Level 1"" },
+      { ""id"": 20, ""class"": ""Wall"", ""category"": ""OST_Walls"", ""parameters"": { ""Fire Rating"": ""EI 60"", ""Comments"": """" }, ""box"": [[0,0,0],[10,1,10]] },
+      { ""id"": 30, ""class"": ""Room"", ""category"": ""OST_Rooms"", ""parameters"": { ""Name"": ""Office"" }, ""box"": [[0,0,0],[10,10,20]] },
+      { ""id"": 31, ""class"": ""FamilySymbol"", ""name"": ""0915 x 2134"", ""category"": ""OST_Doors"", ""parameters"": { ""Family"": { ""id"": 32 }, ""Width"": 3.0 } },
+      { ""id"": 32, ""class"": ""Family"", ""name"": ""Single-Flush"", ""category"": ""OST_Doors"" },
+      { ""id"": 40, ""class"": ""FamilyInstance"", ""category"": ""OST_Doors"", ""typeId"": 31, ""location"": [1,0,13], ""box"": [[0,0,13],[1,1,20]],
+        ""parameters"": { ""Host"": { ""id"": 20 }, ""Width"": 2.5, ""Height"": 7.0, ""Mark"": ""D1"", ""Comments"": """", ""Total"": 0.0 } },
+      { ""id"": 41, ""class"": ""FamilyInstance"", ""category"": ""OST_Doors"", ""typeId"": 31, ""location"": [3,0,13], ""box"": [[2,0,13],[3,1,20]],
+        ""parameters"": { ""Host"": { ""id"": 20 }, ""Width"": 2.5, ""Height"": 7.0, ""Mark"": ""D2"", ""Comments"": """", ""Total"": 0.0 } },
+      { ""id"": 50, ""class"": ""Floor"", ""category"": ""OST_Floors"", ""box"": [[-5,-5,9],[15,15,10]] } ] }";
+
+    static readonly Type Calculated = typeof(Startup).Assembly.GetType("Altavan.RevitXT.BELNETRO.Models.CalculatedParameterModel");
+
+    /// <summary>Evaluates {target: formula} on the elements, as one run; returns the target's text on the first.</summary>
+    static string Calc(UIApplication ui, string target, string formula, params int[] ids)
+    {
+        var doc = ui.ActiveUIDocument.Document;
+        Run(ui, new Newtonsoft.Json.Linq.JObject { [target] = formula }.ToString(), ids.Select(i => doc.GetElement(new ElementId(i))).ToList());
+        return doc.GetElement(new ElementId(ids[0])).LookupParameter(target).AsValueString();
+    }
+
+    static void Run(UIApplication ui, string json, List<Element> elements)
+    {
+        Call(Calculated, "InitializeLogs");
+        Call(Calculated, "ClearSumCountParameters");
+        using (var t = new Transaction(ui.ActiveUIDocument.Document))
+        {
+            t.Start("Calculate");
+            Call(Calculated, "Update", ui, elements, json);
+            t.Commit();
+        }
+    }
+
+    static object Static(string property) => Calculated.GetProperty(property).GetValue(null);
+
+    [Fact]
+    public void CalculatedParameter_FormulaOfTheChosenElements_IsEvaluatedAndWrittenToEach()
+    {
+        var ui = Model.Open(Project);
+        var definition = New("Altavan.RevitXT.BELNETRO.Models.UiCalculatedParameterDefinitionModel");
+        Set(definition, "Parameter", "Comments");
+        Set(definition, "Formula", "Host([Fire Rating]) + ' ' + ToUpperCase([Mark])");
+        Run(ui, (string)Call(definition, "GetJsonFormula"), (List<Element>)Call(definition, "Select", ui.ActiveUIDocument, BuiltInCategory.OST_Doors, "", ""));
+        var doc = ui.ActiveUIDocument.Document;
+        Assert.Equal(new[] { "EI 60 D1", "EI 60 D2" }, new[] { 40, 41 }.Select(i => doc.GetElement(new ElementId(i)).LookupParameter("Comments").AsString()));
+    }
+
+    [Fact]
+    public void CalculatedParameter_Functions_AndParameterLookup()
+    {
+        var ui = Model.Open(Project);
+        Assert.Equal("2.5", Calc(ui, "Comments", "[Width]", 40));
+        Assert.Equal("Nothing", Calc(ui, "Comments", "[Nothing]", 40));
+        Assert.Equal("wide", Calc(ui, "Comments", "if([Width] > 2, 'wide', 'narrow')", 40));
+        Assert.Equal("Single-Flush: 0915 x 2134", Calc(ui, "Comments", "FamilyName() + ': ' + TypeName()", 40));
+        Assert.Equal("Office", Calc(ui, "Comments", "Room([Name])", 40));
+        Assert.Equal("Door 1", Calc(ui, "Comments", "Replace([Mark], 'D', 'Door ')", 40));
+        Assert.Equal("3", Calc(ui, "Comments", "RoundUp(2.1)", 40));
+        Calc(ui, "Total", "sumparams([Width], [Height])", 40, 41);
+        Assert.Equal(19.0, (double)Static("SumParameterValue"));
+        Calc(ui, "Comments", "Count('Host')", 40, 41);
+        Assert.Equal(2, ((System.Collections.IList)Static("CountElements")).Cast<object>().Select(c => (int)c.GetType().GetProperty("Count").GetValue(c)).Single());
+        Calc(ui, "Comments", "Width(", 40);
+        Assert.Equal(LogLevel.Warning, ((List<LogModel>)Static("Logs")).Single().Level);
+    }
+
+    [Fact]
+    public void CalculatedParameter_LengthsComeInTheProjectsUnits()
+    {
+        var ui = Model.Open(Project);
+        Assert.Equal("3048", Calc(ui, "Comments", "ProjectElevation(10)", 20));
+        ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(50) });
+        Assert.Equal("914", Calc(ui, "Comments", "EleaFloorBelow()", 40));
+    }
 }
