@@ -119,7 +119,10 @@ namespace Altavan.RevitXT.Library
                             // null, so types that were not captured are skipped.
                             var value = dict.Where(d => d.Key.IsEqualTo(t.Name)).FirstOrDefault().Value;
                             if (value != null)
+                            {
+                                fm.CurrentType = t;
                                 fm.SetParameter(doc, pd.FamilyParameterObj, value);
+                            }
                         }
                     }
                     else
