@@ -1,6 +1,8 @@
 // Stand-in for DevComponents AdvTree: a tree of nodes with check boxes and cells, bound to a list through
 // DataSource: GroupingMembers (comma-separated property names) make nested group nodes, DisplayMembers the
-// leaf cells, and each leaf keeps the index of its item in BindingIndex. A Windows Forms TreeView shows it.
+// leaf cells (one column each), and each leaf keeps the index of its item in BindingIndex. A Windows Forms TreeView
+// shows it. With CellEdit on, EditCell edits a cell of an editable column in a text box, masked text box or drop-down
+// list (or the control ProvideCustomCellEditor hands in) until EndCellEditing or CancelCellEdit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,18 +12,56 @@ using System.Windows.Forms;
 namespace DevComponents.AdvTree
 {
     public enum eMultiSelectRule { SameParent }
+    public enum eCellEditorType { Default, TextBox, MaskedTextBox, ComboBoxDropDownList }
+    public enum eTreeAction { Code, Keyboard, Mouse }
 
     public class Cell
     {
         internal Cell(Node parent, string text) { Parent = parent; Text = text; }
-        internal readonly string Text;
+        public string Text { get; set; }
         public Node Parent { get; }
+        public AdvTree TreeControl => Parent.Tree;
+        public eCellEditorType EditorType { get; set; }
     }
+
+    public class ColumnHeader
+    {
+        public string Text { get; set; }
+        public bool Editable { get; set; }
+    }
+
+    /// <summary>A control that edits a cell in the tree's place.</summary>
+    public interface ICellEditControl
+    {
+        void BeginEdit();
+        void EndEdit();
+        object CurrentValue { get; set; }
+        event EventHandler CancelEdit;
+        event EventHandler EditComplete;
+        bool EditWordWrap { get; set; }
+    }
+
+    public class CellEditEventArgs : EventArgs
+    {
+        public CellEditEventArgs(Cell cell, eTreeAction action, string newText) { Cell = cell; Action = action; NewText = newText; }
+        public Cell Cell { get; }
+        public eTreeAction Action { get; }
+        public string NewText { get; set; }
+        public bool Cancel { get; set; }
+    }
+    public class CustomCellEditorEventArgs : EventArgs
+    {
+        public CustomCellEditorEventArgs(Cell cell) { Cell = cell; }
+        public Cell Cell { get; }
+        public ICellEditControl EditControl { get; set; }
+    }
+    public delegate void CellEditEventHandler(object sender, CellEditEventArgs e);
+    public delegate void CustomCellEditorEventHandler(object sender, CustomCellEditorEventArgs e);
 
     public class Node
     {
         bool _checked;
-        internal readonly List<Cell> Cells = new List<Cell>();
+        public List<Cell> Cells { get; } = new List<Cell>();
         internal Node(string text, AdvTree tree) { Tree = tree; Nodes = new NodeCollection(tree); Cells.Add(new Cell(this, text)); }
         internal readonly AdvTree Tree;
         public string Text => Cells[0].Text;
@@ -88,7 +128,8 @@ namespace DevComponents.AdvTree
             Nodes = new NodeCollection(this);
             Controls.Add(_view);
             _view.AfterCheck += (s, e) => { if (!_syncing && e.Node.Tag is Node n) n.Checked = e.Node.Checked; };
-            _view.AfterSelect += (s, e) => { SelectedNodes.Clear(); if (e.Node.Tag is Node n) SelectedNodes.Add(n); };
+            _view.AfterSelect += (s, e) => SelectedNode = e.Node.Tag as Node;
+            _view.NodeMouseDoubleClick += (s, e) => { if (e.Node.Tag is Node n) EditCell(n.Cells[0], eTreeAction.Mouse); };
             _view.NodeMouseClick += (s, e) => NodeMouseUp?.Invoke(this, new TreeNodeMouseEventArgs(e.Node.Tag as Node, e.Button, e.Clicks, e.X, e.Y));
         }
 
@@ -96,6 +137,14 @@ namespace DevComponents.AdvTree
         public bool MultiSelect { get; set; }
         public eMultiSelectRule MultiSelectRule { get; set; }
         public List<Node> SelectedNodes { get; } = new List<Node>();
+        public Node SelectedNode { get { return SelectedNodes.FirstOrDefault(); } set { SelectedNodes.Clear(); if (value != null) SelectedNodes.Add(value); } }
+        /// <summary>The bound item of the selected node.</summary>
+        public object SelectedValue => SelectedNode != null && SelectedNode.BindingIndex >= 0 ? _items[SelectedNode.BindingIndex] : null;
+        public List<ColumnHeader> Columns { get; } = new List<ColumnHeader>();
+        public bool CellEdit { get; set; }
+        public event CellEditEventHandler BeforeCellEdit;
+        public event CellEditEventHandler CellEditEnding;
+        public event CustomCellEditorEventHandler ProvideCustomCellEditor;
         public event AdvTreeCellEventHandler AfterCheck;
         public event AdvTreeCellCancelEventHandler BeforeCheck;
         public event TreeNodeMouseEventHandler NodeMouseUp;
@@ -138,10 +187,73 @@ namespace DevComponents.AdvTree
                 leaf.BindingIndex = i;
                 foreach (var d in _display.Skip(1)) leaf.Cells.Add(new Cell(leaf, Value(item, d)));
             }
+            while (Columns.Count < _display.Length) Columns.Add(new ColumnHeader { Text = _display[Columns.Count] });
             if (_updating == 0) Show();
         }
         static string[] Members(string s) => (s ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToArray();
         static string Value(object item, string member) => item?.GetType().GetProperty(member)?.GetValue(item, null)?.ToString() ?? "";
+
+        Cell _editCell;
+        Control _editor;
+
+        /// <summary>Starts editing the cell, when cell editing is on and its column is editable: BeforeCellEdit may cancel it or
+        /// choose the editor; a control that ProvideCustomCellEditor hands in is used instead of the editor type's own.</summary>
+        public void EditCell(Cell cell, eTreeAction action)
+        {
+            var column = cell.Parent.Cells.IndexOf(cell);
+            if (!CellEdit || column >= Columns.Count || !Columns[column].Editable) return;
+            CancelCellEdit(action);
+            SelectedNode = cell.Parent;
+            var before = new CellEditEventArgs(cell, action, cell.Text);
+            BeforeCellEdit?.Invoke(this, before);
+            if (before.Cancel) return;
+            var custom = new CustomCellEditorEventArgs(cell);
+            ProvideCustomCellEditor?.Invoke(this, custom);
+            _editCell = cell;
+            _editor = custom.EditControl as Control ?? (cell.EditorType == eCellEditorType.MaskedTextBox ? new MaskedTextBox()
+                : cell.EditorType == eCellEditorType.ComboBoxDropDownList ? new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList } : (Control)new TextBox());
+            Controls.Add(_editor);
+            _editor.BringToFront();
+            if (custom.EditControl != null)
+            {
+                custom.EditControl.CurrentValue = cell.Text;
+                custom.EditControl.EditComplete += EditComplete;
+                custom.EditControl.CancelEdit += EditCancelled;
+                custom.EditControl.BeginEdit();
+            }
+            else
+            {
+                _editor.Text = cell.Text;
+                _editor.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) EndCellEditing(eTreeAction.Keyboard); else if (e.KeyCode == Keys.Escape) CancelCellEdit(eTreeAction.Keyboard); };
+                _editor.Focus();
+            }
+        }
+        void EditComplete(object sender, EventArgs e) => EndCellEditing(eTreeAction.Code);
+        void EditCancelled(object sender, EventArgs e) => CancelCellEdit(eTreeAction.Code);
+
+        /// <summary>Ends the edit with the editor's value: CellEditEnding may change it or cancel (the edit goes on).</summary>
+        public bool EndCellEditing(eTreeAction action)
+        {
+            if (_editCell == null) return false;
+            var ending = new CellEditEventArgs(_editCell, action, (_editor as ICellEditControl)?.CurrentValue?.ToString() ?? _editor.Text);
+            CellEditEnding?.Invoke(this, ending);
+            if (ending.Cancel) return false;
+            _editCell.Text = ending.NewText;
+            CancelCellEdit(action);
+            return true;
+        }
+
+        public void CancelCellEdit(eTreeAction action)
+        {
+            if (_editCell == null) return;
+            if (_editor is ICellEditControl c) { c.EditComplete -= EditComplete; c.CancelEdit -= EditCancelled; c.EndEdit(); }
+            Controls.Remove(_editor);
+            _editCell = null;
+            _editor = null;
+            if (_updating == 0) Show();
+        }
+
+        protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); Show(); }
 
         /// <summary>Puts the nodes into the Windows Forms tree that shows them.</summary>
         void Show()
@@ -151,6 +263,7 @@ namespace DevComponents.AdvTree
             try
             {
                 _view.BeginUpdate();
+                _view.CheckBoxes = Nodes.Count == 0 || Nodes.Any(n => n.CheckBoxVisible);
                 _view.Nodes.Clear();
                 Fill(_view.Nodes, Nodes);
                 _view.EndUpdate();

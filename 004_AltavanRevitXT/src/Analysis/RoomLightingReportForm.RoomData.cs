@@ -16,6 +16,9 @@ using Altavan.RevitXT.Library.Extensions;
 
 namespace Altavan.RevitXT.Analysis
 {
+	using Math = System.Math; // Altavan.RevitXT.Library.Math would be found too
+	using View = Autodesk.Revit.DB.View;
+
 	partial class RoomLightingReportForm
 	{
 		/// <summary>

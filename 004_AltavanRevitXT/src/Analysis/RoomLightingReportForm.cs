@@ -7,7 +7,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using Telerik.WinControls;
-using Telerik.WinControls.Data;
 using Telerik.WinControls.Localization;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.UI.Localization;

@@ -12,7 +12,7 @@ namespace Altavan.RevitXT.Analysis
             InitializeComponent();
 
             // Runs after InitializeComponent so the controls it localizes exist.
-            Library.ControlLocalizator.Localize(this);
+            Altavan.Library.ControlLocalizator.Localize(this);
 
             //категории помещений
             _combo.DataSource = categoryCoeff.Keys.ToList();

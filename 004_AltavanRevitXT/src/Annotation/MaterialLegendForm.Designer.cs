@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Altavan.Library;
-using Altavan.RevitXT.Library.Utility;
 
 namespace Altavan.RevitXT.Annotation
 {

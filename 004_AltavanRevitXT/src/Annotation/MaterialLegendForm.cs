@@ -10,7 +10,6 @@ using Altavan.RevitXT.Library;
 using Altavan.RevitXT.Library.Components;
 using Altavan.RevitXT.Library.Data;
 using Altavan.RevitXT.Library.Extensions;
-using Altavan.RevitXT.Library.Utility;
 
 namespace Altavan.RevitXT.Annotation
 {

@@ -16,6 +16,8 @@ using Settings = Altavan.RevitXT.Properties.Settings;
 
 namespace Altavan.RevitXT.Annotation
 {
+    using Selection = Autodesk.Revit.UI.Selection.Selection;
+
     /// <summary>
     /// On an empty collection Min returns int.MaxValue, Max returns int.MinValue and Sum returns 0.
     /// </summary>

@@ -24,6 +24,36 @@ namespace Altavan.RevitXT.Properties
         public bool UpdateValuesOnSync { get { return (bool)this[nameof(UpdateValuesOnSync)]; } set { this[nameof(UpdateValuesOnSync)] = value; } }
 
         [UserScopedSetting, DefaultSettingValue("")]
+        public string UiDimensionByLineModel { get { return (string)this[nameof(UiDimensionByLineModel)]; } set { this[nameof(UiDimensionByLineModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double OffsetTextLeft { get { return (double)this[nameof(OffsetTextLeft)]; } set { this[nameof(OffsetTextLeft)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double OffsetTextRight { get { return (double)this[nameof(OffsetTextRight)]; } set { this[nameof(OffsetTextRight)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double OffsetTextTop { get { return (double)this[nameof(OffsetTextTop)]; } set { this[nameof(OffsetTextTop)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double OffsetTextBottom { get { return (double)this[nameof(OffsetTextBottom)]; } set { this[nameof(OffsetTextBottom)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string HeaderTextStyle { get { return (string)this[nameof(HeaderTextStyle)]; } set { this[nameof(HeaderTextStyle)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string LabelTextStyle { get { return (string)this[nameof(LabelTextStyle)]; } set { this[nameof(LabelTextStyle)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double DistanceBetweenRow { get { return (double)this[nameof(DistanceBetweenRow)]; } set { this[nameof(DistanceBetweenRow)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool MaterialLegendIncludeSurfacePattern { get { return (bool)this[nameof(MaterialLegendIncludeSurfacePattern)]; } set { this[nameof(MaterialLegendIncludeSurfacePattern)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool IncludeUnplacedMaterials { get { return (bool)this[nameof(IncludeUnplacedMaterials)]; } set { this[nameof(IncludeUnplacedMaterials)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
         public string UiModelessModel { get { return (string)this[nameof(UiModelessModel)]; } set { this[nameof(UiModelessModel)] = value; } }
 
         [UserScopedSetting, DefaultSettingValue("")]

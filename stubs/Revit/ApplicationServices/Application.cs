@@ -13,6 +13,7 @@ namespace Autodesk.Revit.ApplicationServices
         public Application() { }
 
         internal object ActiveUIDocument;
+        public Creation.Application Create { get; } = new Creation.Application();
         /// <summary>The shared parameter file named in the options (none in a new session).</summary>
         public string SharedParametersFilename { get; set; } = "";
         /// <summary>The named shared parameter file, or null when none is named or it does not exist.</summary>

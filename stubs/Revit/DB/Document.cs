@@ -29,6 +29,7 @@ namespace Autodesk.Revit.DB
 
         internal IEnumerable<Element> Elements => _elements.Values;
 
+        public Element GetElement(Reference r) => GetElement(r?.ElementId);
         public Element GetElement(ElementId id) { Element e; return id != null && _elements.TryGetValue(id.IntegerValue, out e) ? e : null; }
 
         /// <summary>Stand-in's own: puts an element of the model file into the document.</summary>
@@ -82,9 +83,15 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary>What a dimension measures to: a line (a location or core line, a grid line, a detail line) or a face of an element.</summary>
     public class Reference
     {
+        internal Reference(ElementId id) { ElementId = id; }
+        internal Reference(ElementId id, GeometryObject geometry) : this(id) { Geometry = geometry; }
+        internal readonly GeometryObject Geometry;
         public ElementId ElementId { get; }
+        /// <summary>Where a ray met the reference (ReferenceIntersector).</summary>
+        public XYZ GlobalPoint { get; internal set; }
     }
 
     public enum TransactionStatus { Uninitialized, Started, RolledBack, Committed }

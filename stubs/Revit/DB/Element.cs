@@ -41,6 +41,16 @@ namespace Autodesk.Revit.DB
     public class ElementType : Element
     {
         public string FamilyName => LookupParameter("Family Name")?.AsString() ?? "";
+        /// <summary>A copy of the type, with its parameters and layers, under a new name.</summary>
+        public ElementType Duplicate(string name)
+        {
+            var copy = (ElementType)System.Activator.CreateInstance(GetType(), true);
+            copy.Name = name; copy.Category = Category;
+            foreach (var p in _params) copy.AddParameter(p.Definition.Name, p.Raw);
+            if (this is HostObjAttributes h) ((HostObjAttributes)copy).Structure = h.Structure;
+            Document.Add(copy);
+            return copy;
+        }
     }
     public class FamilySymbol : ElementType
     {
@@ -73,7 +83,7 @@ namespace Autodesk.Revit.DB
             return p == null || Document == null ? null : Document.Elements.OfType<T>().FirstOrDefault(r => r.Contains(p));
         }
     }
-    public class Wall : Element
+    public partial class Wall : HostObject
     {
         public WallType WallType => Document?.GetElement(TypeId) as WallType;
         public XYZ Orientation { get; } = XYZ.BasisY;
@@ -84,7 +94,18 @@ namespace Autodesk.Revit.DB
         internal CompoundStructure Structure;
         public CompoundStructure GetCompoundStructure() => Structure;
     }
-    public class WallType : HostObjAttributes { public WallKind Kind => Structure == null ? WallKind.Curtain : WallKind.Basic; }
+    public class WallType : HostObjAttributes
+    {
+        public WallKind Kind => Structure == null ? WallKind.Curtain : WallKind.Basic;
+        public void SetCompoundStructure(CompoundStructure cs)
+        {
+            Document?.CheckModifiable();
+            var old = Structure;
+            Structure = new CompoundStructure(cs.GetLayers());
+            Document?.AddUndo(() => Structure = old);
+            Touch();
+        }
+    }
     public class FloorType : HostObjAttributes { }
     public class RoofType : HostObjAttributes { }
     public class RoofBase : Element { public RoofType RoofType => Document?.GetElement(TypeId) as RoofType; }
@@ -122,6 +143,8 @@ namespace Autodesk.Revit.DB
     public class Phase : Element { }
     public class Material : Element
     {
+        /// <summary>Its "CutPatternColor" parameter (r + 256 g + 65536 b).</summary>
+        public Color CutPatternColor => ColorParameter("CutPatternColor");
         public ElementId CutPatternId => IdParameter("CutPatternId");
         public ElementId SurfacePatternId => IdParameter("SurfacePatternId");
     }
@@ -132,7 +155,7 @@ namespace Autodesk.Revit.DB
     public class SelectionFilterElement : FilterElement { }
     public class ParameterFilterElement : FilterElement { }
     /// <summary>A grid line along its location curve.</summary>
-    public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve; }
+    public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve.Referring(this); }
     public class MultiSegmentGrid : Element { }
     public class Viewport : Element
     {
@@ -183,8 +206,11 @@ namespace Autodesk.Revit.DB
         public Curve Curve { get; }
     }
     /// <summary>A curve between two ends: a straight line unless it is an arc.</summary>
-    public class Curve
+    public class Curve : GeometryObject
     {
+        /// <summary>The element the curve belongs to, when it came from an element.</summary>
+        public Reference Reference { get; private set; }
+        internal Curve Referring(Element e) { var c = Moved(XYZ.Zero); c.Reference = new Reference(e.Id, c); return c; }
         readonly XYZ _a, _b;
         internal Curve(XYZ a, XYZ b) { _a = a; _b = b; }
         public XYZ GetEndPoint(int i) => i == 0 ? _a : _b;

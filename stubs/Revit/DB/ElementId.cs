@@ -68,6 +68,12 @@ namespace Autodesk.Revit.DB
         public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
         public double DotProduct(XYZ o) => X * o.X + Y * o.Y + Z * o.Z;
         public XYZ Normalize() { var l = GetLength(); return l == 0 ? this : this * (1 / l); }
+        /// <summary>The angle (0 to 2π) turning this vector to the other, counterclockwise about the normal.</summary>
+        public double AngleOnPlaneTo(XYZ right, XYZ normal)
+        {
+            var a = Math.Atan2(CrossProduct(right).DotProduct(normal.Normalize()), DotProduct(right));
+            return a < 0 ? a + 2 * Math.PI : a;
+        }
     }
 
     public class BoundingBoxXYZ

@@ -35,6 +35,8 @@ namespace Autodesk.Revit.DB
         /// <summary>An endless line, held by its origin and a point one direction away.</summary>
         public static Line CreateUnbound(XYZ origin, XYZ direction) => new Line(origin, origin + direction) { IsBound = false };
         public bool IsBound { get; private set; } = true;
+        public XYZ Origin => GetEndPoint(0);
+        public XYZ Direction => (GetEndPoint(1) - GetEndPoint(0)).Normalize();
     }
 
     /// <summary>A circular arc through its two ends and a point on it.</summary>
@@ -50,7 +52,7 @@ namespace Autodesk.Revit.DB
     /// <summary>A curve drawn in the model (model line) or in one view (detail line).</summary>
     public class CurveElement : Element
     {
-        public Curve GeometryCurve => (Location as LocationCurve)?.Curve;
+        public Curve GeometryCurve => (Location as LocationCurve)?.Curve.Referring(this);
     }
     public class ModelCurve : CurveElement { }
     public class DetailCurve : CurveElement { }
@@ -101,7 +103,14 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Options { }
+    public class Options
+    {
+        public View View { get; set; }
+        public bool ComputeReferences { get; set; }
+        /// <summary>Also the lines that are not drawn: a wall's location line and core boundaries.</summary>
+        public bool IncludeNonVisibleObjects { get; set; }
+        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
+    }
 
     /// <summary>A translation (the stand-in's model has no rotated instances).</summary>
     public class Transform
@@ -156,20 +165,24 @@ namespace Autodesk.Revit.DB
         /// <summary>The element's box as one solid; for a family instance, its box around its location point as the symbol's geometry.</summary>
         public GeometryElement get_Geometry(Options options)
         {
-            if (Box == null) return new GeometryElement(Enumerable.Empty<GeometryObject>());
+            var hidden = options.IncludeNonVisibleObjects && this is Wall w ? w.HiddenLines() : Enumerable.Empty<GeometryObject>();
+            if (Box == null) return new GeometryElement(hidden);
             if (this is Instance inst)
             {
                 var t = inst.GetTransform();
                 var symbol = new GeometryElement(new[] { new Solid(Box).Transformed(t.Inverse) });
                 return new GeometryElement(new[] { new GeometryInstance(symbol, t) });
             }
-            return new GeometryElement(new[] { new Solid(Box) });
+            return new GeometryElement(new[] { new Solid(Box) }.Concat(hidden));
         }
     }
 
     public partial class Document
     {
         public Creation.Document Create => new Creation.Document(this);
+        public Creation.FamilyItemFactory FamilyCreate => new Creation.FamilyItemFactory(this);
+        /// <summary>The stand-in's model files are projects.</summary>
+        public bool IsFamilyDocument => false;
 
         /// <summary>Stand-in's own: puts a new element into the document, inside the open transaction.</summary>
         internal void Add(Element e)
@@ -200,8 +213,8 @@ namespace Autodesk.Revit.Creation
 {
     using Autodesk.Revit.DB;
 
-    /// <summary>Document.Create: makes model and detail curves.</summary>
-    public class Document
+    /// <summary>Document.Create: makes model and detail curves and dimensions.</summary>
+    public partial class Document
     {
         readonly DB.Document _doc;
         internal Document(DB.Document doc) { _doc = doc; }

@@ -12,13 +12,17 @@ namespace Autodesk.Revit.DB
     {
         internal CompoundStructureLayer(double width, ElementId materialId) { Width = width; MaterialId = materialId; }
         public double Width { get; }
-        internal ElementId MaterialId;
+        public ElementId MaterialId { get; }
     }
+    /// <summary>Layers from the exterior side; all of them core (no shell layers).</summary>
     public class CompoundStructure
     {
         readonly List<CompoundStructureLayer> _layers;
         internal CompoundStructure(IEnumerable<CompoundStructureLayer> layers) { _layers = layers.ToList(); }
         public IList<CompoundStructureLayer> GetLayers() => _layers.ToList();
+        public int LayerCount => _layers.Count;
+        public bool DeleteLayer(int index) { _layers.RemoveAt(index); return true; }
+        public int GetNumberOfShellLayers(ShellLayerType side) => 0;
     }
 
     public class ProjectPosition

@@ -18,6 +18,11 @@ namespace Autodesk.Revit.DB
         public ParameterType ParameterType { get; internal set; }
         internal BuiltInParameter BuiltInParameter = BuiltInParameter.INVALID;
     }
+    /// <summary>The definition of every parameter of the stand-in's elements (none comes from a shared parameter file).</summary>
+    public class InternalDefinition : Definition
+    {
+        public new BuiltInParameter BuiltInParameter => base.BuiltInParameter;
+    }
 
     public class Parameter
     {
@@ -27,7 +32,7 @@ namespace Autodesk.Revit.DB
         {
             _owner = owner;
             BuiltInParameter bip;
-            Definition = new Definition { Name = name };
+            Definition = new InternalDefinition { Name = name };
             if (Enum.TryParse(name, out bip)) Definition.BuiltInParameter = bip;
         }
         public Definition Definition { get; }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ViewType { FloorPlan, Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan, DrawingSheet }
+    public enum ViewType { FloorPlan, Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan, DrawingSheet, Legend }
     public enum TemporaryViewMode { TemporaryHideIsolate }
 
     public class View : Element
@@ -20,6 +20,10 @@ namespace Autodesk.Revit.DB
         public SketchPlane SketchPlane { get; set; }
         /// <summary>Towards the viewer: up for plans, 3D and sheets (the stand-in's other views look the same way).</summary>
         public XYZ ViewDirection => XYZ.BasisZ;
+        public XYZ RightDirection => XYZ.BasisX;
+        public XYZ UpDirection => XYZ.BasisY;
+        /// <summary>Its "Scale" parameter (1:100 when it has none).</summary>
+        public int Scale => LookupParameter("Scale")?.AsInteger() ?? 100;
         public XYZ Origin => XYZ.Zero;
         public ElementId AssociatedAssemblyInstanceId => IdParameter("Assembly");
 

@@ -45,6 +45,7 @@ namespace Autodesk.Revit.UI
     {
         internal UIDocument(Document doc) { Document = doc; Selection = new Selection.Selection(doc); }
         public Document Document { get; }
+        public View ActiveView => Document.ActiveView;
         public Selection.Selection Selection { get; }
         // Zooming and redrawing change nothing in the model: the stand-in has no screen.
         public void ShowElements(ICollection<ElementId> ids) { }
@@ -99,7 +100,40 @@ namespace Autodesk.Revit.UI.Selection
         internal Selection(Document doc) { _doc = doc; }
         public ICollection<ElementId> GetElementIds() => _ids.Where(i => _doc.GetElement(i) != null).ToList();
         public void SetElementIds(ICollection<ElementId> ids) { _ids = ids.ToList(); }
-        /// <summary>Picking needs a user at the model: the stand-in has none, so a pick is cancelled as Escape would.</summary>
-        public Reference PickObject(ObjectType t, string prompt) => throw new OperationCanceledException("The user aborted the pick operation.");
+        /// <summary>Stand-in's own: the user at the model, given the prompt, answers an element id; an empty answer,
+        /// "Escape" or none (null, no one set to answer) cancels the pick, as Escape does in Revit.</summary>
+        public static Func<string, string> PickInput { get; set; }
+        public Reference PickObject(ObjectType t, string prompt) => PickObject(t, null, prompt);
+        /// <summary>An element that the filter refuses can't be picked: the prompt is given again.</summary>
+        public Reference PickObject(ObjectType t, ISelectionFilter filter, string prompt)
+        {
+            while (true)
+            {
+                var answer = PickInput?.Invoke(prompt)?.Trim();
+                int id;
+                if (string.IsNullOrEmpty(answer) || answer.Equals("Escape", StringComparison.OrdinalIgnoreCase) || !int.TryParse(answer, out id))
+                    throw new Exceptions.OperationCanceledException("The user aborted the pick operation.");
+                var e = _doc.GetElement(new ElementId(id));
+                if (e != null && (filter == null || filter.AllowElement(e))) return new Reference(e.Id);
+            }
+        }
+        /// <summary>A point on the work plane: the answer "x,y" or "x,y,z" (z: the plane's height, 0 without one); another answer cancels.</summary>
+        public XYZ PickPoint(ObjectSnapTypes snap, string prompt)
+        {
+            var c = (PickInput?.Invoke(prompt) ?? "").Split(',').Select(x => { double d; return double.TryParse(x.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d) ? (double?)d : null; }).ToList();
+            if ((c.Count != 2 && c.Count != 3) || c.Any(x => x == null))
+                throw new Exceptions.OperationCanceledException("The user aborted the pick operation.");
+            return new XYZ(c[0].Value, c[1].Value, c.Count == 3 ? c[2].Value : _doc.ActiveView?.SketchPlane?.GetPlane().Origin.Z ?? 0);
+        }
+    }
+    [Flags] public enum ObjectSnapTypes { None = 0, Endpoints = 1, Midpoints = 2, Nearest = 4 }
+}
+
+namespace Autodesk.Revit.Exceptions
+{
+    /// <summary>Thrown when the user cancels a pick with Escape.</summary>
+    public class OperationCanceledException : System.OperationCanceledException
+    {
+        public OperationCanceledException(string message) : base(message) { }
     }
 }

@@ -16,6 +16,8 @@ using SelectionHelper = Altavan.RevitXT.Library.Selection;
 
 namespace Altavan.RevitXT.Annotation.Controllers
 {
+    using Geometry = Altavan.RevitXT.Library.Geometry;
+
 
     /// <summary>
     /// Dimensions either the selected walls, grids and conduits, or the elements a ray hits between

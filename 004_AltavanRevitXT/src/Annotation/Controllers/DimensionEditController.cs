@@ -17,6 +17,8 @@ using DimensionFilter = Altavan.RevitXT.Library.SelectionFilter.Dimension;
 
 namespace Altavan.RevitXT.Annotation.Controllers
 {
+    using Geometry = Altavan.RevitXT.Library.Geometry;
+
     /// <summary>
     /// Edits an existing dimension. It takes a selected or picked dimension, lets the user pick
     /// elements repeatedly, and then replaces the dimension with a new one built from the updated

@@ -14,6 +14,8 @@ using Altavan.RevitXT.Library.SelectionFilter;
 
 namespace Altavan.RevitXT.Annotation.Controllers
 {
+    using View = Autodesk.Revit.DB.View;
+
     class InteractiveAlignController : RvtController
     {
         internal enum AlignmentTypeT

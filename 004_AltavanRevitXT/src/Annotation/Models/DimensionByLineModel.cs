@@ -9,6 +9,9 @@ using System.Reflection;
 
 namespace Altavan.RevitXT.Annotation.Models
 {
+    using Geometry = Altavan.RevitXT.Library.Geometry;
+    using View = Autodesk.Revit.DB.View;
+
     /// <summary>
     /// Store settings for UI, which then can be dumped to Json in StringExtension
     /// Please refer to http://www.newtonsoft.com/json/help/html/T_Newtonsoft_Json_JsonObjectAttribute.htm

@@ -15,6 +15,7 @@ namespace Altavan.RevitXT.Library.Extensions
     using Family = Autodesk.Revit.DB.Family; // the namespaces Altavan.RevitXT.Family and .View would be found first
     using View = Autodesk.Revit.DB.View;
     using Selection = Autodesk.Revit.UI.Selection.Selection;
+    using Material = Autodesk.Revit.DB.Material; // Altavan.RevitXT.Library.Material would be found first
 
     /// <summary>
     /// Elements, their parameters, views, selections and categories.

@@ -15,6 +15,11 @@ namespace Altavan.Library
             control.ThemeName = THEME;
         }
 
+        public static void SetTheme(RadGridView control)
+        {
+            control.ThemeName = THEME;
+        }
+
         /// <summary>
         /// Makes THEME the theme of every Telerik control that names none.
         /// </summary>

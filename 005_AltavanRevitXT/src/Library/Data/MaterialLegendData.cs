@@ -5,6 +5,8 @@ using Altavan.Library;
 
 namespace Altavan.RevitXT.Library.Data
 {
+    using Material = Autodesk.Revit.DB.Material;
+
 	/// <summary>
 	/// The class exposes Material, which some callers may reach only through reflection or data
 	/// binding by the names held in the constants below.

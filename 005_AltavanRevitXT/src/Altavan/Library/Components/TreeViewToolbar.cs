@@ -14,7 +14,7 @@ namespace Altavan.Library.Components
 
         public TreeViewToolbar()
         {
-            TreeView = new AdvTree { Dock = DockStyle.Fill };
+            TreeView = new ThreeStateTreeView { Dock = DockStyle.Fill };
             ButtonCheckAll = Button(ResourceMgr.CheckImage(), "Check all", (s, e) => SetChecked(TreeView.Nodes, true));
             ButtonCheckNone = Button(ResourceMgr.CheckNoneImage(), "Uncheck all", (s, e) => SetChecked(TreeView.Nodes, false));
             ButtonInvert = Button(ResourceMgr.RevertImage(), "Invert checks", (s, e) => Invert(TreeView.Nodes));
@@ -44,7 +44,7 @@ namespace Altavan.Library.Components
             return b;
         }
 
-        public AdvTree TreeView { get; }
+        public ThreeStateTreeView TreeView { get; }
         public ToolStrip ToolStrip { get; }
         public ToolStripTextBox TextBoxFilter { get; }
         public ToolStripLabel ToolStripLabel { get; }
@@ -120,6 +120,29 @@ namespace Altavan.Library.Components
             {
                 node.Checked = value;
                 SetChecked(node.Nodes, value);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The tree of a TreeViewToolbar; its nodes show no check boxes while TALNENIX_ShowCheckBox is off.
+    /// </summary>
+    public class ThreeStateTreeView : AdvTree
+    {
+        public bool TALNENIX_ShowCheckBox { get; set; } = true;
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            SetCheckBoxes(Nodes);
+            base.OnHandleCreated(e);
+        }
+
+        void SetCheckBoxes(NodeCollection nodes)
+        {
+            foreach (Node node in nodes)
+            {
+                node.CheckBoxVisible = TALNENIX_ShowCheckBox;
+                SetCheckBoxes(node.Nodes);
             }
         }
     }
