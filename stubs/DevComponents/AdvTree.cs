@@ -214,6 +214,8 @@ namespace DevComponents.AdvTree
                 : cell.EditorType == eCellEditorType.ComboBoxDropDownList ? new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList } : (Control)new TextBox());
             Controls.Add(_editor);
             _editor.BringToFront();
+            var shown = Shown(_view.Nodes, cell.Parent);
+            if (shown != null) { shown.EnsureVisible(); _editor.SetBounds(shown.Bounds.Left, shown.Bounds.Top, Math.Max(_editor.Width, shown.Bounds.Width), _editor.Height); }
             if (custom.EditControl != null)
             {
                 custom.EditControl.CurrentValue = cell.Text;
@@ -228,6 +230,7 @@ namespace DevComponents.AdvTree
                 _editor.Focus();
             }
         }
+        static TreeNode Shown(TreeNodeCollection nodes, Node node) => nodes.Cast<TreeNode>().Select(t => t.Tag == node ? t : Shown(t.Nodes, node)).FirstOrDefault(t => t != null);
         void EditComplete(object sender, EventArgs e) => EndCellEditing(eTreeAction.Code);
         void EditCancelled(object sender, EventArgs e) => CancelCellEdit(eTreeAction.Code);
 

@@ -39,14 +39,14 @@ namespace Autodesk.Revit.DB
     {
         IEnumerable<Element> _items;
         public FilteredElementCollector(Document doc) { _items = doc.Elements.ToList(); }
-        /// <summary>Elements visible in the view: not element types, views or families, not hidden there (alone or by category), owned by that view or by none;
-        /// levels only in elevations and sections.</summary>
+        /// <summary>Elements visible in the view: not element types, views or families, not hidden there (alone or by category), owned by that view or by none
+        /// (a legend shows only its own); levels only in elevations and sections.</summary>
         public FilteredElementCollector(Document doc, ElementId viewId)
         {
             var view = doc.GetElement(viewId) as View;
             if (view == null) throw new ArgumentException("viewId is not a view.");
             _items = doc.Elements.Where(e => !(e is ElementType) && !(e is View) && !(e is Family)
-                && (!(e is Level) || view.ViewType == ViewType.Elevation || view.ViewType == ViewType.Section) && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId) && !view.IsElementHidden(e)).ToList();
+                && (!(e is Level) || view.ViewType == ViewType.Elevation || view.ViewType == ViewType.Section) && (e.OwnerViewId == ElementId.InvalidElementId && view.ViewType != ViewType.Legend || e.OwnerViewId == viewId) && !view.IsElementHidden(e)).ToList();
         }
 
         FilteredElementCollector Where(Func<Element, bool> f) { _items = _items.Where(f).ToList(); return this; }

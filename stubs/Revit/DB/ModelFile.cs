@@ -15,10 +15,13 @@
 //       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
 //       "location": [[0,0,0],[4,0,0]],                            a point [x,y,z] or a line [[x,y,z],[x,y,z]]
 //       "box": [[0,0,0],[4,0.2,3]] },                             bounding box min and max
+//     { "id": 60, "class": "Dimension", "ownerViewId": 10, "location": [[0,5,0],[1,5,0]],   its line
+//       "references": [ { "id": 20, "line": [[0,0,0],[4,0,0]] }, { "id": 21, "face": [[0,2.1,0],[0,1,0]] } ] },
+//                                                                 what it measures to: a line of an element, or a face (origin, normal)
 //     { "id": 30, "class": "WallType", "name": "Basic 200", "layers": [{ "width": 0.2, "material": 40 }] }
 //   ]
 // }
-// "class" is a class name of Autodesk.Revit.DB (or .Architecture, .Structure, .Mechanical); unknown names load as Element.
+// "class" is a class name of Autodesk.Revit.DB (or .Architecture, .Structure, .Mechanical, .Electrical); unknown names load as Element.
 // A view's "viewType" is FloorPlan (default), Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan or
 // DrawingSheet; the classes ViewSheet, View3D and ViewSchedule are views too.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
@@ -26,7 +29,9 @@
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
-// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER; a room's area is that of its box.
+// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER; a room's area (and ROOM_AREA) is that of its box;
+// a view's "Scale", a text note's "Text", "Width" and "Alignment", a tag's "Leader" (1: with a leader), a colour ("Color",
+// "CutPatternColor") as r + 256 g + 65536 b; a text type's TEXT_SIZE and TEXT_FONT.
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;
@@ -62,6 +67,9 @@ namespace Autodesk.Revit.DB
                 if (je["location"] is JArray loc)
                     e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Line(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
                 if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
+                if (e is SpatialElement room && room.Box != null && room.get_Parameter(BuiltInParameter.ROOM_AREA) == null) e.AddParameter(nameof(BuiltInParameter.ROOM_AREA), room.Area);
+                foreach (JObject r in (je["references"] as JArray) ?? new JArray())
+                    ((Dimension)e).References.Append(new Reference(Id(r["id"]), r["face"] is JArray f ? new PlanarFace(Xyz(f[0]), Xyz(f[1])) : (GeometryObject)new Line(Xyz(r["line"][0]), Xyz(r["line"][1]))));
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
                     ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], Id(l["material"]))));
                 ViewType vt;
@@ -103,6 +111,9 @@ namespace Autodesk.Revit.DB
                 if (e.Location is LocationPoint lp) je["location"] = Arr(lp.Point);
                 else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
                 if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
+                if (e is Dimension dim)
+                    je["references"] = new JArray(dim.References.Items.Select(r => new JObject { ["id"] = r.ElementId.IntegerValue,
+                        [r.Geometry is PlanarFace ? "face" : "line"] = r.Geometry is PlanarFace f ? new JArray(Arr(f.Origin), Arr(f.FaceNormal)) : new JArray(Arr(((Curve)r.Geometry).GetEndPoint(0)), Arr(((Curve)r.Geometry).GetEndPoint(1))) }));
                 if (e is HostObjAttributes ha && ha.Structure != null)
                     je["layers"] = new JArray(ha.Structure.GetLayers().Select(l => new JObject { ["width"] = l.Width, ["material"] = l.MaterialId.IntegerValue }));
                 if (e is View v)
@@ -126,7 +137,7 @@ namespace Autodesk.Revit.DB
         static Element Create(string cls)
         {
             var asm = typeof(Element).Assembly;
-            var t = new[] { "", ".Architecture", ".Structure", ".Mechanical" }.Select(ns => asm.GetType("Autodesk.Revit.DB" + ns + "." + cls)).FirstOrDefault(x => x != null);
+            var t = new[] { "", ".Architecture", ".Structure", ".Mechanical", ".Electrical" }.Select(ns => asm.GetType("Autodesk.Revit.DB" + ns + "." + cls)).FirstOrDefault(x => x != null);
             if (t == null || !typeof(Element).IsAssignableFrom(t) || t.IsAbstract) t = typeof(Element);
             return (Element)Activator.CreateInstance(t, true);
         }

@@ -43,6 +43,12 @@ namespace Autodesk.Revit.DB
         public StorageType StorageType { get; private set; } = StorageType.String;
 
         internal object Raw => _value;
+        /// <summary>Stand-in's own: a parameter without a value keeps the kind of value its definition holds.</summary>
+        internal void Of(ParameterType t)
+        {
+            Definition.ParameterType = t;
+            StorageType = t == ParameterType.Text ? StorageType.String : t == ParameterType.Integer || t == ParameterType.YesNo ? StorageType.Integer : StorageType.Double;
+        }
         internal void SetRaw(object v)
         {
             _value = v;

@@ -114,6 +114,7 @@ namespace Autodesk.Revit.DB
             {
                 if (e.Category == null || !b.Categories.Contains(e.Category) || (e is ElementType) != b is TypeBinding || e.LookupParameter(d.Name) != null) continue;
                 e.AddParameter(d.Name, null);
+                e.LookupParameter(d.Name).Of(d.ParameterType);
                 e.Touch();
             }
             return true;

@@ -85,6 +85,7 @@ namespace Altavan.RevitXT.Library.Extensions
         /// </summary>
         public static string ParseParameter(this Parameter p, Document doc, bool formatted = false)
         {
+            if (p == null) return string.Empty;
             switch (p.StorageType)
             {
                 case StorageType.String: return p.AsString() ?? string.Empty;
