@@ -144,6 +144,8 @@ public class AnnotationAnalysisTests
     [Fact]
     public void MaterialLegend_DrawsASwatchAndLabelPerMaterialInTheLegendView()
     {
+        StartedApp.Set("MaterialLegendIncludeSurfacePattern", false);
+        StartedApp.Set("IncludeUnplacedMaterials", false);
         var ui = Open(Json.Replace(@"""activeView"": 10", @"""activeView"": 12"));
         var doc = ui.ActiveUIDocument.Document;
         using (var form = new Altavan.RevitXT.Annotation.MaterialLegendForm(ui, doc))
