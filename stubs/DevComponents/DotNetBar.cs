@@ -1,10 +1,32 @@
-// Stand-in for DevComponents DotNetBar: the text box with a border style and the super tooltip, on Windows Forms.
+// Stand-in for DevComponents DotNetBar controls used by the Altavan forms: the combo box, the property grid and the
+// style manager, the text box with a border style and the super tooltip, on Windows Forms. The style manager paints
+// nothing: Windows Forms keeps its own look.
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
+namespace DevComponents.DotNetBar.Controls
+{
+    public class ComboBoxEx : ComboBox { }
+
+    /// <summary>A text box with a border style and its own back colour when disabled.</summary>
+    public class TextBoxX : TextBox
+    {
+        Color _enabledBack = SystemColors.Window;
+        public ElementStyle Border { get; } = new ElementStyle();
+        public Color DisabledBackColor { get; set; } = SystemColors.Control;
+        protected override void OnEnabledChanged(System.EventArgs e)
+        {
+            if (!Enabled) { _enabledBack = BackColor; BackColor = DisabledBackColor; } else BackColor = _enabledBack;
+            base.OnEnabledChanged(e);
+        }
+    }
+}
+
 namespace DevComponents.DotNetBar
 {
+    public enum ePropertySort { Alphabetical, Categorized }
+    public enum eStyle { Office2010Blue }
     public enum eCornerType { Square }
     public enum eTooltipColor { System }
 
@@ -41,20 +63,29 @@ namespace DevComponents.DotNetBar
         }
         protected override void Dispose(bool disposing) { if (disposing) _tip.Dispose(); base.Dispose(disposing); }
     }
+
+    /// <summary>A Windows Forms property grid.</summary>
+    public class AdvPropertyGrid : PropertyGrid, ISupportInitialize
+    {
+        public Color GridLinesColor { get { return LineColor; } set { LineColor = value; } }
+        public new ePropertySort PropertySort { get; set; }
+        public bool SearchBoxVisible { get; set; }
+        public void BeginInit() { }
+        public void EndInit() { base.PropertySort = PropertySort == ePropertySort.Alphabetical ? System.Windows.Forms.PropertySort.Alphabetical : System.Windows.Forms.PropertySort.Categorized; }
+    }
+
+    public class StyleManager : Component
+    {
+        public StyleManager(IContainer container) { container.Add(this); }
+        public eStyle ManagerStyle { get; set; }
+        public Metro.ColorTables.MetroColorGeneratorParameters MetroColorParameters { get; set; }
+    }
 }
 
-namespace DevComponents.DotNetBar.Controls
+namespace DevComponents.DotNetBar.Metro.ColorTables
 {
-    /// <summary>A text box with a border style and its own back colour when disabled.</summary>
-    public class TextBoxX : TextBox
+    public struct MetroColorGeneratorParameters
     {
-        Color _enabledBack = SystemColors.Window;
-        public ElementStyle Border { get; } = new ElementStyle();
-        public Color DisabledBackColor { get; set; } = SystemColors.Control;
-        protected override void OnEnabledChanged(System.EventArgs e)
-        {
-            if (!Enabled) { _enabledBack = BackColor; BackColor = DisabledBackColor; } else BackColor = _enabledBack;
-            base.OnEnabledChanged(e);
-        }
+        public MetroColorGeneratorParameters(Color canvasColor, Color baseColor) { }
     }
 }

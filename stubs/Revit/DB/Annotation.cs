@@ -244,9 +244,4 @@ namespace Autodesk.Revit.Creation
     }
     /// <summary>Document.FamilyCreate: what a family document makes (here, as a project document does).</summary>
     public class FamilyItemFactory : Document { internal FamilyItemFactory(DB.Document doc) : base(doc) { } }
-
-    public class Application
-    {
-        public Options NewGeometryOptions() => new Options();
-    }
 }

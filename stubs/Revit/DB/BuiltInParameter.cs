@@ -4,8 +4,6 @@ namespace Autodesk.Revit.DB
     public enum BuiltInParameter
     {
         INVALID = -1,
-        ROOM_NAME = -1001602,
-        VIEWPORT_VIEW_NAME = -1001605,
         ROOM_AREA = -1002001,
         ROOM_FINISH_FLOOR = -1002002,
         ROOM_FINISH_WALL = -1002003,
@@ -37,6 +35,12 @@ namespace Autodesk.Revit.DB
         VIEW_NAME = -1000059,
         VIEW_DETAIL_NUMBER = -1000060,
         VIEWER_VOLUME_OF_INTEREST_CROP = -1000061,
-        ROOM_NUMBER = -1000062
+        ROOM_NUMBER = -1000062,
+        UNIFORMAT_CODE = -1000064,
+        ALL_MODEL_MARK = -1001601,
+        ROOM_NAME = -1001602,
+        DATUM_TEXT = -1001603,
+        VIEWPORT_DETAIL_NUMBER = -1001604,
+        VIEWPORT_VIEW_NAME = -1001605
     }
 }

@@ -1,14 +1,14 @@
 namespace Altavan.RevitXT.Annotation.Models
 {
     /// <summary>
-    /// What of a wall a dimension by line measures to: its location line, its core lines, the faces of its core
-    /// (types of more than six layers without their outermost layers) or its faces.
+    /// Which lines of a wall a dimension by line refers to: its centre line, its faces, the centre of its core,
+    /// or the faces of its core.
     /// </summary>
-    internal enum UiDimensonWallByLineT
+    public enum UiDimensonWallByLineT
     {
         Centerline,
+        Faces,
         Core,
-        CoreFaces,
-        Faces
+        CoreFaces
     }
 }

@@ -15,6 +15,7 @@ namespace Altavan.RevitXT.View.Controllers
 	using Altavan.RevitXT.View.Models;
 
 	using Newtonsoft.Json;
+	using Math = System.Math; // Altavan.RevitXT.Library.Math would be found too
 
 	/// <summary>
 	/// Groups the active view's elements into depth bands by distance from the view plane, then
