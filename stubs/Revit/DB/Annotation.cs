@@ -1,10 +1,13 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): view annotation of the in-memory model. Text notes (a box from the
 // anchor down by the type's TEXT_SIZE times the view's scale, as wide as Width or one text height per character), tags
-// with a leader, filled regions and their types, dimensions along a line through references, references to a
-// wall's location and core lines and to its side faces, and a ray cast through element boxes.
+// with a leader, filled regions and their types, line patterns, dimensions along a line through references, references
+// to a wall's location and core lines and to its side faces, and a ray cast through element boxes.
+// A dimension's value, texts and view come from its parameters and owner view ("Value" in feet, "ValueOverride",
+// "Prefix", "Suffix", "Above", "Below"); it has no segments.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace Autodesk.Revit.DB
@@ -99,7 +102,6 @@ namespace Autodesk.Revit.DB
             Document?.AddUndo(() => TypeId = old);
             Touch();
         }
-        public GeometryObject GetGeometryObjectFromReference(Reference r) => r.Geometry;
     }
 
     public class ReferenceArray : IEnumerable
@@ -111,10 +113,9 @@ namespace Autodesk.Revit.DB
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
     }
 
-    public class Face : GeometryObject { }
     public class PlanarFace : Face
     {
-        internal PlanarFace(XYZ origin, XYZ normal) { Origin = origin; FaceNormal = normal; }
+        internal PlanarFace(XYZ origin, XYZ normal) : base(new List<List<XYZ>>()) { Origin = origin; FaceNormal = normal; }
         public XYZ Origin { get; }
         public XYZ FaceNormal { get; }
     }
@@ -124,37 +125,53 @@ namespace Autodesk.Revit.DB
     {
         public ReferenceArray References { get; } = new ReferenceArray();
         public Curve Curve => (Location as LocationCurve)?.Curve;
+        string Text(string name) => LookupParameter(name)?.AsString() ?? "";
+        public double? Value => LookupParameter("Value")?.AsDouble();
+        public string ValueString => Value?.ToString("0.###", CultureInfo.InvariantCulture) ?? "";
+        public string ValueOverride => Text("ValueOverride");
+        public string Prefix => Text("Prefix");
+        public string Suffix => Text("Suffix");
+        public string Above => Text("Above");
+        public string Below => Text("Below");
+        public View View => Document?.GetElement(OwnerViewId) as View;
+        public DimensionSegmentArray Segments { get; } = new DimensionSegmentArray();
     }
+
+    public class DimensionSegment
+    {
+        public double? Value => null;
+        public string ValueString => "";
+        public string ValueOverride => "";
+        public string Prefix => "";
+        public string Suffix => "";
+        public string Above => "";
+        public string Below => "";
+        public bool IsLocked => false;
+        public bool IsReadOnly => true;
+    }
+
+    public class DimensionSegmentArray : IEnumerable
+    {
+        readonly List<DimensionSegment> _items = new List<DimensionSegment>();
+        public int Size => _items.Count;
+        public IEnumerator GetEnumerator() => _items.GetEnumerator();
+    }
+
+    public class LinePatternElement : Element { }
 
     public enum ShellLayerType { Interior, Exterior }
-    public class HostObject : Element { }
-
-    public static class HostObjectUtils
-    {
-        /// <summary>The wall's face on that side: half its type's layers away from its location line (exterior to the left of it).</summary>
-        public static IList<Reference> GetSideFaces(HostObject host, ShellLayerType side)
-        {
-            var wall = host as Wall;
-            var line = (wall?.Location as LocationCurve)?.Curve;
-            if (line == null) return new List<Reference>();
-            var n = wall.ExteriorNormal * (side == ShellLayerType.Exterior ? 1 : -1);
-            return new List<Reference> { new Reference(wall.Id, new PlanarFace(line.GetEndPoint(0) + n * (wall.Thickness / 2), n)) };
-        }
-    }
 
     public partial class Wall
     {
         internal XYZ ExteriorNormal { get { var c = ((LocationCurve)Location).Curve; var d = (c.GetEndPoint(1) - c.GetEndPoint(0)).Normalize(); return new XYZ(-d.Y, d.X, 0); } }
-        /// <summary>The layers of its type together.</summary>
-        internal double Thickness => WallType?.GetCompoundStructure()?.GetLayers().Sum(l => l.Width) ?? 0;
         /// <summary>Lines that are not drawn: the location line and the two core boundaries (all layers are core).</summary>
         internal IEnumerable<GeometryObject> HiddenLines()
         {
             var c = (Location as LocationCurve)?.Curve;
             if (c == null) yield break;
-            foreach (var k in Thickness > 0 ? new[] { 0.0, 0.5, -0.5 } : new[] { 0.0 })
+            foreach (var k in Width > 0 ? new[] { 0.0, 0.5, -0.5 } : new[] { 0.0 })
             {
-                var o = ExteriorNormal * (k * Thickness);
+                var o = ExteriorNormal * (k * Width);
                 yield return new Line(c.GetEndPoint(0) + o, c.GetEndPoint(1) + o).Referring(this);
             }
         }

@@ -89,10 +89,9 @@ namespace Autodesk.Revit.DB
     /// <summary>What a dimension measures to: a line (a location or core line, a grid line, a detail line) or a face of an element.</summary>
     public class Reference
     {
-        internal Reference(ElementId id) { ElementId = id; }
-        internal Reference(ElementId id, GeometryObject geometry) : this(id) { Geometry = geometry; }
-        internal readonly GeometryObject Geometry;
+        internal Reference(ElementId id, GeometryObject o = null) { ElementId = id; Object = o; }
         public ElementId ElementId { get; }
+        internal readonly GeometryObject Object;
         /// <summary>Where a ray met the reference (ReferenceIntersector).</summary>
         public XYZ GlobalPoint { get; internal set; }
     }
@@ -175,13 +174,24 @@ namespace Autodesk.Revit.DB
         public Categories Categories { get; } = new Categories();
     }
 
-    /// <summary>The document's categories: every named BuiltInCategory; another value is not a category of the document.</summary>
+    /// <summary>The document's categories: every named BuiltInCategory, then those made in the document (imported files');
+    /// another value is not a category of the document.</summary>
     public class Categories : IEnumerable
     {
+        readonly Dictionary<BuiltInCategory, Category> _own = new Dictionary<BuiltInCategory, Category>();
+        internal readonly List<Category> Made = new List<Category>();
         internal Categories() { }
-        public Category get_Item(BuiltInCategory bic) => Enum.IsDefined(typeof(BuiltInCategory), bic) ? Category.Get(bic) : null;
+        public Category get_Item(BuiltInCategory bic)
+        {
+            if (bic == BuiltInCategory.INVALID || !Enum.IsDefined(typeof(BuiltInCategory), bic)) return null;
+            Category c;
+            if (!_own.TryGetValue(bic, out c)) _own[bic] = c = new Category(bic);
+            return c;
+        }
         [System.Runtime.CompilerServices.IndexerName("Items")]
         public Category this[BuiltInCategory bic] => get_Item(bic);
-        public IEnumerator GetEnumerator() => ((BuiltInCategory[])Enum.GetValues(typeof(BuiltInCategory))).Select(Category.Get).Where(c => c != null).GetEnumerator();
+        public IEnumerator GetEnumerator() => ((BuiltInCategory[])Enum.GetValues(typeof(BuiltInCategory))).Select(get_Item).Where(c => c != null).Concat(Made).GetEnumerator();
+        /// <summary>Stand-in's own: every category and subcategory of the document.</summary>
+        internal IEnumerable<Category> All => this.Cast<Category>().SelectMany(c => new[] { c }.Concat(c.Subs));
     }
 }

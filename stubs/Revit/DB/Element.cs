@@ -70,6 +70,8 @@ namespace Autodesk.Revit.DB
         public bool IsActive => _active || (Document?.Elements.Any(e => e.TypeId == Id) ?? false);
         bool _active;
         public void Activate() { _active = true; }
+        /// <summary>A blank picture: the stand-in renders no previews.</summary>
+        public System.Drawing.Bitmap GetPreviewImage(System.Drawing.Size size) => new System.Drawing.Bitmap(size.Width, size.Height);
     }
     public class Family : Element
     {
@@ -97,9 +99,17 @@ namespace Autodesk.Revit.DB
     public partial class Wall : HostObject
     {
         public WallType WallType => Document?.GetElement(TypeId) as WallType;
+        public double Width => WallType?.Width ?? 0;
         public XYZ Orientation { get; } = XYZ.BasisY;
     }
-    public partial class Floor : Element { public FloorType FloorType => Document?.GetElement(TypeId) as FloorType; }
+    public partial class Floor : HostObject
+    {
+        public FloorType FloorType
+        {
+            get { return Document?.GetElement(TypeId) as FloorType; }
+            set { Document?.CheckModifiable(); var old = TypeId; TypeId = value.Id; Document?.AddUndo(() => TypeId = old); Touch(); }
+        }
+    }
     public class HostObjAttributes : ElementType
     {
         internal CompoundStructure Structure;
@@ -116,8 +126,9 @@ namespace Autodesk.Revit.DB
             Document?.AddUndo(() => Structure = old);
             Touch();
         }
+        public double Width => Structure?.GetLayers().Sum(l => l.Width) ?? 0;
     }
-    public class FloorType : HostObjAttributes { }
+    public class FloorType : HostObjAttributes { public bool IsFoundationSlab => LookupParameter("IsFoundationSlab")?.AsInteger() == 1; }
     public class RoofType : HostObjAttributes { }
     public class RoofBase : Element { public RoofType RoofType => Document?.GetElement(TypeId) as RoofType; }
     public class FootPrintRoof : RoofBase { }
@@ -134,29 +145,12 @@ namespace Autodesk.Revit.DB
         public double Elevation => LookupParameter("Elevation")?.AsDouble() ?? 0;
         public double ProjectElevation => Elevation;
     }
-    public class SpatialElement : Element
+    public partial class SpatialElement : Element
     {
         public string Number => get_Parameter(BuiltInParameter.ROOM_NUMBER)?.AsString() ?? "";
         /// <summary>The floor area of its box (square feet); none when it has no box.</summary>
         public double Area => Box == null ? 0 : (Box.Max.X - Box.Min.X) * (Box.Max.Y - Box.Min.Y);
-        /// <summary>Its outline: the four sides of its box, at the box's bottom, counter-clockwise.</summary>
-        public IList<IList<BoundarySegment>> GetBoundarySegments(SpatialElementBoundaryOptions options)
-        {
-            var loops = new List<IList<BoundarySegment>>();
-            if (Box == null) return loops;
-            var z = Box.Min.Z;
-            var p = new[] { new XYZ(Box.Min.X, Box.Min.Y, z), new XYZ(Box.Max.X, Box.Min.Y, z), new XYZ(Box.Max.X, Box.Max.Y, z), new XYZ(Box.Min.X, Box.Max.Y, z) };
-            loops.Add(p.Select((a, i) => new BoundarySegment(Line.CreateBound(a, p[(i + 1) % 4]))).ToList());
-            return loops;
-        }
         internal bool Contains(XYZ p) { var b = Box; return b != null && p.X >= b.Min.X && p.X <= b.Max.X && p.Y >= b.Min.Y && p.Y <= b.Max.Y && p.Z >= b.Min.Z && p.Z <= b.Max.Z; }
-    }
-    public class SpatialElementBoundaryOptions { }
-    public class BoundarySegment
-    {
-        readonly Curve _curve;
-        internal BoundarySegment(Curve curve) { _curve = curve; }
-        public Curve GetCurve() => _curve;
     }
     public class Group : Element
     {
@@ -180,7 +174,21 @@ namespace Autodesk.Revit.DB
     public class TextNoteType : ElementType { }
     public class AssemblyInstance : Element { }
     public class FilterElement : Element { }
-    public class SelectionFilterElement : FilterElement { }
+    /// <summary>A named set of elements.</summary>
+    public class SelectionFilterElement : FilterElement
+    {
+        List<ElementId> _ids = new List<ElementId>();
+        public static SelectionFilterElement Create(Document doc, string name)
+        {
+            var f = new SelectionFilterElement { Name = name };
+            doc.Add(f);
+            return f;
+        }
+        public ICollection<ElementId> GetElementIds() => _ids.ToList();
+        public void Clear() => Change(new List<ElementId>());
+        public void AddSingle(ElementId id) => Change(_ids.Concat(new[] { id }).ToList());
+        void Change(List<ElementId> ids) { Document?.CheckModifiable(); var old = _ids; _ids = ids; Document?.AddUndo(() => _ids = old); Touch(); }
+    }
     public class ParameterFilterElement : FilterElement { }
     /// <summary>A grid line along its location curve.</summary>
     public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve.Referring(this); }

@@ -38,7 +38,7 @@ namespace Altavan.RevitXT.Geometry.Controllers
             RoomModels = new List<RoomToInstanceModel>();
 
             // Get Revit levels
-            RvtLevels = Library.Document.GetLevels(Doc);
+            RvtLevels = Doc.GetLevels();
 
             // Get doors from model
             List<Element> RvtDoors = Selection.GetFromModel(Doc, BuiltInCategory.OST_Doors);
@@ -170,6 +170,8 @@ namespace Altavan.RevitXT.Geometry.Controllers
                     // Regenerates so the deletion takes effect before new floors are created.
                     Doc.RegenerateDocument();
                     
+                    // Doors only when asked for: joining alone keeps to the room outlines.
+                    if (TakeDoorIntoAccount)
                     foreach (Element elDoor in rtiModel.Doors)
                     {
                         FamilyInstance fInstance = elDoor as FamilyInstance;

@@ -80,7 +80,7 @@ namespace Altavan.RevitXT.View.Controllers
       foreach (var room in Rooms)
       {
         var points = ((SpatialElement)room).GetBoundarySegments(new SpatialElementBoundaryOptions())
-          .SelectMany(loop => loop).Select(s => s.GetCurve().GetEndPoint(0)).ToList();
+          .SelectMany(loop => loop).Select(s => s.GetSegmentCurve().GetEndPoint(0)).ToList();
         if (points.Count == 0)
         {
           continue;
