@@ -58,6 +58,16 @@ namespace Autodesk.Revit.DB
 
     public static class HostObjectUtils
     {
+        /// <summary>The wall's face on that side: half its width away from its location line (exterior to the left of it).</summary>
+        public static IList<Reference> GetSideFaces(HostObject host, ShellLayerType side)
+        {
+            var wall = host as Wall;
+            var line = (wall?.Location as LocationCurve)?.Curve;
+            if (line == null) return new List<Reference>();
+            var n = wall.ExteriorNormal * (side == ShellLayerType.Exterior ? 1 : -1);
+            return new List<Reference> { new Reference(wall.Id, new PlanarFace(line.GetEndPoint(0) + n * (wall.Width / 2), n)) };
+        }
+
         /// <summary>The floor's top face (other hosts have none in the stand-in).</summary>
         public static IList<Reference> GetTopFaces(HostObject host) => host is Floor f && f.Loops.Count > 0
             ? new List<Reference> { new Reference(host.Id, new Face(f.Loops.Select(l => l.ToList()).ToList())) } : new List<Reference>();

@@ -128,7 +128,16 @@ namespace Autodesk.Revit.UI.Selection
                 if (e != null && (filter == null || filter.AllowElement(e))) return new Reference(e.Id);
             }
         }
+        /// <summary>A point on the work plane: the answer "x,y" or "x,y,z" (z: the plane's height, 0 without one); another answer cancels.</summary>
+        public XYZ PickPoint(ObjectSnapTypes snap, string prompt)
+        {
+            var c = (PickInput?.Invoke(prompt) ?? "").Split(',').Select(x => { double d; return double.TryParse(x.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out d) ? (double?)d : null; }).ToList();
+            if ((c.Count != 2 && c.Count != 3) || c.Any(x => x == null))
+                throw new Exceptions.OperationCanceledException("The user aborted the pick operation.");
+            return new XYZ(c[0].Value, c[1].Value, c.Count == 3 ? c[2].Value : _doc.ActiveView?.SketchPlane?.GetPlane().Origin.Z ?? 0);
+        }
     }
+    [Flags] public enum ObjectSnapTypes { None = 0, Endpoints = 1, Midpoints = 2, Nearest = 4 }
 }
 
 namespace Autodesk.Revit.Exceptions
