@@ -1,6 +1,6 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): filter rules, adaptive components (a reference point's "Host"
 // parameter names the instance it places), pinned and nested elements, project information, the room at a point,
-// similar types and changing an element's type, detail lines and pipes.
+// similar types, detail lines and pipes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,15 +52,6 @@ namespace Autodesk.Revit.DB
     {
         /// <summary>Pinned: its "Pinned" parameter is 1 (true).</summary>
         public bool Pinned => LookupParameter("Pinned")?.AsInteger() == 1;
-
-        public void ChangeTypeId(ElementId typeId)
-        {
-            Document?.CheckModifiable();
-            var old = TypeId;
-            TypeId = typeId;
-            Document?.AddUndo(() => TypeId = old);
-            Touch();
-        }
     }
 
     public partial class FamilyInstance

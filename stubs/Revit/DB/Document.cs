@@ -32,6 +32,7 @@ namespace Autodesk.Revit.DB
 
         internal IEnumerable<Element> Elements => _elements.Values;
 
+        public Element GetElement(Reference r) => GetElement(r?.ElementId);
         public Element GetElement(ElementId id) { Element e; return id != null && _elements.TryGetValue(id.IntegerValue, out e) ? e : null; }
 
         /// <summary>Stand-in's own: puts an element of the model file into the document.</summary>
@@ -85,11 +86,14 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary>What a dimension measures to: a line (a location or core line, a grid line, a detail line) or a face of an element.</summary>
     public class Reference
     {
         internal Reference(ElementId id, GeometryObject o = null) { ElementId = id; Object = o; }
         public ElementId ElementId { get; }
         internal readonly GeometryObject Object;
+        /// <summary>Where a ray met the reference (ReferenceIntersector).</summary>
+        public XYZ GlobalPoint { get; internal set; }
     }
 
     public enum TransactionStatus { Uninitialized, Started, RolledBack, Committed }
