@@ -11,7 +11,8 @@ using System.Windows.Forms;
 
 namespace DevComponents.AdvTree
 {
-    public enum eMultiSelectRule { SameParent }
+    public enum eMultiSelectRule { SameParent, AnyNode }
+    public enum eSelectionStyle { HighlightCells }
     public enum eCellEditorType { Default, TextBox, MaskedTextBox, ComboBoxDropDownList }
     public enum eTreeAction { Code, Keyboard, Mouse }
 
@@ -28,6 +29,13 @@ namespace DevComponents.AdvTree
     {
         public string Text { get; set; }
         public bool Editable { get; set; }
+        public ColumnWidth Width { get; } = new ColumnWidth();
+    }
+
+    /// <summary>A column's width in pixels (the tree shown has no columns to size).</summary>
+    public class ColumnWidth
+    {
+        public int Absolute { get; set; }
     }
 
     /// <summary>A control that edits a cell in the tree's place.</summary>
@@ -146,7 +154,7 @@ namespace DevComponents.AdvTree
     public delegate void AdvTreeCellCancelEventHandler(object sender, AdvTreeCellBeforeCheckEventArgs e);
     public delegate void TreeNodeMouseEventHandler(object sender, TreeNodeMouseEventArgs e);
 
-    public class AdvTree : UserControl
+    public class AdvTree : UserControl, System.ComponentModel.ISupportInitialize
     {
         readonly TreeView _view = new TreeView { Dock = DockStyle.Fill, CheckBoxes = true, HideSelection = false };
         IList _items;
@@ -169,6 +177,12 @@ namespace DevComponents.AdvTree
         public eMultiSelectRule MultiSelectRule { get; set; }
         public List<Node> SelectedNodes { get; } = new List<Node>();
         public string PathSeparator { get; set; } = ";";
+        // The look and behaviour settings of the designer: kept, Windows Forms draws the tree its own way.
+        public DevComponents.DotNetBar.ElementStyle BackgroundStyle { get; } = new DevComponents.DotNetBar.ElementStyle();
+        public bool DragDropEnabled { get; set; }
+        public bool FullRowSelect { get; set; }
+        public string LicenseKey { get; set; }
+        public eSelectionStyle SelectionBoxStyle { get; set; }
         public event AdvTreeNodeEventHandler AfterNodeSelect;
         /// <summary>The first selected node; setting it selects that node alone.</summary>
         public Node SelectedNode
@@ -219,6 +233,9 @@ namespace DevComponents.AdvTree
 
         public void BeginUpdate() { _updating++; }
         public void EndUpdate() { if (_updating > 0) _updating--; if (_updating == 0) Show(); }
+        /// <summary>The designer's initialization: an update.</summary>
+        public void BeginInit() => BeginUpdate();
+        public void EndInit() => EndUpdate();
         public void ExpandAll() { foreach (Node n in Nodes) n.ExpandAll(); if (_updating == 0) Show(); }
         public void CollapseAll() { foreach (Node n in Nodes) n.CollapseAll(); if (_updating == 0) Show(); }
 

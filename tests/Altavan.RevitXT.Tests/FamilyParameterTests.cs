@@ -211,4 +211,63 @@ public class FamilyParameterTests
         ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(50) });
         Assert.Equal("914", Calc(ui, "Comments", "EleaFloorBelow()", 40));
     }
+
+    /// <summary>Runs the action, answering each dialog it opens: an InputBox with the text, another with its accept button.</summary>
+    static void Answer(Action action, string text)
+    {
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += delegate
+        {
+            foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                if (f is InputBox box)
+                {
+                    ((TextBox)box.Controls["txtInput"]).Text = text;
+                    ((Button)box.Controls["btnOK"]).PerformClick();
+                }
+                else ((Button)f.AcceptButton).PerformClick();
+        };
+        timer.Start();
+        try { action(); }
+        finally { timer.Dispose(); }
+    }
+
+    static DevComponents.AdvTree.AdvTree Tree(Form form, string field) =>
+        ((Altavan.Library.Components.TreeViewToolbar)form.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).TreeView;
+
+    static string[] Leaves(DevComponents.AdvTree.AdvTree tree) => tree.Nodes.Cast<DevComponents.AdvTree.Node>()
+        .SelectMany(g => g.Nodes.Cast<DevComponents.AdvTree.Node>().Select(n => g.Text + ": " + n.Text)).ToArray();
+
+    static void Click(Form form, string button, DevComponents.AdvTree.AdvTree tree, string check, string answer = "")
+    {
+        tree.Nodes.Cast<DevComponents.AdvTree.Node>().SelectMany(g => g.Nodes.Cast<DevComponents.AdvTree.Node>()).First(n => n.Text == check).Checked = true;
+        Answer(() => form.GetType().GetMethod(button, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty }), answer);
+    }
+
+    [Fact]
+    public void FamilyParameterForm_ListsAddsAndSetsTheFamilysParameters()
+    {
+        var ui = Model.Open(Family);
+        SharedFile(ui);
+        var doc = ui.ActiveUIDocument.Document;
+        var fm = doc.FamilyManager;
+        using (var t = new Transaction(doc))
+        using (var form = (Form)New("Altavan.RevitXT.BELNETRO.FamilyParameterForm", ui))
+        {
+            t.Start("Parameters");
+            form.Show();
+            Assert.Equal(new[] { "Data: Material Name", "Geometry: Depth", "Geometry: Width" }, Leaves(Tree(form, "tvt")));
+            Assert.Equal(new[] { "Walls: Fire Rating", "Walls: Thickness" }, Leaves(Tree(form, "tvt3")));
+
+            Click(form, "btnImport_Click", Tree(form, "tvt3"), "Thickness");
+            Assert.True(fm.get_Parameter("Thickness").IsShared);
+            Click(form, "btnInstance_Click", Tree(form, "tvt"), "Width");
+            Assert.True(fm.get_Parameter("Width").IsInstance);
+            Click(form, "butUpgrade_Click", Tree(form, "tvt"), "Width", "Chairs");
+            var width = fm.get_Parameter("Width");
+            Assert.True(width.IsShared && width.IsInstance);
+            Assert.Equal(new object[] { 1.0, 2.0 }, fm.Types.Cast<FamilyType>().Select(ty => ty.ParseParameter(width)));
+            Assert.Contains("Identity Data: Thickness", Leaves(Tree(form, "tvt")));
+            t.Commit();
+        }
+    }
 }

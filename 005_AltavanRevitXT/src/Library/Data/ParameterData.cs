@@ -290,7 +290,7 @@ namespace Altavan.RevitXT.Library.Data
         /// With includeReadOnly true every family parameter is kept; with false only those whose
         /// CanChangeValue is true.
         /// </summary>
-        public static List<ParameterData> GetListOfParameters(Document doc, bool includeReadOnly)
+        public static List<ParameterData> GetListOfParameters(Document doc, bool includeReadOnly = false)
         {
             var parameterList = new List<ParameterData>();
             

@@ -129,7 +129,20 @@ namespace Altavan.Library.Components
     /// </summary>
     public class ThreeStateTreeView : AdvTree
     {
+        public ThreeStateTreeView()
+        {
+            NodeMouseUp += (s, e) => { if (TALNENIX_ExpandOnClick && e.Node != null && e.Node.HasChildNodes) { if (e.Node.Expanded) e.Node.Collapse(); else e.Node.Expand(); } };
+        }
+
+        public ThreeStateTreeView(System.ComponentModel.IContainer container) : this()
+        {
+            container?.Add(this);
+        }
+
         public bool TALNENIX_ShowCheckBox { get; set; } = true;
+
+        /// <summary>A click on a node with nodes below it expands or collapses it.</summary>
+        public bool TALNENIX_ExpandOnClick { get; set; }
 
         protected override void OnHandleCreated(EventArgs e)
         {
