@@ -52,5 +52,26 @@ namespace Altavan.RevitXT.Properties
 
         [UserScopedSetting, DefaultSettingValue("False")]
         public bool BQViewProperties { get { return (bool)this[nameof(BQViewProperties)]; } set { this[nameof(BQViewProperties)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double OffsetTop { get { return (double)this[nameof(OffsetTop)]; } set { this[nameof(OffsetTop)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double OffsetLeft { get { return (double)this[nameof(OffsetLeft)]; } set { this[nameof(OffsetLeft)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double OffsetRight { get { return (double)this[nameof(OffsetRight)]; } set { this[nameof(OffsetRight)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double OffsetBottom { get { return (double)this[nameof(OffsetBottom)]; } set { this[nameof(OffsetBottom)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("1:1")]
+        public string AspectRatio { get { return (string)this[nameof(AspectRatio)]; } set { this[nameof(AspectRatio)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("True")]
+        public bool Horizontal { get { return (bool)this[nameof(Horizontal)]; } set { this[nameof(Horizontal)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiSectionBoxEditorModel { get { return (string)this[nameof(UiSectionBoxEditorModel)]; } set { this[nameof(UiSectionBoxEditorModel)] = value; } }
     }
 }

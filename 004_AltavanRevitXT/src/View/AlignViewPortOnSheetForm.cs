@@ -8,6 +8,7 @@ using Altavan.RevitXT.Library;
 using Altavan.RevitXT.Library.Extensions;
 using Altavan.RevitXT.Properties;
 using Ctl = Altavan.RevitXT.Library.Components;
+using Selection = Autodesk.Revit.UI.Selection.Selection;
 
 namespace Altavan.RevitXT.View
 {

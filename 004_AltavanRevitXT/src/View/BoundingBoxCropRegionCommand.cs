@@ -14,6 +14,7 @@ namespace Altavan.RevitXT.View
 	using Altavan.Library;
 	using Altavan.RevitXT.Library;
 	using Altavan.RevitXT.Library.Extensions;
+	using Selection = Autodesk.Revit.UI.Selection.Selection;
 	#endregion
 
 	#region BoundingBoxCropRegionCommand

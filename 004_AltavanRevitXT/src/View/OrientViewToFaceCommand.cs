@@ -73,7 +73,7 @@ namespace Altavan.RevitXT.View
                 if (elem.GetGeometryObjectFromReference(face) is PlanarFace planarFace && view3d != null)
                 {
                   var plane =
-                      Geometry.CreatePlane(doc, planarFace.GetNormal(), planarFace.Origin);
+                      Library.Geometry.CreatePlane(doc, planarFace.GetNormal(), planarFace.Origin);
 
                   var sketchPlane = doc.CreateNewSketchPlane(plane);
                   view3d.SketchPlane = sketchPlane;
@@ -110,7 +110,7 @@ namespace Altavan.RevitXT.View
                 {
                   var boundingBox = settings.get_BoundingBox(null);
                   var sunDir = GetSunDirection(view);
-                  var plane = Geometry.CreatePlane(doc, sunDir, XYZ.Zero);
+                  var plane = Library.Geometry.CreatePlane(doc, sunDir, XYZ.Zero);
                   // Crossing with Z and back gives an up vector perpendicular to the sun
                   // direction, tilted toward Z; it degenerates when the sun is straight overhead.
                   var yDir = sunDir.CrossProduct(XYZ.BasisZ).CrossProduct(sunDir);

@@ -8,3 +8,9 @@ namespace Autodesk.Revit.DB.Mechanical
 {
     public class Space : SpatialElement { }
 }
+
+namespace Autodesk.Revit.DB.Analysis
+{
+    /// <summary>The analysis namespace that some add-in files import; nothing in it is called.</summary>
+    public class SpatialFieldManager : Element { SpatialFieldManager() { } }
+}

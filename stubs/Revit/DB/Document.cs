@@ -82,9 +82,12 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    /// <summary>A picked element, or one face of its box (0..5: east, west, north, south, top, bottom).</summary>
     public class Reference
     {
+        internal Reference(ElementId id, int face) { ElementId = id; Face = face; }
         public ElementId ElementId { get; }
+        internal readonly int Face;
     }
 
     public enum TransactionStatus { Uninitialized, Started, RolledBack, Committed }

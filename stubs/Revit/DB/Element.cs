@@ -11,7 +11,22 @@ namespace Autodesk.Revit.DB
 
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
         public Document Document { get; internal set; }
-        public string Name { get; internal set; } = "";
+        string _name = "";
+        /// <summary>Renaming happens inside the open transaction; a sheet's name is its SHEET_NAME parameter.</summary>
+        public string Name
+        {
+            get => NameParameter?.AsString() ?? _name;
+            set
+            {
+                if (NameParameter != null) { NameParameter.Set(value); return; }
+                Document?.CheckModifiable();
+                var old = _name;
+                _name = value;
+                Document?.AddUndo(() => _name = old);
+                Touch();
+            }
+        }
+        internal virtual Parameter NameParameter => null;
         public Category Category { get; set; }
         public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
         internal ElementId GroupId = ElementId.InvalidElementId, TypeId = ElementId.InvalidElementId;

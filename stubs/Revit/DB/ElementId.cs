@@ -64,6 +64,8 @@ namespace Autodesk.Revit.DB
         public static XYZ operator +(XYZ a, XYZ b) => new XYZ(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
         public static XYZ operator -(XYZ a) => new XYZ(-a.X, -a.Y, -a.Z);
         public static XYZ operator *(XYZ a, double d) => new XYZ(a.X * d, a.Y * d, a.Z * d);
+        public XYZ Multiply(double d) => this * d;
+        public XYZ Negate() => -this;
         public XYZ CrossProduct(XYZ o) => new XYZ(Y * o.Z - Z * o.Y, Z * o.X - X * o.Z, X * o.Y - Y * o.X);
         public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
         public double DotProduct(XYZ o) => X * o.X + Y * o.Y + Z * o.Z;

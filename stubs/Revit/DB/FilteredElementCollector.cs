@@ -56,6 +56,7 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
         public FilteredElementCollector WherePasses(ElementFilter f) => Where(f.Test);
         public IList<Element> ToElements() => _items.ToList();
+        public ICollection<ElementId> ToElementIds() => _items.Select(e => e.Id).ToList();
         public int GetElementCount() => _items.Count();
         public IEnumerator<Element> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -10,10 +10,19 @@ namespace Autodesk.Revit.DB
 {
     public class Plane
     {
-        Plane(XYZ normal, XYZ origin) { Normal = normal.Normalize(); Origin = origin; }
+        /// <summary>The plane's X axis is level (along X for a level plane), its Y axis the normal turned from it: up for an upright plane.</summary>
+        Plane(XYZ normal, XYZ origin)
+        {
+            Normal = normal.Normalize(); Origin = origin;
+            var level = XYZ.BasisZ.CrossProduct(Normal);
+            XVec = level.GetLength() < 1e-9 ? XYZ.BasisX : level.Normalize();
+            YVec = Normal.CrossProduct(XVec);
+        }
         public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin) => new Plane(normal, origin);
         public XYZ Normal { get; }
         public XYZ Origin { get; }
+        public XYZ XVec { get; }
+        public XYZ YVec { get; }
     }
 
     public class SketchPlane : Element
@@ -103,15 +112,35 @@ namespace Autodesk.Revit.DB
 
     public class Options { }
 
-    /// <summary>A translation (the stand-in's model has no rotated instances).</summary>
+    /// <summary>A rotation (its basis: the images of X, Y and Z) followed by a translation; the stand-in's model has no rotated instances.</summary>
     public class Transform
     {
-        Transform(XYZ origin) { Origin = origin; }
+        Transform(XYZ origin) : this(XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ, origin) { }
+        Transform(XYZ x, XYZ y, XYZ z, XYZ origin) { BasisX = x; BasisY = y; BasisZ = z; Origin = origin; }
         public static Transform Identity => new Transform(XYZ.Zero);
         public static Transform CreateTranslation(XYZ v) => new Transform(v);
+        /// <summary>Turns by the angle (radians) about the axis through the origin, counter-clockwise seen from the axis's tip.</summary>
+        public static Transform CreateRotation(XYZ axis, double angle)
+        {
+            var a = axis.Normalize();
+            Func<XYZ, XYZ> turn = v => v * Math.Cos(angle) + a.CrossProduct(v) * Math.Sin(angle) + a * (a.DotProduct(v) * (1 - Math.Cos(angle)));
+            return new Transform(turn(XYZ.BasisX), turn(XYZ.BasisY), turn(XYZ.BasisZ), XYZ.Zero);
+        }
         public XYZ Origin { get; }
-        public Transform Inverse => new Transform(-Origin);
-        public XYZ OfPoint(XYZ p) => p + Origin;
+        public XYZ BasisX { get; }
+        public XYZ BasisY { get; }
+        public XYZ BasisZ { get; }
+        /// <summary>The basis is orthonormal: its transpose turns back.</summary>
+        public Transform Inverse
+        {
+            get
+            {
+                XYZ x = new XYZ(BasisX.X, BasisY.X, BasisZ.X), y = new XYZ(BasisX.Y, BasisY.Y, BasisZ.Y), z = new XYZ(BasisX.Z, BasisY.Z, BasisZ.Z);
+                return new Transform(x, y, z, -(x * Origin.X + y * Origin.Y + z * Origin.Z));
+            }
+        }
+        public XYZ OfVector(XYZ v) => BasisX * v.X + BasisY * v.Y + BasisZ * v.Z;
+        public XYZ OfPoint(XYZ p) => OfVector(p) + Origin;
     }
 
     public class GeometryObject { }
@@ -142,6 +171,15 @@ namespace Autodesk.Revit.DB
         public BoundingBoxXYZ GetBoundingBox() => new BoundingBoxXYZ { Min = _box.Min, Max = _box.Max };
         internal Solid Transformed(Transform t) => new Solid(new BoundingBoxXYZ { Min = t.OfPoint(_box.Min), Max = t.OfPoint(_box.Max) });
     }
+    public class Face : GeometryObject { }
+    /// <summary>A flat face: a point on it (its centre) and the normal pointing out of the solid.</summary>
+    public class PlanarFace : Face
+    {
+        readonly XYZ _normal;
+        internal PlanarFace(XYZ origin, XYZ normal) { Origin = origin; _normal = normal; }
+        public XYZ Origin { get; }
+        public XYZ GetNormal() => _normal;
+    }
     public class FaceArray { public int Size { get; internal set; } }
     public class EdgeArray { public int Size { get; internal set; } }
 
@@ -153,6 +191,15 @@ namespace Autodesk.Revit.DB
 
     public partial class Element
     {
+        /// <summary>The face of the element's box that the reference names; null for a reference to the whole element or an element without a box.</summary>
+        public GeometryObject GetGeometryObjectFromReference(Reference reference)
+        {
+            if (Box == null || reference.Face < 0) return null;
+            var normals = new[] { XYZ.BasisX, -XYZ.BasisX, XYZ.BasisY, -XYZ.BasisY, XYZ.BasisZ, -XYZ.BasisZ };
+            XYZ n = normals[reference.Face], c = (Box.Min + Box.Max) * 0.5, half = (Box.Max - Box.Min) * 0.5;
+            return new PlanarFace(c + new XYZ(n.X * half.X, n.Y * half.Y, n.Z * half.Z), n);
+        }
+
         /// <summary>The element's box as one solid; for a family instance, its box around its location point as the symbol's geometry.</summary>
         public GeometryElement get_Geometry(Options options)
         {

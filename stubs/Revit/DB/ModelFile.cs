@@ -9,7 +9,11 @@
 //     { "id": 10, "class": "View", "name": "Level 1", "viewType": "FloorPlan",
 //       "overrides": { "20": [255, 0, 0] },                       written by SaveAs: projection line colour per element
 //       "viewTemplateId": 11, "hiddenCategories": ["OST_Doors"],   the view template that drives it; categories hidden in it
-//       "isTemplate": false },                                    true for a view template
+//       "isTemplate": false,                                      true for a view template
+//       "cropBox": [[0,0,0],[10,8,0]], "cropBoxActive": true,      the crop region and whether it crops
+//       "sectionBox": [[min],[max]], "sectionBoxActive": true,     3D views: the section box (its element: category
+//                                                                 OST_SectionBox, "ownerViewId" the view)
+//       "perspective": true, "orientation": [[eye],[up],[forward]] },   3D views
 //     { "id": 20, "class": "Wall", "category": "OST_Walls", "name": "Wall A", "typeId": 30, "levelId": 5,
 //       "ownerViewId": 10, "groupId": 50,                         only for view-specific / grouped elements
 //       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
@@ -26,7 +30,8 @@
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
-// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER; a room's area is that of its box.
+// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER; a room's area is that of its box; a sheet's name
+// is its SHEET_NAME; a SunAndShadowSettings' "Altitude" and "Azimuth" (radians).
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;
@@ -61,7 +66,7 @@ namespace Autodesk.Revit.DB
                 foreach (var p in (je["parameters"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>()) e.AddParameter(p.Name, Value(p.Value));
                 if (je["location"] is JArray loc)
                     e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Line(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
-                if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
+                if (je["box"] is JArray box) e.Box = Box(box);
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
                     ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], Id(l["material"]))));
                 ViewType vt;
@@ -72,6 +77,15 @@ namespace Autodesk.Revit.DB
                     v.IsTemplate = (bool?)je["isTemplate"] ?? false;
                     foreach (var c in (je["hiddenCategories"] as JArray) ?? new JArray())
                         if (Enum.TryParse((string)c, out bic)) v.HiddenCategories.Add(new ElementId(bic));
+                    if (je["cropBox"] is JArray cb) v.Crop = Box(cb);
+                    v.CropActive = (bool?)je["cropBoxActive"] ?? false;
+                    if (v is View3D v3)
+                    {
+                        if (je["sectionBox"] is JArray sb) v3.Section = Box(sb);
+                        v3.SectionActive = (bool?)je["sectionBoxActive"] ?? false;
+                        v3.Perspective = (bool?)je["perspective"] ?? false;
+                        if (je["orientation"] is JArray o) v3.Orientation = new ViewOrientation3D(Xyz(o[0]), Xyz(o[1]), Xyz(o[2]));
+                    }
                 }
                 doc.AddElement(e, (int)je["id"]);
             }
@@ -115,6 +129,15 @@ namespace Autodesk.Revit.DB
                     if (v.ViewTemplateId != ElementId.InvalidElementId) je["viewTemplateId"] = v.ViewTemplateId.IntegerValue;
                     if (v.IsTemplate) je["isTemplate"] = true;
                     if (v.HiddenCategories.Count > 0) je["hiddenCategories"] = new JArray(v.HiddenCategories.Select(c => ((BuiltInCategory)c.IntegerValue).ToString()));
+                    je["cropBox"] = new JArray(Arr(v.Crop.Min), Arr(v.Crop.Max));
+                    if (v.CropActive) je["cropBoxActive"] = true;
+                    if (v is View3D v3)
+                    {
+                        je["sectionBox"] = new JArray(Arr(v3.Section.Min), Arr(v3.Section.Max));
+                        je["sectionBoxActive"] = v3.SectionActive;
+                        if (v3.Perspective) je["perspective"] = true;
+                        je["orientation"] = new JArray(Arr(v3.Orientation.EyePosition), Arr(v3.Orientation.UpDirection), Arr(v3.Orientation.ForwardDirection));
+                    }
                 }
                 elements.Add(je);
             }
@@ -133,6 +156,7 @@ namespace Autodesk.Revit.DB
         static ElementId Id(JToken t) => t == null || t.Type == JTokenType.Null ? ElementId.InvalidElementId : new ElementId((int)t);
         static XYZ Xyz(JToken t) => new XYZ((double)t[0], (double)t[1], (double)t[2]);
         static JArray Arr(XYZ p) => new JArray(p.X, p.Y, p.Z);
+        static BoundingBoxXYZ Box(JArray b) => new BoundingBoxXYZ { Min = Xyz(b[0]), Max = Xyz(b[1]) };
         static object Value(JToken t)
         {
             switch (t.Type)

@@ -18,6 +18,12 @@ namespace Autodesk.Revit.DB
         public ParameterType ParameterType { get; internal set; }
         internal BuiltInParameter BuiltInParameter = BuiltInParameter.INVALID;
     }
+    /// <summary>The definition of a parameter of the document (built-in or not).</summary>
+    public class InternalDefinition : Definition
+    {
+        internal InternalDefinition() { }
+        public new BuiltInParameter BuiltInParameter => base.BuiltInParameter;
+    }
 
     public class Parameter
     {
@@ -27,7 +33,7 @@ namespace Autodesk.Revit.DB
         {
             _owner = owner;
             BuiltInParameter bip;
-            Definition = new Definition { Name = name };
+            Definition = new InternalDefinition { Name = name };
             if (Enum.TryParse(name, out bip)) Definition.BuiltInParameter = bip;
         }
         public Definition Definition { get; }
@@ -84,6 +90,7 @@ namespace Autodesk.Revit.DB
             if (IsReadOnly) throw new InvalidOperationException("The parameter is read-only.");
             _owner.Document?.CheckModifiable();
             if (HasValue && StorageType != t) return false;
+            if (Definition.BuiltInParameter == BuiltInParameter.SHEET_NUMBER) ViewSheet.CheckNumberFree(_owner, v as string);
             var old = _value;
             SetRaw(v);
             _owner.Document?.AddUndo(() => SetRaw(old));
@@ -96,6 +103,14 @@ namespace Autodesk.Revit.DB
     {
         internal readonly List<Parameter> _items = new List<Parameter>();
         public IEnumerator GetEnumerator() => _items.GetEnumerator();
+        public ParameterSetIterator ForwardIterator() => new ParameterSetIterator(_items.GetEnumerator());
+    }
+    public class ParameterSetIterator
+    {
+        readonly IEnumerator _e;
+        internal ParameterSetIterator(IEnumerator e) { _e = e; }
+        public object Current => _e.Current;
+        public bool MoveNext() => _e.MoveNext();
     }
 
     public class CategorySet

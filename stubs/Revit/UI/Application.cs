@@ -10,6 +10,7 @@ namespace Autodesk.Revit.UI
     public enum Result { Failed = -1, Succeeded = 0, Cancelled = 1 }
 
     public interface IExternalCommand { Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements); }
+    public interface IExternalCommandAvailability { bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories); }
     public interface IExternalApplication { Result OnStartup(UIControlledApplication application); Result OnShutdown(UIControlledApplication application); }
 
     public class ExternalCommandData
@@ -51,6 +52,7 @@ namespace Autodesk.Revit.UI
         public void RefreshActiveView() { }
         /// <summary>The views open in the window: the active one.</summary>
         public IList<UIView> GetOpenUIViews() => new List<UIView> { new UIView(Document.ActiveView.Id) };
+        public View ActiveView => Document.ActiveView;
     }
 
     public class UIView
@@ -58,6 +60,7 @@ namespace Autodesk.Revit.UI
         internal UIView(ElementId viewId) { ViewId = viewId; }
         public ElementId ViewId { get; }
         public void ZoomAndCenterRectangle(XYZ corner1, XYZ corner2) { }
+        public void ZoomToFit() { }
     }
 
     public class UIControlledApplication
@@ -89,7 +92,7 @@ namespace Autodesk.Revit.UI
 
 namespace Autodesk.Revit.UI.Selection
 {
-    public enum ObjectType { Element }
+    public enum ObjectType { Element, Face }
     public interface ISelectionFilter { bool AllowElement(Element elem); bool AllowReference(Reference reference, XYZ position); }
 
     public class Selection
@@ -99,7 +102,23 @@ namespace Autodesk.Revit.UI.Selection
         internal Selection(Document doc) { _doc = doc; }
         public ICollection<ElementId> GetElementIds() => _ids.Where(i => _doc.GetElement(i) != null).ToList();
         public void SetElementIds(ICollection<ElementId> ids) { _ids = ids.ToList(); }
-        /// <summary>Picking needs a user at the model: the stand-in has none, so a pick is cancelled as Escape would.</summary>
-        public Reference PickObject(ObjectType t, string prompt) => throw new OperationCanceledException("The user aborted the pick operation.");
+        /// <summary>Stand-in's own: where picks read their answers (the host runner: its standard input). Unset, a pick is cancelled as Escape would.</summary>
+        public static System.IO.TextReader Input { get; set; }
+
+        /// <summary>Reads the next line: an element id, and for a face one of its box's faces (top, bottom, north, south, east,
+        /// west); an empty line, "cancel" or the end of input cancels.</summary>
+        public Reference PickObject(ObjectType t, string prompt)
+        {
+            var line = Input?.ReadLine()?.Trim() ?? "";
+            Console.WriteLine("[Pick] " + prompt + ": " + line);
+            var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            int id;
+            if (words.Length == 0 || !int.TryParse(words[0], out id) || _doc.GetElement(new ElementId(id)) == null)
+                throw new OperationCanceledException("The user aborted the pick operation.");
+            var faces = new[] { "east", "west", "north", "south", "top", "bottom" };
+            var face = t == ObjectType.Face ? Array.IndexOf(faces, words.Length > 1 ? words[1].ToLowerInvariant() : "") : -1;
+            if (t == ObjectType.Face && face < 0) throw new OperationCanceledException("The user aborted the pick operation.");
+            return new Reference(new ElementId(id), face);
+        }
     }
 }

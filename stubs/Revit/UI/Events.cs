@@ -29,6 +29,7 @@ namespace Autodesk.Revit.UI
         readonly string _title;
         public TaskDialog(string title) { _title = title; }
         public string MainInstruction { get; set; }
+        public static TaskDialogResult Show(string title, string mainInstruction) => new TaskDialog(title) { MainInstruction = mainInstruction }.Show();
         public TaskDialogResult Show()
         {
             Console.WriteLine("[TaskDialog] " + _title + ": " + MainInstruction);

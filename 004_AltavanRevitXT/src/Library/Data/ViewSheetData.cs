@@ -15,6 +15,8 @@ using Altavan.RevitXT.Library.Extensions;
 
 namespace Altavan.RevitXT.Library.Data
 {
+    using View = Autodesk.Revit.DB.View;
+
     [Obfuscation(Feature = "renaming", ApplyToMembers = false)]
     public class ViewSheetData
     {

@@ -19,6 +19,8 @@ namespace Altavan.RevitXT.Library.Extensions
 
         public static Element GetElementFromDocument(this Document doc, ElementId id) => doc.GetElement(id);
 
+        public static Element GetElementFromDocument(this Document doc, Reference reference) => doc.GetElement(reference.ElementId);
+
         public static Units MyUnits(this Document doc) => doc.GetUnits();
 
         public static void RegenerateDocument(this Document doc) => doc.Regenerate();
