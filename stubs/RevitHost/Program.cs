@@ -8,6 +8,8 @@
 //   sync                        raise DocumentSynchronizingWithCentral for the active document
 //   save <model.json>           save the active document to a model file
 //   quit                        call OnShutdown and exit
+// While a command runs, a pick (Selection.PickObject) reads its answer from the next line: an element id, for a face
+// the id and one of top, bottom, north, south, east, west; an empty line cancels.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,6 +52,7 @@ namespace RevitHost
             try { System.Windows.Forms.Application.EnableVisualStyles(); _gui = true; StartDialogWatch(); }
             catch (Exception) { Console.WriteLine("No display: windows cannot be shown (run under xvfb-run)."); }
             AppDomain.CurrentDomain.AssemblyResolve += Resolve;
+            Autodesk.Revit.UI.Selection.Selection.Input = Console.In;
             _ui = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
             _uic = new UIControlledApplication(_ui);
             LoadManifest(Path.GetFullPath(args[0]));

@@ -34,7 +34,14 @@ namespace Altavan.RevitXT.View
         return Result.Failed;
       }
 
-      var app = commandData.Application;
+      return Orient(commandData.Application, ref message);
+    }
+
+    /// <summary>
+    /// The command's work behind the licence check.
+    /// </summary>
+    internal static Result Orient(UIApplication app, ref string message)
+    {
       var uidoc = app.ActiveUIDocument;
       var doc = uidoc.Document;
 

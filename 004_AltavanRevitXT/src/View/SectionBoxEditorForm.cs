@@ -78,9 +78,9 @@ namespace Altavan.RevitXT.View
       var fitRoom = new Button { Text = Locale._T("Fit to room"), AutoSize = true };
       fitRoom.Click += (s, e) => Fit(_rooms.SelectedItems.Cast<RoomItem>().Select(r => r.Room));
       var top = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 30 };
-      top.Controls.AddRange(new Control[] { fitSelection, _spaces, _links });
+      top.Controls.AddRange(new Control[] { _spaces, _links });
       var bottom = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
-      bottom.Controls.Add(fitRoom);
+      bottom.Controls.AddRange(new Control[] { fitRoom, fitSelection });
       var fit = new TabPage(Locale._T("Fit"));
       fit.Controls.AddRange(new Control[] { _rooms, top, bottom });
       var edit = new TabPage(Locale._T("Section Box"));

@@ -38,14 +38,24 @@ namespace Altavan.RevitXT.View
       FormBorderStyle = FormBorderStyle.Sizable;
       ClientSize = new Size(640, 420);
       _sheets.DataSource = _data;
-      foreach (var name in new[] { ViewSheetData.VIEW_TYPE_PROPERTY, ViewSheetData.VIEW_NAME_PROPERTY, ViewSheetData.VIEW_TITLE_PROPERTY })
-        _sheets.Columns[name].Visible = false;
-      var order = new[] { ViewSheetData.SHEET_NUMBER_PROPERTY, ViewSheetData.SHEET_NAME_PROPERTY, ViewSheetData.SHEET_SCALE_PROPERTY, ViewSheetData.DISCIPLINE_PROPERTY };
-      for (int i = 0; i < order.Length; i++) _sheets.Columns[order[i]].DisplayIndex = i;
-      _sheets.SelectionChanged += (s, e) => ShowViewports();
-      ShowViewports();
       FormClosed += (s, e) => _pud.Cleanup();
     }
+
+    /// <summary>
+    /// The grid has its columns once it is shown: those of views stay hidden, the sheet's come first.
+    /// </summary>
+    protected override void OnLoad(System.EventArgs e)
+    {
+      base.OnLoad(e);
+      foreach (var name in new[] { ViewSheetData.VIEW_TYPE_PROPERTY, ViewSheetData.VIEW_NAME_PROPERTY, ViewSheetData.VIEW_TITLE_PROPERTY })
+        Column(name).Visible = false;
+      var order = new[] { ViewSheetData.SHEET_NUMBER_PROPERTY, ViewSheetData.SHEET_NAME_PROPERTY, ViewSheetData.SHEET_SCALE_PROPERTY, ViewSheetData.DISCIPLINE_PROPERTY };
+      for (int i = order.Length - 1; i >= 0; i--) Column(order[i]).DisplayIndex = i;
+      _sheets.SelectionChanged += (s, a) => ShowViewports();
+      ShowViewports();
+    }
+
+    DataGridViewColumn Column(string property) => _sheets.Columns.Cast<DataGridViewColumn>().First(c => c.DataPropertyName == property);
 
     void ShowViewports() => _viewports.DataSource = (_sheets.CurrentRow?.DataBoundItem as ViewSheetData ?? _data.FirstOrDefault())?.ViewPorts;
 

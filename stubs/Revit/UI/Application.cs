@@ -52,7 +52,7 @@ namespace Autodesk.Revit.UI
         public void RefreshActiveView() { }
         /// <summary>The views open in the window: the active one.</summary>
         public IList<UIView> GetOpenUIViews() => new List<UIView> { new UIView(Document.ActiveView.Id) };
-        public View ActiveView => Document.ActiveView;
+        public View ActiveView { get => Document.ActiveView; set => Document.ActiveView = value; }
     }
 
     public class UIView
