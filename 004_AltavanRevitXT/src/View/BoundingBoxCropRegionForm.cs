@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -11,7 +10,7 @@ namespace Altavan.RevitXT.View
 {
   /// <summary>
   /// Sets the active plan view's crop region to the box around the selected elements, widened on every
-  /// side by the offset. The change is made in the transaction that the command keeps open.
+  /// side by the offset (unchanged when none of them has an extent). The change is made in the transaction that the command keeps open.
   /// </summary>
   public class BoundingBoxCropRegionForm : Form
   {
@@ -32,13 +31,13 @@ namespace Altavan.RevitXT.View
     {
       var doc = _uiapp.ActiveUIDocument.Document;
       var view = doc.ActiveView;
-      var boxes = _uiapp.ActiveUIDocument.Selection.GetElements(doc).Select(e => e.get_BoundingBox(view)).Where(b => b != null).ToList();
-      if (boxes.Count > 0)
+      var box = doc.GetBoundingBox(_uiapp.ActiveUIDocument.Selection);
+      if (box.Min.X <= box.Max.X)
       {
         var d = _offset.DoubleValue;
         var crop = view.CropBox;
-        crop.Min = new XYZ(boxes.Min(b => b.Min.X) - d, boxes.Min(b => b.Min.Y) - d, crop.Min.Z);
-        crop.Max = new XYZ(boxes.Max(b => b.Max.X) + d, boxes.Max(b => b.Max.Y) + d, crop.Max.Z);
+        crop.Min = new XYZ(box.Min.X - d, box.Min.Y - d, crop.Min.Z);
+        crop.Max = new XYZ(box.Max.X + d, box.Max.Y + d, crop.Max.Z);
         view.CropBox = crop;
         view.CropBoxActive = true;
       }

@@ -136,13 +136,8 @@ namespace Altavan.RevitXT.View
     /// </summary>
     void Fit(IEnumerable<Element> elements)
     {
-      var boxes = elements.Select(e => e.get_BoundingBox(null)).Where(b => b != null).ToList();
-      if (boxes.Count == 0) return;
-      _view.SetSectionBox(new BoundingBoxXYZ
-      {
-        Min = new XYZ(boxes.Min(b => b.Min.X), boxes.Min(b => b.Min.Y), boxes.Min(b => b.Min.Z)),
-        Max = new XYZ(boxes.Max(b => b.Max.X), boxes.Max(b => b.Max.Y), boxes.Max(b => b.Max.Z)),
-      });
+      var box = Library.Selection.GetBoundingBox(elements.ToList(), null);
+      if (box.Min.X <= box.Max.X) _view.SetSectionBox(box);
     }
 
     void SetTransparency()
