@@ -8,8 +8,8 @@
 //   sync                        raise DocumentSynchronizingWithCentral for the active document
 //   save <model.json>           save the active document to a model file
 //   quit                        call OnShutdown and exit
-// While a command runs, a pick (Selection.PickObject) reads its answer from the next line: an element id, for a face
-// the id and one of top, bottom, north, south, east, west; an empty line cancels.
+// While a command runs, each pick (Selection.PickObject) takes the next line: an element id (for a face, the id and top, bottom,
+// north, south, east or west), or Escape (or an empty line) to cancel it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,9 +52,15 @@ namespace RevitHost
             try { System.Windows.Forms.Application.EnableVisualStyles(); _gui = true; StartDialogWatch(); }
             catch (Exception) { Console.WriteLine("No display: windows cannot be shown (run under xvfb-run)."); }
             AppDomain.CurrentDomain.AssemblyResolve += Resolve;
-            Autodesk.Revit.UI.Selection.Selection.Input = Console.In;
             _ui = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
             _uic = new UIControlledApplication(_ui);
+            Autodesk.Revit.UI.Selection.Selection.PickInput = prompt =>
+            {
+                Console.WriteLine("Pick: " + prompt);
+                var answer = Console.ReadLine();
+                Console.WriteLine("> " + answer);
+                return answer;
+            };
             LoadManifest(Path.GetFullPath(args[0]));
             PrintRibbon();
 

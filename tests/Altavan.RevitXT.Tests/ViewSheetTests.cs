@@ -164,7 +164,7 @@ public class ViewSheetTests
         Assert.Equal("A201", doc.GetElement(new ElementId(51)).get_Parameter(BuiltInParameter.SHEET_NUMBER).AsString());
 
         var seen = Use(ui, () => new SheetManagerForm(ui), f => { cell(sheets(f), 1, "SheetNumber").Value = "A101"; f.AcceptButton.PerformClick(); });
-        Assert.Single(seen, m => m.Contains("Error while saving data") && m.Contains("A101 is already in use"));
+        Assert.Single(seen, m => m.Contains("Error while saving data") && m.Contains("is already in use"));
         Assert.Equal("A201", doc.GetElement(new ElementId(51)).get_Parameter(BuiltInParameter.SHEET_NUMBER).AsString());
     }
 
@@ -209,10 +209,10 @@ public class ViewSheetTests
     {
         var ui = Open(12);
         var view = (View3D)ui.ActiveUIDocument.Document.ActiveView;
-        Autodesk.Revit.UI.Selection.Selection.Input = new StringReader("20 north\n");
+        Autodesk.Revit.UI.Selection.Selection.PickInput = prompt => "20 north";
         var args = new object[] { ui, null };
         var result = typeof(Startup).Assembly.GetType("Altavan.RevitXT.View.OrientViewToFaceCommand").GetMethod("Orient", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args);
-        Autodesk.Revit.UI.Selection.Selection.Input = null;
+        Autodesk.Revit.UI.Selection.Selection.PickInput = null;
         Assert.Equal(Result.Succeeded, result);
         var o = view.GetOrientation();
         Assert.Equal(new[] { 2.0, 3, 0, 0, -1, 0, 0, 0, 1 }, new[] { o.EyePosition, o.ForwardDirection, o.UpDirection }.SelectMany(p => new[] { p.X, p.Y, p.Z }), new Tolerance());

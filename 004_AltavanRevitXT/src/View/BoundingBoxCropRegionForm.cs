@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Altavan.Library;
+using Altavan.Library.Extensions.Windows.Forms;
 using Altavan.RevitXT.Library;
 using Altavan.RevitXT.Library.Components;
 using Altavan.RevitXT.Library.Extensions;
@@ -16,14 +17,15 @@ namespace Altavan.RevitXT.View
   {
     readonly UIApplication _uiapp;
     readonly ProjectUnitData _pud;
-    readonly UnitTextBoxX _offset;
+    readonly UnitTextBoxX _offset = new UnitTextBoxX { TextAlign = HorizontalAlignment.Right };
 
     public BoundingBoxCropRegionForm(UIApplication uiapp)
     {
       _uiapp = uiapp;
       _pud = new ProjectUnitData(uiapp.ActiveUIDocument.Document.MyUnits(), uiapp);
-      _offset = DialogForm.Length(_pud, 0);
-      DialogForm.Build(this, "Bounding Box Crop Region", Ok, DialogForm.Caption("Offset:"), _offset);
+      _offset.SetText(_pud, 0);
+      Text = Locale._T("Bounding Box Crop Region");
+      this.LayOutDialog((s, e) => Ok()).AddRow("Offset:", _offset);
       FormClosed += (s, e) => _pud.Cleanup();
     }
 

@@ -2,6 +2,7 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Altavan.Library;
+using Altavan.Library.Extensions.Windows.Forms;
 using Altavan.RevitXT.Library;
 using Altavan.RevitXT.Library.Components;
 using Altavan.RevitXT.Library.Extensions;
@@ -18,7 +19,8 @@ namespace Altavan.RevitXT.View
   {
     readonly View _view;
     readonly ProjectUnitData _pud;
-    readonly UnitTextBoxX _width, _height;
+    readonly UnitTextBoxX _width = new UnitTextBoxX { TextAlign = HorizontalAlignment.Right };
+    readonly UnitTextBoxX _height = new UnitTextBoxX { TextAlign = HorizontalAlignment.Right };
     double _w, _h;
 
     public DefineCropRegion2DForm(UIApplication uiapp)
@@ -27,9 +29,12 @@ namespace Altavan.RevitXT.View
       _view = doc.ActiveView;
       _pud = new ProjectUnitData(doc.MyUnits(), uiapp);
       var crop = _view.CropBox;
-      _width = DialogForm.Length(_pud, crop.Max.X - crop.Min.X);
-      _height = DialogForm.Length(_pud, crop.Max.Y - crop.Min.Y);
-      DialogForm.Build(this, "Crop Region", Ok, DialogForm.Caption("Width:"), _width, DialogForm.Caption("Height:"), _height);
+      _width.SetText(_pud, crop.Max.X - crop.Min.X);
+      _height.SetText(_pud, crop.Max.Y - crop.Min.Y);
+      Text = Locale._T("Crop Region");
+      var rows = this.LayOutDialog((s, e) => Ok());
+      rows.AddRow("Width:", _width);
+      rows.AddRow("Height:", _height);
       FormClosed += (s, e) => _pud.Cleanup();
     }
 

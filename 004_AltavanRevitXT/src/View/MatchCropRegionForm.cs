@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Altavan.Library;
+using Altavan.Library.Extensions.Windows.Forms;
 using Altavan.RevitXT.Library;
 
 namespace Altavan.RevitXT.View
@@ -15,13 +16,14 @@ namespace Altavan.RevitXT.View
   public class MatchCropRegionForm : Form
   {
     readonly View _view;
-    readonly ComboBox _source = new ComboBox { Dock = DockStyle.Fill, DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "Name" };
+    readonly ComboBox _source = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, DisplayMember = "Name" };
 
     public MatchCropRegionForm(Document doc)
     {
       _view = doc.ActiveView;
       _source.Items.AddRange(Views.GetPlanViews(doc).Values.Where(v => v.Id != _view.Id).OrderBy(v => v.Name).ToArray());
-      DialogForm.Build(this, "Match Crop Region", Ok, DialogForm.Caption("Crop region of:"), _source);
+      Text = Locale._T("Match Crop Region");
+      this.LayOutDialog((s, e) => Ok()).AddRow("Crop region of:", _source);
     }
 
     void Ok()

@@ -34,7 +34,7 @@ namespace Altavan.RevitXT.View
     readonly ProjectUnitData _pud;
     readonly UiSectionBoxEditorModel _model;
     readonly TabControl _tabs = new TabControl { Dock = DockStyle.Fill };
-    readonly UnitTextBoxX _step;
+    readonly UnitTextBoxX _step = new UnitTextBoxX { Dock = DockStyle.Fill, TextAlign = HorizontalAlignment.Right };
     readonly TrackBar _transparency = new TrackBar { Maximum = 100, TickFrequency = 10, Dock = DockStyle.Fill };
     readonly CheckBox _spaces = new CheckBox { Text = Locale._T("Include spaces"), AutoSize = true };
     readonly CheckBox _links = new CheckBox { Text = Locale._T("Include links"), AutoSize = true };
@@ -56,17 +56,17 @@ namespace Altavan.RevitXT.View
       ClientSize = new Size(300, 330);
 
       var box = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 3, Padding = new Padding(6) };
-      box.Controls.Add(DialogForm.Caption("Step:"));
-      _step = DialogForm.Length(_pud, _model.Step);
+      box.Controls.Add(Caption("Step:"));
+      _step.SetText(_pud, _model.Step);
       box.Controls.Add(_step);
       box.SetColumnSpan(_step, 2);
       for (int i = 0; i < FaceNames.Length; i++)
       {
-        box.Controls.Add(DialogForm.Caption(FaceNames[i] + ":"));
+        box.Controls.Add(Caption(FaceNames[i] + ":"));
         box.Controls.Add(FaceButton(i, -1));
         box.Controls.Add(FaceButton(i, 1));
       }
-      box.Controls.Add(DialogForm.Caption("Transparency:"));
+      box.Controls.Add(Caption("Transparency:"));
       box.Controls.Add(_transparency);
       box.SetColumnSpan(_transparency, 2);
       _transparency.Value = System.Math.Max(0, System.Math.Min(100, _model.SectionBoxTransparency));
@@ -99,6 +99,8 @@ namespace Altavan.RevitXT.View
       CancelButton = close;
       FormClosed += (s, e) => SaveSettings();
     }
+
+    static Label Caption(string text) => new Label { Text = Locale._T(text), Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleRight };
 
     Button FaceButton(int face, int direction)
     {

@@ -90,7 +90,7 @@ namespace Autodesk.Revit.DB
             if (IsReadOnly) throw new InvalidOperationException("The parameter is read-only.");
             _owner.Document?.CheckModifiable();
             if (HasValue && StorageType != t) return false;
-            if (Definition.BuiltInParameter == BuiltInParameter.SHEET_NUMBER) ViewSheet.CheckNumberFree(_owner, v as string);
+            if (v is string s && _owner.IsTaken(Definition.BuiltInParameter, s)) throw new ArgumentException("The name is already in use.");
             var old = _value;
             SetRaw(v);
             _owner.Document?.AddUndo(() => SetRaw(old));

@@ -138,12 +138,6 @@ namespace Autodesk.Revit.DB
     {
         ViewSheet() { ViewType = ViewType.DrawingSheet; AddParameter(nameof(BuiltInParameter.SHEET_NAME), null); }
         internal override Parameter NameParameter => get_Parameter(BuiltInParameter.SHEET_NAME);
-        /// <summary>Two sheets can't have one number.</summary>
-        internal static void CheckNumberFree(Element sheet, string number)
-        {
-            if (sheet.Document != null && sheet.Document.Elements.OfType<ViewSheet>().Any(s => s != sheet && s.get_Parameter(BuiltInParameter.SHEET_NUMBER)?.AsString() == number))
-                throw new ArgumentException("The sheet number " + number + " is already in use by another sheet.");
-        }
         /// <summary>The paper: the sheet's own box (model file "box"), else its title block's.</summary>
         public BoundingBoxUV Outline
         {

@@ -102,23 +102,33 @@ namespace Autodesk.Revit.UI.Selection
         internal Selection(Document doc) { _doc = doc; }
         public ICollection<ElementId> GetElementIds() => _ids.Where(i => _doc.GetElement(i) != null).ToList();
         public void SetElementIds(ICollection<ElementId> ids) { _ids = ids.ToList(); }
-        /// <summary>Stand-in's own: where picks read their answers (the host runner: its standard input). Unset, a pick is cancelled as Escape would.</summary>
-        public static System.IO.TextReader Input { get; set; }
-
-        /// <summary>Reads the next line: an element id, and for a face one of its box's faces (top, bottom, north, south, east,
-        /// west); an empty line, "cancel" or the end of input cancels.</summary>
-        public Reference PickObject(ObjectType t, string prompt)
+        /// <summary>Stand-in's own: the user at the model, given the prompt, answers an element id (for a face, the id and a
+        /// face of its box: top, bottom, north, south, east or west); an empty answer,
+        /// "Escape" or none (null, no one set to answer) cancels the pick, as Escape does in Revit.</summary>
+        public static Func<string, string> PickInput { get; set; }
+        public Reference PickObject(ObjectType t, string prompt) => PickObject(t, null, prompt);
+        /// <summary>An element that the filter refuses can't be picked: the prompt is given again.</summary>
+        public Reference PickObject(ObjectType t, ISelectionFilter filter, string prompt)
         {
-            var line = Input?.ReadLine()?.Trim() ?? "";
-            Console.WriteLine("[Pick] " + prompt + ": " + line);
-            var words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            int id;
-            if (words.Length == 0 || !int.TryParse(words[0], out id) || _doc.GetElement(new ElementId(id)) == null)
-                throw new OperationCanceledException("The user aborted the pick operation.");
-            var faces = new[] { "east", "west", "north", "south", "top", "bottom" };
-            var face = t == ObjectType.Face ? Array.IndexOf(faces, words.Length > 1 ? words[1].ToLowerInvariant() : "") : -1;
-            if (t == ObjectType.Face && face < 0) throw new OperationCanceledException("The user aborted the pick operation.");
-            return new Reference(new ElementId(id), face);
+            while (true)
+            {
+                var answer = (PickInput?.Invoke(prompt) ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                int id;
+                if (answer.Length == 0 || answer[0].Equals("Escape", StringComparison.OrdinalIgnoreCase) || !int.TryParse(answer[0], out id))
+                    throw new Exceptions.OperationCanceledException("The user aborted the pick operation.");
+                var e = _doc.GetElement(new ElementId(id));
+                var face = t == ObjectType.Face ? Array.IndexOf(new[] { "east", "west", "north", "south", "top", "bottom" }, answer.Length > 1 ? answer[1].ToLowerInvariant() : "") : -1;
+                if (e != null && (filter == null || filter.AllowElement(e)) && (t != ObjectType.Face || face >= 0)) return new Reference(e.Id, face);
+            }
         }
+    }
+}
+
+namespace Autodesk.Revit.Exceptions
+{
+    /// <summary>Thrown when the user cancels a pick with Escape.</summary>
+    public class OperationCanceledException : System.OperationCanceledException
+    {
+        public OperationCanceledException(string message) : base(message) { }
     }
 }
