@@ -25,7 +25,7 @@ public class ViewSheetTests
     static T Find<T>(Control c, Func<T, bool> f = null) where T : Control => All(c).OfType<T>().First(x => f == null || f(x));
     static BoundingBoxXYZ Box(Document doc, int id) => doc.GetElement(new ElementId(id)).get_BoundingBox(null);
 
-    /// <summary>Shows the form in an open transaction, runs the steps and commits; returns the messages boxes shown meanwhile.</summary>
+    /// <summary>Shows the form in an open transaction, runs the steps and commits; returns the message boxes shown meanwhile.</summary>
     static List<string> Use(UIApplication ui, Func<Form> make, Action<Form> steps)
     {
         var seen = new List<string>();

@@ -25,8 +25,8 @@
 //   ]
 // }
 // "class" is a class name of Autodesk.Revit.DB (or .Architecture, .Structure, .Mechanical); unknown names load as Element.
-// A view's "viewType" is FloorPlan (default), Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan or
-// DrawingSheet; the classes ViewSheet, View3D and ViewSchedule are views too.
+// A view's "viewType" is FloorPlan (default), Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan,
+// DrawingSheet, Schedule or Legend; the classes ViewSheet, View3D and ViewSchedule are views too.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
 // {"id": n} an element id, true/false 1/0 (a Yes/No parameter); a parameter named like a BuiltInParameter member answers get_Parameter(that member).
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
