@@ -1,8 +1,45 @@
-// Stand-in for DevComponents DotNetBar (DevComponents.DotNetBar, .Controls): the super tooltip, shown as a plain
-// Windows Forms tooltip (its header and body text; the image is not drawn), and TextBoxX, a text box with a border style.
+// Stand-in for DevComponents DotNetBar controls used by the Altavan forms: the combo box, the property grid and the
+// style manager, on Windows Forms (the style manager paints nothing: Windows Forms keeps its own look); the super
+// tooltip, shown as a plain tooltip (its header and body text; the image is not drawn), and TextBoxX, a text box with a border style.
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+
+namespace DevComponents.DotNetBar.Controls
+{
+    public class ComboBoxEx : ComboBox { }
+}
+
+namespace DevComponents.DotNetBar
+{
+    public enum ePropertySort { Alphabetical, Categorized }
+    public enum eStyle { Office2010Blue }
+
+    /// <summary>A Windows Forms property grid.</summary>
+    public class AdvPropertyGrid : PropertyGrid, ISupportInitialize
+    {
+        public Color GridLinesColor { get { return LineColor; } set { LineColor = value; } }
+        public new ePropertySort PropertySort { get; set; }
+        public bool SearchBoxVisible { get; set; }
+        public void BeginInit() { }
+        public void EndInit() { base.PropertySort = PropertySort == ePropertySort.Alphabetical ? System.Windows.Forms.PropertySort.Alphabetical : System.Windows.Forms.PropertySort.Categorized; }
+    }
+
+    public class StyleManager : Component
+    {
+        public StyleManager(IContainer container) { container.Add(this); }
+        public eStyle ManagerStyle { get; set; }
+        public Metro.ColorTables.MetroColorGeneratorParameters MetroColorParameters { get; set; }
+    }
+}
+
+namespace DevComponents.DotNetBar.Metro.ColorTables
+{
+    public struct MetroColorGeneratorParameters
+    {
+        public MetroColorGeneratorParameters(Color canvasColor, Color baseColor) { }
+    }
+}
 
 namespace DevComponents.DotNetBar
 {

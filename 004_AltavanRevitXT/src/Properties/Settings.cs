@@ -54,6 +54,29 @@ namespace Altavan.RevitXT.Properties
         public bool BQViewProperties { get { return (bool)this[nameof(BQViewProperties)]; } set { this[nameof(BQViewProperties)] = value; } }
 
         [UserScopedSetting, DefaultSettingValue("")]
+        public string UiDimensionCleanupModel { get { return (string)this[nameof(UiDimensionCleanupModel)]; } set { this[nameof(UiDimensionCleanupModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string FloorFamily { get { return (string)this[nameof(FloorFamily)]; } set { this[nameof(FloorFamily)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool JoinSelectedFloors { get { return (bool)this[nameof(JoinSelectedFloors)]; } set { this[nameof(JoinSelectedFloors)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool TakeDoorIntoAccount { get { return (bool)this[nameof(TakeDoorIntoAccount)]; } set { this[nameof(TakeDoorIntoAccount)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("Finish Boundary Location")]
+        public string BoundaryLocation { get { return (string)this[nameof(BoundaryLocation)]; } set { this[nameof(BoundaryLocation)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("0")]
+        public double OffsetFromFloor { get { return (double)this[nameof(OffsetFromFloor)]; } set { this[nameof(OffsetFromFloor)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string SelectionString { get { return (string)this[nameof(SelectionString)]; } set { this[nameof(SelectionString)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool SelectAnnotationCategories { get { return (bool)this[nameof(SelectAnnotationCategories)]; } set { this[nameof(SelectAnnotationCategories)] = value; } }
+
         public string UiRebarVisibilityModel { get { return (string)this[nameof(UiRebarVisibilityModel)]; } set { this[nameof(UiRebarVisibilityModel)] = value; } }
 
         [UserScopedSetting, DefaultSettingValue("")]
@@ -64,6 +87,49 @@ namespace Altavan.RevitXT.Properties
 
         [UserScopedSetting, DefaultSettingValue("")]
         public string ToUpperCaseExceptions { get { return (string)this[nameof(ToUpperCaseExceptions)]; } set { this[nameof(ToUpperCaseExceptions)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiAssemblyViewCreateModel { get { return (string)this[nameof(UiAssemblyViewCreateModel)]; } set { this[nameof(UiAssemblyViewCreateModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiRoomViewsSettingsModel { get { return (string)this[nameof(UiRoomViewsSettingsModel)]; } set { this[nameof(UiRoomViewsSettingsModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string ViewDepthOverrideSettings { get { return (string)this[nameof(ViewDepthOverrideSettings)]; } set { this[nameof(ViewDepthOverrideSettings)] = value; } }
+        // Family import (Family/ImportForm) and the settings form (Loader/SettingsForm).
+        [UserScopedSetting, DefaultSettingValue("128")]
+        public int ThumbnailSize { get { return (int)this[nameof(ThumbnailSize)]; } set { this[nameof(ThumbnailSize)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool OverwriteParameters { get { return (bool)this[nameof(OverwriteParameters)]; } set { this[nameof(OverwriteParameters)] = value; } }
+
+        /// <summary>The family folders browsed before, separated by ';'.</summary>
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string PathList { get { return (string)this[nameof(PathList)]; } set { this[nameof(PathList)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string LastSelectedPath { get { return (string)this[nameof(LastSelectedPath)]; } set { this[nameof(LastSelectedPath)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool ShowBackupFiles { get { return (bool)this[nameof(ShowBackupFiles)]; } set { this[nameof(ShowBackupFiles)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool CollapseImportFamilyTree { get { return (bool)this[nameof(CollapseImportFamilyTree)]; } set { this[nameof(CollapseImportFamilyTree)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool CalculateWindowSwing { get { return (bool)this[nameof(CalculateWindowSwing)]; } set { this[nameof(CalculateWindowSwing)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool ReportPlacement { get { return (bool)this[nameof(ReportPlacement)]; } set { this[nameof(ReportPlacement)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("False")]
+        public bool ReveresedInstanceFlipHand { get { return (bool)this[nameof(ReveresedInstanceFlipHand)]; } set { this[nameof(ReveresedInstanceFlipHand)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiDimensionByLineModel { get { return (string)this[nameof(UiDimensionByLineModel)]; } set { this[nameof(UiDimensionByLineModel)] = value; } }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string UiToggleTranspatencyModel { get { return (string)this[nameof(UiToggleTranspatencyModel)]; } set { this[nameof(UiToggleTranspatencyModel)] = value; } }
 
         [UserScopedSetting, DefaultSettingValue("0")]
         public double OffsetTop { get { return (double)this[nameof(OffsetTop)]; } set { this[nameof(OffsetTop)] = value; } }

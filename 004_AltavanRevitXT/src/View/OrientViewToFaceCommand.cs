@@ -12,6 +12,7 @@ using Altavan.Library;
 using Altavan.Library.Extensions;
 using Altavan.RevitXT.Library;
 using Altavan.RevitXT.Library.Extensions;
+using Math = System.Math;
 
 namespace Altavan.RevitXT.View
 {

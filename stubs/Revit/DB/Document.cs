@@ -23,6 +23,9 @@ namespace Autodesk.Revit.DB
         public BindingMap ParameterBindings { get; }
         public DocumentSettings Settings { get; } = new DocumentSettings();
         public bool IsModifiable => OpenTransaction != null;
+        public bool IsFamilyDocument { get; internal set; }
+        /// <summary>A document is linked when another open one holds a link type of its title.</summary>
+        public bool IsLinked => Application.Documents.Cast<Document>().Any(d => d != this && d.Elements.OfType<RevitLinkType>().Any(t => t.Name == Title));
         public View ActiveView { get; internal set; }
         public ProjectLocation ActiveProjectLocation => _location ?? (_location = new ProjectLocation { Document = this });
         ProjectLocation _location;
@@ -82,12 +85,12 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    /// <summary>A picked element, or one face of its box (0..5: east, west, north, south, top, bottom).</summary>
+    /// <summary>A picked element, or a face of it (its geometry object).</summary>
     public class Reference
     {
-        internal Reference(ElementId id, int face = -1) { ElementId = id; Face = face; }
+        internal Reference(ElementId id, GeometryObject o = null) { ElementId = id; Object = o; }
         public ElementId ElementId { get; }
-        internal readonly int Face;
+        internal readonly GeometryObject Object;
     }
 
     public enum TransactionStatus { Uninitialized, Started, RolledBack, Committed }
@@ -168,13 +171,24 @@ namespace Autodesk.Revit.DB
         public Categories Categories { get; } = new Categories();
     }
 
-    /// <summary>The document's categories: every named BuiltInCategory; another value is not a category of the document.</summary>
+    /// <summary>The document's categories: every named BuiltInCategory, then those made in the document (imported files');
+    /// another value is not a category of the document.</summary>
     public class Categories : IEnumerable
     {
+        readonly Dictionary<BuiltInCategory, Category> _own = new Dictionary<BuiltInCategory, Category>();
+        internal readonly List<Category> Made = new List<Category>();
         internal Categories() { }
-        public Category get_Item(BuiltInCategory bic) => Enum.IsDefined(typeof(BuiltInCategory), bic) ? Category.Get(bic) : null;
+        public Category get_Item(BuiltInCategory bic)
+        {
+            if (bic == BuiltInCategory.INVALID || !Enum.IsDefined(typeof(BuiltInCategory), bic)) return null;
+            Category c;
+            if (!_own.TryGetValue(bic, out c)) _own[bic] = c = new Category(bic);
+            return c;
+        }
         [System.Runtime.CompilerServices.IndexerName("Items")]
         public Category this[BuiltInCategory bic] => get_Item(bic);
-        public IEnumerator GetEnumerator() => ((BuiltInCategory[])Enum.GetValues(typeof(BuiltInCategory))).Select(Category.Get).Where(c => c != null).GetEnumerator();
+        public IEnumerator GetEnumerator() => ((BuiltInCategory[])Enum.GetValues(typeof(BuiltInCategory))).Select(get_Item).Where(c => c != null).Concat(Made).GetEnumerator();
+        /// <summary>Stand-in's own: every category and subcategory of the document.</summary>
+        internal IEnumerable<Category> All => this.Cast<Category>().SelectMany(c => new[] { c }.Concat(c.Subs));
     }
 }

@@ -19,13 +19,12 @@ namespace Autodesk.Revit.DB
             set
             {
                 if (NameParameter != null) { NameParameter.Set(value); return; }
-                Document?.CheckModifiable();
-                var old = _name;
+                if (Document != null) { Document.CheckModifiable(); CheckName(value); var old = _name; Document.AddUndo(() => _name = old); }
                 _name = value;
-                Document?.AddUndo(() => _name = old);
                 Touch();
             }
         }
+        internal virtual void CheckName(string name) { }
         internal virtual Parameter NameParameter => null;
         public Category Category { get; set; }
         public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
@@ -64,6 +63,8 @@ namespace Autodesk.Revit.DB
         public bool IsActive => _active || (Document?.Elements.Any(e => e.TypeId == Id) ?? false);
         bool _active;
         public void Activate() { _active = true; }
+        /// <summary>A blank picture: the stand-in renders no previews.</summary>
+        public System.Drawing.Bitmap GetPreviewImage(System.Drawing.Size size) => new System.Drawing.Bitmap(size.Width, size.Height);
     }
     public class Family : Element
     {
@@ -88,19 +89,31 @@ namespace Autodesk.Revit.DB
             return p == null || Document == null ? null : Document.Elements.OfType<T>().FirstOrDefault(r => r.Contains(p));
         }
     }
-    public class Wall : Element
+    public class Wall : HostObject
     {
         public WallType WallType => Document?.GetElement(TypeId) as WallType;
+        public double Width => WallType?.Width ?? 0;
         public XYZ Orientation { get; } = XYZ.BasisY;
     }
-    public partial class Floor : Element { public FloorType FloorType => Document?.GetElement(TypeId) as FloorType; }
+    public partial class Floor : HostObject
+    {
+        public FloorType FloorType
+        {
+            get { return Document?.GetElement(TypeId) as FloorType; }
+            set { Document?.CheckModifiable(); var old = TypeId; TypeId = value.Id; Document?.AddUndo(() => TypeId = old); Touch(); }
+        }
+    }
     public class HostObjAttributes : ElementType
     {
         internal CompoundStructure Structure;
         public CompoundStructure GetCompoundStructure() => Structure;
     }
-    public class WallType : HostObjAttributes { public WallKind Kind => Structure == null ? WallKind.Curtain : WallKind.Basic; }
-    public class FloorType : HostObjAttributes { }
+    public class WallType : HostObjAttributes
+    {
+        public WallKind Kind => Structure == null ? WallKind.Curtain : WallKind.Basic;
+        public double Width => Structure?.GetLayers().Sum(l => l.Width) ?? 0;
+    }
+    public class FloorType : HostObjAttributes { public bool IsFoundationSlab => LookupParameter("IsFoundationSlab")?.AsInteger() == 1; }
     public class RoofType : HostObjAttributes { }
     public class RoofBase : Element { public RoofType RoofType => Document?.GetElement(TypeId) as RoofType; }
     public class FootPrintRoof : RoofBase { }
@@ -117,7 +130,7 @@ namespace Autodesk.Revit.DB
         public double Elevation => LookupParameter("Elevation")?.AsDouble() ?? 0;
         public double ProjectElevation => Elevation;
     }
-    public class SpatialElement : Element
+    public partial class SpatialElement : Element
     {
         public string Number => get_Parameter(BuiltInParameter.ROOM_NUMBER)?.AsString() ?? "";
         /// <summary>The floor area of its box (square feet); none when it has no box.</summary>
@@ -145,6 +158,7 @@ namespace Autodesk.Revit.DB
     /// <summary>A text note: its text is its "Text" parameter.</summary>
     public class TextNote : Element
     {
+        public TextNoteType TextNoteType => Document?.GetElement(TypeId) as TextNoteType;
         public string Text
         {
             get => LookupParameter("Text")?.AsString() ?? "";
@@ -153,14 +167,28 @@ namespace Autodesk.Revit.DB
     }
     public class AssemblyInstance : Element { }
     public class FilterElement : Element { }
-    public class SelectionFilterElement : FilterElement { }
+    /// <summary>A named set of elements.</summary>
+    public class SelectionFilterElement : FilterElement
+    {
+        List<ElementId> _ids = new List<ElementId>();
+        public static SelectionFilterElement Create(Document doc, string name)
+        {
+            var f = new SelectionFilterElement { Name = name };
+            doc.Add(f);
+            return f;
+        }
+        public ICollection<ElementId> GetElementIds() => _ids.ToList();
+        public void Clear() => Change(new List<ElementId>());
+        public void AddSingle(ElementId id) => Change(_ids.Concat(new[] { id }).ToList());
+        void Change(List<ElementId> ids) { Document?.CheckModifiable(); var old = _ids; _ids = ids; Document?.AddUndo(() => _ids = old); Touch(); }
+    }
     public class ParameterFilterElement : FilterElement { }
     /// <summary>A grid line along its location curve.</summary>
     public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve; }
     public class MultiSegmentGrid : Element { }
     public class Viewport : Element
     {
-        /// <summary>Places the view on the sheet (as a viewport owned by the sheet, at the point).</summary>
+        /// <summary>Places the view on the sheet (as a viewport owned by the sheet, centred on the point).</summary>
         public static Viewport Create(Document doc, ElementId sheetId, ElementId viewId, XYZ point)
         {
             var vp = new Viewport { Category = Category.Get(BuiltInCategory.OST_Viewports), OwnerViewId = sheetId, Location = new LocationPoint(point) };
@@ -169,6 +197,10 @@ namespace Autodesk.Revit.DB
             vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_VIEW_NAME), doc.GetElement(viewId)?.Name ?? "");
             vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_DETAIL_NUMBER), (doc.Elements.OfType<Viewport>().Count(v => v.OwnerViewId == sheetId) + 1).ToString());
             vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_SHEET_NUMBER), doc.GetElement(sheetId)?.get_Parameter(BuiltInParameter.SHEET_NUMBER)?.AsString() ?? "");
+            // On the sheet the viewport is the view's crop box at the view's scale, centred on the point.
+            var view = doc.GetElement(viewId) as View;
+            var half = view?.CropBox == null ? XYZ.Zero : (view.CropBox.Max - view.CropBox.Min) * (0.5 / view.Scale);
+            vp.Box = new BoundingBoxXYZ { Min = point - half, Max = point + half };
             doc.Add(vp);
             return vp;
         }
@@ -198,6 +230,7 @@ namespace Autodesk.Revit.DB
 
     // Element classes the add-ins only test an element against.
     public class RevitLinkType : ElementType { }
+    public class RevitLinkInstance : Instance { public RevitLinkType GetRevitLinkType() => Document?.GetElement(TypeId) as RevitLinkType; }
     public class ImportInstance : Element { }
     public class GenericForm : Element { }
     public class CombinableElement : Element { }

@@ -188,12 +188,11 @@ namespace Autodesk.Revit.DB
         public BoundingBoxXYZ GetBoundingBox() => new BoundingBoxXYZ { Min = _box.Min, Max = _box.Max };
         internal Solid Transformed(Transform t) => new Solid(new BoundingBoxXYZ { Min = t.OfPoint(_box.Min), Max = t.OfPoint(_box.Max) });
     }
-    public class Face : GeometryObject { }
-    /// <summary>A flat face: a point on it (its centre) and the normal pointing out of the solid.</summary>
+    /// <summary>A flat face: a point on it (its centre), the normal pointing out of the solid, and its edge loop.</summary>
     public class PlanarFace : Face
     {
         readonly XYZ _normal;
-        internal PlanarFace(XYZ origin, XYZ normal) { Origin = origin; _normal = normal; }
+        internal PlanarFace(XYZ origin, XYZ normal, List<XYZ> loop) : base(new List<List<XYZ>> { loop }) { Origin = origin; _normal = normal; }
         public XYZ Origin { get; }
         public XYZ GetNormal() => _normal;
     }
@@ -220,13 +219,19 @@ namespace Autodesk.Revit.DB
 
     public partial class Element
     {
-        /// <summary>The face of the element's box that the reference names; null for a reference to the whole element or an element without a box.</summary>
-        public GeometryObject GetGeometryObjectFromReference(Reference reference)
+        /// <summary>Stand-in's own: a face of the element's box, side 0..5 (east, west, north, south, top, bottom); none without a box.</summary>
+        internal PlanarFace BoxFace(int side)
         {
-            if (Box == null || reference.Face < 0) return null;
-            var normals = new[] { XYZ.BasisX, -XYZ.BasisX, XYZ.BasisY, -XYZ.BasisY, XYZ.BasisZ, -XYZ.BasisZ };
-            XYZ n = normals[reference.Face], c = (Box.Min + Box.Max) * 0.5, half = (Box.Max - Box.Min) * 0.5;
-            return new PlanarFace(c + new XYZ(n.X * half.X, n.Y * half.Y, n.Z * half.Z), n);
+            if (Box == null) return null;
+            double[] lo = { Box.Min.X, Box.Min.Y, Box.Min.Z }, hi = { Box.Max.X, Box.Max.Y, Box.Max.Z };
+            var loop = new[] { 0, 1, 3, 2 }.Select(k =>
+            {
+                var c = new double[3];
+                for (int i = 0, j = 0; i < 3; i++) c[i] = i == side / 2 ? (side % 2 == 0 ? hi[i] : lo[i]) : ((k >> j++) & 1) == 0 ? lo[i] : hi[i];
+                return new XYZ(c[0], c[1], c[2]);
+            }).ToList();
+            var normal = new[] { XYZ.BasisX, -XYZ.BasisX, XYZ.BasisY, -XYZ.BasisY, XYZ.BasisZ, -XYZ.BasisZ }[side];
+            return new PlanarFace(new XYZ(loop.Average(p => p.X), loop.Average(p => p.Y), loop.Average(p => p.Z)), normal, loop);
         }
 
         /// <summary>The element's box as one solid; for a family instance, its box around its location point as the symbol's geometry.</summary>
@@ -260,10 +265,22 @@ namespace Autodesk.Revit.DB
         {
             CheckModifiable();
             Element e;
-            if (!_elements.TryGetValue(id.IntegerValue, out e)) throw new ArgumentException("The element does not exist in the document.");
+            if (!_elements.TryGetValue(id.IntegerValue, out e)) return DeleteSubcategory(id);
             _elements.Remove(id.IntegerValue);
             AddUndo(() => _elements[id.IntegerValue] = e);
             MarkModified(id);
+            return new List<ElementId> { id };
+        }
+
+        /// <summary>A subcategory made in the document is deleted with its own subcategories; a built-in one can't be.</summary>
+        ICollection<ElementId> DeleteSubcategory(ElementId id)
+        {
+            var sub = Settings.Categories.All.FirstOrDefault(c => c.Parent != null && c.Id == id);
+            if (sub == null) throw new ArgumentException("The element does not exist in the document.");
+            if (sub.IsReadOnly) throw new ArgumentException("The built-in subcategory " + sub.Name + " can't be deleted.");
+            var index = sub.Parent.Subs.IndexOf(sub);
+            sub.Parent.Subs.Remove(sub);
+            AddUndo(() => sub.Parent.Subs.Insert(index, sub));
             return new List<ElementId> { id };
         }
 
@@ -274,6 +291,8 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.Creation
 {
+    using System;
+    using System.Linq;
     using Autodesk.Revit.DB;
 
     /// <summary>Document.Create: makes model and detail curves.</summary>
@@ -284,6 +303,32 @@ namespace Autodesk.Revit.Creation
 
         public ModelCurve NewModelCurve(Curve curve, SketchPlane sketchPlane) => Add(new ModelCurve(), curve, ElementId.InvalidElementId, BuiltInCategory.OST_Lines);
         public DetailCurve NewDetailCurve(View view, Curve curve) => Add(new DetailCurve(), curve, view.Id, BuiltInCategory.OST_Lines);
+
+        /// <summary>A floor of the document's first floor type on the outline, at the active view's level (or none).</summary>
+        public Floor NewFloor(CurveArray profile, bool structural)
+        {
+            var floor = new Floor { Category = Category.Get(BuiltInCategory.OST_Floors), TypeId = _doc.Elements.OfType<FloorType>().FirstOrDefault()?.Id ?? ElementId.InvalidElementId };
+            floor.Loops.Add(Floor.Loop(profile, true));
+            var points = floor.Loops[0];
+            floor.Box = new BoundingBoxXYZ { Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), 0), Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), 0) };
+            floor.AddParameter(nameof(BuiltInParameter.LEVEL_PARAM), _doc.ActiveView?.LevelId ?? ElementId.InvalidElementId);
+            floor.AddParameter(nameof(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM), 0.0);
+            _doc.Add(floor);
+            return floor;
+        }
+
+        /// <summary>An opening cut in a floor on the outline: the floor gets the outline as a hole.</summary>
+        public Opening NewOpening(Element host, CurveArray profile, bool perpendicularFace)
+        {
+            var floor = host as Floor ?? throw new ArgumentException("The host can't take an opening.");
+            var opening = new Opening { Category = Category.Get(BuiltInCategory.OST_FloorOpening) };
+            opening.AddParameter("Host", host.Id);
+            _doc.Add(opening);
+            var loop = Floor.Loop(profile, false);
+            floor.Loops.Add(loop);
+            _doc.AddUndo(() => floor.Loops.Remove(loop));
+            return opening;
+        }
 
         T Add<T>(T e, Curve curve, ElementId viewId, BuiltInCategory bic) where T : CurveElement
         {

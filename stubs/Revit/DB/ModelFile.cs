@@ -5,12 +5,15 @@
 //   "title": "Demo",                 document title (default: file name without extension)
 //   "activeView": 10,                id of the view that is active when the model opens
 //   "worksets": [ { "id": 1, "name": "Shared Levels and Grids" } ],   the user worksets of a workshared model
+//   "categories": [ { "id": 900, "name": "Red dashed", "parent": "OST_Lines" },   a subcategory (negative id: a built-in one,
+//     { "id": 910, "name": "plan.dwg" }, { "id": 911, "name": "A-WALL", "parent": 910 } ],   read-only); a category made in the
+//                                                                 document (an imported file's) and its subcategories
 //   "elements": [
 //     { "id": 10, "class": "View", "name": "Level 1", "viewType": "FloorPlan",
 //       "overrides": { "20": [255, 0, 0] },                       written by SaveAs: projection line colour per element
 //       "viewTemplateId": 11, "hiddenCategories": ["OST_Doors"],   the view template that drives it; categories hidden in it
 //       "isTemplate": false,                                      true for a view template
-//       "cropBox": [[0,0,0],[10,8,0]], "cropBoxActive": true,      the crop region and whether it crops
+//       "cropBoxActive": true,                                    whether its crop region ("box") crops
 //       "sectionBox": [[min],[max]], "sectionBoxActive": true,     3D views: the section box (its element: category
 //                                                                 OST_SectionBox, "ownerViewId" the view)
 //       "perspective": true, "orientation": [[eye],[up],[forward]] },   3D views
@@ -32,9 +35,14 @@
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
-// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a text note's "Text"; a room's area is that of its box;
-// a sheet's name is its SHEET_NAME; a SunAndShadowSettings' "Altitude" and "Azimuth" (radians).
+// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a text note's "Text", a view's "Scale" (1:n),
+// a view type's (ViewFamilyType) "ViewFamily" (e.g. "Elevation"); a room's area and outline are those of its box. A view's
+// box is its crop box; a title block type's box is the size of the sheets it is placed on. A sheet's name is its
+// SHEET_NAME; a SunAndShadowSettings' "Altitude" and "Azimuth" (radians).
 // A grid's DATUM_TEXT, a viewport's VIEWPORT_DETAIL_NUMBER on its sheet, and a sheet's SHEET_NUMBER can't be set to one another element holds.
+// A floor type's "IsFoundationSlab" (1); a schedule's "ScheduleCategory" (OST_...) and "ScheduleFields" (parameter names,
+// comma-separated); a dimension's "Value", "ValueOverride", "Prefix", "Suffix", "Above", "Below". A floor's "outline": its
+// loops of points.
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;
@@ -49,7 +57,13 @@ namespace Autodesk.Revit.DB
         internal static Document Load(ApplicationServices.Application app, string path)
         {
             if (!File.Exists(path)) throw new InvalidOperationException("The model file does not exist: " + path);
-            var root = JObject.Parse(File.ReadAllText(path));
+            return Load(app, path, File.ReadAllText(path));
+        }
+
+        /// <summary>A model given as text (a family file keeps its model in a stream).</summary>
+        internal static Document Load(ApplicationServices.Application app, string path, string json)
+        {
+            var root = JObject.Parse(json);
             var doc = new Document(app)
             {
                 PathName = Path.GetFullPath(path),
@@ -73,7 +87,9 @@ namespace Autodesk.Revit.DB
                 }
                 if (je["location"] is JArray loc)
                     e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Line(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
-                if (je["box"] is JArray box) e.Box = Box(box);
+                if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
+                if (e is Floor fl && je["outline"] is JArray ol)
+                    fl.Loops.AddRange(ol.Select(l => l.Select(Xyz).ToList()));
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
                     ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], Id(l["material"]))));
                 if (e is Structure.Rebar rb)
@@ -89,7 +105,6 @@ namespace Autodesk.Revit.DB
                     v.IsTemplate = (bool?)je["isTemplate"] ?? false;
                     foreach (var c in (je["hiddenCategories"] as JArray) ?? new JArray())
                         if (Enum.TryParse((string)c, out bic)) v.HiddenCategories.Add(new ElementId(bic));
-                    if (je["cropBox"] is JArray cb) v.Crop = Box(cb);
                     v.CropActive = (bool?)je["cropBoxActive"] ?? false;
                     if (v is View3D v3)
                     {
@@ -100,6 +115,15 @@ namespace Autodesk.Revit.DB
                     }
                 }
                 doc.AddElement(e, (int)je["id"]);
+            }
+            var categories = doc.Settings.Categories;
+            foreach (JObject jc in (JArray)root["categories"] ?? new JArray())
+            {
+                var jp = jc["parent"];
+                var parent = jp == null || jp.Type == JTokenType.Null ? null : jp.Type == JTokenType.Integer ? categories.Made.First(c => c.Id.IntegerValue == (int)jp)
+                    : categories.get_Item((BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)jp));
+                var cat = new Category((int)jc["id"], (string)jc["name"], parent);
+                if (parent == null) categories.Made.Add(cat); else parent.Subs.Add(cat);
             }
             foreach (JObject jw in (JArray)root["worksets"] ?? new JArray())
             {
@@ -130,6 +154,7 @@ namespace Autodesk.Revit.DB
                 if (e.Location is LocationPoint lp) je["location"] = Arr(lp.Point);
                 else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
                 if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
+                if (e is Floor fl && fl.Loops.Count > 0) je["outline"] = new JArray(fl.Loops.Select(l => new JArray(l.Select(Arr))));
                 if (e is HostObjAttributes ha && ha.Structure != null)
                     je["layers"] = new JArray(ha.Structure.GetLayers().Select(l => new JObject { ["width"] = l.Width, ["material"] = l.MaterialId.IntegerValue }));
                 if (e is Structure.Rebar rb && rb.Unobscured.Count > 0) je["unobscuredIn"] = new JArray(rb.Unobscured);
@@ -144,7 +169,6 @@ namespace Autodesk.Revit.DB
                     if (v.ViewTemplateId != ElementId.InvalidElementId) je["viewTemplateId"] = v.ViewTemplateId.IntegerValue;
                     if (v.IsTemplate) je["isTemplate"] = true;
                     if (v.HiddenCategories.Count > 0) je["hiddenCategories"] = new JArray(v.HiddenCategories.Select(c => ((BuiltInCategory)c.IntegerValue).ToString()));
-                    je["cropBox"] = new JArray(Arr(v.Crop.Min), Arr(v.Crop.Max));
                     if (v.CropActive) je["cropBoxActive"] = true;
                     if (v is View3D v3)
                     {
@@ -157,6 +181,9 @@ namespace Autodesk.Revit.DB
                 elements.Add(je);
             }
             var root = new JObject { ["title"] = doc.Title, ["activeView"] = doc.ActiveView?.Id.IntegerValue ?? -1, ["elements"] = elements };
+            var cats = new JArray(doc.Settings.Categories.All.Where(c => c.Parent != null || c.Id.IntegerValue > 0).Select(c => new JObject { ["id"] = c.Id.IntegerValue, ["name"] = c.Name,
+                ["parent"] = c.Parent == null ? null : c.Parent.Id.IntegerValue > 0 ? (JToken)c.Parent.Id.IntegerValue : ((BuiltInCategory)c.Parent.Id.IntegerValue).ToString() }));
+            if (cats.Count > 0) root["categories"] = cats;
             if (doc.Worksets.Count > 0) root["worksets"] = new JArray(doc.Worksets.Select(w => new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name }));
             File.WriteAllText(path, root.ToString(Formatting.Indented));
         }
