@@ -221,7 +221,7 @@ public class ViewSheetTests
 
     class Tolerance : IEqualityComparer<double>
     {
-        public bool Equals(double a, double b) => Math.Abs(a - b) < 1e-9;
+        public bool Equals(double a, double b) => System.Math.Abs(a - b) < 1e-9;
         public int GetHashCode(double d) => 0;
     }
 }

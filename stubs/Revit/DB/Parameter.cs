@@ -18,10 +18,9 @@ namespace Autodesk.Revit.DB
         public ParameterType ParameterType { get; internal set; }
         internal BuiltInParameter BuiltInParameter = BuiltInParameter.INVALID;
     }
-    /// <summary>The definition of a parameter of the document (built-in or not).</summary>
+    /// <summary>The definition of every parameter of the stand-in's elements (none comes from a shared parameter file).</summary>
     public class InternalDefinition : Definition
     {
-        internal InternalDefinition() { }
         public new BuiltInParameter BuiltInParameter => base.BuiltInParameter;
     }
 
@@ -44,6 +43,12 @@ namespace Autodesk.Revit.DB
         public StorageType StorageType { get; private set; } = StorageType.String;
 
         internal object Raw => _value;
+        /// <summary>Stand-in's own: a parameter without a value keeps the kind of value its definition holds.</summary>
+        internal void Of(ParameterType t)
+        {
+            Definition.ParameterType = t;
+            StorageType = t == ParameterType.Text ? StorageType.String : t == ParameterType.Integer || t == ParameterType.YesNo ? StorageType.Integer : StorageType.Double;
+        }
         internal void SetRaw(object v)
         {
             _value = v;

@@ -26,6 +26,9 @@ namespace Autodesk.Revit.DB
         /// back at its marker.</summary>
         public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
         public XYZ Origin { get; internal set; } = XYZ.Zero;
+        /// <summary>Up the screen: north in plans, up in the other views; right is across them.</summary>
+        public XYZ UpDirection => Math.Abs(ViewDirection.Z) > 0.5 ? XYZ.BasisY : XYZ.BasisZ;
+        public XYZ RightDirection => UpDirection.CrossProduct(ViewDirection);
         public ElementId AssociatedAssemblyInstanceId => IdParameter("Assembly");
         public string ViewName { get => Name; set => Name = value; }
         internal bool CropActive;

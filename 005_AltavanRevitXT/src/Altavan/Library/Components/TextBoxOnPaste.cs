@@ -3,20 +3,29 @@ using System.Windows.Forms;
 namespace Altavan.Library.Components
 {
     /// <summary>
-    /// Pastes into a one-line text box only the first line of the clipboard text, trimmed (a value copied from a
-    /// table or a document brings its line break and spaces along).
+    /// Pastes text into a one-line text box without the line breaks and the blanks around it that copied values bring.
     /// </summary>
-    public class TextBoxOnPaste
+    public class TextBoxOnPaste : NativeWindow
     {
-        public TextBoxOnPaste(TextBoxBase textBox)
+        const int WM_PASTE = 0x0302;
+        readonly TextBox _textBox;
+
+        public TextBoxOnPaste(TextBox textBox)
         {
-            textBox.KeyDown += (s, e) =>
+            _textBox = textBox;
+            if (textBox.IsHandleCreated) AssignHandle(textBox.Handle);
+            textBox.HandleCreated += (s, e) => AssignHandle(_textBox.Handle);
+            textBox.HandleDestroyed += (s, e) => ReleaseHandle();
+        }
+
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == WM_PASTE && Clipboard.ContainsText())
             {
-                if (textBox.Multiline || !Clipboard.ContainsText()
-                    || !((e.Control && e.KeyCode == Keys.V) || (e.Shift && e.KeyCode == Keys.Insert))) return;
-                e.SuppressKeyPress = true;
-                textBox.SelectedText = Clipboard.GetText().Split('\r', '\n')[0].Trim();
-            };
+                _textBox.SelectedText = Clipboard.GetText().Replace("\r", "").Replace("\n", "").Trim();
+                return;
+            }
+            base.WndProc(ref m);
         }
     }
 }
