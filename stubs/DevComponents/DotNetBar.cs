@@ -28,7 +28,7 @@ namespace DevComponents.DotNetBar
     public enum ePropertySort { Alphabetical, Categorized }
     public enum eStyle { Office2010Blue }
     public enum eCornerType { Square }
-    public enum eTooltipColor { System }
+    public enum eTooltipColor { System, Office2003, Gray }
 
     /// <summary>The look of a control's border: a style class and its corners (drawn as a plain border here).</summary>
     public class ElementStyle

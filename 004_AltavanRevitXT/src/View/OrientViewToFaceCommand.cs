@@ -12,6 +12,7 @@ using Altavan.Library;
 using Altavan.Library.Extensions;
 using Altavan.RevitXT.Library;
 using Altavan.RevitXT.Library.Extensions;
+using Math = System.Math;
 
 namespace Altavan.RevitXT.View
 {
@@ -34,7 +35,14 @@ namespace Altavan.RevitXT.View
         return Result.Failed;
       }
 
-      var app = commandData.Application;
+      return Orient(commandData.Application, ref message);
+    }
+
+    /// <summary>
+    /// The command's work behind the licence check.
+    /// </summary>
+    internal static Result Orient(UIApplication app, ref string message)
+    {
       var uidoc = app.ActiveUIDocument;
       var doc = uidoc.Document;
 
@@ -73,7 +81,7 @@ namespace Altavan.RevitXT.View
                 if (elem.GetGeometryObjectFromReference(face) is PlanarFace planarFace && view3d != null)
                 {
                   var plane =
-                      Geometry.CreatePlane(doc, planarFace.GetNormal(), planarFace.Origin);
+                      Library.Geometry.CreatePlane(doc, planarFace.GetNormal(), planarFace.Origin);
 
                   var sketchPlane = doc.CreateNewSketchPlane(plane);
                   view3d.SketchPlane = sketchPlane;
@@ -110,7 +118,7 @@ namespace Altavan.RevitXT.View
                 {
                   var boundingBox = settings.get_BoundingBox(null);
                   var sunDir = GetSunDirection(view);
-                  var plane = Geometry.CreatePlane(doc, sunDir, XYZ.Zero);
+                  var plane = Library.Geometry.CreatePlane(doc, sunDir, XYZ.Zero);
                   // Crossing with Z and back gives an up vector perpendicular to the sun
                   // direction, tilted toward Z; it degenerates when the sun is straight overhead.
                   var yDir = sunDir.CrossProduct(XYZ.BasisZ).CrossProduct(sunDir);

@@ -108,6 +108,14 @@ namespace Autodesk.Revit.DB
     {
         internal readonly List<Parameter> _items = new List<Parameter>();
         public IEnumerator GetEnumerator() => _items.GetEnumerator();
+        public ParameterSetIterator ForwardIterator() => new ParameterSetIterator(_items.GetEnumerator());
+    }
+    public class ParameterSetIterator
+    {
+        readonly IEnumerator _e;
+        internal ParameterSetIterator(IEnumerator e) { _e = e; }
+        public object Current => _e.Current;
+        public bool MoveNext() => _e.MoveNext();
     }
 
     public class CategorySet

@@ -1,13 +1,14 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): views keep temporarily isolated elements, graphic overrides, hidden
-// categories and their view template; a view's crop box is its box (always active); views are duplicated, and a
-// template's hidden categories applied; two views of one type (in one assembly) can't share a name.
+// categories and their view template; a view's crop box is its box; views are duplicated, and a template's hidden
+// categories applied; two views of one type (in one assembly) can't share a name. 3D views keep a section box and an
+// orientation; sheets their outline.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ViewType { FloorPlan, Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan, DrawingSheet, ProjectBrowser, Legend }
+    public enum ViewType { FloorPlan, Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan, DrawingSheet, ProjectBrowser, Schedule, Legend }
     public enum TemporaryViewMode { TemporaryHideIsolate }
     public enum ViewDuplicateOption { Duplicate, WithDetailing, AsDependent }
 
@@ -29,13 +30,26 @@ namespace Autodesk.Revit.DB
         public XYZ UpDirection => Math.Abs(ViewDirection.Z) > 0.5 ? XYZ.BasisY : XYZ.BasisZ;
         public XYZ RightDirection => UpDirection.CrossProduct(ViewDirection);
         public ElementId AssociatedAssemblyInstanceId => IdParameter("Assembly");
+        public string ViewName { get => Name; set => Name = value; }
+        internal bool CropActive;
+        /// <summary>The crop region: the view's box (a copy: setting it takes a new box).</summary>
+        public BoundingBoxXYZ CropBox { get => Copy(Box ?? new BoundingBoxXYZ()); set { var old = Box; Change(() => Box = Copy(value), () => Box = old); } }
+        public bool CropBoxActive { get => CropActive; set { var old = CropActive; Change(() => CropActive = value, () => CropActive = old); } }
+        /// <summary>The project's sun and shadow settings element.</summary>
+        public SunAndShadowSettings SunAndShadowSettings => Document?.Elements.OfType<SunAndShadowSettings>().FirstOrDefault();
+        /// <summary>Shows the view's work plane: nothing to draw in the stand-in.</summary>
+        public void ShowActiveWorkPlane() { }
+        internal static BoundingBoxXYZ Copy(BoundingBoxXYZ b) => new BoundingBoxXYZ { Min = b.Min, Max = b.Max };
+        /// <summary>Stand-in's own: a view setting changed inside the open transaction, and how to take it back.</summary>
+        internal void Change(Action apply, Action undo)
+        {
+            Document?.CheckModifiable();
+            apply();
+            Document?.AddUndo(undo);
+            Touch();
+        }
         /// <summary>The view's scale (1:Scale), from its "Scale" parameter; 100 when it has none.</summary>
         public int Scale => LookupParameter("Scale")?.AsInteger() is int s && s > 0 ? s : 100;
-        public BoundingBoxXYZ CropBox
-        {
-            get { return Box; }
-            set { Document?.CheckModifiable(); var old = Box; Box = value; Document?.AddUndo(() => Box = old); Touch(); }
-        }
         /// <summary>A name another view of its type (in its assembly) holds is refused, as Revit does.</summary>
         internal override void CheckName(string name)
         {
@@ -61,7 +75,8 @@ namespace Autodesk.Revit.DB
             foreach (var c in template.HiddenCategories) SetCategoryHidden(c, true);
         }
 
-        internal bool IsElementHidden(Element e) => (_isolated != null && !_isolated.Contains(e.Id)) || (e.Category != null && HiddenCategories.Contains(e.Category.Id));
+        internal bool IsElementHidden(Element e) => (_isolated != null && !_isolated.Contains(e.Id)) || (e.Category != null && HiddenCategories.Contains(e.Category.Id))
+            || (e.Category?.Id.IntegerValue == (int)BuiltInCategory.OST_SectionBox && !(this is View3D v && v.SectionActive));
         public bool GetCategoryHidden(ElementId categoryId) => HiddenCategories.Contains(categoryId);
         /// <summary>Project information has no graphics: it is the one category a view cannot hide.</summary>
         public bool CanCategoryBeHidden(ElementId categoryId) => categoryId.IntegerValue != (int)BuiltInCategory.OST_ProjectInformation;
@@ -108,7 +123,6 @@ namespace Autodesk.Revit.DB
         public OverrideGraphicSettings SetSurfaceTransparency(int t) { Transparency = t; return this; }
     }
 
-    public class View3D : View { internal View3D() { ViewType = ViewType.ThreeD; } }
     /// <summary>A section, an elevation or an assembly's detail view.</summary>
     public class ViewSection : View { internal ViewSection() { ViewType = ViewType.Section; } }
     /// <summary>A schedule lists the elements (not types) of the category its "ScheduleCategory" parameter names, one column for
@@ -177,9 +191,69 @@ namespace Autodesk.Revit.DB
         }
     }
 
+    public class View3D : View
+    {
+        internal View3D() { ViewType = ViewType.ThreeD; }
+        internal bool Perspective, SectionActive;
+        internal BoundingBoxXYZ Section = new BoundingBoxXYZ();
+        internal ViewOrientation3D Orientation = new ViewOrientation3D(XYZ.Zero, XYZ.BasisY, -XYZ.BasisZ);
+        public bool IsPerspective => Perspective;
+        /// <summary>While it is off, the view's section box element (category OST_SectionBox, owned by the view) is not shown.</summary>
+        public bool IsSectionBoxActive { get => SectionActive; set { var old = SectionActive; Change(() => SectionActive = value, () => SectionActive = old); } }
+        public BoundingBoxXYZ GetSectionBox() => Copy(Section);
+        /// <summary>Sets the box and turns the section box on.</summary>
+        public void SetSectionBox(BoundingBoxXYZ box)
+        {
+            var old = Section; var wasActive = SectionActive;
+            Change(() => { Section = Copy(box); SectionActive = true; }, () => { Section = old; SectionActive = wasActive; });
+        }
+        public ViewOrientation3D GetOrientation() => Orientation;
+        public void SetOrientation(ViewOrientation3D orientation) { var old = Orientation; Change(() => Orientation = orientation, () => Orientation = old); }
+    }
+
+    /// <summary>Where a 3D view's eye is, which way is up, and which way it looks.</summary>
+    public class ViewOrientation3D
+    {
+        public ViewOrientation3D(XYZ eyePosition, XYZ upDirection, XYZ forwardDirection) { EyePosition = eyePosition; UpDirection = upDirection; ForwardDirection = forwardDirection; }
+        public XYZ EyePosition { get; }
+        public XYZ UpDirection { get; }
+        public XYZ ForwardDirection { get; }
+    }
+
+    /// <summary>The sun's place (radians) in each frame of a sun study; one frame unless the model file lists more.</summary>
+    public class SunAndShadowSettings : Element
+    {
+        public int ActiveFrame => LookupParameter("ActiveFrame")?.AsInteger() ?? 0;
+        public double GetFrameAltitude(int frame) => LookupParameter("Altitude")?.AsDouble() ?? 0;
+        public double GetFrameAzimuth(int frame) => LookupParameter("Azimuth")?.AsDouble() ?? 0;
+    }
+
+    public class UV
+    {
+        public UV(double u, double v) { U = u; V = v; }
+        public double U { get; }
+        public double V { get; }
+    }
+    public class BoundingBoxUV
+    {
+        internal BoundingBoxUV(double minU, double minV, double maxU, double maxV) { Min = new UV(minU, minV); Max = new UV(maxU, maxV); }
+        public UV Min { get; }
+        public UV Max { get; }
+    }
+
     public class ViewSheet : View
     {
-        ViewSheet() { ViewType = ViewType.DrawingSheet; }
+        ViewSheet() { ViewType = ViewType.DrawingSheet; AddParameter(nameof(BuiltInParameter.SHEET_NAME), null); }
+        internal override Parameter NameParameter => get_Parameter(BuiltInParameter.SHEET_NAME);
+        /// <summary>The paper: the sheet's own box (model file "box"), else its title block's.</summary>
+        public BoundingBoxUV Outline
+        {
+            get
+            {
+                var b = Box ?? Document?.Elements.FirstOrDefault(e => e.OwnerViewId == Id && e.Category?.Id.IntegerValue == (int)BuiltInCategory.OST_TitleBlocks)?.Box ?? new BoundingBoxXYZ();
+                return new BoundingBoxUV(b.Min.X, b.Min.Y, b.Max.X, b.Max.Y);
+            }
+        }
         /// <summary>A new sheet with an instance of the title block type on it (as large as the type's box, the sheet's size).</summary>
         public static ViewSheet Create(Document doc, ElementId titleBlockTypeId)
         {
