@@ -8,7 +8,8 @@
 //   sync                        raise DocumentSynchronizingWithCentral for the active document
 //   save <model.json>           save the active document to a model file
 //   quit                        call OnShutdown and exit
-// While a command runs, each pick (Selection.PickObject) takes the next line: an element id, or Escape (or an empty line) to cancel it.
+// While a command runs, each pick (Selection.PickObject) takes the next line: an element id (for a face, the id and top, bottom,
+// north, south, east or west), or Escape (or an empty line) to cancel it.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -47,3 +47,9 @@ namespace Autodesk.Revit.DB
         }
     }
 }
+
+namespace Autodesk.Revit.DB.Analysis
+{
+    /// <summary>The analysis namespace that some add-in files import; nothing in it is called.</summary>
+    public class SpatialFieldManager : Element { SpatialFieldManager() { } }
+}

@@ -58,6 +58,7 @@ namespace Autodesk.Revit.DB
         public FilteredElementCollector UnionWith(FilteredElementCollector other) { _items = _items.Union(other._items).ToList(); return this; }
         public FilteredElementCollector Excluding(ICollection<ElementId> ids) => Where(e => !ids.Contains(e.Id));
         public IList<Element> ToElements() => _items.ToList();
+        public ICollection<ElementId> ToElementIds() => _items.Select(e => e.Id).ToList();
         public int GetElementCount() => _items.Count();
         public Element FirstElement() => _items.FirstOrDefault();
         public ElementId FirstElementId() => _items.FirstOrDefault()?.Id ?? ElementId.InvalidElementId;

@@ -10,10 +10,19 @@ namespace Autodesk.Revit.DB
 {
     public class Plane
     {
-        Plane(XYZ normal, XYZ origin) { Normal = normal.Normalize(); Origin = origin; }
+        /// <summary>The plane's X axis is level (along X for a level plane), its Y axis the normal turned from it: up for an upright plane.</summary>
+        Plane(XYZ normal, XYZ origin)
+        {
+            Normal = normal.Normalize(); Origin = origin;
+            var level = XYZ.BasisZ.CrossProduct(Normal);
+            XVec = level.GetLength() < 1e-9 ? XYZ.BasisX : level.Normalize();
+            YVec = Normal.CrossProduct(XVec);
+        }
         public static Plane CreateByNormalAndOrigin(XYZ normal, XYZ origin) => new Plane(normal, origin);
         public XYZ Normal { get; }
         public XYZ Origin { get; }
+        public XYZ XVec { get; }
+        public XYZ YVec { get; }
     }
 
     public class SketchPlane : Element
@@ -113,15 +122,35 @@ namespace Autodesk.Revit.DB
         public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
     }
 
-    /// <summary>A translation (the stand-in's model has no rotated instances).</summary>
+    /// <summary>A rotation (its basis: the images of X, Y and Z) followed by a translation; the stand-in's model has no rotated instances.</summary>
     public class Transform
     {
-        Transform(XYZ origin) { Origin = origin; }
+        Transform(XYZ origin) : this(XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ, origin) { }
+        Transform(XYZ x, XYZ y, XYZ z, XYZ origin) { BasisX = x; BasisY = y; BasisZ = z; Origin = origin; }
         public static Transform Identity => new Transform(XYZ.Zero);
         public static Transform CreateTranslation(XYZ v) => new Transform(v);
+        /// <summary>Turns by the angle (radians) about the axis through the origin, counter-clockwise seen from the axis's tip.</summary>
+        public static Transform CreateRotation(XYZ axis, double angle)
+        {
+            var a = axis.Normalize();
+            Func<XYZ, XYZ> turn = v => v * Math.Cos(angle) + a.CrossProduct(v) * Math.Sin(angle) + a * (a.DotProduct(v) * (1 - Math.Cos(angle)));
+            return new Transform(turn(XYZ.BasisX), turn(XYZ.BasisY), turn(XYZ.BasisZ), XYZ.Zero);
+        }
         public XYZ Origin { get; }
-        public Transform Inverse => new Transform(-Origin);
-        public XYZ OfPoint(XYZ p) => p + Origin;
+        public XYZ BasisX { get; }
+        public XYZ BasisY { get; }
+        public XYZ BasisZ { get; }
+        /// <summary>The basis is orthonormal: its transpose turns back.</summary>
+        public Transform Inverse
+        {
+            get
+            {
+                XYZ x = new XYZ(BasisX.X, BasisY.X, BasisZ.X), y = new XYZ(BasisX.Y, BasisY.Y, BasisZ.Y), z = new XYZ(BasisX.Z, BasisY.Z, BasisZ.Z);
+                return new Transform(x, y, z, -(x * Origin.X + y * Origin.Y + z * Origin.Z));
+            }
+        }
+        public XYZ OfVector(XYZ v) => BasisX * v.X + BasisY * v.Y + BasisZ * v.Z;
+        public XYZ OfPoint(XYZ p) => OfVector(p) + Origin;
     }
 
     public class GeometryObject { }
@@ -187,6 +216,21 @@ namespace Autodesk.Revit.DB
 
     public partial class Element
     {
+        /// <summary>Stand-in's own: a face of the element's box, side 0..5 (east, west, north, south, top, bottom); none without a box.</summary>
+        internal PlanarFace BoxFace(int side)
+        {
+            if (Box == null) return null;
+            double[] lo = { Box.Min.X, Box.Min.Y, Box.Min.Z }, hi = { Box.Max.X, Box.Max.Y, Box.Max.Z };
+            var loop = new[] { 0, 1, 3, 2 }.Select(k =>
+            {
+                var c = new double[3];
+                for (int i = 0, j = 0; i < 3; i++) c[i] = i == side / 2 ? (side % 2 == 0 ? hi[i] : lo[i]) : ((k >> j++) & 1) == 0 ? lo[i] : hi[i];
+                return new XYZ(c[0], c[1], c[2]);
+            }).ToList();
+            var normal = new[] { XYZ.BasisX, -XYZ.BasisX, XYZ.BasisY, -XYZ.BasisY, XYZ.BasisZ, -XYZ.BasisZ }[side];
+            return new PlanarFace(new XYZ(loop.Average(p => p.X), loop.Average(p => p.Y), loop.Average(p => p.Z)), normal, loop);
+        }
+
         /// <summary>The element's box as one solid; for a family instance, its box around its location point as the symbol's geometry.</summary>
         public GeometryElement get_Geometry(Options options)
         {

@@ -12,7 +12,11 @@
 //     { "id": 10, "class": "View", "name": "Level 1", "viewType": "FloorPlan",
 //       "overrides": { "20": [255, 0, 0] },                       written by SaveAs: projection line colour per element
 //       "viewTemplateId": 11, "hiddenCategories": ["OST_Doors"],   the view template that drives it; categories hidden in it
-//       "isTemplate": false },                                    true for a view template
+//       "isTemplate": false,                                      true for a view template
+//       "cropBoxActive": true,                                    whether its crop region ("box") crops
+//       "sectionBox": [[min],[max]], "sectionBoxActive": true,     3D views: the section box (its element: category
+//                                                                 OST_SectionBox, "ownerViewId" the view)
+//       "perspective": true, "orientation": [[eye],[up],[forward]] },   3D views
 //     { "id": 20, "class": "Wall", "category": "OST_Walls", "name": "Wall A", "typeId": 30, "levelId": 5,
 //       "ownerViewId": 10, "groupId": 50,                         only for view-specific / grouped elements
 //       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
@@ -28,7 +32,7 @@
 // }
 // "class" is a class name of Autodesk.Revit.DB (or .Architecture, .Structure, .Mechanical, .Electrical); unknown names load as Element.
 // A view's "viewType" is FloorPlan (default), Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan,
-// DrawingSheet or Legend; the classes ViewSheet, View3D and ViewSchedule are views too.
+// DrawingSheet, Schedule or Legend; the classes ViewSheet, View3D and ViewSchedule are views too.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
 // {"id": n} an element id, true/false 1/0 (a Yes/No parameter); a parameter named like a BuiltInParameter member answers get_Parameter(that member).
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
@@ -38,8 +42,9 @@
 // a tag's "Leader" (1: with a leader), a colour ("Color", "CutPatternColor") as r + 256 g + 65536 b, a text type's
 // TEXT_SIZE and TEXT_FONT, a view's "Scale" (1:n),
 // a view type's (ViewFamilyType) "ViewFamily" (e.g. "Elevation"); a room's area (and ROOM_AREA) and outline are those of
-// its box. A view's box is its crop box; a title block type's box is the size of the sheets it is placed on.
-// A grid's DATUM_TEXT, and a viewport's VIEWPORT_DETAIL_NUMBER on its sheet, can't be set to one another element holds.
+// its box. A view's box is its crop box; a title block type's box is the size of the sheets it is placed on. A sheet's
+// name is its SHEET_NAME; a SunAndShadowSettings' "Altitude" and "Azimuth" (radians).
+// A grid's DATUM_TEXT, a viewport's VIEWPORT_DETAIL_NUMBER on its sheet, and a sheet's SHEET_NUMBER can't be set to one another element holds.
 // A floor type's "IsFoundationSlab" (1); a schedule's "ScheduleCategory" (OST_...) and "ScheduleFields" (parameter names,
 // comma-separated); a dimension's "Value", "ValueOverride", "Prefix", "Suffix", "Above", "Below". A floor's "outline": its
 // loops of points.
@@ -114,6 +119,14 @@ namespace Autodesk.Revit.DB
                     v.IsTemplate = (bool?)je["isTemplate"] ?? false;
                     foreach (var c in (je["hiddenCategories"] as JArray) ?? new JArray())
                         if (Enum.TryParse((string)c, out bic)) v.HiddenCategories.Add(new ElementId(bic));
+                    v.CropActive = (bool?)je["cropBoxActive"] ?? false;
+                    if (v is View3D v3)
+                    {
+                        if (je["sectionBox"] is JArray sb) v3.Section = Box(sb);
+                        v3.SectionActive = (bool?)je["sectionBoxActive"] ?? false;
+                        v3.Perspective = (bool?)je["perspective"] ?? false;
+                        if (je["orientation"] is JArray o) v3.Orientation = new ViewOrientation3D(Xyz(o[0]), Xyz(o[1]), Xyz(o[2]));
+                    }
                 }
                 doc.AddElement(e, (int)je["id"]);
             }
@@ -174,6 +187,14 @@ namespace Autodesk.Revit.DB
                     if (v.ViewTemplateId != ElementId.InvalidElementId) je["viewTemplateId"] = v.ViewTemplateId.IntegerValue;
                     if (v.IsTemplate) je["isTemplate"] = true;
                     if (v.HiddenCategories.Count > 0) je["hiddenCategories"] = new JArray(v.HiddenCategories.Select(c => ((BuiltInCategory)c.IntegerValue).ToString()));
+                    if (v.CropActive) je["cropBoxActive"] = true;
+                    if (v is View3D v3)
+                    {
+                        je["sectionBox"] = new JArray(Arr(v3.Section.Min), Arr(v3.Section.Max));
+                        je["sectionBoxActive"] = v3.SectionActive;
+                        if (v3.Perspective) je["perspective"] = true;
+                        je["orientation"] = new JArray(Arr(v3.Orientation.EyePosition), Arr(v3.Orientation.UpDirection), Arr(v3.Orientation.ForwardDirection));
+                    }
                 }
                 elements.Add(je);
             }
@@ -216,6 +237,7 @@ namespace Autodesk.Revit.DB
         static ElementId Id(JToken t) => t == null || t.Type == JTokenType.Null ? ElementId.InvalidElementId : new ElementId((int)t);
         static XYZ Xyz(JToken t) => new XYZ((double)t[0], (double)t[1], (double)t[2]);
         static JArray Arr(XYZ p) => new JArray(p.X, p.Y, p.Z);
+        static BoundingBoxXYZ Box(JArray b) => new BoundingBoxXYZ { Min = Xyz(b[0]), Max = Xyz(b[1]) };
         static object Value(JToken t)
         {
             switch (t.Type)
