@@ -14,3 +14,4 @@ namespace Kobi.Licensing.Check.CheckNotAuthLExceptions { }
 namespace Kobi.Licensing.Check.CheckNotPassengerLExceptions { }
 namespace Autodesk.Revit.DB.Plumbing { }
 namespace Autodesk.Revit.DB.ExtensibleStorage { }
+namespace Altavan.Library.Utilities { }

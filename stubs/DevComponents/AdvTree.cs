@@ -10,6 +10,7 @@ using System.Windows.Forms;
 namespace DevComponents.AdvTree
 {
     public enum eMultiSelectRule { SameParent }
+    public enum eTreeAction { Code }
 
     public class Cell
     {
@@ -18,27 +19,37 @@ namespace DevComponents.AdvTree
         public Node Parent { get; }
     }
 
+    /// <summary>A node; it belongs to a tree once it is added to the tree's nodes or to a node of it.</summary>
     public class Node
     {
-        bool _checked;
+        CheckState _state;
+        internal AdvTree RootOf;
         internal readonly List<Cell> Cells = new List<Cell>();
-        internal Node(string text, AdvTree tree) { Tree = tree; Nodes = new NodeCollection(tree); Cells.Add(new Cell(this, text)); }
-        internal readonly AdvTree Tree;
+        public Node(string text) { Nodes = new NodeCollection(this); Cells.Add(new Cell(this, text)); }
+        internal AdvTree Tree => Parent != null ? Parent.Tree : RootOf;
         public string Text => Cells[0].Text;
+        public Node Parent { get; internal set; }
+        public object Tag { get; set; }
         public NodeCollection Nodes { get; }
         public int BindingIndex { get; internal set; } = -1;
         public bool CheckBoxVisible { get; set; } = true;
         public bool Expanded { get; private set; }
         public bool HasChildNodes => Nodes.Count > 0;
+        /// <summary>Checked or indeterminate.</summary>
         public bool Checked
         {
-            get { return _checked; }
+            get { return _state != CheckState.Unchecked; }
+            set { CheckState = value ? CheckState.Checked : CheckState.Unchecked; }
+        }
+        public CheckState CheckState
+        {
+            get { return _state; }
             set
             {
-                if (_checked == value) return;
-                Tree.OnBeforeCheck(this);
-                _checked = value;
-                Tree.OnAfterCheck(this);
+                if (_state == value) return;
+                Tree?.OnBeforeCheck(this);
+                _state = value;
+                Tree?.OnAfterCheck(this);
             }
         }
         public void Expand() { Expanded = true; }
@@ -50,12 +61,16 @@ namespace DevComponents.AdvTree
     public class NodeCollection : IEnumerable<Node>
     {
         readonly List<Node> _nodes = new List<Node>();
-        internal readonly AdvTree Tree;
-        internal NodeCollection(AdvTree tree) { Tree = tree; }
-        internal int Count => _nodes.Count;
+        readonly AdvTree _tree;
+        readonly Node _owner;
+        internal NodeCollection(AdvTree tree) { _tree = tree; }
+        internal NodeCollection(Node owner) { _owner = owner; }
+        public int Count => _nodes.Count;
         public Node this[int i] => _nodes[i];
-        internal Node Add(string text) { var n = new Node(text, Tree); _nodes.Add(n); return n; }
-        internal void Clear() { _nodes.Clear(); }
+        internal Node Add(string text) { var n = new Node(text); Add(n); return n; }
+        public int Add(Node node) { node.Parent = _owner; node.RootOf = _tree; _nodes.Add(node); return _nodes.Count - 1; }
+        public void Clear() { _nodes.Clear(); }
+        public void Sort(IComparer comparer) { _nodes.Sort(comparer.Compare); }
         public IEnumerator<Node> GetEnumerator() => _nodes.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -74,6 +89,13 @@ namespace DevComponents.AdvTree
     public delegate void AdvTreeCellEventHandler(object sender, AdvTreeCellEventArgs e);
     public delegate void AdvTreeCellCancelEventHandler(object sender, AdvTreeCellBeforeCheckEventArgs e);
     public delegate void TreeNodeMouseEventHandler(object sender, TreeNodeMouseEventArgs e);
+    public class DataNodeEventArgs : EventArgs
+    {
+        internal DataNodeEventArgs(Node node, object dataItem) { Node = node; DataItem = dataItem; }
+        public Node Node { get; }
+        public object DataItem { get; }
+    }
+    public delegate void DataNodeEventHandler(object sender, DataNodeEventArgs e);
 
     public class AdvTree : UserControl
     {
@@ -99,6 +121,15 @@ namespace DevComponents.AdvTree
         public event AdvTreeCellEventHandler AfterCheck;
         public event AdvTreeCellCancelEventHandler BeforeCheck;
         public event TreeNodeMouseEventHandler NodeMouseUp;
+        /// <summary>Raised for each node made for an item of DataSource.</summary>
+        public event DataNodeEventHandler DataNodeCreated;
+
+        public void SelectNode(Node node, eTreeAction action)
+        {
+            SelectedNodes.Clear();
+            SelectedNodes.Add(node);
+            if (_updating == 0) Show();
+        }
 
         /// <summary>Every checked node, in tree order.</summary>
         public List<Node> CheckedNodes { get { var l = new List<Node>(); Collect(Nodes, l); return l; } }
@@ -137,6 +168,7 @@ namespace DevComponents.AdvTree
                 var leaf = level.Add(_display.Length > 0 ? Value(item, _display[0]) : item?.ToString());
                 leaf.BindingIndex = i;
                 foreach (var d in _display.Skip(1)) leaf.Cells.Add(new Cell(leaf, Value(item, d)));
+                DataNodeCreated?.Invoke(this, new DataNodeEventArgs(leaf, item));
             }
             if (_updating == 0) Show();
         }
@@ -165,6 +197,7 @@ namespace DevComponents.AdvTree
                 target.Add(t);
                 Fill(t.Nodes, n.Nodes);
                 if (n.Expanded) t.Expand();
+                if (n.Tree.SelectedNodes.Contains(n)) n.Tree._view.SelectedNode = t;
             }
         }
     }

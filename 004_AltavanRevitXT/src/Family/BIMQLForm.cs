@@ -27,6 +27,7 @@ using Color = SpreadsheetGear.Colors;
 using Document = Autodesk.Revit.DB.Document;
 using Element = Autodesk.Revit.DB.Element;
 using Level = Autodesk.Revit.DB.Level;
+using File = System.IO.File;
 
 namespace Altavan.RevitXT.Family
 {

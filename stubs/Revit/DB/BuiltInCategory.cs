@@ -66,6 +66,7 @@ namespace Autodesk.Revit.DB
         OST_Mass = -2000062,
         OST_Matchline = -2000063,
         OST_MaterialTags = -2000064,
+        OST_Materials = -2000065,
         OST_MechanicalEquipment = -2000066,
         OST_MechanicalEquipmentTags = -2000067,
         OST_MultiCategoryTags = -2000068,

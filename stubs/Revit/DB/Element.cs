@@ -1,4 +1,5 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): elements of the in-memory model with their parameters and location.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,12 +12,36 @@ namespace Autodesk.Revit.DB
 
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
         public Document Document { get; internal set; }
-        public string Name { get; internal set; } = "";
+        string _name = "";
+        /// <summary>A type cannot take the name of another type of its family (or of its category, outside families).</summary>
+        public string Name
+        {
+            get { return _name; }
+            set
+            {
+                if (Document != null && value != _name)
+                {
+                    Document.CheckModifiable();
+                    if (this is ElementType && Document.Elements.OfType<ElementType>().Any(t => t != this && t.Name == value && t.Category == Category
+                        && (t as FamilySymbol)?.Family == (this as FamilySymbol)?.Family))
+                        throw new ArgumentException("The name " + value + " is already in use.");
+                    var old = _name;
+                    Document.AddUndo(() => _name = old);
+                    Touch();
+                }
+                _name = value;
+            }
+        }
         public Category Category { get; set; }
         public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
         internal ElementId GroupId = ElementId.InvalidElementId, TypeId = ElementId.InvalidElementId;
         public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
-        public Location Location { get; internal set; }
+        Location _location;
+        public Location Location
+        {
+            get { return _location; }
+            internal set { _location = value; if (value != null && value.Owner == null) value.Owner = this; }
+        }
         internal BoundingBoxXYZ Box;
         public bool IsValidObject => Document != null;
 
@@ -41,6 +66,18 @@ namespace Autodesk.Revit.DB
     public class ElementType : Element
     {
         public string FamilyName => LookupParameter("Family Name")?.AsString() ?? "";
+        /// <summary>A new type of the same class, category and family with a copy of the parameters.</summary>
+        public ElementType Duplicate(string name)
+        {
+            if (Document.Elements.OfType<ElementType>().Any(t => t.Name == name && t.Category == Category && (t as FamilySymbol)?.Family == (this as FamilySymbol)?.Family))
+                throw new ArgumentException("The name " + name + " is already in use.");
+            var copy = (ElementType)Activator.CreateInstance(GetType(), true);
+            copy.Category = Category;
+            foreach (var p in _params) copy.AddParameter(p.Definition.Name, p.Raw);
+            Document.Add(copy);
+            copy.Name = name;
+            return copy;
+        }
     }
     public class FamilySymbol : ElementType
     {
@@ -56,7 +93,18 @@ namespace Autodesk.Revit.DB
     }
     public partial class FamilyInstance : Instance
     {
-        public FamilySymbol Symbol => Document?.GetElement(TypeId) as FamilySymbol;
+        public FamilySymbol Symbol
+        {
+            get { return Document?.GetElement(TypeId) as FamilySymbol; }
+            set
+            {
+                Document?.CheckModifiable();
+                var old = TypeId;
+                Document?.AddUndo(() => TypeId = old);
+                TypeId = value.Id;
+                Touch();
+            }
+        }
         public Element Host => Document?.GetElement(IdParameter("Host"));
         public XYZ FacingOrientation { get; set; } = XYZ.BasisY;
         public XYZ HandOrientation { get; } = XYZ.BasisX;
@@ -109,6 +157,7 @@ namespace Autodesk.Revit.DB
         public double Area => Box == null ? 0 : (Box.Max.X - Box.Min.X) * (Box.Max.Y - Box.Min.Y);
         internal bool Contains(XYZ p) { var b = Box; return b != null && p.X >= b.Min.X && p.X <= b.Max.X && p.Y >= b.Min.Y && p.Y <= b.Max.Y && p.Z >= b.Min.Z && p.Z <= b.Max.Z; }
     }
+    public class Area : SpatialElement { }
     public class Group : Element
     {
         public IList<ElementId> GetMemberIds() => Document.Elements.Where(e => e.GroupId == Id).Select(e => e.Id).ToList();
@@ -171,11 +220,24 @@ namespace Autodesk.Revit.DB
     public class GenericForm : Element { }
     public class CombinableElement : Element { }
 
-    public class Location { }
+    public class Location { internal Element Owner; }
     public class LocationPoint : Location
     {
-        internal LocationPoint(XYZ p) { Point = p; }
-        public XYZ Point { get; }
+        XYZ _point;
+        internal LocationPoint(XYZ p) { _point = p; }
+        public XYZ Point
+        {
+            get { return _point; }
+            set
+            {
+                var doc = Owner?.Document;
+                doc?.CheckModifiable();
+                var old = _point;
+                doc?.AddUndo(() => _point = old);
+                _point = value;
+                Owner?.Touch();
+            }
+        }
     }
     public class LocationCurve : Location
     {

@@ -50,6 +50,13 @@ namespace Autodesk.Revit.DB
         public bool IsValid { get; }
     }
 
+    public class UV
+    {
+        public UV(double u, double v) { U = u; V = v; }
+        public double U { get; }
+        public double V { get; }
+    }
+
     public class XYZ
     {
         public static readonly XYZ Zero = new XYZ(0, 0, 0);

@@ -45,6 +45,7 @@ namespace Autodesk.Revit.DB
         {
             var view = doc.GetElement(viewId) as View;
             if (view == null) throw new ArgumentException("viewId is not a view.");
+            if (view is ViewSchedule schedule) { _items = schedule.Contents(); return; }
             _items = doc.Elements.Where(e => !(e is ElementType) && !(e is View) && !(e is Family)
                 && (!(e is Level) || view.ViewType == ViewType.Elevation || view.ViewType == ViewType.Section) && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId) && !view.IsElementHidden(e)).ToList();
         }

@@ -200,11 +200,33 @@ namespace Autodesk.Revit.Creation
 {
     using Autodesk.Revit.DB;
 
-    /// <summary>Document.Create: makes model and detail curves.</summary>
+    /// <summary>Document.Create: makes model and detail curves, rooms, areas and family instances.</summary>
     public class Document
     {
         readonly DB.Document _doc;
         internal Document(DB.Document doc) { _doc = doc; }
+
+        /// <summary>A room on the level around the point: a box of 1 x 1 x the level's height (10 feet) centred there.</summary>
+        public DB.Architecture.Room NewRoom(Level level, UV point) =>
+            Spatial(new DB.Architecture.Room(), BuiltInCategory.OST_Rooms, level?.Id ?? ElementId.InvalidElementId, new XYZ(point.U, point.V, level?.Elevation ?? 0));
+        public Area NewArea(View areaView, UV point) => Spatial(new Area(), BuiltInCategory.OST_Areas, areaView.LevelId, new XYZ(point.U, point.V, 0));
+
+        T Spatial<T>(T e, BuiltInCategory bic, ElementId levelId, XYZ p) where T : SpatialElement
+        {
+            e.Category = Category.Get(bic);
+            e.LevelId = levelId;
+            e.Location = new LocationPoint(p);
+            e.Box = new BoundingBoxXYZ { Min = new XYZ(p.X - 0.5, p.Y - 0.5, p.Z), Max = new XYZ(p.X + 0.5, p.Y + 0.5, p.Z + 10) };
+            _doc.Add(e);
+            return e;
+        }
+
+        public FamilyInstance NewFamilyInstance(XYZ location, FamilySymbol symbol, DB.Structure.StructuralType structuralType)
+        {
+            var e = new FamilyInstance { Category = symbol.Category, TypeId = symbol.Id, Location = new LocationPoint(location), Name = symbol.Name };
+            _doc.Add(e);
+            return e;
+        }
 
         public ModelCurve NewModelCurve(Curve curve, SketchPlane sketchPlane) => Add(new ModelCurve(), curve, ElementId.InvalidElementId, BuiltInCategory.OST_Lines);
         public DetailCurve NewDetailCurve(View view, Curve curve) => Add(new DetailCurve(), curve, view.Id, BuiltInCategory.OST_Lines);

@@ -13,6 +13,7 @@
 //     { "id": 20, "class": "Wall", "category": "OST_Walls", "name": "Wall A", "typeId": 30, "levelId": 5,
 //       "ownerViewId": 10, "groupId": 50,                         only for view-specific / grouped elements
 //       "parameters": { "Mark": "W1", "Length": 4.5, "Count": 2, "Host": { "id": 5 } },
+//       "readOnly": ["Length"],                                   parameters the user cannot change
 //       "location": [[0,0,0],[4,0,0]],                            a point [x,y,z] or a line [[x,y,z],[x,y,z]]
 //       "box": [[0,0,0],[4,0.2,3]] },                             bounding box min and max
 //     { "id": 30, "class": "WallType", "name": "Basic 200", "layers": [{ "width": 0.2, "material": 40 }] }
@@ -22,7 +23,8 @@
 // A view's "viewType" is FloorPlan (default), Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan or
 // DrawingSheet; the classes ViewSheet, View3D and ViewSchedule are views too.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
-// {"id": n} an element id, true/false 1/0; a parameter named like a BuiltInParameter member answers get_Parameter(that member).
+// {"id": n} an element id (of a material: a material parameter), true/false a Yes/No parameter (1/0); a parameter
+// named like a BuiltInParameter member answers get_Parameter(that member). A workset may be "isDefault": true.
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
@@ -58,7 +60,13 @@ namespace Autodesk.Revit.DB
                 e.LevelId = Id(je["levelId"]);
                 e.OwnerViewId = Id(je["ownerViewId"]);
                 e.GroupId = Id(je["groupId"]);
-                foreach (var p in (je["parameters"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>()) e.AddParameter(p.Name, Value(p.Value));
+                foreach (var p in (je["parameters"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                {
+                    e.AddParameter(p.Name, Value(p.Value));
+                    if (p.Value.Type == JTokenType.Boolean) e.LookupParameter(p.Name).Definition.ParameterType = ParameterType.YesNo;
+                }
+                foreach (var name in (je["readOnly"] as JArray) ?? new JArray())
+                    if (e.LookupParameter((string)name) is Parameter ro) ro.IsReadOnly = true;
                 if (je["location"] is JArray loc)
                     e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Line(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
                 if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
@@ -77,10 +85,12 @@ namespace Autodesk.Revit.DB
             }
             foreach (JObject jw in (JArray)root["worksets"] ?? new JArray())
             {
-                var w = new Workset { Name = (string)jw["name"] ?? "" };
+                var w = new Workset { Name = (string)jw["name"] ?? "", IsDefaultWorkset = (bool?)jw["isDefault"] ?? false };
                 w.Id.IntegerValue = (int)jw["id"];
                 doc.Worksets.Add(w);
             }
+            foreach (var p in doc.Elements.SelectMany(e => e._params).Where(p => p.Raw is ElementId id && doc.GetElement(id) is Material))
+                p.Definition.ParameterType = ParameterType.Material;
             doc.ActiveView = doc.GetElement(Id(root["activeView"])) as View ?? doc.Elements.OfType<View>().FirstOrDefault();
             doc._loaded = true;
             return doc;
@@ -99,7 +109,9 @@ namespace Autodesk.Revit.DB
                 if (e.GroupId != ElementId.InvalidElementId) je["groupId"] = e.GroupId.IntegerValue;
                 if (e._params.Count > 0)
                     je["parameters"] = new JObject(e._params.Select(p => new JProperty(p.Definition.Name,
-                        p.Raw is ElementId id ? new JObject { ["id"] = id.IntegerValue } : p.Raw == null ? JValue.CreateNull() : new JValue(p.Raw))));
+                        p.Raw is ElementId id ? new JObject { ["id"] = id.IntegerValue } : p.Raw == null ? JValue.CreateNull()
+                        : p.Definition.ParameterType == ParameterType.YesNo ? new JValue(p.AsInteger() != 0) : new JValue(p.Raw))));
+                if (e._params.Any(p => p.IsReadOnly)) je["readOnly"] = new JArray(e._params.Where(p => p.IsReadOnly).Select(p => p.Definition.Name));
                 if (e.Location is LocationPoint lp) je["location"] = Arr(lp.Point);
                 else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
                 if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
@@ -119,7 +131,8 @@ namespace Autodesk.Revit.DB
                 elements.Add(je);
             }
             var root = new JObject { ["title"] = doc.Title, ["activeView"] = doc.ActiveView?.Id.IntegerValue ?? -1, ["elements"] = elements };
-            if (doc.Worksets.Count > 0) root["worksets"] = new JArray(doc.Worksets.Select(w => new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name }));
+            if (doc.Worksets.Count > 0) root["worksets"] = new JArray(doc.Worksets.Select(w => w.IsDefaultWorkset
+                ? new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name, ["isDefault"] = true } : new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name }));
             File.WriteAllText(path, root.ToString(Formatting.Indented));
         }
 

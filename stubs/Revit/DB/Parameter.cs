@@ -8,7 +8,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB
 {
     public enum StorageType { Integer, Double, String, ElementId }
-    public enum ParameterType { Text, Integer, Number, Length, Angle, YesNo }
+    public enum ParameterType { Text, Integer, Number, Length, Angle, YesNo, Material }
     public enum BuiltInParameterGroup { INVALID = -1, PG_IDENTITY_DATA, PG_DATA, PG_TEXT, PG_GEOMETRY, PG_ENERGY_ANALYSIS, PG_ANALYTICAL_MODEL }
 
     public class Definition
@@ -16,7 +16,15 @@ namespace Autodesk.Revit.DB
         internal Definition() { }
         public string Name { get; internal set; }
         public ParameterType ParameterType { get; internal set; }
+        public BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
         internal BuiltInParameter BuiltInParameter = BuiltInParameter.INVALID;
+    }
+
+    /// <summary>The names Revit shows for parameter groups: the group's words ("PG_IDENTITY_DATA": "Identity Data"); no group: "Other".</summary>
+    public static class LabelUtils
+    {
+        public static string GetLabelFor(BuiltInParameterGroup group) => group == BuiltInParameterGroup.INVALID ? "Other"
+            : CultureInfo.InvariantCulture.TextInfo.ToTitleCase(group.ToString().Substring(3).Replace('_', ' ').ToLowerInvariant());
     }
 
     public class Parameter
@@ -34,6 +42,8 @@ namespace Autodesk.Revit.DB
         /// <summary>A built-in parameter's id is its BuiltInParameter value; another's is made from its name.</summary>
         public ElementId Id => new ElementId(Definition.BuiltInParameter != BuiltInParameter.INVALID ? (int)Definition.BuiltInParameter : Definition.Name.Aggregate(17, (h, c) => (h * 31 + c) & 0xFFFFFF));
         public bool IsReadOnly { get; internal set; }
+        /// <summary>A shared parameter: one a binding of a shared parameter file's definition gave the element.</summary>
+        public bool IsShared { get; internal set; }
         public bool HasValue => _value != null;
         public StorageType StorageType { get; private set; } = StorageType.String;
 

@@ -114,6 +114,10 @@ namespace Autodesk.Revit.DB
             {
                 if (e.Category == null || !b.Categories.Contains(e.Category) || (e is ElementType) != b is TypeBinding || e.LookupParameter(d.Name) != null) continue;
                 e.AddParameter(d.Name, null);
+                var p = e.LookupParameter(d.Name);
+                p.IsShared = d is ExternalDefinition;
+                p.Definition.ParameterType = d.ParameterType;
+                p.Definition.ParameterGroup = group;
                 e.Touch();
             }
             return true;

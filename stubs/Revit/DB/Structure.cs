@@ -15,6 +15,11 @@ namespace Autodesk.Revit.DB
         public WorksetId Id { get; } = new WorksetId();
         public string Name { get; internal set; } = "";
         public WorksetKind Kind => WorksetKind.UserWorkset;
+        /// <summary>Every workset is open, visible by default and editable; the model file names the default one ("isDefault").</summary>
+        public bool IsOpen => true;
+        public bool IsVisibleByDefault => true;
+        public bool IsEditable => true;
+        public bool IsDefaultWorkset { get; internal set; }
     }
     /// <summary>The document's worksets: those the model file lists (a document that lists none is not workshared).</summary>
     public class FilteredWorksetCollector
@@ -32,6 +37,8 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.DB.Structure
 {
+    public enum StructuralType { NonStructural }
+
     public class Rebar : Element
     {
         public ElementId GetHostId() => IdParameter("Host");

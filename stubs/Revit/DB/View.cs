@@ -2,6 +2,7 @@
 // categories and their view template.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -60,7 +61,18 @@ namespace Autodesk.Revit.DB
     }
 
     public class View3D : View { View3D() { ViewType = ViewType.ThreeD; } }
-    public class ViewSchedule : View { }
+    /// <summary>A schedule (see Schedule.cs): its definition and its table.</summary>
+    public class ViewSchedule : View
+    {
+        internal readonly Dictionary<Tuple<SectionType, int, int>, string> TextCells = new Dictionary<Tuple<SectionType, int, int>, string>();
+        ScheduleDefinition _definition;
+        public ScheduleDefinition Definition => _definition ?? (_definition = new ScheduleDefinition(this));
+        public bool IsTitleblockRevisionSchedule => false;
+        public TableData GetTableData() => new TableData(this);
+        public string GetCellText(SectionType sectionType, int row, int column) => GetTableData().GetSectionData(sectionType).GetCellText(row, column);
+        /// <summary>The elements (not types) of the schedule's category, in model order.</summary>
+        internal List<Element> Contents() => Document.Elements.Where(e => !(e is ElementType) && e.Category != null && e.Category.Id == Definition.CategoryId).ToList();
+    }
 
     public class ViewSheet : View
     {

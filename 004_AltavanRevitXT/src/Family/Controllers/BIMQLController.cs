@@ -19,6 +19,7 @@ using SpreadsheetGear;
 
 namespace Altavan.RevitXT.Family.Controllers
 {
+    using View = Autodesk.Revit.DB.View; // the namespace Altavan.RevitXT.View would be found first
     /// <summary>
     /// Controller that turns model elements, types, materials and worksets into rows of
     /// DataLinkData for spreadsheet exchange, writes edited values back, and owns the saved query

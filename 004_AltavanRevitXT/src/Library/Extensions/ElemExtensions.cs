@@ -181,6 +181,17 @@ namespace Altavan.RevitXT.Library.Extensions
 
         public static string GetTypeName(this Element e) => e is ElementType ? e.Name : e.GetObjectType()?.Name ?? string.Empty;
 
+        /// <summary>
+        /// The category of a family's instances; a type's own category.
+        /// </summary>
+        public static Category GetFamilyCategory(this Element e) => (e as Family)?.FamilyCategory ?? e.Category;
+
+        /// <summary>
+        /// The type parameters: of a family, those of its types; of a type, its own.
+        /// </summary>
+        public static List<Parameter> GetFamilyParameters(this Element e) =>
+            e is Family family ? family.GetFamilySymbols().SelectMany(s => s.GetVisibleParameters()).ToList() : e.GetVisibleParameters();
+
         public static List<FamilySymbol> GetFamilySymbols(this Family family) =>
             new FilteredElementCollector(family.Document).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().Where(s => s.Family?.Id == family.Id).ToList();
 
@@ -294,6 +305,8 @@ namespace Altavan.RevitXT.Library.Extensions
         /// The elements the schedule lists.
         /// </summary>
         public static List<Element> GetScheduleContents(this ViewSchedule schedule) => new FilteredElementCollector(schedule.Document, schedule.Id).ToList();
+
+        public static bool IsKeySchedule(this ViewSchedule schedule) => schedule.Definition.IsKeySchedule;
 
         public static List<GeometryObject> GetObjects(this GeometryElement geometry) => geometry.ToList();
 

@@ -22,5 +22,18 @@ namespace Altavan.Library
         {
             ThemeResolutionService.ApplicationThemeName = THEME;
         }
+
+        /// <summary>
+        /// Text = the translation of the element's Tag, as ControlLocalizator does for controls;
+        /// an element without a Tag keeps its text.
+        /// </summary>
+        public static void Localize(this RadItem item)
+        {
+            var key = item.Tag as string;
+            if (!string.IsNullOrEmpty(key))
+            {
+                item.Text = Locale._T(key);
+            }
+        }
     }
 }

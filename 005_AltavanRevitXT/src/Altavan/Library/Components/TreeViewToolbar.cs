@@ -14,7 +14,7 @@ namespace Altavan.Library.Components
 
         public TreeViewToolbar()
         {
-            TreeView = new AdvTree { Dock = DockStyle.Fill };
+            TreeView = new ThreeStateTreeView { Dock = DockStyle.Fill };
             ButtonCheckAll = Button(ResourceMgr.CheckImage(), "Check all", (s, e) => SetChecked(TreeView.Nodes, true));
             ButtonCheckNone = Button(ResourceMgr.CheckNoneImage(), "Uncheck all", (s, e) => SetChecked(TreeView.Nodes, false));
             ButtonInvert = Button(ResourceMgr.RevertImage(), "Invert checks", (s, e) => Invert(TreeView.Nodes));
