@@ -192,6 +192,7 @@ namespace SpreadsheetGear
 
         public void MoveBefore(ISheet sheet)
         {
+            if (sheet == this) return;
             Workbook.List.Remove(this);
             Workbook.List.Insert(Workbook.List.IndexOf((Worksheet)sheet), this);
         }

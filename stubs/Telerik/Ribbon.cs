@@ -69,7 +69,7 @@ namespace Telerik.WinControls.UI
     public abstract class RadToolItem<T> : RadItem where T : ToolStripItem, new()
     {
         protected readonly T Tool = new T();
-        protected RadToolItem() { Tool.Click += (s, e) => PerformClick(); }
+        protected RadToolItem() { Tool.Margin = new Padding(0); Tool.Click += (s, e) => PerformClick(); }
         public override string Text { get { return Tool.Text; } set { Tool.Text = value; } }
         public override bool Enabled { get { return Tool.Enabled; } set { Tool.Enabled = value; } }
         internal override ToolStripItem ToolItem => Tool;
@@ -108,9 +108,14 @@ namespace Telerik.WinControls.UI
     /// <summary>A captioned box of the ribbon holding a strip of elements.</summary>
     public class RadRibbonBarGroup : RadItem
     {
-        readonly GroupBox _box = new GroupBox { AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, Padding = new Padding(3, 3, 3, 3) };
-        readonly ToolStrip _strip = new ToolStrip { Dock = DockStyle.Fill, GripStyle = ToolStripGripStyle.Hidden, AutoSize = true, CanOverflow = false };
-        public RadRibbonBarGroup() { _box.Controls.Add(_strip); Items = new RadItemOwnerCollection(_strip.Items); }
+        readonly GroupBox _box = new GroupBox { Height = 76 };
+        readonly ToolStrip _strip = new ToolStrip { Location = new Point(4, 18), GripStyle = ToolStripGripStyle.Hidden, AutoSize = true, CanOverflow = false, Dock = DockStyle.None, Padding = new Padding(0) };
+        public RadRibbonBarGroup()
+        {
+            _box.Controls.Add(_strip);
+            _strip.SizeChanged += (s, e) => _box.Width = _strip.Width + 8;
+            Items = new RadItemOwnerCollection(_strip.Items);
+        }
         public RadItemOwnerCollection Items { get; }
         public override string Text { get { return _box.Text; } set { _box.Text = value; } }
         internal override Control ControlItem => _box;
@@ -119,7 +124,7 @@ namespace Telerik.WinControls.UI
     /// <summary>A page of the ribbon: its groups side by side.</summary>
     public class RibbonTab : RadItem
     {
-        readonly FlowLayoutPanel _panel = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false };
+        readonly FlowLayoutPanel _panel = new FlowLayoutPanel { Dock = DockStyle.Fill, WrapContents = false, Padding = new Padding(2) };
         public RibbonTab() { Items = new RadItemOwnerCollection(_panel.Controls); }
         public RadItemOwnerCollection Items { get; }
         public override string Text { get; set; }
@@ -134,7 +139,7 @@ namespace Telerik.WinControls.UI
         public RadRibbonBar()
         {
             Dock = DockStyle.Top;
-            Height = 110;
+            Height = 112;
             var top = new ToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden };
             top.Items.Add(_start);
             Controls.Add(_tabs);

@@ -242,19 +242,19 @@ namespace Altavan.RevitXT.Family
             this.mnuApplyLocation.Click += new System.EventHandler(this.mnuApplyLocation_Click);
             this.btnApplyClose.Items.AddRange(new Telerik.WinControls.RadItem[] { this.mnuApplyClose, this.mnuApplyCloseLocation });
             this.btnApplyClose.Name = "btnApplyClose";
-            this.btnApplyClose.Tag = "Apply and Close";
-            this.btnApplyClose.Text = "Apply and Close";
+            this.btnApplyClose.Tag = "Apply + Close";
+            this.btnApplyClose.Text = "Apply + Close";
             this.mnuApplyClose.Name = "mnuApplyClose";
-            this.mnuApplyClose.Tag = "Apply and Close";
-            this.mnuApplyClose.Text = "Apply and Close";
+            this.mnuApplyClose.Tag = "Apply + Close";
+            this.mnuApplyClose.Text = "Apply + Close";
             this.mnuApplyClose.Click += new System.EventHandler(this.mnuApplyClose_Click);
             this.mnuApplyCloseLocation.Name = "mnuApplyCloseLocation";
-            this.mnuApplyCloseLocation.Tag = "Apply with Location and Close";
-            this.mnuApplyCloseLocation.Text = "Apply with Location and Close";
+            this.mnuApplyCloseLocation.Tag = "Apply with Location + Close";
+            this.mnuApplyCloseLocation.Text = "Apply with Location + Close";
             this.mnuApplyCloseLocation.Click += new System.EventHandler(this.mnuApplyCloseLocation_Click);
             this.radBtnSelectClose.Name = "radBtnSelectClose";
-            this.radBtnSelectClose.Tag = "Select and Close";
-            this.radBtnSelectClose.Text = "Select and Close";
+            this.radBtnSelectClose.Tag = "Select + Close";
+            this.radBtnSelectClose.Text = "Select + Close";
             this.radBtnSelectClose.Click += new System.EventHandler(this.radBtnSelectClose_Click);
             this.radBtnClose.Name = "radBtnClose";
             this.radBtnClose.Tag = "Close";
@@ -266,7 +266,7 @@ namespace Altavan.RevitXT.Family
             this.txtBIMQL.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.txtBIMQL.Location = new System.Drawing.Point(12, 118);
             this.txtBIMQL.Name = "txtBIMQL";
-            this.txtBIMQL.Size = new System.Drawing.Size(976, 20);
+            this.txtBIMQL.Size = new System.Drawing.Size(1216, 20);
             this.txtBIMQL.TabIndex = 1;
             // 
             // xlsInst
@@ -274,13 +274,13 @@ namespace Altavan.RevitXT.Family
             this.xlsInst.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
             this.xlsInst.Location = new System.Drawing.Point(12, 146);
             this.xlsInst.Name = "xlsInst";
-            this.xlsInst.Size = new System.Drawing.Size(976, 494);
+            this.xlsInst.Size = new System.Drawing.Size(1216, 544);
             this.xlsInst.TabIndex = 2;
             // 
             // BIMQLForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.ClientSize = new System.Drawing.Size(1000, 650);
+            this.ClientSize = new System.Drawing.Size(1240, 700);
             this.Controls.Add(this.xlsInst);
             this.Controls.Add(this.txtBIMQL);
             this.Controls.Add(this.radRibbonBar1);

@@ -29,6 +29,8 @@ namespace Autodesk.Revit.DB
         }
         public ElementId Id { get; }
         public string Name { get; }
+        /// <summary>The category's id number, as its BuiltInCategory's hash code is.</summary>
+        public override int GetHashCode() => Id.IntegerValue;
         public static Category GetCategory(Document doc, BuiltInCategory bic) => Get(bic);
         internal static Category Get(BuiltInCategory bic)
         {
