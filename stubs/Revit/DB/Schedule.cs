@@ -40,7 +40,7 @@ namespace Autodesk.Revit.DB
     {
         readonly ViewSchedule _schedule;
         readonly List<ScheduleField> _fields = new List<ScheduleField>();
-        List<ScheduleFieldId> _order = new List<ScheduleFieldId>();
+        List<ScheduleFieldId> _order;
         internal ScheduleDefinition(ViewSchedule schedule) { _schedule = schedule; }
 
         public ElementId CategoryId
@@ -55,18 +55,30 @@ namespace Autodesk.Revit.DB
         public bool IsMaterialTakeoff => false;
         public bool IsKeySchedule => false;
 
-        /// <summary>The fields in their order of display.</summary>
-        internal List<ScheduleField> Fields
+        /// <summary>The fields in their order of display; first those the model file names.</summary>
+        internal List<ScheduleField> Fields => Order.Select(id => _fields.First(f => f.FieldId.Equals(id))).ToList();
+
+        List<ScheduleFieldId> Order
         {
             get
             {
+                if (_order != null) return _order;
+                _order = new List<ScheduleFieldId>();
                 foreach (var name in (_schedule.LookupParameter("Fields")?.AsString() ?? "").Split(',').Select(n => n.Trim()))
                 {
                     var sf = GetSchedulableFields().FirstOrDefault(f => f.GetName(null) == name);
-                    if (sf != null && !_fields.Any(f => f.ParameterId == sf.ParameterId)) AddField(sf);
+                    if (sf != null) Add(sf);
                 }
-                return _order.Select(id => _fields.First(f => f.FieldId.Equals(id))).ToList();
+                return _order;
             }
+        }
+
+        ScheduleField Add(SchedulableField field)
+        {
+            var f = new ScheduleField(new ScheduleFieldId(_fields.Count), field.ParameterId, field.GetName(null));
+            _fields.Add(f);
+            Order.Add(f.FieldId);
+            return f;
         }
 
         /// <summary>A field for each parameter the scheduled elements or their types have.</summary>
@@ -79,14 +91,20 @@ namespace Autodesk.Revit.DB
 
         public ScheduleField AddField(SchedulableField field)
         {
-            var f = new ScheduleField(new ScheduleFieldId(_fields.Count), field.ParameterId, field.GetName(null));
-            _fields.Add(f);
-            _order.Add(f.FieldId);
+            _schedule.Document.CheckModifiable();
+            var f = Add(field);
+            _schedule.Document.AddUndo(() => { _fields.Remove(f); _order.Remove(f.FieldId); });
             return f;
         }
 
-        public IList<ScheduleFieldId> GetFieldOrder() => _order.ToList();
-        public void SetFieldOrder(IList<ScheduleFieldId> order) { _order = order.ToList(); }
+        public IList<ScheduleFieldId> GetFieldOrder() => Order.ToList();
+        public void SetFieldOrder(IList<ScheduleFieldId> order)
+        {
+            _schedule.Document.CheckModifiable();
+            var old = Order;
+            _schedule.Document.AddUndo(() => _order = old);
+            _order = order.ToList();
+        }
         public ScheduleField GetField(int index) => Fields[index];
     }
 
@@ -118,7 +136,6 @@ namespace Autodesk.Revit.DB
         public void SetCellType(int row, int column, CellType type)
         {
             if (type == CellType.Text) SetCellText(row, column, GetCellText(row, column));
-            else _schedule.TextCells.Remove(Tuple.Create(_section, row, column));
         }
 
         public string GetCellText(int row, int column)
@@ -139,9 +156,20 @@ namespace Autodesk.Revit.DB
         /// <summary>The heading row names the fields; other cells keep the text given.</summary>
         public void SetCellText(int row, int column, string text)
         {
-            _schedule.Document?.CheckModifiable();
-            if (_section == SectionType.Body && row == 0 && column < _schedule.Definition.Fields.Count) _schedule.Definition.Fields[column].ColumnHeading = text;
-            else _schedule.TextCells[Tuple.Create(_section, row, column)] = text;
+            _schedule.Document.CheckModifiable();
+            if (_section == SectionType.Body && row == 0 && column < _schedule.Definition.Fields.Count)
+            {
+                var field = _schedule.Definition.Fields[column];
+                var old = field.ColumnHeading;
+                _schedule.Document.AddUndo(() => field.ColumnHeading = old);
+                field.ColumnHeading = text;
+                return;
+            }
+            var key = Tuple.Create(_section, row, column);
+            string was;
+            var had = _schedule.TextCells.TryGetValue(key, out was);
+            _schedule.Document.AddUndo(() => { if (had) _schedule.TextCells[key] = was; else _schedule.TextCells.Remove(key); });
+            _schedule.TextCells[key] = text;
         }
 
         /// <summary>Rows can be added to key schedules only (the stand-in has none).</summary>
