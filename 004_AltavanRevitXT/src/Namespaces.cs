@@ -15,3 +15,4 @@ namespace Kobi.Licensing.Check.CheckNotPassengerLExceptions { }
 namespace Autodesk.Revit.DB.Plumbing { }
 namespace Autodesk.Revit.DB.ExtensibleStorage { }
 namespace Altavan.Library.Utilities { }
+namespace Altavan.RevitXT.Library.Properties { }

@@ -15,47 +15,59 @@ namespace DevComponents.AdvTree
     public class Cell
     {
         internal Cell(Node parent, string text) { Parent = parent; Text = text; }
-        internal readonly string Text;
+        internal string Text;
         public Node Parent { get; }
     }
 
-    /// <summary>A node; it belongs to a tree once it is added to the tree's nodes or to a node of it.</summary>
     public class Node
     {
-        CheckState _state;
-        internal AdvTree RootOf;
+        bool _checked;
         internal readonly List<Cell> Cells = new List<Cell>();
-        public Node(string text) { Nodes = new NodeCollection(this); Cells.Add(new Cell(this, text)); }
-        internal AdvTree Tree => Parent != null ? Parent.Tree : RootOf;
-        public string Text => Cells[0].Text;
-        public Node Parent { get; internal set; }
+        public Node() : this("") { }
+        public Node(string text) { Nodes = new NodeCollection(null, this); Cells.Add(new Cell(this, text)); }
+        internal AdvTree _tree;
+        internal NodeCollection _collection;
+        internal AdvTree Tree => Parent != null ? Parent.Tree : _tree;
+        public string Text { get { return Cells[0].Text; } set { Cells[0].Text = value; } }
+        public string Name { get; set; }
         public object Tag { get; set; }
+        public System.Drawing.Image Image { get; set; }
+        public System.Drawing.Image ImageExpanded { get; set; }
+        public Node Parent { get; internal set; }
+        /// <summary>The texts of the node and its parents, joined by the tree's PathSeparator.</summary>
+        public string FullPath => Parent == null ? Text : Parent.FullPath + (Tree?.PathSeparator ?? ";") + Text;
         public NodeCollection Nodes { get; }
         public int BindingIndex { get; internal set; } = -1;
         public bool CheckBoxVisible { get; set; } = true;
         public bool Expanded { get; private set; }
         public bool HasChildNodes => Nodes.Count > 0;
-        /// <summary>Checked or indeterminate.</summary>
         public bool Checked
         {
-            get { return _state != CheckState.Unchecked; }
-            set { CheckState = value ? CheckState.Checked : CheckState.Unchecked; }
-        }
-        public CheckState CheckState
-        {
-            get { return _state; }
+            get { return _checked; }
             set
             {
-                if (_state == value) return;
+                if (_checked == value) return;
                 Tree?.OnBeforeCheck(this);
-                _state = value;
+                _checked = value;
                 Tree?.OnAfterCheck(this);
             }
         }
+        /// <summary>Checked, or indeterminate when only some of the nodes below it are checked.</summary>
+        public CheckState CheckState => _checked ? CheckState.Checked : Tree_Any(Nodes) ? CheckState.Indeterminate : CheckState.Unchecked;
+        static bool Tree_Any(NodeCollection nodes) => nodes.Any(n => n.Checked || Tree_Any(n.Nodes));
         public void Expand() { Expanded = true; }
         public void Collapse() { Expanded = false; }
         public void ExpandAll() { Expanded = true; foreach (Node n in Nodes) n.ExpandAll(); }
         public void CollapseAll() { Expanded = false; foreach (Node n in Nodes) n.CollapseAll(); }
+        public void Remove() { _collection?.Remove(this); }
+        /// <summary>A copy of the node and all nodes below it, in no tree.</summary>
+        public Node DeepCopy()
+        {
+            var copy = new Node(Text) { Name = Name, Tag = Tag, Image = Image, ImageExpanded = ImageExpanded, CheckBoxVisible = CheckBoxVisible, BindingIndex = BindingIndex, Expanded = Expanded, _checked = _checked };
+            copy.Cells.AddRange(Cells.Skip(1).Select(c => new Cell(copy, c.Text)));
+            foreach (Node n in Nodes) copy.Nodes.Add(n.DeepCopy());
+            return copy;
+        }
     }
 
     public class NodeCollection : IEnumerable<Node>
@@ -63,13 +75,13 @@ namespace DevComponents.AdvTree
         readonly List<Node> _nodes = new List<Node>();
         readonly AdvTree _tree;
         readonly Node _owner;
-        internal NodeCollection(AdvTree tree) { _tree = tree; }
-        internal NodeCollection(Node owner) { _owner = owner; }
+        internal NodeCollection(AdvTree tree, Node owner = null) { _tree = tree; _owner = owner; }
         public int Count => _nodes.Count;
         public Node this[int i] => _nodes[i];
         internal Node Add(string text) { var n = new Node(text); Add(n); return n; }
-        public int Add(Node node) { node.Parent = _owner; node.RootOf = _tree; _nodes.Add(node); return _nodes.Count - 1; }
-        public void Clear() { _nodes.Clear(); }
+        public int Add(Node n) { n.Remove(); n.Parent = _owner; n._tree = _tree; n._collection = this; _nodes.Add(n); return _nodes.Count - 1; }
+        internal void Remove(Node n) { _nodes.Remove(n); n.Parent = null; n._tree = null; n._collection = null; }
+        public void Clear() { foreach (var n in _nodes.ToList()) Remove(n); }
         public void Sort(IComparer comparer) { _nodes.Sort(comparer.Compare); }
         public IEnumerator<Node> GetEnumerator() => _nodes.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -86,9 +98,12 @@ namespace DevComponents.AdvTree
         internal TreeNodeMouseEventArgs(Node node, MouseButtons b, int clicks, int x, int y) : base(b, clicks, x, y, 0) { Node = node; }
         public Node Node { get; }
     }
-    public delegate void AdvTreeCellEventHandler(object sender, AdvTreeCellEventArgs e);
-    public delegate void AdvTreeCellCancelEventHandler(object sender, AdvTreeCellBeforeCheckEventArgs e);
-    public delegate void TreeNodeMouseEventHandler(object sender, TreeNodeMouseEventArgs e);
+    public class AdvTreeNodeEventArgs : EventArgs
+    {
+        internal AdvTreeNodeEventArgs(Node node) { Node = node; }
+        public Node Node { get; }
+    }
+    public delegate void AdvTreeNodeEventHandler(object sender, AdvTreeNodeEventArgs e);
     public class DataNodeEventArgs : EventArgs
     {
         internal DataNodeEventArgs(Node node, object dataItem) { Node = node; DataItem = dataItem; }
@@ -96,6 +111,9 @@ namespace DevComponents.AdvTree
         public object DataItem { get; }
     }
     public delegate void DataNodeEventHandler(object sender, DataNodeEventArgs e);
+    public delegate void AdvTreeCellEventHandler(object sender, AdvTreeCellEventArgs e);
+    public delegate void AdvTreeCellCancelEventHandler(object sender, AdvTreeCellBeforeCheckEventArgs e);
+    public delegate void TreeNodeMouseEventHandler(object sender, TreeNodeMouseEventArgs e);
 
     public class AdvTree : UserControl
     {
@@ -110,7 +128,7 @@ namespace DevComponents.AdvTree
             Nodes = new NodeCollection(this);
             Controls.Add(_view);
             _view.AfterCheck += (s, e) => { if (!_syncing && e.Node.Tag is Node n) n.Checked = e.Node.Checked; };
-            _view.AfterSelect += (s, e) => { SelectedNodes.Clear(); if (e.Node.Tag is Node n) SelectedNodes.Add(n); };
+            _view.AfterSelect += (s, e) => { if (!_syncing) SelectedNode = e.Node.Tag as Node; };
             _view.NodeMouseClick += (s, e) => NodeMouseUp?.Invoke(this, new TreeNodeMouseEventArgs(e.Node.Tag as Node, e.Button, e.Clicks, e.X, e.Y));
         }
 
@@ -118,18 +136,35 @@ namespace DevComponents.AdvTree
         public bool MultiSelect { get; set; }
         public eMultiSelectRule MultiSelectRule { get; set; }
         public List<Node> SelectedNodes { get; } = new List<Node>();
+        public string PathSeparator { get; set; } = ";";
+        public event AdvTreeNodeEventHandler AfterNodeSelect;
+        /// <summary>The first selected node; setting it selects that node alone.</summary>
+        public Node SelectedNode
+        {
+            get { return SelectedNodes.FirstOrDefault(); }
+            set
+            {
+                SelectedNodes.Clear();
+                if (value != null) SelectedNodes.Add(value);
+                var shown = Find(_view.Nodes, value);
+                if (shown != null && _view.SelectedNode != shown) { _syncing = true; _view.SelectedNode = shown; _syncing = false; }
+                AfterNodeSelect?.Invoke(this, new AdvTreeNodeEventArgs(value));
+                SelectionChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+        /// <summary>The index of the selected node among the top nodes (-1: none); -1 clears the selection.</summary>
+        public int SelectedIndex
+        {
+            get { return SelectedNode == null ? -1 : Nodes.ToList().IndexOf(SelectedNode); }
+            set { SelectedNode = value < 0 ? null : Nodes[value]; }
+        }
+        public event EventHandler SelectionChanged;
         public event AdvTreeCellEventHandler AfterCheck;
         public event AdvTreeCellCancelEventHandler BeforeCheck;
         public event TreeNodeMouseEventHandler NodeMouseUp;
         /// <summary>Raised for each node made for an item of DataSource.</summary>
         public event DataNodeEventHandler DataNodeCreated;
-
-        public void SelectNode(Node node, eTreeAction action)
-        {
-            SelectedNodes.Clear();
-            SelectedNodes.Add(node);
-            if (_updating == 0) Show();
-        }
+        public void SelectNode(Node node, eTreeAction action) { SelectedNode = node; }
 
         /// <summary>Every checked node, in tree order.</summary>
         public List<Node> CheckedNodes { get { var l = new List<Node>(); Collect(Nodes, l); return l; } }
@@ -175,6 +210,8 @@ namespace DevComponents.AdvTree
         static string[] Members(string s) => (s ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToArray();
         static string Value(object item, string member) => item?.GetType().GetProperty(member)?.GetValue(item, null)?.ToString() ?? "";
 
+        protected override void OnHandleCreated(EventArgs e) { base.OnHandleCreated(e); Show(); }
+
         /// <summary>Puts the nodes into the Windows Forms tree that shows them.</summary>
         void Show()
         {
@@ -189,6 +226,11 @@ namespace DevComponents.AdvTree
             }
             finally { _syncing = false; }
         }
+        static TreeNode Find(TreeNodeCollection nodes, Node node)
+        {
+            foreach (TreeNode t in nodes) { var found = t.Tag == node ? t : Find(t.Nodes, node); if (found != null) return found; }
+            return null;
+        }
         static void Fill(TreeNodeCollection target, NodeCollection nodes)
         {
             foreach (Node n in nodes)
@@ -197,7 +239,6 @@ namespace DevComponents.AdvTree
                 target.Add(t);
                 Fill(t.Nodes, n.Nodes);
                 if (n.Expanded) t.Expand();
-                if (n.Tree.SelectedNodes.Contains(n)) n.Tree._view.SelectedNode = t;
             }
         }
     }

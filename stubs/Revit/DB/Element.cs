@@ -13,25 +13,17 @@ namespace Autodesk.Revit.DB
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
         public Document Document { get; internal set; }
         string _name = "";
-        /// <summary>A type cannot take the name of another type of its family (or of its category, outside families).</summary>
         public string Name
         {
             get { return _name; }
             set
             {
-                if (Document != null && value != _name)
-                {
-                    Document.CheckModifiable();
-                    if (this is ElementType && Document.Elements.OfType<ElementType>().Any(t => t != this && t.Name == value && t.Category == Category
-                        && (t as FamilySymbol)?.Family == (this as FamilySymbol)?.Family))
-                        throw new ArgumentException("The name " + value + " is already in use.");
-                    var old = _name;
-                    Document.AddUndo(() => _name = old);
-                    Touch();
-                }
+                if (Document != null) { Document.CheckModifiable(); CheckName(value); var old = _name; Document.AddUndo(() => _name = old); }
                 _name = value;
+                Touch();
             }
         }
+        internal virtual void CheckName(string name) { }
         public Category Category { get; set; }
         public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
         internal ElementId GroupId = ElementId.InvalidElementId, TypeId = ElementId.InvalidElementId;
@@ -66,11 +58,17 @@ namespace Autodesk.Revit.DB
     public class ElementType : Element
     {
         public string FamilyName => LookupParameter("Family Name")?.AsString() ?? "";
+        /// <summary>A type cannot take the name of another type of its family (or of its category, outside families).</summary>
+        internal override void CheckName(string name)
+        {
+            if (Document.Elements.OfType<ElementType>().Any(t => t != this && t.Name == name && t.Category == Category && (t as FamilySymbol)?.Family == (this as FamilySymbol)?.Family))
+                throw new ArgumentException("The name " + name + " is already in use.");
+        }
+
         /// <summary>A new type of the same class, category and family with a copy of the parameters.</summary>
         public ElementType Duplicate(string name)
         {
-            if (Document.Elements.OfType<ElementType>().Any(t => t.Name == name && t.Category == Category && (t as FamilySymbol)?.Family == (this as FamilySymbol)?.Family))
-                throw new ArgumentException("The name " + name + " is already in use.");
+            CheckName(name);
             var copy = (ElementType)Activator.CreateInstance(GetType(), true);
             copy.Category = Category;
             foreach (var p in _params) copy.AddParameter(p.Definition.Name, p.Raw);
@@ -86,6 +84,8 @@ namespace Autodesk.Revit.DB
         public bool IsActive => _active || (Document?.Elements.Any(e => e.TypeId == Id) ?? false);
         bool _active;
         public void Activate() { _active = true; }
+        /// <summary>A blank picture: the stand-in renders no previews.</summary>
+        public System.Drawing.Bitmap GetPreviewImage(System.Drawing.Size size) => new System.Drawing.Bitmap(size.Width, size.Height);
     }
     public class Family : Element
     {
@@ -121,19 +121,31 @@ namespace Autodesk.Revit.DB
             return p == null || Document == null ? null : Document.Elements.OfType<T>().FirstOrDefault(r => r.Contains(p));
         }
     }
-    public class Wall : Element
+    public class Wall : HostObject
     {
         public WallType WallType => Document?.GetElement(TypeId) as WallType;
+        public double Width => WallType?.Width ?? 0;
         public XYZ Orientation { get; } = XYZ.BasisY;
     }
-    public partial class Floor : Element { public FloorType FloorType => Document?.GetElement(TypeId) as FloorType; }
+    public partial class Floor : HostObject
+    {
+        public FloorType FloorType
+        {
+            get { return Document?.GetElement(TypeId) as FloorType; }
+            set { Document?.CheckModifiable(); var old = TypeId; TypeId = value.Id; Document?.AddUndo(() => TypeId = old); Touch(); }
+        }
+    }
     public class HostObjAttributes : ElementType
     {
         internal CompoundStructure Structure;
         public CompoundStructure GetCompoundStructure() => Structure;
     }
-    public class WallType : HostObjAttributes { public WallKind Kind => Structure == null ? WallKind.Curtain : WallKind.Basic; }
-    public class FloorType : HostObjAttributes { }
+    public class WallType : HostObjAttributes
+    {
+        public WallKind Kind => Structure == null ? WallKind.Curtain : WallKind.Basic;
+        public double Width => Structure?.GetLayers().Sum(l => l.Width) ?? 0;
+    }
+    public class FloorType : HostObjAttributes { public bool IsFoundationSlab => LookupParameter("IsFoundationSlab")?.AsInteger() == 1; }
     public class RoofType : HostObjAttributes { }
     public class RoofBase : Element { public RoofType RoofType => Document?.GetElement(TypeId) as RoofType; }
     public class FootPrintRoof : RoofBase { }
@@ -150,14 +162,13 @@ namespace Autodesk.Revit.DB
         public double Elevation => LookupParameter("Elevation")?.AsDouble() ?? 0;
         public double ProjectElevation => Elevation;
     }
-    public class SpatialElement : Element
+    public partial class SpatialElement : Element
     {
         public string Number => get_Parameter(BuiltInParameter.ROOM_NUMBER)?.AsString() ?? "";
         /// <summary>The floor area of its box (square feet); none when it has no box.</summary>
         public double Area => Box == null ? 0 : (Box.Max.X - Box.Min.X) * (Box.Max.Y - Box.Min.Y);
         internal bool Contains(XYZ p) { var b = Box; return b != null && p.X >= b.Min.X && p.X <= b.Max.X && p.Y >= b.Min.Y && p.Y <= b.Max.Y && p.Z >= b.Min.Z && p.Z <= b.Max.Z; }
     }
-    public class Area : SpatialElement { }
     public class Group : Element
     {
         public IList<ElementId> GetMemberIds() => Document.Elements.Where(e => e.GroupId == Id).Select(e => e.Id).ToList();
@@ -176,22 +187,52 @@ namespace Autodesk.Revit.DB
     }
     public class FillPatternElement : Element { }
     public class TextNoteType : ElementType { }
+    /// <summary>A text note: its text is its "Text" parameter.</summary>
+    public class TextNote : Element
+    {
+        public TextNoteType TextNoteType => Document?.GetElement(TypeId) as TextNoteType;
+        public string Text
+        {
+            get => LookupParameter("Text")?.AsString() ?? "";
+            set { if (LookupParameter("Text") == null) AddParameter("Text", ""); LookupParameter("Text").Set(value); }
+        }
+    }
     public class AssemblyInstance : Element { }
     public class FilterElement : Element { }
-    public class SelectionFilterElement : FilterElement { }
+    /// <summary>A named set of elements.</summary>
+    public class SelectionFilterElement : FilterElement
+    {
+        List<ElementId> _ids = new List<ElementId>();
+        public static SelectionFilterElement Create(Document doc, string name)
+        {
+            var f = new SelectionFilterElement { Name = name };
+            doc.Add(f);
+            return f;
+        }
+        public ICollection<ElementId> GetElementIds() => _ids.ToList();
+        public void Clear() => Change(new List<ElementId>());
+        public void AddSingle(ElementId id) => Change(_ids.Concat(new[] { id }).ToList());
+        void Change(List<ElementId> ids) { Document?.CheckModifiable(); var old = _ids; _ids = ids; Document?.AddUndo(() => _ids = old); Touch(); }
+    }
     public class ParameterFilterElement : FilterElement { }
     /// <summary>A grid line along its location curve.</summary>
     public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve; }
     public class MultiSegmentGrid : Element { }
     public class Viewport : Element
     {
-        /// <summary>Places the view on the sheet (as a viewport owned by the sheet, at the point).</summary>
+        /// <summary>Places the view on the sheet (as a viewport owned by the sheet, centred on the point).</summary>
         public static Viewport Create(Document doc, ElementId sheetId, ElementId viewId, XYZ point)
         {
             var vp = new Viewport { Category = Category.Get(BuiltInCategory.OST_Viewports), OwnerViewId = sheetId, Location = new LocationPoint(point) };
             vp.AddParameter("ViewId", viewId);
             vp.AddParameter(nameof(BuiltInParameter.VIEW_NAME), doc.GetElement(viewId)?.Name ?? "");
+            vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_VIEW_NAME), doc.GetElement(viewId)?.Name ?? "");
+            vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_DETAIL_NUMBER), (doc.Elements.OfType<Viewport>().Count(v => v.OwnerViewId == sheetId) + 1).ToString());
             vp.AddParameter(nameof(BuiltInParameter.VIEWPORT_SHEET_NUMBER), doc.GetElement(sheetId)?.get_Parameter(BuiltInParameter.SHEET_NUMBER)?.AsString() ?? "");
+            // On the sheet the viewport is the view's crop box at the view's scale, centred on the point.
+            var view = doc.GetElement(viewId) as View;
+            var half = view?.CropBox == null ? XYZ.Zero : (view.CropBox.Max - view.CropBox.Min) * (0.5 / view.Scale);
+            vp.Box = new BoundingBoxXYZ { Min = point - half, Max = point + half };
             doc.Add(vp);
             return vp;
         }
@@ -210,12 +251,17 @@ namespace Autodesk.Revit.DB
 
     public partial class Element
     {
+        /// <summary>A grid's name, and a viewport's detail number on its sheet, is held by one element only.</summary>
+        internal bool IsTaken(BuiltInParameter bip, string value) =>
+            (bip == BuiltInParameter.DATUM_TEXT && this is Grid || bip == BuiltInParameter.VIEWPORT_DETAIL_NUMBER && this is Viewport) && Document != null
+            && Document.Elements.Any(e => e != this && e.GetType() == GetType() && e.OwnerViewId == OwnerViewId && e.get_Parameter(bip)?.AsString() == value);
         public ElementId CreatedPhaseId => get_Parameter(BuiltInParameter.PHASE_CREATED)?.AsElementId() ?? ElementId.InvalidElementId;
         public ElementId DemolishedPhaseId => get_Parameter(BuiltInParameter.PHASE_DEMOLISHED)?.AsElementId() ?? ElementId.InvalidElementId;
     }
 
     // Element classes the add-ins only test an element against.
     public class RevitLinkType : ElementType { }
+    public class RevitLinkInstance : Instance { public RevitLinkType GetRevitLinkType() => Document?.GetElement(TypeId) as RevitLinkType; }
     public class ImportInstance : Element { }
     public class GenericForm : Element { }
     public class CombinableElement : Element { }
@@ -245,7 +291,7 @@ namespace Autodesk.Revit.DB
         public Curve Curve { get; }
     }
     /// <summary>A curve between two ends: a straight line unless it is an arc.</summary>
-    public class Curve
+    public class Curve : GeometryObject
     {
         readonly XYZ _a, _b;
         internal Curve(XYZ a, XYZ b) { _a = a; _b = b; }

@@ -101,7 +101,12 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public class Options { }
+    /// <summary>The stand-in's geometry is the same in every view and has no references.</summary>
+    public class Options
+    {
+        public View View { get; set; }
+        public bool ComputeReferences { get; set; }
+    }
 
     /// <summary>A translation (the stand-in's model has no rotated instances).</summary>
     public class Transform
@@ -138,12 +143,36 @@ namespace Autodesk.Revit.DB
         readonly BoundingBoxXYZ _box;
         internal Solid(BoundingBoxXYZ box) { _box = box; }
         public FaceArray Faces { get; } = new FaceArray { Size = 6 };
-        public EdgeArray Edges { get; } = new EdgeArray { Size = 12 };
+        /// <summary>The twelve edges of the box: between the corners that differ in one coordinate.</summary>
+        public EdgeArray Edges
+        {
+            get
+            {
+                Func<int, XYZ> corner = i => new XYZ((i & 1) == 0 ? _box.Min.X : _box.Max.X, (i & 2) == 0 ? _box.Min.Y : _box.Max.Y, (i & 4) == 0 ? _box.Min.Z : _box.Max.Z);
+                var edges = new EdgeArray();
+                for (int i = 0; i < 8; i++)
+                    foreach (var bit in new[] { 1, 2, 4 })
+                        if ((i & bit) == 0) edges.Items.Add(new Edge(corner(i), corner(i | bit)));
+                return edges;
+            }
+        }
         public BoundingBoxXYZ GetBoundingBox() => new BoundingBoxXYZ { Min = _box.Min, Max = _box.Max };
         internal Solid Transformed(Transform t) => new Solid(new BoundingBoxXYZ { Min = t.OfPoint(_box.Min), Max = t.OfPoint(_box.Max) });
     }
     public class FaceArray { public int Size { get; internal set; } }
-    public class EdgeArray { public int Size { get; internal set; } }
+    public class EdgeArray : IEnumerable
+    {
+        internal readonly List<Edge> Items = new List<Edge>();
+        public int Size => Items.Count;
+        public IEnumerator GetEnumerator() => Items.GetEnumerator();
+    }
+    /// <summary>A straight edge between two points.</summary>
+    public class Edge : GeometryObject
+    {
+        readonly XYZ _a, _b;
+        internal Edge(XYZ a, XYZ b) { _a = a; _b = b; }
+        public IList<XYZ> Tessellate() => new List<XYZ> { _a, _b };
+    }
 
     /// <summary>An element placed by a transform: a family instance.</summary>
     public class Instance : Element
@@ -184,10 +213,22 @@ namespace Autodesk.Revit.DB
         {
             CheckModifiable();
             Element e;
-            if (!_elements.TryGetValue(id.IntegerValue, out e)) throw new ArgumentException("The element does not exist in the document.");
+            if (!_elements.TryGetValue(id.IntegerValue, out e)) return DeleteSubcategory(id);
             _elements.Remove(id.IntegerValue);
             AddUndo(() => _elements[id.IntegerValue] = e);
             MarkModified(id);
+            return new List<ElementId> { id };
+        }
+
+        /// <summary>A subcategory made in the document is deleted with its own subcategories; a built-in one can't be.</summary>
+        ICollection<ElementId> DeleteSubcategory(ElementId id)
+        {
+            var sub = Settings.Categories.All.FirstOrDefault(c => c.Parent != null && c.Id == id);
+            if (sub == null) throw new ArgumentException("The element does not exist in the document.");
+            if (sub.IsReadOnly) throw new ArgumentException("The built-in subcategory " + sub.Name + " can't be deleted.");
+            var index = sub.Parent.Subs.IndexOf(sub);
+            sub.Parent.Subs.Remove(sub);
+            AddUndo(() => sub.Parent.Subs.Insert(index, sub));
             return new List<ElementId> { id };
         }
 
@@ -198,6 +239,8 @@ namespace Autodesk.Revit.DB
 
 namespace Autodesk.Revit.Creation
 {
+    using System;
+    using System.Linq;
     using Autodesk.Revit.DB;
 
     /// <summary>Document.Create: makes model and detail curves, rooms, areas and family instances.</summary>
@@ -230,6 +273,32 @@ namespace Autodesk.Revit.Creation
 
         public ModelCurve NewModelCurve(Curve curve, SketchPlane sketchPlane) => Add(new ModelCurve(), curve, ElementId.InvalidElementId, BuiltInCategory.OST_Lines);
         public DetailCurve NewDetailCurve(View view, Curve curve) => Add(new DetailCurve(), curve, view.Id, BuiltInCategory.OST_Lines);
+
+        /// <summary>A floor of the document's first floor type on the outline, at the active view's level (or none).</summary>
+        public Floor NewFloor(CurveArray profile, bool structural)
+        {
+            var floor = new Floor { Category = Category.Get(BuiltInCategory.OST_Floors), TypeId = _doc.Elements.OfType<FloorType>().FirstOrDefault()?.Id ?? ElementId.InvalidElementId };
+            floor.Loops.Add(Floor.Loop(profile, true));
+            var points = floor.Loops[0];
+            floor.Box = new BoundingBoxXYZ { Min = new XYZ(points.Min(p => p.X), points.Min(p => p.Y), 0), Max = new XYZ(points.Max(p => p.X), points.Max(p => p.Y), 0) };
+            floor.AddParameter(nameof(BuiltInParameter.LEVEL_PARAM), _doc.ActiveView?.LevelId ?? ElementId.InvalidElementId);
+            floor.AddParameter(nameof(BuiltInParameter.FLOOR_HEIGHTABOVELEVEL_PARAM), 0.0);
+            _doc.Add(floor);
+            return floor;
+        }
+
+        /// <summary>An opening cut in a floor on the outline: the floor gets the outline as a hole.</summary>
+        public Opening NewOpening(Element host, CurveArray profile, bool perpendicularFace)
+        {
+            var floor = host as Floor ?? throw new ArgumentException("The host can't take an opening.");
+            var opening = new Opening { Category = Category.Get(BuiltInCategory.OST_FloorOpening) };
+            opening.AddParameter("Host", host.Id);
+            _doc.Add(opening);
+            var loop = Floor.Loop(profile, false);
+            floor.Loops.Add(loop);
+            _doc.AddUndo(() => floor.Loops.Remove(loop));
+            return opening;
+        }
 
         T Add<T>(T e, Curve curve, ElementId viewId, BuiltInCategory bic) where T : CurveElement
         {

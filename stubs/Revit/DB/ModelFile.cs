@@ -5,6 +5,9 @@
 //   "title": "Demo",                 document title (default: file name without extension)
 //   "activeView": 10,                id of the view that is active when the model opens
 //   "worksets": [ { "id": 1, "name": "Shared Levels and Grids" } ],   the user worksets of a workshared model
+//   "categories": [ { "id": 900, "name": "Red dashed", "parent": "OST_Lines" },   a subcategory (negative id: a built-in one,
+//     { "id": 910, "name": "plan.dwg" }, { "id": 911, "name": "A-WALL", "parent": 910 } ],   read-only); a category made in the
+//                                                                 document (an imported file's) and its subcategories
 //   "elements": [
 //     { "id": 10, "class": "View", "name": "Level 1", "viewType": "FloorPlan",
 //       "overrides": { "20": [255, 0, 0] },                       written by SaveAs: projection line colour per element
@@ -16,6 +19,8 @@
 //       "readOnly": ["Length"],                                   parameters the user cannot change
 //       "location": [[0,0,0],[4,0,0]],                            a point [x,y,z] or a line [[x,y,z],[x,y,z]]
 //       "box": [[0,0,0],[4,0.2,3]] },                             bounding box min and max
+//     { "id": 60, "class": "Rebar", "category": "OST_Rebar",
+//       "unobscuredIn": [10], "solidIn": [12] },                  views showing it unobscured; 3D views showing it solid
 //     { "id": 30, "class": "WallType", "name": "Basic 200", "layers": [{ "width": 0.2, "material": 40 }] }
 //   ]
 // }
@@ -23,12 +28,18 @@
 // A view's "viewType" is FloorPlan (default), Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan or
 // DrawingSheet; the classes ViewSheet, View3D and ViewSchedule are views too.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
-// {"id": n} an element id (of a material: a material parameter), true/false a Yes/No parameter (1/0); a parameter
+// {"id": n} an element id (of a material: a material parameter), true/false 1/0 (a Yes/No parameter); a parameter
 // named like a BuiltInParameter member answers get_Parameter(that member). A workset may be "isDefault": true.
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
-// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER; a room's area is that of its box.
+// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a text note's "Text", a view's "Scale" (1:n),
+// a view type's (ViewFamilyType) "ViewFamily" (e.g. "Elevation"); a room's area and outline are those of its box. A view's
+// box is its crop box; a title block type's box is the size of the sheets it is placed on.
+// A grid's DATUM_TEXT, and a viewport's VIEWPORT_DETAIL_NUMBER on its sheet, can't be set to one another element holds.
+// A floor type's "IsFoundationSlab" (1); a schedule's "ScheduleCategory" (OST_...) and "ScheduleFields" (parameter names,
+// comma-separated); a dimension's "Value", "ValueOverride", "Prefix", "Suffix", "Above", "Below". A floor's "outline": its
+// loops of points.
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;
@@ -43,7 +54,13 @@ namespace Autodesk.Revit.DB
         internal static Document Load(ApplicationServices.Application app, string path)
         {
             if (!File.Exists(path)) throw new InvalidOperationException("The model file does not exist: " + path);
-            var root = JObject.Parse(File.ReadAllText(path));
+            return Load(app, path, File.ReadAllText(path));
+        }
+
+        /// <summary>A model given as text (a family file keeps its model in a stream).</summary>
+        internal static Document Load(ApplicationServices.Application app, string path, string json)
+        {
+            var root = JObject.Parse(json);
             var doc = new Document(app)
             {
                 PathName = Path.GetFullPath(path),
@@ -70,8 +87,15 @@ namespace Autodesk.Revit.DB
                 if (je["location"] is JArray loc)
                     e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Line(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
                 if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
+                if (e is Floor fl && je["outline"] is JArray ol)
+                    fl.Loops.AddRange(ol.Select(l => l.Select(Xyz).ToList()));
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
                     ha.Structure = new CompoundStructure(ls.Select(l => new CompoundStructureLayer((double)l["width"], Id(l["material"]))));
+                if (e is Structure.Rebar rb)
+                {
+                    foreach (var i in (je["unobscuredIn"] as JArray) ?? new JArray()) rb.Unobscured.Add((int)i);
+                    foreach (var i in (je["solidIn"] as JArray) ?? new JArray()) rb.Solid.Add((int)i);
+                }
                 ViewType vt;
                 if (e is View v)
                 {
@@ -82,6 +106,15 @@ namespace Autodesk.Revit.DB
                         if (Enum.TryParse((string)c, out bic)) v.HiddenCategories.Add(new ElementId(bic));
                 }
                 doc.AddElement(e, (int)je["id"]);
+            }
+            var categories = doc.Settings.Categories;
+            foreach (JObject jc in (JArray)root["categories"] ?? new JArray())
+            {
+                var jp = jc["parent"];
+                var parent = jp == null || jp.Type == JTokenType.Null ? null : jp.Type == JTokenType.Integer ? categories.Made.First(c => c.Id.IntegerValue == (int)jp)
+                    : categories.get_Item((BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)jp));
+                var cat = new Category((int)jc["id"], (string)jc["name"], parent);
+                if (parent == null) categories.Made.Add(cat); else parent.Subs.Add(cat);
             }
             foreach (JObject jw in (JArray)root["worksets"] ?? new JArray())
             {
@@ -115,8 +148,11 @@ namespace Autodesk.Revit.DB
                 if (e.Location is LocationPoint lp) je["location"] = Arr(lp.Point);
                 else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
                 if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
+                if (e is Floor fl && fl.Loops.Count > 0) je["outline"] = new JArray(fl.Loops.Select(l => new JArray(l.Select(Arr))));
                 if (e is HostObjAttributes ha && ha.Structure != null)
                     je["layers"] = new JArray(ha.Structure.GetLayers().Select(l => new JObject { ["width"] = l.Width, ["material"] = l.MaterialId.IntegerValue }));
+                if (e is Structure.Rebar rb && rb.Unobscured.Count > 0) je["unobscuredIn"] = new JArray(rb.Unobscured);
+                if (e is Structure.Rebar rs && rs.Solid.Count > 0) je["solidIn"] = new JArray(rs.Solid);
                 if (e is View v)
                 {
                     je["viewType"] = v.ViewType.ToString();
@@ -131,6 +167,9 @@ namespace Autodesk.Revit.DB
                 elements.Add(je);
             }
             var root = new JObject { ["title"] = doc.Title, ["activeView"] = doc.ActiveView?.Id.IntegerValue ?? -1, ["elements"] = elements };
+            var cats = new JArray(doc.Settings.Categories.All.Where(c => c.Parent != null || c.Id.IntegerValue > 0).Select(c => new JObject { ["id"] = c.Id.IntegerValue, ["name"] = c.Name,
+                ["parent"] = c.Parent == null ? null : c.Parent.Id.IntegerValue > 0 ? (JToken)c.Parent.Id.IntegerValue : ((BuiltInCategory)c.Parent.Id.IntegerValue).ToString() }));
+            if (cats.Count > 0) root["categories"] = cats;
             if (doc.Worksets.Count > 0) root["worksets"] = new JArray(doc.Worksets.Select(w => w.IsDefaultWorkset
                 ? new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name, ["isDefault"] = true } : new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name }));
             File.WriteAllText(path, root.ToString(Formatting.Indented));

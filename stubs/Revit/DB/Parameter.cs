@@ -94,6 +94,7 @@ namespace Autodesk.Revit.DB
             if (IsReadOnly) throw new InvalidOperationException("The parameter is read-only.");
             _owner.Document?.CheckModifiable();
             if (HasValue && StorageType != t) return false;
+            if (v is string s && _owner.IsTaken(Definition.BuiltInParameter, s)) throw new ArgumentException("The name is already in use.");
             var old = _value;
             SetRaw(v);
             _owner.Document?.AddUndo(() => SetRaw(old));
@@ -112,7 +113,7 @@ namespace Autodesk.Revit.DB
     {
         readonly List<Category> _items = new List<Category>();
         public bool Insert(Category c) { if (_items.Contains(c)) return false; _items.Add(c); return true; }
-        internal bool Contains(Category c) => _items.Contains(c);
+        internal bool Contains(Category c) => _items.Any(x => x.Id == c.Id);
     }
 
     /// <summary>The elements a command hands back to the host: none in the stand-in.</summary>

@@ -2,7 +2,7 @@
 // category, one body row each after a heading row and a blank row, with a column per field; a field shows a
 // parameter of the element, else of its type. The header section is one row holding the schedule's name.
 // A model file gives a schedule its category and fields through the parameters "ScheduleCategory"
-// ("OST_Doors") and "Fields" (parameter names, comma-separated). Cells set as text keep their own text.
+// ("OST_Doors") and "ScheduleFields" (parameter names, comma-separated). Cells set as text keep their own text.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,7 +64,7 @@ namespace Autodesk.Revit.DB
             {
                 if (_order != null) return _order;
                 _order = new List<ScheduleFieldId>();
-                foreach (var name in (_schedule.LookupParameter("Fields")?.AsString() ?? "").Split(',').Select(n => n.Trim()))
+                foreach (var name in (_schedule.LookupParameter("ScheduleFields")?.AsString() ?? "").Split(',').Select(n => n.Trim()))
                 {
                     var sf = GetSchedulableFields().FirstOrDefault(f => f.GetName(null) == name);
                     if (sf != null) Add(sf);

@@ -50,8 +50,8 @@ namespace Altavan.Library.Components
             {
                 switch (e.KeyCode)
                 {
-                    case Keys.Down: _list.SelectedIndex = Math.Min(_list.SelectedIndex + 1, _list.Items.Count - 1); break;
-                    case Keys.Up: _list.SelectedIndex = Math.Max(_list.SelectedIndex - 1, 0); break;
+                    case Keys.Down: _list.SelectedIndex = System.Math.Min(_list.SelectedIndex + 1, _list.Items.Count - 1); break;
+                    case Keys.Up: _list.SelectedIndex = System.Math.Max(_list.SelectedIndex - 1, 0); break;
                     case Keys.Enter:
                     case Keys.Tab: Accept(); break;
                     case Keys.Escape: _list.Visible = false; break;

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using DevComponents.AdvTree;
 
@@ -6,7 +7,8 @@ namespace Altavan.Library.Components
 {
     /// <summary>
     /// A tree whose check marks have three states: checking or unchecking a node does the same to
-    /// all nodes below it, and a node above shows checked, unchecked or indeterminate as its nodes are.
+    /// all nodes below it, and a node above is checked when all its nodes are, indeterminate when
+    /// some below it are.
     /// </summary>
     public class ThreeStateTreeView : AdvTree
     {
@@ -30,8 +32,11 @@ namespace Altavan.Library.Components
             try
             {
                 var node = e.Cell.Parent;
-                if (node.CheckState != CheckState.Indeterminate) SetAll(node.Nodes, node.CheckState);
-                for (var parent = node.Parent; parent != null; parent = parent.Parent) parent.CheckState = StateOf(parent.Nodes);
+                SetAll(node.Nodes, node.Checked);
+                for (var parent = node.Parent; parent != null; parent = parent.Parent)
+                {
+                    parent.Checked = parent.Nodes.All(n => n.CheckState == CheckState.Checked);
+                }
             }
             finally
             {
@@ -40,24 +45,13 @@ namespace Altavan.Library.Components
             }
         }
 
-        static void SetAll(NodeCollection nodes, CheckState state)
+        static void SetAll(NodeCollection nodes, bool value)
         {
             foreach (Node node in nodes)
             {
-                node.CheckState = state;
-                SetAll(node.Nodes, state);
+                node.Checked = value;
+                SetAll(node.Nodes, value);
             }
-        }
-
-        static CheckState StateOf(NodeCollection nodes)
-        {
-            int checkedCount = 0, uncheckedCount = 0;
-            foreach (Node node in nodes)
-            {
-                if (node.CheckState == CheckState.Checked) checkedCount++;
-                else if (node.CheckState == CheckState.Unchecked) uncheckedCount++;
-            }
-            return uncheckedCount == nodes.Count ? CheckState.Unchecked : checkedCount == nodes.Count ? CheckState.Checked : CheckState.Indeterminate;
         }
     }
 }
