@@ -1,6 +1,6 @@
-// Stand-in for the Telerik ribbon form and its elements, built on Windows Forms: a ribbon bar shows each tab's
-// groups as captioned boxes of tool strip buttons, drop-down and split buttons with their menu items; the start
-// menu's items sit under a "File" drop-down. Theme components draw nothing.
+// Stand-in for the Telerik ribbon form and its elements, built on Windows Forms: the form's title bar is its ribbon
+// bar, which shows the title and each tab's groups as captioned boxes of tool strip buttons, drop-down and split
+// buttons with their menu items; the start menu's items sit under a "File" drop-down. Theme components draw nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -134,6 +134,7 @@ namespace Telerik.WinControls.UI
     public class RadRibbonBar : UserControl
     {
         readonly ToolStripDropDownButton _start = new ToolStripDropDownButton("File");
+        readonly ToolStripLabel _caption = new ToolStripLabel { Font = new Font(SystemFonts.CaptionFont, FontStyle.Bold) };
         readonly Panel _tabs = new Panel { Dock = DockStyle.Fill };
 
         public RadRibbonBar()
@@ -142,17 +143,32 @@ namespace Telerik.WinControls.UI
             Height = 112;
             var top = new ToolStrip { Dock = DockStyle.Top, GripStyle = ToolStripGripStyle.Hidden };
             top.Items.Add(_start);
+            top.Items.Add(_caption);
             Controls.Add(_tabs);
             Controls.Add(top);
             CommandTabs = new RadItemOwnerCollection(_tabs.Controls);
             StartMenuItems = new RadItemOwnerCollection(_start.DropDownItems);
         }
 
+        /// <summary>The window's title, shown on the bar's top strip.</summary>
+        public override string Text { get { return _caption.Text; } set { _caption.Text = value; } }
         public RadItemOwnerCollection CommandTabs { get; }
         public RadItemOwnerCollection StartMenuItems { get; }
     }
 
-    public class RadRibbonForm : Form { }
+    /// <summary>A window whose title bar is its ribbon bar's (the window has no caption of its own).</summary>
+    public class RadRibbonForm : Form
+    {
+        protected override CreateParams CreateParams
+        {
+            get
+            {
+                CreateParams cp = base.CreateParams;
+                cp.Style &= ~0x00C00000;
+                return cp;
+            }
+        }
+    }
 
     public class RadLabel : Label { }
 }

@@ -132,8 +132,8 @@ namespace Altavan.RevitXT.Family
 
         private void BIMQLForm_Shown(object sender, EventArgs e)
         {
-            // The sheet is stretched to the bottom of the form's client area, with a 10-pixel margin.
-            xlsInst.Height = ClientSize.Height - xlsInst.Top - 10;
+            // The sheet is stretched to the bottom of the form, with a 10-pixel margin.
+            xlsInst.Height = Height - xlsInst.Top - 10;
             // The waiting dialog is closed only the first time in a session.
             if (Session.BIMQueryInitialized == false)
             {
