@@ -1,6 +1,6 @@
 // Stand-in for the Telerik ribbon form and its elements, built on Windows Forms: the form's title bar is its ribbon
 // bar, which shows the title and each tab's groups as captioned boxes of tool strip buttons, drop-down and split
-// buttons with their menu items; the start menu's items sit under a "File" drop-down. Theme components draw nothing.
+// buttons with their menu items; the start menu's items sit under a "File" drop-down.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -56,11 +56,6 @@ namespace Telerik.WinControls
         public IEnumerator<RadItem> GetEnumerator() => new List<RadItem>(_items).GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
-}
-
-namespace Telerik.WinControls.Themes
-{
-    public class Office2010SilverTheme : Component { }
 }
 
 namespace Telerik.WinControls.UI

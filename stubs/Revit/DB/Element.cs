@@ -65,15 +65,15 @@ namespace Autodesk.Revit.DB
                 throw new ArgumentException("The name " + name + " is already in use.");
         }
 
-        /// <summary>A new type of the same class, category and family with a copy of the parameters.</summary>
+        /// <summary>A copy of the type, with its parameters and layers, under a new name.</summary>
         public ElementType Duplicate(string name)
         {
             CheckName(name);
-            var copy = (ElementType)Activator.CreateInstance(GetType(), true);
-            copy.Category = Category;
+            var copy = (ElementType)System.Activator.CreateInstance(GetType(), true);
+            copy.Name = name; copy.Category = Category;
             foreach (var p in _params) copy.AddParameter(p.Definition.Name, p.Raw);
+            if (this is HostObjAttributes h) ((HostObjAttributes)copy).Structure = h.Structure;
             Document.Add(copy);
-            copy.Name = name;
             return copy;
         }
     }
@@ -121,7 +121,7 @@ namespace Autodesk.Revit.DB
             return p == null || Document == null ? null : Document.Elements.OfType<T>().FirstOrDefault(r => r.Contains(p));
         }
     }
-    public class Wall : HostObject
+    public partial class Wall : HostObject
     {
         public WallType WallType => Document?.GetElement(TypeId) as WallType;
         public double Width => WallType?.Width ?? 0;
@@ -143,6 +143,14 @@ namespace Autodesk.Revit.DB
     public class WallType : HostObjAttributes
     {
         public WallKind Kind => Structure == null ? WallKind.Curtain : WallKind.Basic;
+        public void SetCompoundStructure(CompoundStructure cs)
+        {
+            Document?.CheckModifiable();
+            var old = Structure;
+            Structure = new CompoundStructure(cs.GetLayers());
+            Document?.AddUndo(() => Structure = old);
+            Touch();
+        }
         public double Width => Structure?.GetLayers().Sum(l => l.Width) ?? 0;
     }
     public class FloorType : HostObjAttributes { public bool IsFoundationSlab => LookupParameter("IsFoundationSlab")?.AsInteger() == 1; }
@@ -182,21 +190,13 @@ namespace Autodesk.Revit.DB
     public class Phase : Element { }
     public class Material : Element
     {
+        /// <summary>Its "CutPatternColor" parameter (r + 256 g + 65536 b).</summary>
+        public Color CutPatternColor => ColorParameter("CutPatternColor");
         public ElementId CutPatternId => IdParameter("CutPatternId");
         public ElementId SurfacePatternId => IdParameter("SurfacePatternId");
     }
     public class FillPatternElement : Element { }
     public class TextNoteType : ElementType { }
-    /// <summary>A text note: its text is its "Text" parameter.</summary>
-    public class TextNote : Element
-    {
-        public TextNoteType TextNoteType => Document?.GetElement(TypeId) as TextNoteType;
-        public string Text
-        {
-            get => LookupParameter("Text")?.AsString() ?? "";
-            set { if (LookupParameter("Text") == null) AddParameter("Text", ""); LookupParameter("Text").Set(value); }
-        }
-    }
     public class AssemblyInstance : Element { }
     public class FilterElement : Element { }
     /// <summary>A named set of elements.</summary>
@@ -216,7 +216,7 @@ namespace Autodesk.Revit.DB
     }
     public class ParameterFilterElement : FilterElement { }
     /// <summary>A grid line along its location curve.</summary>
-    public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve; }
+    public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve.Referring(this); }
     public class MultiSegmentGrid : Element { }
     public class Viewport : Element
     {
@@ -293,6 +293,9 @@ namespace Autodesk.Revit.DB
     /// <summary>A curve between two ends: a straight line unless it is an arc.</summary>
     public class Curve : GeometryObject
     {
+        /// <summary>The element the curve belongs to, when it came from an element.</summary>
+        public Reference Reference { get; private set; }
+        internal Curve Referring(Element e) { var c = Moved(XYZ.Zero); c.Reference = new Reference(e.Id, c); return c; }
         readonly XYZ _a, _b;
         internal Curve(XYZ a, XYZ b) { _a = a; _b = b; }
         public XYZ GetEndPoint(int i) => i == 0 ? _a : _b;

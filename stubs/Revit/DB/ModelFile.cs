@@ -21,21 +21,26 @@
 //       "box": [[0,0,0],[4,0.2,3]] },                             bounding box min and max
 //     { "id": 60, "class": "Rebar", "category": "OST_Rebar",
 //       "unobscuredIn": [10], "solidIn": [12] },                  views showing it unobscured; 3D views showing it solid
+//     { "id": 61, "class": "Dimension", "ownerViewId": 10, "location": [[0,5,0],[1,5,0]],   its line
+//       "references": [ { "id": 20, "line": [[0,0,0],[4,0,0]] }, { "id": 21, "face": [[0,2.1,0],[0,1,0]] } ] },
+//                                                                 what it measures to: a line of an element, or a face (origin, normal)
 //     { "id": 30, "class": "WallType", "name": "Basic 200", "layers": [{ "width": 0.2, "material": 40 }] }
 //   ]
 // }
-// "class" is a class name of Autodesk.Revit.DB (or .Architecture, .Structure, .Mechanical); unknown names load as Element.
-// A view's "viewType" is FloorPlan (default), Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan or
-// DrawingSheet; the classes ViewSheet, View3D and ViewSchedule are views too.
+// "class" is a class name of Autodesk.Revit.DB (or .Architecture, .Structure, .Mechanical, .Electrical); unknown names load as Element.
+// A view's "viewType" is FloorPlan (default), Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan,
+// DrawingSheet or Legend; the classes ViewSheet, View3D and ViewSchedule are views too.
 // Parameter values: a string is a text parameter, a whole number an integer, a number with a point a double,
 // {"id": n} an element id (of a material: a material parameter), true/false 1/0 (a Yes/No parameter); a parameter
 // named like a BuiltInParameter member answers get_Parameter(that member). A workset may be "isDefault": true.
 // Some properties are read from parameters: a level's "Elevation", a symbol's "Family" (id), an instance's or rebar's
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
-// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a text note's "Text", a view's "Scale" (1:n),
-// a view type's (ViewFamilyType) "ViewFamily" (e.g. "Elevation"); a room's area and outline are those of its box. A view's
-// box is its crop box; a title block type's box is the size of the sheets it is placed on.
+// "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a text note's "Text", "Width" and "Alignment",
+// a tag's "Leader" (1: with a leader), a colour ("Color", "CutPatternColor") as r + 256 g + 65536 b, a text type's
+// TEXT_SIZE and TEXT_FONT, a view's "Scale" (1:n),
+// a view type's (ViewFamilyType) "ViewFamily" (e.g. "Elevation"); a room's area (and ROOM_AREA) and outline are those of
+// its box. A view's box is its crop box; a title block type's box is the size of the sheets it is placed on.
 // A grid's DATUM_TEXT, and a viewport's VIEWPORT_DETAIL_NUMBER on its sheet, can't be set to one another element holds.
 // A floor type's "IsFoundationSlab" (1); a schedule's "ScheduleCategory" (OST_...) and "ScheduleFields" (parameter names,
 // comma-separated); a dimension's "Value", "ValueOverride", "Prefix", "Suffix", "Above", "Below". A floor's "outline": its
@@ -87,6 +92,9 @@ namespace Autodesk.Revit.DB
                 if (je["location"] is JArray loc)
                     e.Location = loc[0] is JArray ? (Location)new LocationCurve(new Line(Xyz(loc[0]), Xyz(loc[1]))) : new LocationPoint(Xyz(loc));
                 if (je["box"] is JArray box) e.Box = new BoundingBoxXYZ { Min = Xyz(box[0]), Max = Xyz(box[1]) };
+                if (e is SpatialElement room && room.Box != null && room.get_Parameter(BuiltInParameter.ROOM_AREA) == null) e.AddParameter(nameof(BuiltInParameter.ROOM_AREA), room.Area);
+                foreach (JObject r in (je["references"] as JArray) ?? new JArray())
+                    ((Dimension)e).References.Append(new Reference(Id(r["id"]), r["face"] is JArray f ? new PlanarFace(Xyz(f[0]), Xyz(f[1])) : (GeometryObject)new Line(Xyz(r["line"][0]), Xyz(r["line"][1]))));
                 if (e is Floor fl && je["outline"] is JArray ol)
                     fl.Loops.AddRange(ol.Select(l => l.Select(Xyz).ToList()));
                 if (e is HostObjAttributes ha && je["layers"] is JArray ls)
@@ -148,6 +156,9 @@ namespace Autodesk.Revit.DB
                 if (e.Location is LocationPoint lp) je["location"] = Arr(lp.Point);
                 else if (e.Location is LocationCurve lc) je["location"] = new JArray(Arr(lc.Curve.GetEndPoint(0)), Arr(lc.Curve.GetEndPoint(1)));
                 if (e.Box != null) je["box"] = new JArray(Arr(e.Box.Min), Arr(e.Box.Max));
+                if (e is Dimension dim)
+                    je["references"] = new JArray(dim.References.Items.Select(r => new JObject { ["id"] = r.ElementId.IntegerValue,
+                        [r.Object is PlanarFace ? "face" : "line"] = r.Object is PlanarFace f ? new JArray(Arr(f.Origin), Arr(f.FaceNormal)) : new JArray(Arr(((Curve)r.Object).GetEndPoint(0)), Arr(((Curve)r.Object).GetEndPoint(1))) }));
                 if (e is Floor fl && fl.Loops.Count > 0) je["outline"] = new JArray(fl.Loops.Select(l => new JArray(l.Select(Arr))));
                 if (e is HostObjAttributes ha && ha.Structure != null)
                     je["layers"] = new JArray(ha.Structure.GetLayers().Select(l => new JObject { ["width"] = l.Width, ["material"] = l.MaterialId.IntegerValue }));
@@ -178,7 +189,7 @@ namespace Autodesk.Revit.DB
         static Element Create(string cls)
         {
             var asm = typeof(Element).Assembly;
-            var t = new[] { "", ".Architecture", ".Structure", ".Mechanical" }.Select(ns => asm.GetType("Autodesk.Revit.DB" + ns + "." + cls)).FirstOrDefault(x => x != null);
+            var t = new[] { "", ".Architecture", ".Structure", ".Mechanical", ".Electrical" }.Select(ns => asm.GetType("Autodesk.Revit.DB" + ns + "." + cls)).FirstOrDefault(x => x != null);
             if (t == null || !typeof(Element).IsAssignableFrom(t) || t.IsAbstract) t = typeof(Element);
             return (Element)Activator.CreateInstance(t, true);
         }

@@ -19,6 +19,11 @@ namespace Autodesk.Revit.DB
         public BuiltInParameterGroup ParameterGroup { get; internal set; } = BuiltInParameterGroup.INVALID;
         internal BuiltInParameter BuiltInParameter = BuiltInParameter.INVALID;
     }
+    /// <summary>The definition of every parameter of the stand-in's elements (none comes from a shared parameter file).</summary>
+    public class InternalDefinition : Definition
+    {
+        public new BuiltInParameter BuiltInParameter => base.BuiltInParameter;
+    }
 
     /// <summary>The names Revit shows for parameter groups: the group's words ("PG_IDENTITY_DATA": "Identity Data"); no group: "Other".</summary>
     public static class LabelUtils
@@ -35,7 +40,7 @@ namespace Autodesk.Revit.DB
         {
             _owner = owner;
             BuiltInParameter bip;
-            Definition = new Definition { Name = name };
+            Definition = new InternalDefinition { Name = name };
             if (Enum.TryParse(name, out bip)) Definition.BuiltInParameter = bip;
         }
         public Definition Definition { get; }
@@ -48,6 +53,13 @@ namespace Autodesk.Revit.DB
         public StorageType StorageType { get; private set; } = StorageType.String;
 
         internal object Raw => _value;
+        /// <summary>Stand-in's own: a parameter without a value keeps the kind of value its definition holds.</summary>
+        internal void Of(ParameterType t)
+        {
+            Definition.ParameterType = t;
+            StorageType = t == ParameterType.Text ? StorageType.String : t == ParameterType.Integer || t == ParameterType.YesNo ? StorageType.Integer
+                : t == ParameterType.Material ? StorageType.ElementId : StorageType.Double;
+        }
         internal void SetRaw(object v)
         {
             _value = v;

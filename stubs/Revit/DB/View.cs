@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum ViewType { FloorPlan, Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan, DrawingSheet, ProjectBrowser }
+    public enum ViewType { FloorPlan, Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan, DrawingSheet, ProjectBrowser, Legend }
     public enum TemporaryViewMode { TemporaryHideIsolate }
     public enum ViewDuplicateOption { Duplicate, WithDetailing, AsDependent }
 
@@ -25,6 +25,9 @@ namespace Autodesk.Revit.DB
         /// back at its marker.</summary>
         public XYZ ViewDirection { get; internal set; } = XYZ.BasisZ;
         public XYZ Origin { get; internal set; } = XYZ.Zero;
+        /// <summary>Up the screen: north in plans, up in the other views; right is across them.</summary>
+        public XYZ UpDirection => Math.Abs(ViewDirection.Z) > 0.5 ? XYZ.BasisY : XYZ.BasisZ;
+        public XYZ RightDirection => UpDirection.CrossProduct(ViewDirection);
         public ElementId AssociatedAssemblyInstanceId => IdParameter("Assembly");
         /// <summary>The view's scale (1:Scale), from its "Scale" parameter; 100 when it has none.</summary>
         public int Scale => LookupParameter("Scale")?.AsInteger() is int s && s > 0 ? s : 100;

@@ -15,6 +15,7 @@ namespace Altavan.RevitXT.Library.Extensions
     using Family = Autodesk.Revit.DB.Family; // the namespaces Altavan.RevitXT.Family and .View would be found first
     using View = Autodesk.Revit.DB.View;
     using Selection = Autodesk.Revit.UI.Selection.Selection;
+    using Material = Autodesk.Revit.DB.Material; // Altavan.RevitXT.Library.Material would be found first
 
     /// <summary>
     /// Elements, their parameters, views, selections and categories.
@@ -84,6 +85,7 @@ namespace Altavan.RevitXT.Library.Extensions
         /// </summary>
         public static string ParseParameter(this Parameter p, Document doc, bool formatted = false)
         {
+            if (p == null) return string.Empty;
             switch (p.StorageType)
             {
                 case StorageType.String: return p.AsString() ?? string.Empty;

@@ -15,6 +15,11 @@ namespace Altavan.Library
             control.ThemeName = THEME;
         }
 
+        public static void SetTheme(RadGridView control)
+        {
+            control.ThemeName = THEME;
+        }
+
         public static void SetTheme(RadDropDownList control)
         {
             control.ThemeName = THEME;

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
@@ -8,11 +9,14 @@ namespace Altavan.Library.Components
     /// <summary>
     /// A tree whose check marks have three states: checking or unchecking a node does the same to
     /// all nodes below it, and a node above is checked when all its nodes are, indeterminate when
-    /// some below it are.
+    /// some below it are. It is the tree of a TreeViewToolbar; its nodes show no check boxes while
+    /// TALNENIX_ShowCheckBox is off.
     /// </summary>
     public class ThreeStateTreeView : AdvTree
     {
         bool _cascading;
+
+        public bool TALNENIX_ShowCheckBox { get; set; } = true;
 
         public ThreeStateTreeView()
         {
@@ -22,6 +26,21 @@ namespace Altavan.Library.Components
         public ThreeStateTreeView(IContainer container) : this()
         {
             container?.Add(this);
+        }
+
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            SetCheckBoxes(Nodes);
+            base.OnHandleCreated(e);
+        }
+
+        void SetCheckBoxes(NodeCollection nodes)
+        {
+            foreach (Node node in nodes)
+            {
+                node.CheckBoxVisible = TALNENIX_ShowCheckBox;
+                SetCheckBoxes(node.Nodes);
+            }
         }
 
         void Cascade(object sender, AdvTreeCellEventArgs e)

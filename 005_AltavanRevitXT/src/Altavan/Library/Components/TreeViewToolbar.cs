@@ -44,7 +44,7 @@ namespace Altavan.Library.Components
             return b;
         }
 
-        public AdvTree TreeView { get; }
+        public ThreeStateTreeView TreeView { get; }
         public ToolStrip ToolStrip { get; }
         public ToolStripTextBox TextBoxFilter { get; }
         public ToolStripLabel ToolStripLabel { get; }
