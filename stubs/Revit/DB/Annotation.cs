@@ -115,9 +115,10 @@ namespace Autodesk.Revit.DB
 
     public class PlanarFace : Face
     {
-        internal PlanarFace(XYZ origin, XYZ normal) : base(new List<List<XYZ>>()) { Origin = origin; FaceNormal = normal; }
+        internal PlanarFace(XYZ origin, XYZ normal, List<XYZ> loop = null) : base(loop == null ? new List<List<XYZ>>() : new List<List<XYZ>> { loop }) { Origin = origin; FaceNormal = normal; }
         public XYZ Origin { get; }
         public XYZ FaceNormal { get; }
+        public XYZ GetNormal() => FaceNormal;
     }
 
     /// <summary>A linear dimension in a view: its line and the references it measures between, in its own order.</summary>

@@ -86,7 +86,8 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    /// <summary>What a dimension measures to: a line (a location or core line, a grid line, a detail line) or a face of an element.</summary>
+    /// <summary>A picked element or face of it, or what a dimension measures to: a line (a location or core line, a grid line, a
+    /// detail line) or a face of an element.</summary>
     public class Reference
     {
         internal Reference(ElementId id, GeometryObject o = null) { ElementId = id; Object = o; }

@@ -13,17 +13,20 @@ namespace Autodesk.Revit.DB
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
         public Document Document { get; internal set; }
         string _name = "";
+        /// <summary>Renaming happens inside the open transaction; a sheet's name is its SHEET_NAME parameter.</summary>
         public string Name
         {
-            get { return _name; }
+            get => NameParameter?.AsString() ?? _name;
             set
             {
+                if (NameParameter != null) { NameParameter.Set(value); return; }
                 if (Document != null) { Document.CheckModifiable(); CheckName(value); var old = _name; Document.AddUndo(() => _name = old); }
                 _name = value;
                 Touch();
             }
         }
         internal virtual void CheckName(string name) { }
+        internal virtual Parameter NameParameter => null;
         public Category Category { get; set; }
         public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
         internal ElementId GroupId = ElementId.InvalidElementId, TypeId = ElementId.InvalidElementId;
@@ -251,9 +254,10 @@ namespace Autodesk.Revit.DB
 
     public partial class Element
     {
-        /// <summary>A grid's name, and a viewport's detail number on its sheet, is held by one element only.</summary>
+        /// <summary>A grid's name, a viewport's detail number on its sheet, and a sheet's number, is held by one element only.</summary>
         internal bool IsTaken(BuiltInParameter bip, string value) =>
-            (bip == BuiltInParameter.DATUM_TEXT && this is Grid || bip == BuiltInParameter.VIEWPORT_DETAIL_NUMBER && this is Viewport) && Document != null
+            (bip == BuiltInParameter.DATUM_TEXT && this is Grid || bip == BuiltInParameter.VIEWPORT_DETAIL_NUMBER && this is Viewport
+            || bip == BuiltInParameter.SHEET_NUMBER && this is ViewSheet) && Document != null
             && Document.Elements.Any(e => e != this && e.GetType() == GetType() && e.OwnerViewId == OwnerViewId && e.get_Parameter(bip)?.AsString() == value);
         public ElementId CreatedPhaseId => get_Parameter(BuiltInParameter.PHASE_CREATED)?.AsElementId() ?? ElementId.InvalidElementId;
         public ElementId DemolishedPhaseId => get_Parameter(BuiltInParameter.PHASE_DEMOLISHED)?.AsElementId() ?? ElementId.InvalidElementId;

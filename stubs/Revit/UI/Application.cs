@@ -10,6 +10,7 @@ namespace Autodesk.Revit.UI
     public enum Result { Failed = -1, Succeeded = 0, Cancelled = 1 }
 
     public interface IExternalCommand { Result Execute(ExternalCommandData commandData, ref string message, ElementSet elements); }
+    public interface IExternalCommandAvailability { bool IsCommandAvailable(UIApplication applicationData, CategorySet selectedCategories); }
     public interface IExternalApplication { Result OnStartup(UIControlledApplication application); Result OnShutdown(UIControlledApplication application); }
 
     public class ExternalCommandData
@@ -57,12 +58,12 @@ namespace Autodesk.Revit.UI
         internal UIDocument(Document doc) { Document = doc; Selection = new Selection.Selection(doc); }
         public Document Document { get; }
         public Selection.Selection Selection { get; }
-        public View ActiveView => Document.ActiveView;
         // Zooming and redrawing change nothing in the model: the stand-in has no screen.
         public void ShowElements(ICollection<ElementId> ids) { }
         public void RefreshActiveView() { }
         /// <summary>The views open in the window: the active one.</summary>
         public IList<UIView> GetOpenUIViews() => new List<UIView> { new UIView(Document.ActiveView.Id) };
+        public View ActiveView { get => Document.ActiveView; set => Document.ActiveView = value; }
     }
 
     public class UIView
@@ -70,6 +71,7 @@ namespace Autodesk.Revit.UI
         internal UIView(ElementId viewId) { ViewId = viewId; }
         public ElementId ViewId { get; }
         public void ZoomAndCenterRectangle(XYZ corner1, XYZ corner2) { }
+        public void ZoomToFit() { }
     }
 
     public class UIControlledApplication
@@ -101,7 +103,7 @@ namespace Autodesk.Revit.UI
 
 namespace Autodesk.Revit.UI.Selection
 {
-    public enum ObjectType { Element }
+    public enum ObjectType { Element, Face }
     public interface ISelectionFilter { bool AllowElement(Element elem); bool AllowReference(Reference reference, XYZ position); }
 
     public class Selection
@@ -111,7 +113,8 @@ namespace Autodesk.Revit.UI.Selection
         internal Selection(Document doc) { _doc = doc; }
         public ICollection<ElementId> GetElementIds() => _ids.Where(i => _doc.GetElement(i) != null).ToList();
         public void SetElementIds(ICollection<ElementId> ids) { _ids = ids.ToList(); }
-        /// <summary>Stand-in's own: the user at the model, given the prompt, answers an element id; an empty answer,
+        /// <summary>Stand-in's own: the user at the model, given the prompt, answers an element id (for a face, the id and a
+        /// face of its box: top, bottom, north, south, east or west); an empty answer,
         /// "Escape" or none (null, no one set to answer) cancels the pick, as Escape does in Revit.</summary>
         public static Func<string, string> PickInput { get; set; }
         public Reference PickObject(ObjectType t, string prompt) => PickObject(t, null, prompt);
@@ -120,12 +123,13 @@ namespace Autodesk.Revit.UI.Selection
         {
             while (true)
             {
-                var answer = PickInput?.Invoke(prompt)?.Trim();
+                var answer = (PickInput?.Invoke(prompt) ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 int id;
-                if (string.IsNullOrEmpty(answer) || answer.Equals("Escape", StringComparison.OrdinalIgnoreCase) || !int.TryParse(answer, out id))
+                if (answer.Length == 0 || answer[0].Equals("Escape", StringComparison.OrdinalIgnoreCase) || !int.TryParse(answer[0], out id))
                     throw new Exceptions.OperationCanceledException("The user aborted the pick operation.");
                 var e = _doc.GetElement(new ElementId(id));
-                if (e != null && (filter == null || filter.AllowElement(e))) return new Reference(e.Id);
+                var face = t == ObjectType.Face ? Array.IndexOf(new[] { "east", "west", "north", "south", "top", "bottom" }, answer.Length > 1 ? answer[1].ToLowerInvariant() : "") : -1;
+                if (e != null && (filter == null || filter.AllowElement(e)) && (t != ObjectType.Face || face >= 0 && e.BoxFace(face) != null)) return new Reference(e.Id, face >= 0 ? e.BoxFace(face) : null);
             }
         }
         /// <summary>A point on the work plane: the answer "x,y" or "x,y,z" (z: the plane's height, 0 without one); another answer cancels.</summary>
