@@ -14,4 +14,5 @@ namespace Kobi.Licensing.Check.CheckNotAuthLExceptions { }
 namespace Kobi.Licensing.Check.CheckNotPassengerLExceptions { }
 namespace Autodesk.Revit.DB.Plumbing { }
 namespace Autodesk.Revit.DB.ExtensibleStorage { }
+namespace Altavan.Library.Utilities { }
 namespace Altavan.RevitXT.Library.Properties { }

@@ -121,6 +121,7 @@ namespace DevComponents.AdvTree
         public int Add(Node n) { n.Remove(); n.Parent = _owner; n._tree = _tree; n._collection = this; _nodes.Add(n); return _nodes.Count - 1; }
         internal void Remove(Node n) { _nodes.Remove(n); n.Parent = null; n._tree = null; n._collection = null; }
         public void Clear() { foreach (var n in _nodes.ToList()) Remove(n); }
+        public void Sort(IComparer comparer) { _nodes.Sort(comparer.Compare); }
         public IEnumerator<Node> GetEnumerator() => _nodes.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -142,6 +143,13 @@ namespace DevComponents.AdvTree
         public Node Node { get; }
     }
     public delegate void AdvTreeNodeEventHandler(object sender, AdvTreeNodeEventArgs e);
+    public class DataNodeEventArgs : EventArgs
+    {
+        internal DataNodeEventArgs(Node node, object dataItem) { Node = node; DataItem = dataItem; }
+        public Node Node { get; }
+        public object DataItem { get; }
+    }
+    public delegate void DataNodeEventHandler(object sender, DataNodeEventArgs e);
     public delegate void AdvTreeCellEventHandler(object sender, AdvTreeCellEventArgs e);
     public delegate void AdvTreeCellCancelEventHandler(object sender, AdvTreeCellBeforeCheckEventArgs e);
     public delegate void TreeNodeMouseEventHandler(object sender, TreeNodeMouseEventArgs e);
@@ -201,6 +209,9 @@ namespace DevComponents.AdvTree
         public event AdvTreeCellEventHandler AfterCheck;
         public event AdvTreeCellCancelEventHandler BeforeCheck;
         public event TreeNodeMouseEventHandler NodeMouseUp;
+        /// <summary>Raised for each node made for an item of DataSource.</summary>
+        public event DataNodeEventHandler DataNodeCreated;
+        public void SelectNode(Node node, eTreeAction action) { SelectedNode = node; }
 
         /// <summary>Every checked node, in tree order.</summary>
         public List<Node> CheckedNodes { get { var l = new List<Node>(); Collect(Nodes, l); return l; } }
@@ -239,6 +250,7 @@ namespace DevComponents.AdvTree
                 var leaf = level.Add(_display.Length > 0 ? Value(item, _display[0]) : item?.ToString());
                 leaf.BindingIndex = i;
                 foreach (var d in _display.Skip(1)) leaf.Cells.Add(new Cell(leaf, Value(item, d)));
+                DataNodeCreated?.Invoke(this, new DataNodeEventArgs(leaf, item));
             }
             while (Columns.Count < _display.Length) Columns.Add(new ColumnHeader { Text = _display[Columns.Count] });
             if (_updating == 0) Show();

@@ -1,4 +1,5 @@
 // Stand-in for the Revit API (Autodesk.Revit.DB): elements of the in-memory model with their parameters and location.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -30,7 +31,12 @@ namespace Autodesk.Revit.DB
         public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
         internal ElementId GroupId = ElementId.InvalidElementId, TypeId = ElementId.InvalidElementId;
         public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
-        public Location Location { get; internal set; }
+        Location _location;
+        public Location Location
+        {
+            get { return _location; }
+            internal set { _location = value; if (value != null && value.Owner == null) value.Owner = this; }
+        }
         internal BoundingBoxXYZ Box;
         public bool IsValidObject => Document != null;
 
@@ -55,9 +61,17 @@ namespace Autodesk.Revit.DB
     public class ElementType : Element
     {
         public string FamilyName => LookupParameter("Family Name")?.AsString() ?? "";
+        /// <summary>A type cannot take the name of another type of its family (or of its category, outside families).</summary>
+        internal override void CheckName(string name)
+        {
+            if (Document.Elements.OfType<ElementType>().Any(t => t != this && t.Name == name && t.Category == Category && (t as FamilySymbol)?.Family == (this as FamilySymbol)?.Family))
+                throw new ArgumentException("The name " + name + " is already in use.");
+        }
+
         /// <summary>A copy of the type, with its parameters and layers, under a new name.</summary>
         public ElementType Duplicate(string name)
         {
+            CheckName(name);
             var copy = (ElementType)System.Activator.CreateInstance(GetType(), true);
             copy.Name = name; copy.Category = Category;
             foreach (var p in _params) copy.AddParameter(p.Definition.Name, p.Raw);
@@ -82,7 +96,18 @@ namespace Autodesk.Revit.DB
     }
     public partial class FamilyInstance : Instance
     {
-        public FamilySymbol Symbol => Document?.GetElement(TypeId) as FamilySymbol;
+        public FamilySymbol Symbol
+        {
+            get { return Document?.GetElement(TypeId) as FamilySymbol; }
+            set
+            {
+                Document?.CheckModifiable();
+                var old = TypeId;
+                Document?.AddUndo(() => TypeId = old);
+                TypeId = value.Id;
+                Touch();
+            }
+        }
         public Element Host => Document?.GetElement(IdParameter("Host"));
         public XYZ FacingOrientation { get; set; } = XYZ.BasisY;
         public XYZ HandOrientation { get; } = XYZ.BasisX;
@@ -245,11 +270,24 @@ namespace Autodesk.Revit.DB
     public class GenericForm : Element { }
     public class CombinableElement : Element { }
 
-    public class Location { }
+    public class Location { internal Element Owner; }
     public class LocationPoint : Location
     {
-        internal LocationPoint(XYZ p) { Point = p; }
-        public XYZ Point { get; }
+        XYZ _point;
+        internal LocationPoint(XYZ p) { _point = p; }
+        public XYZ Point
+        {
+            get { return _point; }
+            set
+            {
+                var doc = Owner?.Document;
+                doc?.CheckModifiable();
+                var old = _point;
+                doc?.AddUndo(() => _point = old);
+                _point = value;
+                Owner?.Touch();
+            }
+        }
     }
     public class LocationCurve : Location
     {

@@ -114,7 +114,10 @@ namespace Autodesk.Revit.DB
             {
                 if (e.Category == null || !b.Categories.Contains(e.Category) || (e is ElementType) != b is TypeBinding || e.LookupParameter(d.Name) != null) continue;
                 e.AddParameter(d.Name, null);
-                e.LookupParameter(d.Name).Of(d.ParameterType);
+                var p = e.LookupParameter(d.Name);
+                p.Of(d.ParameterType);
+                p.IsShared = d is ExternalDefinition;
+                p.Definition.ParameterGroup = group;
                 e.Touch();
             }
             return true;

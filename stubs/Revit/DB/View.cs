@@ -126,9 +126,18 @@ namespace Autodesk.Revit.DB
     /// <summary>A section, an elevation or an assembly's detail view.</summary>
     public class ViewSection : View { internal ViewSection() { ViewType = ViewType.Section; } }
     /// <summary>A schedule lists the elements (not types) of the category its "ScheduleCategory" parameter names, one column for
-    /// each parameter its "ScheduleFields" parameter names (comma-separated; "Name": the element's name).</summary>
+    /// each parameter its "ScheduleFields" parameter names (comma-separated; "Name": the element's name, in the export);
+    /// its definition and table: Schedule.cs.</summary>
     public class ViewSchedule : View
     {
+        internal readonly Dictionary<Tuple<SectionType, int, int>, string> TextCells = new Dictionary<Tuple<SectionType, int, int>, string>();
+        ScheduleDefinition _definition;
+        public ScheduleDefinition Definition => _definition ?? (_definition = new ScheduleDefinition(this));
+        public bool IsTitleblockRevisionSchedule => false;
+        public TableData GetTableData() => new TableData(this);
+        public string GetCellText(SectionType sectionType, int row, int column) => GetTableData().GetSectionData(sectionType).GetCellText(row, column);
+        /// <summary>The elements (not types) of the schedule's category, in model order.</summary>
+        internal List<Element> Contents() => Document.Elements.Where(e => !(e is ElementType) && e.Category != null && e.Category.Id == Definition.CategoryId).ToList();
         /// <summary>Writes the title, the column headers and a row for each element, quoted, comma-separated.</summary>
         public void Export(string folder, string name, ViewScheduleExportOptions options)
         {

@@ -124,29 +124,6 @@ namespace Altavan.Library.Components
         }
     }
 
-    /// <summary>
-    /// The tree of a TreeViewToolbar; its nodes show no check boxes while TALNENIX_ShowCheckBox is off.
-    /// </summary>
-    public class ThreeStateTreeView : AdvTree
-    {
-        public bool TALNENIX_ShowCheckBox { get; set; } = true;
-
-        protected override void OnHandleCreated(EventArgs e)
-        {
-            SetCheckBoxes(Nodes);
-            base.OnHandleCreated(e);
-        }
-
-        void SetCheckBoxes(NodeCollection nodes)
-        {
-            foreach (Node node in nodes)
-            {
-                node.CheckBoxVisible = TALNENIX_ShowCheckBox;
-                SetCheckBoxes(node.Nodes);
-            }
-        }
-    }
-
     public static class AdvTreeExtensions
     {
         /// <summary>
