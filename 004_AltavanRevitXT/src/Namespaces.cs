@@ -30,4 +30,5 @@ namespace Altavan.RevitXT.Library.Project.WPF.Controllers { }
 namespace Altavan.RevitXT.Library.Project.WPF.Data { }
 namespace Autodesk.Revit.DB.Electrical { }
 namespace Autodesk.Revit.DB.Analysis { }
+namespace Altavan.Library.Utilities { }
 namespace Altavan.RevitXT.Library.Properties { }

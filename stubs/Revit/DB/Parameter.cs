@@ -8,7 +8,7 @@ using System.Linq;
 namespace Autodesk.Revit.DB
 {
     public enum StorageType { Integer, Double, String, ElementId, None }
-    public enum ParameterType { Text, Integer, Number, Length, Angle, YesNo, Invalid }
+    public enum ParameterType { Text, Integer, Number, Length, Angle, YesNo, Material, Invalid }
     public enum BuiltInParameterGroup { INVALID = -1, PG_IDENTITY_DATA, PG_DATA, PG_TEXT, PG_GEOMETRY, PG_ENERGY_ANALYSIS, PG_ANALYTICAL_MODEL }
 
     public class Definition
@@ -57,7 +57,8 @@ namespace Autodesk.Revit.DB
         internal void Of(ParameterType t)
         {
             Definition.ParameterType = t;
-            StorageType = t == ParameterType.Text ? StorageType.String : t == ParameterType.Integer || t == ParameterType.YesNo ? StorageType.Integer : StorageType.Double;
+            StorageType = t == ParameterType.Text ? StorageType.String : t == ParameterType.Integer || t == ParameterType.YesNo ? StorageType.Integer
+                : t == ParameterType.Material ? StorageType.ElementId : StorageType.Double;
         }
         internal void SetRaw(object v)
         {

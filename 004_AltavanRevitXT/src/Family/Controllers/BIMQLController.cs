@@ -19,6 +19,8 @@ using SpreadsheetGear;
 
 namespace Altavan.RevitXT.Family.Controllers
 {
+    using View = Autodesk.Revit.DB.View; // the namespace Altavan.RevitXT.View would be found first
+    using Material = Autodesk.Revit.DB.Material; // and the class Altavan.RevitXT.Library.Material
     /// <summary>
     /// Controller that turns model elements, types, materials and worksets into rows of
     /// DataLinkData for spreadsheet exchange, writes edited values back, and owns the saved query
