@@ -65,7 +65,7 @@ namespace NordeRo.Acad
                             string revitidstr = GetEntityIdString(ent);
                             if (!string.IsNullOrEmpty(revitidstr))
                             {
-                                int revitid = xx_Convert.ToInt(revitidstr);
+                                int revitid = xx_AcadConvert.toInt(revitidstr);
                                 if (!result.Contains(revitid)) result.Add(revitid);
                             }
                         }
@@ -96,7 +96,7 @@ namespace NordeRo.Acad
                                 string entidstr = GetEntityIdString(ent);
                                 // Each check runs a linear Contains over RevitIds, so the cost
                                 // grows with the size of model space times the number of ids.
-                                if (!string.IsNullOrEmpty(entidstr) && (RevitIds.Contains(xx_Convert.ToInt(entidstr))))
+                                if (!string.IsNullOrEmpty(entidstr) && (RevitIds.Contains(xx_AcadConvert.toInt(entidstr))))
                                 {
                                     result.Add(currentId);
                                 }
@@ -1548,7 +1548,7 @@ namespace NordeRo.Acad
                         // same drawing.
                         if (revIdString != "")
                         {
-                            var objsViewed = GetObjectIdsFromRevitIds(new List<int>() { xx_Convert.ToInt(revIdString) }, Application.DocumentManager.MdiActiveDocument.Database);
+                            var objsViewed = GetObjectIdsFromRevitIds(new List<int>() { xx_AcadConvert.toInt(revIdString) }, Application.DocumentManager.MdiActiveDocument.Database);
                             if (objsViewed.Count > 0)
                             {
                                 xx_MessageBoxButton button = xx_MessageBoxButton.No;
