@@ -39,7 +39,7 @@ namespace melrorio
                 panel.Controls.Add(new Label { Text = text, AutoSize = true });
                 foreach (xx_MessageBoxButton value in buttons)
                 {
-                    Button button = new Button { Text = value.ToString(), Tag = value };
+                    Button button = new Button { Text = value.ToString() };
                     button.Click += delegate { result = value; form.Close(); };
                     panel.Controls.Add(button);
                 }

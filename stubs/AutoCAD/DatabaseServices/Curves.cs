@@ -10,7 +10,7 @@ using Autodesk.AutoCAD.GraphicsInterface;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public enum Intersect { OnBothOperands = 0, ExtendThis = 1, ExtendArgument = 2, ExtendBoth = 3 }
+    public enum Intersect { OnBothOperands = 0 }
     public enum Poly3dType { SimplePoly = 0 }
 
     public abstract class Curve : Entity
@@ -47,7 +47,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         /// <summary>
         /// Adds the point where this curve crosses the other line, both seen projected onto the plane
-        /// (the point lies on this curve); with OnBothOperands only within both.
+        /// (the point lies on this curve), where it lies within both (OnBothOperands, the one kind here).
         /// </summary>
         public void IntersectWith(Entity entityPointer, Intersect intersectType, Plane projectionPlane, Point3dCollection points, IntPtr thisGraphicSystemMarker, IntPtr otherGraphicSystemMarker)
         {
@@ -62,14 +62,13 @@ namespace Autodesk.AutoCAD.DatabaseServices
             double wx = w.DotProduct(u), wy = w.DotProduct(v);
             double t = (wx * -d - -c * wy) / det, s = (a * wy - b * wx) / det;
             bool within = t >= -1e-9 && t <= 1 + 1e-9 && s >= -1e-9 && s <= 1 + 1e-9;
-            if (within || intersectType != Intersect.OnBothOperands) points.Add(Start + t * d1);
+            if (within) points.Add(Start + t * d1);
         }
     }
 
     public class PolylineVertex3d : Entity
     {
         private Point3d m_position;
-        public PolylineVertex3d() { }
         public PolylineVertex3d(Point3d point) { m_position = point; }
         public Point3d Position { get { return m_position; } set { Modify(); m_position = value; } }
     }
@@ -79,7 +78,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal List<PolylineVertex3d> m_vertices = new List<PolylineVertex3d>();
         private bool m_closed;
 
-        public Polyline3d() { }
         public Polyline3d(Poly3dType polyType, Point3dCollection vertices, bool closed)
         {
             foreach (Point3d p in vertices) m_vertices.Add(new PolylineVertex3d(p));

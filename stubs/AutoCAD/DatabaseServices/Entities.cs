@@ -147,7 +147,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override bool WorldDraw(WorldDraw wd) { return wd.Geometry.WorldLine(m_start, m_end); }
     }
 
-    public enum TextVerticalMode { TextBase = 0, TextBottom = 1, TextVerticalMid = 2, TextTop = 3 }
+    public enum TextVerticalMode { TextBottom = 1, TextTop = 3 }
     public enum TextHorizontalMode { TextLeft = 0, TextCenter = 1, TextRight = 2 }
 
     public class DBText : Entity

@@ -12,7 +12,7 @@ using Autodesk.AutoCAD.GraphicsInterface;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public enum BooleanOperationType { BoolUnite = 0, BoolIntersect = 1, BoolSubtract = 2 }
+    public enum BooleanOperationType { BoolUnite = 0 }
 
     public struct Solid3dMassProperties
     {
@@ -130,10 +130,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
-        /// <summary>Unite: the other solid's boxes join this one, which it leaves empty. Intersect and subtract are not modelled.</summary>
+        /// <summary>Unite (the one operation here): the other solid's boxes join this one, which it leaves empty.</summary>
         public void BooleanOperation(BooleanOperationType operation, Solid3d solid)
         {
-            if (operation != BooleanOperationType.BoolUnite) throw new NotSupportedException("eNotImplemented: " + operation);
             Modify();
             m_boxes = m_boxes.Concat(solid.m_boxes).ToList();
             solid.Modify();

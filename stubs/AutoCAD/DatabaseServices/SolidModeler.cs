@@ -16,10 +16,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         internal List<Point3d[]> m_loops = new List<Point3d[]>();
 
-        /// <summary>Unite: the other region's polygons join this one, which it leaves empty; other operations are not modelled.</summary>
+        /// <summary>Unite (the one operation here): the other region's polygons join this one, which it leaves empty.</summary>
         public void BooleanOperation(BooleanOperationType operation, Region otherRegion)
         {
-            if (operation != BooleanOperationType.BoolUnite) throw new System.NotSupportedException("eNotImplemented: " + operation);
             Modify();
             m_loops = m_loops.Concat(otherRegion.m_loops).ToList();
             otherRegion.Modify();

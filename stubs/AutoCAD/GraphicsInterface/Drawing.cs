@@ -19,7 +19,7 @@ namespace Autodesk.AutoCAD.GraphicsInterface
 
     public enum RegenType { StandardDisplay = 2 }
     public enum DeviationType { MaxDevForCurve = 1 }
-    public enum ArcType { Simple = 0 }
+    public enum ArcType { }
     public enum ImageOrg { }
     public enum ImageSource { }
 

@@ -35,8 +35,8 @@ namespace Autodesk.AutoCAD.GraphicsInterface
 
     public class TextStyle : RXObject
     {
-        public FontDescriptor Font { get; set; }
-        public string FileName { get; set; }
+        public FontDescriptor Font { get; }
+        public string FileName { get; }
         public double TextSize { get; set; }
         public double XScale { get; set; } = 1.0;
 

@@ -19,13 +19,10 @@ namespace Autodesk.AutoCAD.Runtime
     /// NordeRo.Acad, which names it: files that import this namespace and System and write a bare
     /// Exception would find it ambiguous.
     /// </summary>
-    internal class Exception : System.Exception
-    {
-        public Exception(string message) : base(message) { }
-    }
+    internal class Exception : System.Exception { }
 
     [Flags]
-    public enum CommandFlags { Modal = 0, Redraw = 0x4, UsePickSet = 0x8 }
+    public enum CommandFlags { Redraw = 0x4, UsePickSet = 0x8 }
 
     public enum LispDataType
     {
