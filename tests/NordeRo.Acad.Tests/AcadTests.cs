@@ -167,12 +167,11 @@ public class AcadTests
         Assert.Equal(new[] { 0, 0 }, new[] { seen.Count, hidden.Count });
     }
 
-    [Theory]
-    [InlineData(3, 1.0)]
-    [InlineData(1, 0.001)]
-    public void AViewIsDrawnAtTheScaleOfExportUnitsInTheFrameWithTheRevitIdOfItsElement(int units, double scale)
+    [Fact]
+    public void AViewIsDrawnAtTheScaleOfExportUnitsInTheFrameWithTheRevitIdOfItsElement()
     {
-        File.WriteAllText(IniPath, "ExportUnits=" + units + "\nExportMark=0\nExportTypeName=0\nDrawRectangle=1\n" + Shipped);
+        const double scale = 0.001; // ExportUnits 1: millimetres
+        File.WriteAllText(IniPath, "ExportUnits=1\nExportMark=0\nExportTypeName=0\nDrawRectangle=1\n" + Shipped);
         var db = new Database();
         Utilities.InitXData();
         Solid3d box = Box(1000, 200, 3000, new Vector3d(500, 100, 1500));

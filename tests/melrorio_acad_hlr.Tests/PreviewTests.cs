@@ -75,17 +75,6 @@ namespace melrorio_acad_hlr.Tests
                     typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(strip, new object[] { at });
 
                 Assert.Equal(xx_View.Front, strip.View);
-                Assert.True(new Point3d(0, 0, 10).TransformBy(preview.WorldToEyeTransform).Y < new Point3d(0, 0, 0).TransformBy(preview.WorldToEyeTransform).Y);
-            }
-        }
-
-        [Fact]
-        public void WorldToEyeTransform_after_ChangeView_maps_a_world_point_where_the_view_puts_it_in_the_fitted_control()
-        {
-            using (var preview = new PreviewControl { Size = new Size(200, 100) })
-            {
-                preview.Database = Drawing(@"{ ""entities"": [ {""class"":""Line"",""start"":[0,0,0],""end"":[10,0,10]} ] }");
-                preview.ChangeView(new xx_ViewToolStripButton(xx_View.Front).ViewMatrix);
                 // Front: X to the right, Z up; 10 units fill nine tenths of the 100 pixels high.
                 Point3d a = new Point3d(0, 0, 0).TransformBy(preview.WorldToEyeTransform), b = new Point3d(10, 0, 10).TransformBy(preview.WorldToEyeTransform);
                 Assert.Equal(new[] { 55.0, 95.0, 145.0, 5.0 }, new[] { a.X, a.Y, b.X, b.Y }.Select(v => Math.Round(v, 9)));
