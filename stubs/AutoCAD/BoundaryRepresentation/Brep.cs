@@ -1,5 +1,5 @@
 // Stand-in for AutoCAD's boundary representation (Autodesk.AutoCAD.BoundaryRepresentation), not
-// the real AutoCAD: 008's preview geometry imports the namespace but calls nothing of it yet, so
+// the real AutoCAD: 008's preview geometry imports the namespace but calls nothing of it, so
 // the class has no members; the solid modeler's faces and edges are not rebuilt.
 namespace Autodesk.AutoCAD.BoundaryRepresentation
 {
