@@ -18,6 +18,8 @@ namespace Autodesk.Revit.ApplicationServices
         public string SharedParametersFilename { get; set; } = "";
         /// <summary>The named shared parameter file, or null when none is named or it does not exist.</summary>
         public DefinitionFile OpenSharedParameterFile() => System.IO.File.Exists(SharedParametersFilename) ? new DefinitionFile(SharedParametersFilename) : null;
+        /// <summary>The user name of the session: the system's user.</summary>
+        public string Username { get; set; } = Environment.UserName;
         public DocumentSet Documents { get { var s = new DocumentSet(); s._items.AddRange(_docs); return s; } }
 
         internal event EventHandler<DocumentChangedEventArgs> DocumentChanged;
@@ -32,6 +34,7 @@ namespace Autodesk.Revit.ApplicationServices
             DocumentOpened?.Invoke(this, new DocumentOpenedEventArgs());
             return doc;
         }
+        internal void Close(Document doc) => _docs.Remove(doc);
         internal void Raise(Document doc, EventArgs e)
         {
             if (e is DocumentChangedEventArgs c) DocumentChanged?.Invoke(this, c);

@@ -58,7 +58,7 @@ namespace Autodesk.Revit.DB
         internal ElementId IdParameter(string name) => LookupParameter(name)?.AsElementId() ?? ElementId.InvalidElementId;
     }
 
-    public class ElementType : Element
+    public partial class ElementType : Element
     {
         public string FamilyName => LookupParameter("Family Name")?.AsString() ?? "";
         /// <summary>A type cannot take the name of another type of its family (or of its category, outside families).</summary>
@@ -92,7 +92,19 @@ namespace Autodesk.Revit.DB
     }
     public class Family : Element
     {
-        public Category FamilyCategory => Category;
+        /// <summary>The family's category; a family document can change it (inside a transaction).</summary>
+        public Category FamilyCategory
+        {
+            get { return Category; }
+            set
+            {
+                Document?.CheckModifiable();
+                var old = Category;
+                Document?.AddUndo(() => Category = old);
+                Category = value;
+                Touch();
+            }
+        }
     }
     public partial class FamilyInstance : Instance
     {
@@ -217,7 +229,15 @@ namespace Autodesk.Revit.DB
         public void AddSingle(ElementId id) => Change(_ids.Concat(new[] { id }).ToList());
         void Change(List<ElementId> ids) { Document?.CheckModifiable(); var old = _ids; _ids = ids; Document?.AddUndo(() => _ids = old); Touch(); }
     }
-    public class ParameterFilterElement : FilterElement { }
+    /// <summary>A view filter: the categories of its "Categories" parameter (comma-separated, "OST_Doors,OST_Windows"),
+    /// the rules of its "Rules" parameter ("name=value", ';' between rules): a parameter of that name showing that value.</summary>
+    public class ParameterFilterElement : FilterElement
+    {
+        public ICollection<ElementId> GetCategories() => (LookupParameter("Categories")?.AsString() ?? "").Split(',')
+            .Select(c => { BuiltInCategory bic; return Enum.TryParse(c.Trim(), out bic) ? new ElementId(bic) : null; }).Where(id => id != null).ToList();
+        public IList<FilterRule> GetRules() => (LookupParameter("Rules")?.AsString() ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+            .Select(r => r.Split(new[] { '=' }, 2)).Where(r => r.Length == 2).Select(r => new FilterRule(r[0].Trim(), r[1].Trim())).ToList();
+    }
     /// <summary>A grid line along its location curve.</summary>
     public class Grid : Element { public Curve Curve => (Location as LocationCurve)?.Curve.Referring(this); }
     public class MultiSegmentGrid : Element { }

@@ -50,6 +50,8 @@
 // A floor type's "IsFoundationSlab" (1); a schedule's "ScheduleCategory" (OST_...) and "ScheduleFields" (parameter names,
 // comma-separated); a dimension's "Value", "ValueOverride", "Prefix", "Suffix", "Above", "Below". A floor's "outline": its
 // loops of points.
+// A family document has "familyParameters" (see FamilyManager.cs); opened from or saved as a family file (.rfa), its model
+// is the family file's "Model" stream (see Family.cs).
 // Views without a category get OST_Views. Rooms and spaces hold the instances whose location point lies in their box.
 using System;
 using System.IO;
@@ -64,6 +66,10 @@ namespace Autodesk.Revit.DB
         internal static Document Load(ApplicationServices.Application app, string path)
         {
             if (!File.Exists(path)) throw new InvalidOperationException("The model file does not exist: " + path);
+            if (IsFamilyFile(path))
+                using (var root = OpenMcdf.RootStorage.OpenRead(path))
+                using (var reader = new StreamReader(root.OpenStream("Model")))
+                    return Load(app, path, reader.ReadToEnd());
             return Load(app, path, File.ReadAllText(path));
         }
 
@@ -143,6 +149,7 @@ namespace Autodesk.Revit.DB
                 w.Id.IntegerValue = (int)jw["id"];
                 doc.Worksets.Add(w);
             }
+            if (root["familyParameters"] is JArray fps) doc.LoadFamily(fps);
             foreach (var p in doc.Elements.SelectMany(e => e._params).Where(p => p.Raw is ElementId id && doc.GetElement(id) is Material))
                 p.Definition.ParameterType = ParameterType.Material;
             doc.ActiveView = doc.GetElement(Id(root["activeView"])) as View ?? doc.Elements.OfType<View>().FirstOrDefault();
@@ -199,12 +206,33 @@ namespace Autodesk.Revit.DB
                 elements.Add(je);
             }
             var root = new JObject { ["title"] = doc.Title, ["activeView"] = doc.ActiveView?.Id.IntegerValue ?? -1, ["elements"] = elements };
+            if (doc.IsFamilyDocument) root["familyParameters"] = doc.SaveFamily();
             var cats = new JArray(doc.Settings.Categories.All.Where(c => c.Parent != null || c.Id.IntegerValue > 0).Select(c => new JObject { ["id"] = c.Id.IntegerValue, ["name"] = c.Name,
                 ["parent"] = c.Parent == null ? null : c.Parent.Id.IntegerValue > 0 ? (JToken)c.Parent.Id.IntegerValue : ((BuiltInCategory)c.Parent.Id.IntegerValue).ToString() }));
             if (cats.Count > 0) root["categories"] = cats;
             if (doc.Worksets.Count > 0) root["worksets"] = new JArray(doc.Worksets.Select(w => w.IsDefaultWorkset
                 ? new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name, ["isDefault"] = true } : new JObject { ["id"] = w.Id.IntegerValue, ["name"] = w.Name }));
-            File.WriteAllText(path, root.ToString(Formatting.Indented));
+            if (!doc.IsFamilyDocument || !path.EndsWith(".rfa", StringComparison.OrdinalIgnoreCase))
+            {
+                File.WriteAllText(path, root.ToString(Formatting.Indented));
+                return;
+            }
+            // A family document saved as a family file: its model in the "Model" stream (the thumbnail stays).
+            var bytes = System.Text.Encoding.UTF8.GetBytes(root.ToString(Formatting.Indented));
+            using (var storage = IsFamilyFile(path) ? OpenMcdf.RootStorage.Open(path, FileMode.Open, FileAccess.ReadWrite) : OpenMcdf.RootStorage.Create(path))
+            {
+                if (storage.EnumerateEntries().Any(en => en.Name == "Model")) storage.Delete("Model");
+                using (var s = storage.CreateStream("Model")) s.Write(bytes, 0, bytes.Length);
+            }
+        }
+
+        /// <summary>A family file: an OLE compound file (see Family.cs).</summary>
+        static bool IsFamilyFile(string path)
+        {
+            var head = new byte[8];
+            if (!File.Exists(path)) return false;
+            using (var f = File.OpenRead(path)) f.Read(head, 0, 8);
+            return head.SequenceEqual(new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1 });
         }
 
         static Element Create(string cls)

@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum StorageType { Integer, Double, String, ElementId }
-    public enum ParameterType { Text, Integer, Number, Length, Angle, YesNo, Material }
+    public enum StorageType { Integer, Double, String, ElementId, None }
+    public enum ParameterType { Text, Integer, Number, Length, Angle, YesNo, Material, Invalid }
     public enum BuiltInParameterGroup { INVALID = -1, PG_IDENTITY_DATA, PG_DATA, PG_TEXT, PG_GEOMETRY, PG_ENERGY_ANALYSIS, PG_ANALYTICAL_MODEL }
 
     public class Definition

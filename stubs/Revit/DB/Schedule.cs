@@ -2,7 +2,8 @@
 // category, one body row each after a heading row and a blank row, with a column per field; a field shows a
 // parameter of the element, else of its type. The header section is one row holding the schedule's name.
 // A model file gives a schedule its category and fields through the parameters "ScheduleCategory"
-// ("OST_Doors") and "ScheduleFields" (parameter names, comma-separated). Cells set as text keep their own text.
+// ("OST_Doors") and "ScheduleFields" (parameter names, comma-separated), and its filters through "ScheduleFilters"
+// ("field=value", ';' between them: the rows are the elements showing those values). Cells set as text keep their own text.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,8 +31,13 @@ namespace Autodesk.Revit.DB
 
     public class ScheduleField
     {
-        internal ScheduleField(ScheduleFieldId id, ElementId parameterId, string heading) { FieldId = id; ParameterId = parameterId; ColumnHeading = heading; }
+        internal ScheduleField(ScheduleFieldId id, ElementId parameterId, string heading) { FieldId = id; ParameterId = parameterId; ColumnHeading = heading; _name = heading; }
         internal readonly ElementId ParameterId;
+        readonly string _name;
+        internal ScheduleDefinition Owner;
+        /// <summary>The name of the field's parameter.</summary>
+        public string GetName() => _name;
+        public ScheduleDefinition Definition => Owner;
         public ScheduleFieldId FieldId { get; }
         public string ColumnHeading { get; set; }
     }
@@ -75,7 +81,7 @@ namespace Autodesk.Revit.DB
 
         ScheduleField Add(SchedulableField field)
         {
-            var f = new ScheduleField(new ScheduleFieldId(_fields.Count), field.ParameterId, field.GetName(null));
+            var f = new ScheduleField(new ScheduleFieldId(_fields.Count), field.ParameterId, field.GetName(null)) { Owner = this };
             _fields.Add(f);
             Order.Add(f.FieldId);
             return f;
@@ -106,6 +112,34 @@ namespace Autodesk.Revit.DB
             _order = order.ToList();
         }
         public ScheduleField GetField(int index) => Fields[index];
+        public ScheduleField GetField(ScheduleFieldId fieldId) => Fields.First(f => f.FieldId.Equals(fieldId));
+
+        /// <summary>The filters of the schedule's "ScheduleFilters" parameter ("field=value", ';' between filters).</summary>
+        public IList<ScheduleFilter> GetFilters() => (_schedule.LookupParameter("ScheduleFilters")?.AsString() ?? "").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
+            .Select(f => f.Split(new[] { '=' }, 2)).Select(f => new { Field = Fields.FirstOrDefault(x => x.GetName() == f[0].Trim()), Value = f.Length > 1 ? f[1].Trim() : "" })
+            .Where(f => f.Field != null).Select(f => new ScheduleFilter(f.Field.FieldId, f.Value)).ToList();
+        public ScheduleFilter GetFilter(int index) => GetFilters()[index];
+        public void SetFilter(int index, ScheduleFilter filter)
+        {
+            var filters = GetFilters();
+            filters[index] = filter;
+            if (_schedule.LookupParameter("ScheduleFilters") == null) _schedule.AddParameter("ScheduleFilters", "");
+            _schedule.LookupParameter("ScheduleFilters").Set(string.Join(";", filters.Select(f => GetField(f.FieldId).GetName() + "=" + f.Value)));
+        }
+    }
+
+    /// <summary>A filter of a schedule: it lists the elements that show the value in the field.</summary>
+    public class ScheduleFilter
+    {
+        internal ScheduleFilter(ScheduleFieldId fieldId, string value) { FieldId = fieldId; Value = value; }
+        public ScheduleFieldId FieldId { get; }
+        internal string Value { get; private set; }
+        public void SetFilterValue(string value) { Value = value; }
+        internal bool Passes(Element e, ScheduleField field)
+        {
+            var p = e._params.FirstOrDefault(x => x.Id == field.ParameterId) ?? e.Document.GetElement(e.GetTypeId())?._params.FirstOrDefault(x => x.Id == field.ParameterId);
+            return (p?.AsValueString() ?? "") == Value;
+        }
     }
 
     public class TableData
@@ -121,7 +155,7 @@ namespace Autodesk.Revit.DB
         readonly SectionType _section;
         internal TableSectionData(ViewSchedule schedule, SectionType section) { _schedule = schedule; _section = section; }
 
-        List<Element> Rows => _schedule.Contents();
+        List<Element> Rows => _schedule.Contents().Where(e => _schedule.Definition.GetFilters().All(f => f.Passes(e, _schedule.Definition.GetField(f.FieldId)))).ToList();
         public int NumberOfRows => _section == SectionType.Header ? 1 : Rows.Count + 2;
         public int NumberOfColumns => Math.Max(1, _schedule.Definition.Fields.Count);
 

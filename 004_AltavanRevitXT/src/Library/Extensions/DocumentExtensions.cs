@@ -127,6 +127,28 @@ namespace Altavan.RevitXT.Library.Extensions
             return Of<FamilyInstance>(doc).Where(f => f.Category?.Id.IntegerValue == (int)BuiltInCategory.OST_TitleBlocks && f.OwnerViewId == sheetId).ToList();
         }
 
+        /// <summary>
+        /// The Revit session the document is open in.
+        /// </summary>
+        public static Autodesk.Revit.UI.UIApplication GetUiApplication(this Document doc) => new Autodesk.Revit.UI.UIApplication(doc.Application);
+
+        /// <summary>
+        /// A new isometric 3D view of the document's 3D view type, named so.
+        /// </summary>
+        public static View3D Create3DView(this Document doc, string name)
+        {
+            var type = Of<ViewFamilyType>(doc).FirstOrDefault(t => t.ViewFamily == ViewFamily.ThreeDimensional);
+            var view = View3D.CreateIsometric(doc, type?.Id ?? ElementId.InvalidElementId);
+            view.Name = name;
+            return view;
+        }
+
+        /// <summary>
+        /// A pipe of the type and system between the points, on the lowest level.
+        /// </summary>
+        public static Autodesk.Revit.DB.Plumbing.Pipe CreatePipe(this Document doc, XYZ start, XYZ end, Autodesk.Revit.DB.Plumbing.PipeType pipeType, ElementId systemTypeId) =>
+            Autodesk.Revit.DB.Plumbing.Pipe.Create(doc, systemTypeId, pipeType.Id, doc.GetLevels().FirstOrDefault()?.Id ?? ElementId.InvalidElementId, start, end);
+
         public static SelectionFilterElement GetSelectionFilterElement(this Document doc, string name) => Of<SelectionFilterElement>(doc).FirstOrDefault(f => f.Name.IsEqualTo(name));
 
         public static ParameterFilterElement GetViewFilterElement(this Document doc, string name) => Of<ParameterFilterElement>(doc).FirstOrDefault(f => f.Name.IsEqualTo(name));

@@ -5,6 +5,8 @@ using Altavan.RevitXT.Library;
 
 namespace Altavan.RevitXT.BELNETRO.Controllers
 {
+    using Material = Autodesk.Revit.DB.Material;
+
     internal class MaterialController
     {
         private static MaterialController _instance = null;

@@ -18,9 +18,13 @@ namespace Altavan.Library.Components
 
         public bool TALNENIX_ShowCheckBox { get; set; } = true;
 
+        /// <summary>A click on a node with nodes below it expands or collapses it.</summary>
+        public bool TALNENIX_ExpandOnClick { get; set; }
+
         public ThreeStateTreeView()
         {
             AfterCheck += Cascade;
+            NodeMouseUp += (s, e) => { if (TALNENIX_ExpandOnClick && e.Node != null && e.Node.HasChildNodes) { if (e.Node.Expanded) e.Node.Collapse(); else e.Node.Expand(); } };
         }
 
         public ThreeStateTreeView(IContainer container) : this()
