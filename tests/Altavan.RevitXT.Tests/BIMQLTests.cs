@@ -38,6 +38,8 @@ public class BIMQLTests : IDisposable
 
     public BIMQLTests()
     {
+        // Mono's file dialogs start in the desktop folder and stop with a message when it is missing.
+        Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
         _t = new Transaction(Doc, "BIM Query");
         _t.Start();
         _form = Open();
