@@ -32,3 +32,4 @@ namespace Autodesk.Revit.DB.Electrical { }
 namespace Autodesk.Revit.DB.Analysis { }
 namespace Altavan.Library.Utilities { }
 namespace Altavan.RevitXT.Library.Properties { }
+namespace Altavan.Library.Qr { }

@@ -7,6 +7,7 @@ using Autodesk.Revit.DB;
 namespace Altavan.RevitXT.Library.Data
 {
     using System.Reflection;
+    using Family = Autodesk.Revit.DB.Family;
 
     [Obfuscation(Feature = "renaming", ApplyToMembers = true)]
     public class ExportFamilyData
