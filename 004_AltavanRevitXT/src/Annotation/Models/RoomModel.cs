@@ -8,8 +8,6 @@ namespace Altavan.RevitXT.Annotation.Models
 {
     /// <summary>
     /// Only members marked JsonProperty are serialized, because of the opt-in mode.
-    /// Store settings for UI, which then can be dumped to Json in StringExtension
-    /// Please refer to http://www.newtonsoft.com/json/help/html/T_Newtonsoft_Json_JsonObjectAttribute.htm
     /// </summary>
     [Obfuscation(Feature = "renaming", ApplyToMembers = true)]
     [JsonObject(MemberSerialization.OptIn)]
@@ -58,7 +56,6 @@ namespace Altavan.RevitXT.Annotation.Models
             // RvtElement is set first because the parameter reads and the document path below all
             // go through it.
             RvtElement = element;
-            // Uses ParseParameter without an explicit default, unlike the other models.
             Name = RvtElement.ParseParameter(BuiltInParameter.ROOM_NAME);
             Number = RvtElement.ParseParameter(BuiltInParameter.ROOM_NUMBER);
             PathName = RvtElement.Document.PathName;

@@ -8,8 +8,6 @@ namespace Altavan.RevitXT.Annotation.Models
     /// <summary>
     /// Holds the text patterns that are kept out of uppercase conversion. The entries use
     /// regular-expression syntax, such as \d for a digit.
-    /// Renaming is switched off for the members so the JSON property names stay stable across
-    /// builds; saved settings would stop matching otherwise.
     /// </summary>
     [Obfuscation(Feature = "renaming", ApplyToMembers = true)]
     [JsonObject(MemberSerialization.OptIn)]
@@ -25,7 +23,6 @@ namespace Altavan.RevitXT.Annotation.Models
         /// <summary>
         /// BindingList raises change events, so a bound list control refreshes when entries are
         /// added or removed.
-        /// Opt-in serialization means only members marked JsonProperty reach the JSON text.
         /// </summary>
         [JsonProperty]
         public BindingList<string> Exceptions { get; set; }
@@ -54,10 +51,6 @@ namespace Altavan.RevitXT.Annotation.Models
         #region Public Methods
 
         // When a model is loaded, this method must be called first.
-        /// <summary>
-        /// Brings a loaded object up to the current version number; the version read in is captured
-        /// but not yet used to convert anything.
-        /// </summary>
         public void Upgrade()
         {
             // Only one version exists, so upgrading only overwrites the stored number.
@@ -70,10 +63,6 @@ namespace Altavan.RevitXT.Annotation.Models
 
         #region Static Methods
 
-        /// <summary>
-        /// Null or empty text yields a fresh object with an empty exception list, not the default
-        /// patterns from Reset.
-        /// </summary>
         public static ToUpperCaseModel LoadJson(string settingsJson)
         {
             // Missing settings text gives a new model with an empty exception list instead of a
@@ -98,9 +87,6 @@ namespace Altavan.RevitXT.Annotation.Models
 
         #region Internal Methods
 
-        /// <summary>
-        /// Duplicates are ignored, so each pattern appears at most once.
-        /// </summary>
         internal void AddException(string inputValue)
         {
             // The Contains check keeps entries unique. The comparison is ordinal and
@@ -124,8 +110,6 @@ namespace Altavan.RevitXT.Annotation.Models
         /// Clears the list and refills it with the default patterns. These cover sizes such as 2x4
         /// and 2' x, and the unit suffixes mm, cm, m, kg, g and lb after a digit, with and without
         /// a space.
-        /// Clears any user patterns and restores the default set; the doubled quote in a verbatim
-        /// string is a single inch mark in the pattern.
         /// </summary>
         internal void Reset()
         {

@@ -7,7 +7,6 @@ namespace Altavan.RevitXT.Annotation.Models
     /// <summary>
     /// Settings for marking picked elements: prefix, start index, increment and suffix, saved as
     /// JSON.
-    /// Keeps member names unrenamed so the JSON keys written by GetJson can still be read back.
     /// </summary>
     [Obfuscation(Feature = "renaming", ApplyToMembers = true)]
     [JsonObject(MemberSerialization.OptIn)]
@@ -49,10 +48,6 @@ namespace Altavan.RevitXT.Annotation.Models
 
         #region Public Constructors
 
-        /// <summary>
-        /// Increment starts at 1 and InitialIndex empty; Prefix, Suffix, Format and Name stay null
-        /// until set or loaded.
-        /// </summary>
         public UiMarkByPickModel()
         {
             InitialIndex = string.Empty;
@@ -65,10 +60,6 @@ namespace Altavan.RevitXT.Annotation.Models
 
         #region Static Methods
 
-        /// <summary>
-        /// Null or empty text gives the constructor defaults; otherwise values come from the JSON,
-        /// and keys it lacks keep those defaults.
-        /// </summary>
         public static UiMarkByPickModel LoadJson(string settingsJson)
         {
             if (!settingsJson.IsNotEmpty())

@@ -5,7 +5,6 @@ namespace Altavan.RevitXT.Annotation.Models
 { 
     /// <summary>
     /// Only members marked JsonProperty are serialized, because of the opt-in mode.
-    /// Member names must survive renaming for JSON keys to stay stable.
     /// </summary>
     [Obfuscation(Feature = "renaming", ApplyToMembers = true)]
     [JsonObject(MemberSerialization.OptIn)]
@@ -54,9 +53,6 @@ namespace Altavan.RevitXT.Annotation.Models
 
         #region Public Constructors
 
-        /// <summary>
-        /// Version starts at 1; the other flags and numbers keep their type defaults until set.
-        /// </summary>
         public UiMarkByRoomModel()
         {
             Version = 1;
