@@ -97,8 +97,8 @@ public class RoomAndAssemblyViewTests
         };
         // Top left, no offsets: the centre (0.5, 0.35) from the title block's top left corner.
         Assert.Equal(new[] { 0.5, 1.6 }, create(0, "0").Select(d => System.Math.Round(d, 6)));
-        // Bottom right, 0.5 ft offsets: from (2.76 - 0.75, 0.75), into the sheet; the old views and sheet are gone.
-        Assert.Equal(new[] { 1.51, 1.1 }, create(3, "152.4").Select(d => System.Math.Round(d, 6)));
+        // Bottom right, 0.5 ft offsets: from (2.76 - 0.75, 0.75) the same way; the old views and sheet are gone.
+        Assert.Equal(new[] { 2.51, 0.4 }, create(3, "152.4").Select(d => System.Math.Round(d, 6)));
     }
 
     [Fact]

@@ -27,8 +27,6 @@ namespace Altavan.RevitXT.View
 		public UI.Result Execute(UI.ExternalCommandData commandData,
 			ref string message, ElementSet elements)
 		{
-			// A group, since the toggle below runs a transaction of its own, and a transaction cannot
-			// start inside another.
 			using (TransactionGroup transaction = new TransactionGroup(commandData.Application.ActiveUIDocument.Document)) {
 				transaction.Start("RefPlanesAndDimensionsOffCommand");
 

@@ -422,11 +422,6 @@ namespace Altavan.RevitXT.Library
         /// <summary>
         /// This will get Families or Symbols by BuiltInCategory
         /// </summary>
-        public static List<Element> GetFamilies(Document doc, BuiltInCategory bic)
-        {
-            return GetFamilies(doc, new[] { bic });
-        }
-
         public static List<Element> GetFamilies(Document doc, BuiltInCategory[] bics)
         {
             // The result lists Family elements first and then element types, for the same
@@ -488,6 +483,14 @@ namespace Altavan.RevitXT.Library
             }
 
             return elements;
+        }
+
+        /// <summary>
+        /// The Families or Symbols of one BuiltInCategory
+        /// </summary>
+        public static List<Element> GetFamilies(Document doc, BuiltInCategory bic)
+        {
+            return GetFamilies(doc, new[] { bic });
         }
         #endregion
 

@@ -170,7 +170,6 @@ namespace Altavan.RevitXT.Geometry.Controllers
                     // Regenerates so the deletion takes effect before new floors are created.
                     Doc.RegenerateDocument();
                     
-                    // Doors only when asked for: joining alone keeps to the room outlines.
                     if (TakeDoorIntoAccount)
                     foreach (Element elDoor in rtiModel.Doors)
                     {

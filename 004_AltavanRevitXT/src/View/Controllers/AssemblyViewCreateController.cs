@@ -119,14 +119,12 @@ namespace Altavan.RevitXT.View.Controllers
               qXYZ = new XYZ(bb.Min.X + hOffset / 2, bb.Max.Y - vOffset / 2, 0);
               break;
           }
-          // Viewport centres are measured from that point into the sheet, in sheet units (feet):
-          // CenterX away from the left or right edge, CenterY away from the top or bottom. Top Left
-          // without offsets, title block Min.X 0 and Max.Y 2: centre (0.5, 0.35) lands at (0.5, 1.65).
-          var right = UiModel.Alignment == 2 || UiModel.Alignment == 3;
-          var bottom = UiModel.Alignment == 1 || UiModel.Alignment == 3;
           foreach (var agmSheetVpModel in agmDef.Viewports)
           {
-            var vpXYZ = new XYZ(qXYZ.X + (right ? -agmSheetVpModel.CenterX : agmSheetVpModel.CenterX), qXYZ.Y + (bottom ? agmSheetVpModel.CenterY : -agmSheetVpModel.CenterY), 0);
+            // Viewport centres are measured from the aligned point above, with CenterY running
+            // downward, in sheet units (feet). Top Left without offsets, with Min.X 0 and Max.Y 2,
+            // centre (0.5, 0.35) lands at (0.5, 1.65).
+            var vpXYZ = new XYZ(qXYZ.X + agmSheetVpModel.CenterX, qXYZ.Y - agmSheetVpModel.CenterY, 0);
             AddView(sheet, agm, agmSheetVpModel, vpXYZ);
           }
         }
