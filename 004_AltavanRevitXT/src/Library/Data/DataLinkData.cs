@@ -26,7 +26,6 @@ namespace Altavan.RevitXT.Library.Data
             GUID = guid;
             Value = value;
             Editable = editable;
-            IsParameter = isParameter;
             IsMaterial = isMaterial;
             AddToList = true;
             SetSortParameter(sortIndex);
@@ -42,7 +41,6 @@ namespace Altavan.RevitXT.Library.Data
         {
             Key = key;
             Editable = editable;
-            IsParameter = true;
             AddToList = BIMQLController.IsParameterExportable(p, doc);
             if (p.Definition != null)
             {
@@ -62,7 +60,6 @@ namespace Altavan.RevitXT.Library.Data
         public string GUID { get; } = string.Empty;
         public string Value { get; }
         public bool Editable { get; }
-        public bool IsParameter { get; }
         public bool IsMaterial { get; }
         public bool AddToList { get; }
         public bool HasHigherPriority { get; }

@@ -1,5 +1,4 @@
 using System.Reflection;
-using Autodesk.Revit.DB;
 
 namespace Altavan.RevitXT.Library.Data
 {
@@ -9,12 +8,5 @@ namespace Altavan.RevitXT.Library.Data
     [Obfuscation(Feature = "renaming", ApplyToMembers = true)]
     public class ElementTypeData
     {
-        public ElementTypeData(ElementType type)
-        {
-            TypeObj = type;
-        }
-
-        public ElementType TypeObj { get; }
-        public string TypeNameProperty => TypeObj.Name;
     }
 }

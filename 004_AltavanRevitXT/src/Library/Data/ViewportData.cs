@@ -14,12 +14,8 @@ namespace Altavan.RevitXT.Library.Data
     {
         public ViewportData(Element viewport)
         {
-            ElementObj = viewport;
             ViewName = viewport is Viewport vp ? viewport.Document.GetElement(vp.ViewId)?.Name : viewport.Name;
         }
-
-        [Browsable(false)]
-        public Element ElementObj { get; }
 
         [ReadOnly(true), LocalizedDisplayName("View Name Column")]
         public string ViewName { get; }

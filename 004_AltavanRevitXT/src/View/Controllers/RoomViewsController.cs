@@ -36,12 +36,9 @@ namespace Altavan.RevitXT.View.Controllers
 
     public List<ViewFamilyType> ElevationTypes { get; private set; }
 
-    public List<View> CreatedViews { get; private set; }
-
     public RoomViewsController(UIApplication uiapp, List<Element> rooms) : base(uiapp)
     {
       Rooms = rooms;
-      CreatedViews = new List<View>();
       LoadSettings();
       ReadData();
     }
@@ -95,7 +92,6 @@ namespace Altavan.RevitXT.View.Controllers
           var view = (View)Doc.GetElement(ActiveView.Duplicate(ViewDuplicateOption.WithDetailing));
           view.CropBox = new BoundingBoxXYZ { Min = min - offset, Max = max + offset };
           view.Name = ViewName(room, Settings.PlanSelectedParameters, string.Empty);
-          CreatedViews.Add(view);
         }
 
         // Elevation markers are placed in a plan.
@@ -113,7 +109,6 @@ namespace Altavan.RevitXT.View.Controllers
             // Without a direction among the parameters the four names would be the same: the number is added.
             var direction = Settings.ElevationSelectedParameters.Any(p => p.IsDirectionParameter()) ? string.Empty : (i + 1).ToString();
             elevation.Name = ViewName(room, Settings.ElevationSelectedParameters, direction);
-            CreatedViews.Add(elevation);
           }
         }
       }
