@@ -179,20 +179,14 @@ public class AnnotationAnalysisTests
     }
 
     [Fact]
-    public void RoomsForm_EditsNameAndHeatingCategory_SavedWithItsCoefficient()
+    public void RoomsForm_EditsNameAndHeatingCategory_Saved()
     {
         var ui = Open(Json);
         var doc = ui.ActiveUIDocument.Document;
         var categories = (System.Collections.IDictionary)Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(typeof(string), Addin.GetType("Altavan.RevitXT.Analysis.CategoryCoefficient")));
-        foreach (var c in new[] { Tuple.Create("Living", 1.0), Tuple.Create("Storage", 0.6) })
-        {
-            var cc = New("Analysis.CategoryCoefficient");
-            cc.GetType().GetProperty("Name").SetValue(cc, c.Item1);
-            cc.GetType().GetProperty("Coefficient").SetValue(cc, c.Item2);
-            categories.Add(c.Item1, cc);
-        }
+        foreach (var c in new[] { "Living", "Storage" }) categories.Add(c, New("Analysis.CategoryCoefficient"));
         var rooms = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(Addin.GetType("Altavan.RevitXT.Analysis.RoomData")));
-        foreach (var id in new[] { 80, 81 }) rooms.Add(New("Analysis.RoomData", doc.GetElement(new ElementId(id)), categories));
+        foreach (var id in new[] { 80, 81 }) rooms.Add(New("Analysis.RoomData", doc.GetElement(new ElementId(id))));
         Picking(doc, () =>
         {
             using (var form = (Form)New("Analysis.RoomsDataForm", rooms, categories))
@@ -212,7 +206,6 @@ public class AnnotationAnalysisTests
         var room = doc.GetElement(new ElementId(81));
         Assert.Equal("Archive", room.get_Parameter(BuiltInParameter.ROOM_NAME).AsString());
         Assert.Equal("Storage", room.LookupParameter("ALTAVAN_HeatingCategory").AsString());
-        Assert.Equal(0.6, room.LookupParameter("ALTAVAN_HeatingCoefficient").AsDouble());
     }
 
     [Fact]

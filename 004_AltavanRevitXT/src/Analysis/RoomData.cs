@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Altavan.RevitXT.Library;
 using Altavan.RevitXT.Library.Extensions;
@@ -6,33 +5,24 @@ using Altavan.RevitXT.Library.Extensions;
 namespace Altavan.RevitXT.Analysis
 {
     /// <summary>
-    /// A heating category of rooms and its heating coefficient.
+    /// A heating category of rooms, as the rooms form's list of categories holds it.
     /// </summary>
     public class CategoryCoefficient
     {
-        public string Name { get; set; }
-
-        public double Coefficient { get; set; }
     }
 
     /// <summary>
     /// A room, space or area as the room lists show it: number, name, level, area type (areas only) and
     /// the file it comes from. The rooms form edits its name, number and heating category: until then they are
-    /// the room's own; Save writes them to the room, with the coefficient of its category.
+    /// the room's own; Save writes them to the room.
     /// </summary>
     public class RoomData
     {
-        private readonly Dictionary<string, CategoryCoefficient> _categories;
         private string _name, _number, _heatingCategory;
 
         public RoomData(SpatialElement element)
         {
             RvtElement = element;
-        }
-
-        public RoomData(SpatialElement element, Dictionary<string, CategoryCoefficient> categories) : this(element)
-        {
-            _categories = categories;
         }
 
         public SpatialElement RvtElement { get; }
@@ -58,7 +48,7 @@ namespace Altavan.RevitXT.Analysis
         public string Description => string.Format("{0} {1}", Number, Name);
 
         /// <summary>
-        /// Needs an open transaction; creates the heating parameters of rooms when the document has none.
+        /// Needs an open transaction; creates the heating category parameter of rooms when the document has none.
         /// </summary>
         public void Save()
         {
@@ -66,13 +56,7 @@ namespace Altavan.RevitXT.Analysis
             RvtElement.SetParameter(BuiltInParameter.ROOM_NAME, Name);
             RvtElement.SetParameter(BuiltInParameter.ROOM_NUMBER, Number);
             Parameters.CreateInstanceParameter(uiapp, ALTAVAN_Parameters.HEATING_CATEGORY, true);
-            Parameters.CreateInstanceParameter(uiapp, ALTAVAN_Parameters.HEATING_COEFFICIENT, true);
             Parameters.SetParameterValue(Parameters.get_Parameter(RvtElement, ALTAVAN_Parameters.HEATING_CATEGORY), HeatingCategory);
-            CategoryCoefficient category;
-            if (_categories != null && _categories.TryGetValue(HeatingCategory, out category))
-            {
-                Parameters.set_Parameter(RvtElement, ALTAVAN_Parameters.HEATING_COEFFICIENT, category.Coefficient);
-            }
         }
     }
 }
