@@ -16,6 +16,8 @@ using Math = System.Math;
 
 namespace Altavan.RevitXT.View
 {
+  using Geometry = Altavan.RevitXT.Library.Geometry;
+
   /// <summary>
   /// Turns the active 3D view to face a picked planar face, or, when the selection holds sun
   /// settings, to look along the sun direction.
@@ -81,7 +83,7 @@ namespace Altavan.RevitXT.View
                 if (elem.GetGeometryObjectFromReference(face) is PlanarFace planarFace && view3d != null)
                 {
                   var plane =
-                      Library.Geometry.CreatePlane(doc, planarFace.GetNormal(), planarFace.Origin);
+                      Geometry.CreatePlane(doc, planarFace.GetNormal(), planarFace.Origin);
 
                   var sketchPlane = doc.CreateNewSketchPlane(plane);
                   view3d.SketchPlane = sketchPlane;
@@ -118,7 +120,7 @@ namespace Altavan.RevitXT.View
                 {
                   var boundingBox = settings.get_BoundingBox(null);
                   var sunDir = GetSunDirection(view);
-                  var plane = Library.Geometry.CreatePlane(doc, sunDir, XYZ.Zero);
+                  var plane = Geometry.CreatePlane(doc, sunDir, XYZ.Zero);
                   // Crossing with Z and back gives an up vector perpendicular to the sun
                   // direction, tilted toward Z; it degenerates when the sun is straight overhead.
                   var yDir = sunDir.CrossProduct(XYZ.BasisZ).CrossProduct(sunDir);
