@@ -13,7 +13,7 @@ namespace DevComponents.AdvTree
 {
     public enum eMultiSelectRule { SameParent, AnyNode }
     public enum eSelectionStyle { HighlightCells }
-    public enum eCellEditorType { Default, TextBox, MaskedTextBox, ComboBoxDropDownList }
+    public enum eCellEditorType { TextBox, MaskedTextBox, ComboBoxDropDownList }
     public enum eTreeAction { Code, Keyboard, Mouse }
 
     public class Cell

@@ -25,7 +25,7 @@ namespace DevComponents.DotNetBar.Controls
 
 namespace DevComponents.DotNetBar
 {
-    public enum ePropertySort { Alphabetical, Categorized }
+    public enum ePropertySort { Alphabetical }
     public enum eStyle { Office2010Blue }
     public enum eCornerType { Square }
     public enum eTooltipColor { System, Office2003, Gray }
@@ -71,7 +71,7 @@ namespace DevComponents.DotNetBar
         public new ePropertySort PropertySort { get; set; }
         public bool SearchBoxVisible { get; set; }
         public void BeginInit() { }
-        public void EndInit() { base.PropertySort = PropertySort == ePropertySort.Alphabetical ? System.Windows.Forms.PropertySort.Alphabetical : System.Windows.Forms.PropertySort.Categorized; }
+        public void EndInit() { base.PropertySort = System.Windows.Forms.PropertySort.Alphabetical; }
     }
 
     public class StyleManager : Component

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Clipper2Lib;
 
-public enum GpcOperation { Difference, Intersection, Xor, Union }
+public enum GpcOperation { Difference, Intersection, Union }
 
 public struct Vertex
 {
@@ -37,7 +37,7 @@ public class Polygon
     public Polygon Clip(GpcOperation operation, Polygon other)
     {
         var type = operation == GpcOperation.Union ? ClipType.Union : operation == GpcOperation.Intersection ? ClipType.Intersection
-            : operation == GpcOperation.Difference ? ClipType.Difference : ClipType.Xor;
+            : ClipType.Difference;
         var result = new Polygon();
         foreach (var path in Clipper.BooleanOp(type, Paths(this), Paths(other), FillRule.EvenOdd, 6))
             result.AddContour(new VertexList(path.Select(p => new Vertex(p.x, p.y)).ToArray()), Clipper.Area(path) < 0);

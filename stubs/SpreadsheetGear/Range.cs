@@ -10,7 +10,7 @@ using System.Linq;
 namespace SpreadsheetGear
 {
     public enum FindLookIn { Values }
-    public enum LookAt { Whole, Part }
+    public enum LookAt { Whole }
     public enum SearchOrder { ByRows }
     public enum SearchDirection { Next }
     public enum ValidationType { List }
@@ -196,14 +196,14 @@ namespace SpreadsheetGear
 
         internal string Text(Cell c) => c?.Value == null ? "" : c.Value is double ? ((double)c.Value).ToString(Sheet.Workbook.Set.Culture) : c.Value.ToString();
 
-        /// <summary>The first cell after 'after', row by row and wrapping round, whose shown text is what (or holds it, LookAt.Part).</summary>
+        /// <summary>The first cell after 'after', row by row and wrapping round, whose shown text is what (LookAt.Whole).</summary>
         public IRange Find(object what, IRange after, FindLookIn lookIn, LookAt lookAt, SearchOrder searchOrder, SearchDirection searchDirection, bool matchCase)
         {
             var text = what?.ToString() ?? "";
             var cmp = matchCase ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
             long start = after == null ? -1 : Worksheet.Key(after.Row, after.Column);
             var hits = Sheet.Cells_.Where(kv => In(Worksheet.RowOf(kv.Key), Worksheet.ColOf(kv.Key)))
-                .Where(kv => lookAt == LookAt.Whole ? string.Equals(Text(kv.Value), text, cmp) : Text(kv.Value).IndexOf(text, cmp) >= 0)
+                .Where(kv => string.Equals(Text(kv.Value), text, cmp))
                 .Select(kv => kv.Key).OrderBy(k => k).ToList();
             if (hits.Count == 0) return null;
             long key = hits.FirstOrDefault(k => k > start);

@@ -28,7 +28,7 @@ namespace Telerik.WinControls.UI.Data
 
 namespace Telerik.WinControls.UI
 {
-    public enum SizingMode { None, RightBottom, UpDown, UpDownAndRightBottom }
+    public enum SizingMode { UpDown }
 
     public class RadListDataItem
     {

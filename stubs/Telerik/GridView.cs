@@ -10,15 +10,13 @@ using System.Windows.Forms;
 
 namespace Telerik.WinControls.UI
 {
-    public enum RadGridViewEnterKeyMode { None, EnterMovesToNextCell, EnterMovesToNextRow }
+    public enum RadGridViewEnterKeyMode { EnterMovesToNextRow }
 
     public class GridViewDataColumn
     {
         internal readonly DataGridViewColumn Column;
         internal GridViewDataColumn(DataGridViewColumn column) { Column = column; }
         public int Index => Column.Index;
-        public string FieldName => Column.DataPropertyName;
-        public string HeaderText { get { return Column.HeaderText; } set { Column.HeaderText = value; } }
         public ContentAlignment TextAlignment
         {
             get { return (ContentAlignment)Column.DefaultCellStyle.Alignment; }
@@ -30,8 +28,6 @@ namespace Telerik.WinControls.UI
     {
         readonly DataGridView _view;
         internal GridViewColumnCollection(DataGridView view) { _view = view; }
-        public int Count => _view.Columns.Count;
-        public GridViewDataColumn this[int i] => new GridViewDataColumn(_view.Columns[i]);
         public void Clear() => _view.Columns.Clear();
         public IEnumerator<GridViewDataColumn> GetEnumerator() => _view.Columns.Cast<DataGridViewColumn>().Select(c => new GridViewDataColumn(c)).ToList().GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();

@@ -39,7 +39,7 @@ public class FamilyParameterTests
 
     static void Set(object target, string property, object value) => target.GetType().GetProperty(property).SetValue(target, value);
 
-    static string[] Names(Document doc) => doc.FamilyManager.GetParameters().Select(p => p.Definition.Name).ToArray();
+    static string[] Names(Document doc) => doc.FamilyManager.Parameters.Cast<FamilyParameter>().Select(p => p.Definition.Name).ToArray();
 
     static object Value(Document doc, string type, string parameter) =>
         doc.FamilyManager.Types.Cast<FamilyType>().First(t => t.Name == type).ParseParameter(doc.FamilyManager.get_Parameter(parameter));

@@ -12,7 +12,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum HorizontalTextAlignment { Left, Center, Right }
+    public enum HorizontalTextAlignment { Left }
     public class TextNoteOptions { public HorizontalTextAlignment HorizontalAlignment { get; set; } }
 
     public class TextElement : Element
@@ -109,7 +109,6 @@ namespace Autodesk.Revit.DB
         internal readonly List<Reference> Items = new List<Reference>();
         public int Size => Items.Count;
         public void Append(Reference r) => Items.Add(r);
-        public Reference get_Item(int i) => Items[i];
         public IEnumerator GetEnumerator() => Items.GetEnumerator();
     }
 
@@ -225,7 +224,7 @@ namespace Autodesk.Revit.DB
         }
     }
 
-    public enum ViewDetailLevel { Coarse, Medium, Fine }
+    public enum ViewDetailLevel { Medium, Fine }
 }
 
 namespace Autodesk.Revit.DB.Architecture

@@ -116,7 +116,6 @@ namespace Autodesk.Revit.DB
         }
         public TransactionStatus Commit() => End(true, TransactionStatus.Committed);
         public TransactionStatus RollBack() => End(false, TransactionStatus.RolledBack);
-        public TransactionStatus GetStatus() => _status;
         TransactionStatus End(bool commit, TransactionStatus status)
         {
             if (_status != TransactionStatus.Started) throw new InvalidOperationException("The transaction has not been started.");

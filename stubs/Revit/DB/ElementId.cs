@@ -53,7 +53,6 @@ namespace Autodesk.Revit.DB
     {
         readonly List<Category> _items;
         internal CategoryNameMap(IEnumerable<Category> items) { _items = new List<Category>(items); }
-        public int Size => _items.Count;
         public System.Collections.IEnumerator GetEnumerator() => _items.GetEnumerator();
     }
 

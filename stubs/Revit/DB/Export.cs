@@ -84,7 +84,7 @@ namespace Autodesk.Revit.DB
 
     public enum SolidGeometry { ACIS }
     public enum ACADVersion { R2007 }
-    public enum ExportUnit { Default, Millimeter }
+    public enum ExportUnit { Millimeter }
     public enum PropOverrideMode { ByEntity }
     public enum LineScaling { ModelSpace }
 
@@ -106,12 +106,12 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// Writes each view into folder/name.dwg (with several views and MergedViews off, the view
-        /// name is appended). Lengths are feet; Millimeter scales them to millimetres.
+        /// name is appended). Lengths are feet, scaled to the target unit, millimetres.
         /// </summary>
         public bool Export(string folder, string name, ICollection<ElementId> views, DWGExportOptions options)
         {
             if (!Directory.Exists(folder)) throw new System.ArgumentException("The folder does not exist: " + folder);
-            double scale = options.TargetUnit == ExportUnit.Millimeter ? 304.8 : 1.0;
+            double scale = 304.8;
             foreach (ElementId viewId in views)
             {
                 var entities = new JArray();

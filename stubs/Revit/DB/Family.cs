@@ -17,7 +17,7 @@ using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public enum FamilySource { Family, Project }
+    public enum FamilySource { Family }
 
     /// <summary>Answers what to do when a family being loaded is already in the document.</summary>
     public interface IFamilyLoadOptions

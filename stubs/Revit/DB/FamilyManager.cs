@@ -135,14 +135,12 @@ namespace Autodesk.Revit.DB
     {
         internal readonly List<FamilyType> _items = new List<FamilyType>();
         public int Size => _items.Count;
-        public bool IsEmpty => _items.Count == 0;
         public IEnumerator GetEnumerator() => _items.GetEnumerator();
     }
 
     public class FamilyParameterSet : IEnumerable
     {
         internal readonly List<FamilyParameter> _items = new List<FamilyParameter>();
-        public int Size => _items.Count;
         public IEnumerator GetEnumerator() => _items.GetEnumerator();
     }
 
@@ -163,7 +161,6 @@ namespace Autodesk.Revit.DB
         }
 
         public FamilyParameterSet Parameters { get { var s = new FamilyParameterSet(); s._items.AddRange(_params); return s; } }
-        public IList<FamilyParameter> GetParameters() => _params.ToList();
         public FamilyTypeSet Types { get { var s = new FamilyTypeSet(); s._items.AddRange(_doc.Elements.OfType<FamilySymbol>().Select(TypeOf)); return s; } }
 
         /// <summary>The type whose values Set changes; the first type when none was chosen.</summary>

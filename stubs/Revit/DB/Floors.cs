@@ -13,7 +13,6 @@ namespace Autodesk.Revit.DB
     public class CurveArray : IEnumerable<Curve>
     {
         readonly List<Curve> _items = new List<Curve>();
-        public int Size => _items.Count;
         public void Append(Curve c) => _items.Add(c);
         public IEnumerator<Curve> GetEnumerator() => _items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -37,10 +36,7 @@ namespace Autodesk.Revit.DB
             _loops.Select(l => new CurveLoop(l.Select((p, i) => (Curve)new Line(p, l[(i + 1) % l.Count])))).ToList();
     }
 
-    public class Opening : Element
-    {
-        public Element Host => Document?.GetElement(IdParameter("Host"));
-    }
+    public class Opening : Element { }
 
     public partial class Floor : HostObject
     {

@@ -53,7 +53,6 @@ namespace Autodesk.Revit.DB
     {
         readonly XYZ _mid;
         Arc(XYZ a, XYZ b, XYZ mid) : base(a, b) { _mid = mid; }
-        public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc) => new Arc(end0, end1, pointOnArc);
         public override IList<XYZ> Tessellate() => new List<XYZ> { GetEndPoint(0), _mid, GetEndPoint(1) };
         internal override Curve Moved(XYZ d) => new Arc(GetEndPoint(0) + d, GetEndPoint(1) + d, _mid + d);
     }

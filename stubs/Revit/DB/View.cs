@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
 {
     public enum ViewType { FloorPlan, Elevation, Section, ThreeD, CeilingPlan, EngineeringPlan, AreaPlan, DrawingSheet, ProjectBrowser, Schedule, Legend }
     public enum TemporaryViewMode { TemporaryHideIsolate }
-    public enum ViewDuplicateOption { Duplicate, WithDetailing, AsDependent }
+    public enum ViewDuplicateOption { Duplicate, WithDetailing }
 
     public class View : Element
     {
@@ -164,7 +164,7 @@ namespace Autodesk.Revit.DB
     }
     public class ViewScheduleExportOptions { }
 
-    public enum ViewFamily { Invalid, FloorPlan, CeilingPlan, Elevation, Section, ThreeDimensional, Drafting, Sheet }
+    public enum ViewFamily { Invalid, Elevation, ThreeDimensional }
     /// <summary>A view type; its family from its "ViewFamily" parameter (e.g. "Elevation").</summary>
     public class ViewFamilyType : ElementType
     {
@@ -185,7 +185,6 @@ namespace Autodesk.Revit.DB
             return marker;
         }
         public int MaximumViewCount => 4;
-        public int CurrentViewCount => Document.Elements.Count(e => e is ViewSection && e.IdParameter("Marker") == Id);
         public ViewSection CreateElevation(Document doc, ElementId viewPlanId, int index)
         {
             var plan = doc.GetElement(viewPlanId) as View;

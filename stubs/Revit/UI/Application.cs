@@ -141,7 +141,7 @@ namespace Autodesk.Revit.UI.Selection
             return new XYZ(c[0].Value, c[1].Value, c.Count == 3 ? c[2].Value : _doc.ActiveView?.SketchPlane?.GetPlane().Origin.Z ?? 0);
         }
     }
-    [Flags] public enum ObjectSnapTypes { None = 0, Endpoints = 1, Midpoints = 2, Nearest = 4 }
+    public enum ObjectSnapTypes { Nearest }
 }
 
 namespace Autodesk.Revit.Exceptions
