@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Clipper2Lib;
 
-public enum GpcOperation { Difference, Intersection, Union }
+public enum GpcOperation { Intersection, Union }
 
 public struct Vertex
 {
@@ -36,8 +36,7 @@ public class Polygon
     /// <summary>This polygon combined with another by the operation; each contour of the result says whether it is a hole.</summary>
     public Polygon Clip(GpcOperation operation, Polygon other)
     {
-        var type = operation == GpcOperation.Union ? ClipType.Union : operation == GpcOperation.Intersection ? ClipType.Intersection
-            : ClipType.Difference;
+        var type = operation == GpcOperation.Union ? ClipType.Union : ClipType.Intersection;
         var result = new Polygon();
         foreach (var path in Clipper.BooleanOp(type, Paths(this), Paths(other), FillRule.EvenOdd, 6))
             result.AddContour(new VertexList(path.Select(p => new Vertex(p.x, p.y)).ToArray()), Clipper.Area(path) < 0);

@@ -13,7 +13,7 @@ namespace Autodesk.Revit.DB
     {
         internal readonly SortedDictionary<int, Element> _elements = new SortedDictionary<int, Element>();
         internal Transaction OpenTransaction;
-        internal readonly HashSet<ElementId> Modified = new HashSet<ElementId>();
+        internal readonly HashSet<ElementId> Modified = new HashSet<ElementId>(), Added = new HashSet<ElementId>(), Deleted = new HashSet<ElementId>();
 
         internal Document(ApplicationServices.Application app) { Application = app; ParameterBindings = new BindingMap(this); }
 
@@ -65,6 +65,9 @@ namespace Autodesk.Revit.DB
             CheckModifiable();
             Modified.Add(id);
         }
+        internal void MarkAdded(ElementId id) { if (_loaded) Added.Add(id); }
+        /// <summary>An element added and deleted in the same transaction is reported as neither.</summary>
+        internal void MarkDeleted(ElementId id) { if (_loaded && !Added.Remove(id)) Deleted.Add(id); }
 
         internal void EndTransaction(string name, bool commit)
         {
@@ -72,10 +75,12 @@ namespace Autodesk.Revit.DB
             if (!commit) RunUndo(Undo, 0);
             else if (OpenGroup != null) OpenGroup.Undo.AddRange(Undo);
             Undo.Clear();
-            var modified = Modified.ToList();
-            Modified.Clear();
-            if (commit && modified.Count > 0)
-                Application.Raise(this, new DocumentChangedEventArgs(modified, name));
+            var added = Added.ToList();
+            var deleted = Deleted.ToList();
+            var modified = Modified.Where(id => !Added.Contains(id) && !Deleted.Contains(id)).ToList();
+            Modified.Clear(); Added.Clear(); Deleted.Clear();
+            if (commit && added.Count + deleted.Count + modified.Count > 0)
+                Application.Raise(this, new DocumentChangedEventArgs(added, deleted, modified, name));
         }
 
         public void SaveAs(string path)

@@ -10,14 +10,15 @@ namespace Autodesk.Revit.DB.Events
         public Document Document { get; }
     }
 
-    /// <summary>The stand-in adds and deletes no elements: only modified ids are reported.</summary>
+    /// <summary>The elements a committed transaction added, deleted and modified.</summary>
     public class DocumentChangedEventArgs : EventArgs
     {
-        readonly ICollection<ElementId> _modified;
+        readonly ICollection<ElementId> _added, _deleted, _modified;
         readonly string _name;
-        internal DocumentChangedEventArgs(ICollection<ElementId> modified, string name) { _modified = modified; _name = name; }
-        public ICollection<ElementId> GetAddedElementIds() => new List<ElementId>();
-        public ICollection<ElementId> GetDeletedElementIds() => new List<ElementId>();
+        internal DocumentChangedEventArgs(ICollection<ElementId> added, ICollection<ElementId> deleted, ICollection<ElementId> modified, string name)
+        { _added = added; _deleted = deleted; _modified = modified; _name = name; }
+        public ICollection<ElementId> GetAddedElementIds() => _added;
+        public ICollection<ElementId> GetDeletedElementIds() => _deleted;
         public ICollection<ElementId> GetModifiedElementIds() => _modified;
         public IList<string> GetTransactionNames() => new List<string> { _name };
     }

@@ -112,9 +112,7 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public partial class Application
     {
-        IDictionary<string, string> _libraryPaths = new Dictionary<string, string>();
-        /// <summary>The named library folders of the session (none in a new session).</summary>
-        public IDictionary<string, string> GetLibraryPaths() => new Dictionary<string, string>(_libraryPaths);
-        public void SetLibraryPaths(IDictionary<string, string> paths) { _libraryPaths = new Dictionary<string, string>(paths); }
+        /// <summary>The named library folders of the session: none is named here.</summary>
+        public IDictionary<string, string> GetLibraryPaths() => new Dictionary<string, string>();
     }
 }

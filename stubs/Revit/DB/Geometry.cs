@@ -256,7 +256,7 @@ namespace Autodesk.Revit.DB
             CheckModifiable();
             AddElement(e, _elements.Count == 0 ? 1 : Math.Max(_elements.Keys.Max() + 1, 1));
             AddUndo(() => _elements.Remove(e.Id.IntegerValue));
-            MarkModified(e.Id);
+            MarkAdded(e.Id);
         }
 
         public ICollection<ElementId> Delete(ElementId id)
@@ -266,7 +266,7 @@ namespace Autodesk.Revit.DB
             if (!_elements.TryGetValue(id.IntegerValue, out e)) return DeleteSubcategory(id);
             _elements.Remove(id.IntegerValue);
             AddUndo(() => _elements[id.IntegerValue] = e);
-            MarkModified(id);
+            MarkDeleted(id);
             return new List<ElementId> { id };
         }
 
@@ -279,6 +279,7 @@ namespace Autodesk.Revit.DB
             var index = sub.Parent.Subs.IndexOf(sub);
             sub.Parent.Subs.Remove(sub);
             AddUndo(() => sub.Parent.Subs.Insert(index, sub));
+            MarkDeleted(id);
             return new List<ElementId> { id };
         }
 
