@@ -1,11 +1,11 @@
 // Stand-in for the GPC polygon clipper's .NET wrapper: a polygon is a list of contours, each an outline or a hole;
-// Clip hands the operation on to the served package Clipper2 (even-odd filling, as GPC fills).
+// Clip hands the union (the one operation the add-in asks for) on to the served package Clipper2 (even-odd filling, as GPC fills).
 // In the global namespace: the add-in's files name these types without importing a namespace.
 using System.Collections.Generic;
 using System.Linq;
 using Clipper2Lib;
 
-public enum GpcOperation { Intersection, Union }
+public enum GpcOperation { Union }
 
 public struct Vertex
 {
@@ -33,12 +33,11 @@ public class Polygon
         NofContours++;
     }
 
-    /// <summary>This polygon combined with another by the operation; each contour of the result says whether it is a hole.</summary>
+    /// <summary>This polygon united with another; each contour of the result says whether it is a hole.</summary>
     public Polygon Clip(GpcOperation operation, Polygon other)
     {
-        var type = operation == GpcOperation.Union ? ClipType.Union : ClipType.Intersection;
         var result = new Polygon();
-        foreach (var path in Clipper.BooleanOp(type, Paths(this), Paths(other), FillRule.EvenOdd, 6))
+        foreach (var path in Clipper.BooleanOp(ClipType.Union, Paths(this), Paths(other), FillRule.EvenOdd, 6))
             result.AddContour(new VertexList(path.Select(p => new Vertex(p.x, p.y)).ToArray()), Clipper.Area(path) < 0);
         return result;
     }
