@@ -68,8 +68,7 @@ public class AnnotationAnalysisTests
     static UIApplication Open(string json = Json)
     {
         var ui = Model.Open(json);
-        ui.Application.SharedParametersFilename = System.IO.Path.Combine(Model.TempDir(), "shared.txt");
-        System.IO.File.WriteAllText(ui.Application.SharedParametersFilename, "");
+        Model.SharedParameters(ui);
         return ui;
     }
 
@@ -132,7 +131,7 @@ public class AnnotationAnalysisTests
             var box = Field<TextBox>(form, "txtOffsetLeft");
             box.Focus();
             box.Text = "abc";
-            Assert.Equal("Enter a value.", Answered(() => form.ValidateChildren()));
+            Assert.StartsWith("Enter a value.", Assert.Single(Dialogs.Run(() => form.ValidateChildren())));
             Assert.Equal("0", box.Text);
             Field<TextBox>(form, "txtOffsetTop").Text = "300";
             Picking(doc, () => Field<Button>(form, "btnTop").PerformClick());
@@ -144,9 +143,9 @@ public class AnnotationAnalysisTests
     [Fact]
     public void MaterialLegend_DrawsASwatchAndLabelPerMaterialInTheLegendView()
     {
-        StartedApp.Set("MaterialLegendIncludeSurfacePattern", false);
-        StartedApp.Set("IncludeUnplacedMaterials", false);
         var ui = Open(Json.Replace(@"""activeView"": 10", @"""activeView"": 12"));
+        Model.Settings["MaterialLegendIncludeSurfacePattern"] = false;
+        Model.Settings["IncludeUnplacedMaterials"] = false;
         var doc = ui.ActiveUIDocument.Document;
         using (var form = new Altavan.RevitXT.Annotation.MaterialLegendForm(ui, doc))
         {
@@ -218,36 +217,15 @@ public class AnnotationAnalysisTests
     [Fact]
     public void AnalysisOnSave_WritesThicknessElevationsAndLength()
     {
-        StartedApp.Set("UpdateValuesOnSave", true);
-        try
-        {
-            var ui = Open(Json);
-            new Startup().OnStartup(new UIControlledApplication(ui));
-            var doc = ui.ActiveUIDocument.Document;
-            doc.SaveAs(System.IO.Path.Combine(Model.TempDir(), "saved.json"));
-            Assert.Equal(0.2, doc.GetElement(new ElementId(20)).LookupParameter("Total Thickness").AsDouble(), 9);
-            Assert.False(doc.GetElement(new ElementId(21)).LookupParameter("Total Thickness").HasValue);
-            var floor = doc.GetElement(new ElementId(23));
-            Assert.Equal(new[] { 0.75, 11, 10.25 }, new[] { "Total Thickness", "Top Elevation", "Bottom Elevation" }.Select(n => floor.LookupParameter(n).AsDouble()));
-            Assert.Equal(6.0, doc.GetElement(new ElementId(95)).LookupParameter("Real Length").AsDouble());
-        }
-        finally { StartedApp.Set("UpdateValuesOnSave", false); }
-    }
-
-    /// <summary>Runs the action; returns the title of the message box it shows (closed with OK).</summary>
-    static string Answered(Action action)
-    {
-        string title = null;
-        using (var timer = new Timer { Interval = 100 })
-        {
-            timer.Tick += (s, e) =>
-            {
-                var box = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-                if (box != null) { title = box.Text; box.DialogResult = DialogResult.OK; }
-            };
-            timer.Start();
-            action();
-        }
-        return title;
+        var ui = Open(Json);
+        Model.Settings["UpdateValuesOnSave"] = true;
+        new Startup().OnStartup(new UIControlledApplication(ui));
+        var doc = ui.ActiveUIDocument.Document;
+        doc.SaveAs(System.IO.Path.Combine(Model.TempDir(), "saved.json"));
+        Assert.Equal(0.2, doc.GetElement(new ElementId(20)).LookupParameter("Total Thickness").AsDouble(), 9);
+        Assert.False(doc.GetElement(new ElementId(21)).LookupParameter("Total Thickness").HasValue);
+        var floor = doc.GetElement(new ElementId(23));
+        Assert.Equal(new[] { 0.75, 11, 10.25 }, new[] { "Total Thickness", "Top Elevation", "Bottom Elevation" }.Select(n => floor.LookupParameter(n).AsDouble()));
+        Assert.Equal(6.0, doc.GetElement(new ElementId(95)).LookupParameter("Real Length").AsDouble());
     }
 }

@@ -74,25 +74,6 @@ public class BIMQLTests : IDisposable
         Press(f, button);
     };
 
-    /// <summary>Answers the modal windows that open next, one step each (a window not built yet is tried again).</summary>
-    static void Answer(params Action<Form>[] steps)
-    {
-        var queue = new Queue<Action<Form>>(steps);
-        var done = new HashSet<Form>();
-        var timer = new Timer { Interval = 100 };
-        timer.Tick += (s, e) =>
-        {
-            var f = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible && !done.Contains(x));
-            if (f == null) return;
-            try { queue.Peek()(f); }
-            catch (InvalidOperationException) { return; }
-            done.Add(f);
-            queue.Dequeue();
-            if (queue.Count == 0) timer.Dispose();
-        };
-        timer.Start();
-    }
-
     [Fact]
     public void Query_ExportsElementsTypesAndTheirParametersToSheets()
     {
@@ -142,12 +123,8 @@ public class BIMQLTests : IDisposable
     [Fact]
     public void Preset_IsSavedAndRunAgain_ThenDeleted()
     {
-        ResourceMgr.UiBIMQLModel = "";
-        _form.Close();
-        _form = Open();
         Field<TextBox>("txtBIMQL").Text = "SELECT Walls.Instance.Comments FROM Walls";
-        Answer(Enter("Comments", "Save"));
-        Click("mnuSavePreset");
+        Dialogs.Run(() => Click("mnuSavePreset"), Enter("Comments", "Save"));
 
         _form.Close();
         _form = Open();
@@ -156,8 +133,8 @@ public class BIMQLTests : IDisposable
         presets.Items[5].PerformClick();
         Assert.Equal(new[] { "ID", "Family", "Type", "Comments" }, Row(Sheet("Walls"), 2));
 
-        Answer(f => { ((CheckedListBox)All(f).Single(c => c is CheckedListBox)).SetItemChecked(0, true); Press(f, "OK"); }, f => Press(f, "Yes"));
-        Click("mnuDeletePresets");
+        Dialogs.Run(() => Click("mnuDeletePresets"),
+            f => { ((CheckedListBox)All(f).Single(c => c is CheckedListBox)).SetItemChecked(0, true); Press(f, "OK"); }, f => Press(f, "Yes"));
         Assert.Equal(5, presets.Items.Count);
         Assert.Equal("{\"Presets\":[]}", ResourceMgr.UiBIMQLModel);
     }
@@ -168,12 +145,10 @@ public class BIMQLTests : IDisposable
         var file = Path.Combine(Model.TempDir(), "walls.xlsx");
         Query("SELECT * FROM Walls");
         Sheet("Walls").Cells[3, 4].Value = "edited";
-        Answer(Enter(file, "Save"));
-        Click("radBtnSave");
+        Dialogs.Run(() => Click("radBtnSave"), Enter(file, "Save"));
 
         Query("SELECT * FROM Doors");
-        Answer(Enter(file, "Open"));
-        Click("radBtnOpen");
+        Dialogs.Run(() => Click("radBtnOpen"), Enter(file, "Open"));
         Assert.Equal(new[] { "Walls", "Walls Types", "Materials" }, SheetNames);
         Assert.Equal(new[] { "20", "Basic Wall", "Basic 200", "Level 1", "edited", "4.5", "1" }, Row(Sheet("Walls"), 3));
         Assert.True(Sheet("Walls").Cells[2, 4].Font.Bold);
@@ -184,7 +159,7 @@ public class BIMQLTests : IDisposable
     {
         Node walls = null;
         var state = CheckState.Unchecked;
-        Answer(f =>
+        Dialogs.Run(() => Click("radBtnCategory"), f =>
         {
             var tree = ((TreeViewToolbar)All(f).Single(c => c is TreeViewToolbar)).TreeView;
             walls = tree.Nodes.SelectMany(g => g.Nodes).Single(n => n.Text == "Walls");
@@ -193,13 +168,11 @@ public class BIMQLTests : IDisposable
             state = walls.CheckState;
             Press(f, "OK");
         });
-        Click("radBtnCategory");
         Assert.Equal(CheckState.Indeterminate, state);
         Assert.Equal("SELECT Walls.Instance.Comments FROM Walls", Field<TextBox>("txtBIMQL").Text);
         Assert.Equal(new[] { "ID", "Family", "Type", "Comments" }, Row(Sheet("Walls"), 2));
 
-        Answer(f => { walls.Checked = false; walls.Checked = true; Press(f, "OK"); });
-        Click("radBtnCategory");
+        Dialogs.Run(() => Click("radBtnCategory"), f => { walls.Checked = false; walls.Checked = true; Press(f, "OK"); });
         Assert.Equal("SELECT Walls.* FROM Walls", Field<TextBox>("txtBIMQL").Text);
     }
 }

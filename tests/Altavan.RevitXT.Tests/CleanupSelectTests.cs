@@ -55,9 +55,8 @@ public class CleanupSelectTests
     static (UIApplication, Document, Transaction) Open(params int[] selected) => Open(Json, selected);
     static (UIApplication, Document, Transaction) Open(string json, params int[] selected)
     {
-        var ui = Model.Open(json);
+        var ui = Model.Open(json, selected);
         var doc = ui.ActiveUIDocument.Document;
-        ui.ActiveUIDocument.Selection.SetElementIds(selected.Select(i => new ElementId(i)).ToList());
         var t = new Transaction(doc);
         t.Start("Part 6");
         return (ui, doc, t);
@@ -217,16 +216,8 @@ public class CleanupSelectTests
         Assert.Equal(new[] { 22, 23 }, Selected(ui));
 
         ui.ActiveUIDocument.Selection.SetElementIds(new[] { new ElementId(23), new ElementId(40) });
-        EventHandler pick = null;
-        pick = (s, e) =>
-        {
-            var popup = Application.OpenForms.OfType<Altavan.Library.Popups.ProjectOrView>().FirstOrDefault();
-            if (popup == null) return;
-            Application.Idle -= pick;
-            popup.Controls.OfType<Button>().Single(b => b.Text == "Project").PerformClick();
-        };
-        Application.Idle += pick;
-        Call(New("Geometry.Controllers.SelectSimilarCategory", ui), "Execute");
+        Dialogs.Run(() => Call(New("Geometry.Controllers.SelectSimilarCategory", ui), "Execute"),
+            popup => Assert.IsType<Altavan.Library.Popups.ProjectOrView>(popup).Controls.OfType<Button>().Single(b => b.Text == "Project").PerformClick());
         Assert.Equal(new[] { 22, 23, 40, 41, 42 }, Selected(ui));
     }
 

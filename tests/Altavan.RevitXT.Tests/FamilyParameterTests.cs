@@ -81,13 +81,8 @@ public class FamilyParameterTests
     }
 
     /// <summary>A shared parameter file of the session with Fire Rating (text) and Thickness (length) in group Walls.</summary>
-    static void SharedFile(UIApplication ui)
-    {
-        var file = Path.Combine(Model.TempDir(), "shared.txt");
-        File.WriteAllLines(file, new[] { "*GROUP\tID\tNAME", "GROUP\t1\tWalls", "*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE",
-            "PARAM\t" + Guid.NewGuid() + "\tFire Rating\tTEXT\t\t1\t1", "PARAM\t" + Guid.NewGuid() + "\tThickness\tLENGTH\t\t1\t1" });
-        ui.Application.SharedParametersFilename = file;
-    }
+    static void SharedFile(UIApplication ui) => Model.SharedParameters(ui, "*GROUP\tID\tNAME", "GROUP\t1\tWalls", "*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE",
+        "PARAM\t" + Guid.NewGuid() + "\tFire Rating\tTEXT\t\t1\t1", "PARAM\t" + Guid.NewGuid() + "\tThickness\tLENGTH\t\t1\t1");
 
     [Fact]
     public void DocumentParameters_BindTheCheckedSharedParametersToTheCheckedCategories()
@@ -185,7 +180,7 @@ public class FamilyParameterTests
     }
 
     [Fact]
-    public void CalculatedParameter_Functions_AndParameterLookup()
+    public void CalculatedParameter_Functions_AndParameterLookup_LengthsInTheProjectsUnits()
     {
         var ui = Model.Open(Project);
         Assert.Equal("2.5", Calc(ui, "Comments", "[Width]", 40));
@@ -199,37 +194,23 @@ public class FamilyParameterTests
         Assert.Equal(19.0, (double)Static("SumParameterValue"));
         Calc(ui, "Comments", "Count('Host')", 40, 41);
         Assert.Equal(2, ((System.Collections.IList)Static("CountElements")).Cast<object>().Select(c => (int)c.GetType().GetProperty("Count").GetValue(c)).Single());
+        Assert.Equal("3048", Calc(ui, "Comments", "ProjectElevation(10)", 20));
+        ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(50) });
+        Assert.Equal("914", Calc(ui, "Comments", "EleaFloorBelow()", 40));
         Calc(ui, "Comments", "Width(", 40);
         Assert.Equal(LogLevel.Warning, ((List<LogModel>)Static("Logs")).Single().Level);
     }
 
-    [Fact]
-    public void CalculatedParameter_LengthsComeInTheProjectsUnits()
+    /// <summary>Answers an InputBox with the text, another dialog with its accept button.</summary>
+    static Action<Form> Accept(string text = "") => f =>
     {
-        var ui = Model.Open(Project);
-        Assert.Equal("3048", Calc(ui, "Comments", "ProjectElevation(10)", 20));
-        ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(50) });
-        Assert.Equal("914", Calc(ui, "Comments", "EleaFloorBelow()", 40));
-    }
-
-    /// <summary>Runs the action, answering each dialog it opens: an InputBox with the text, another with its accept button.</summary>
-    static void Answer(Action action, string text)
-    {
-        var timer = new Timer { Interval = 100 };
-        timer.Tick += delegate
+        if (f is InputBox box)
         {
-            foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                if (f is InputBox box)
-                {
-                    ((TextBox)box.Controls["txtInput"]).Text = text;
-                    ((Button)box.Controls["btnOK"]).PerformClick();
-                }
-                else ((Button)f.AcceptButton).PerformClick();
-        };
-        timer.Start();
-        try { action(); }
-        finally { timer.Dispose(); }
-    }
+            ((TextBox)box.Controls["txtInput"]).Text = text;
+            ((Button)box.Controls["btnOK"]).PerformClick();
+        }
+        else ((Button)f.AcceptButton).PerformClick();
+    };
 
     static DevComponents.AdvTree.AdvTree Tree(Form form, string field) =>
         ((Altavan.Library.Components.TreeViewToolbar)form.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).TreeView;
@@ -237,10 +218,11 @@ public class FamilyParameterTests
     static string[] Leaves(DevComponents.AdvTree.AdvTree tree) => tree.Nodes.Cast<DevComponents.AdvTree.Node>()
         .SelectMany(g => g.Nodes.Cast<DevComponents.AdvTree.Node>().Select(n => g.Text + ": " + n.Text)).ToArray();
 
-    static void Click(Form form, string button, DevComponents.AdvTree.AdvTree tree, string check, string answer = "")
+    /// <summary>Checks the node, clicks the button and answers the dialogs it opens with the steps.</summary>
+    static void Click(Form form, string button, DevComponents.AdvTree.AdvTree tree, string check, params Action<Form>[] dialogs)
     {
         tree.Nodes.Cast<DevComponents.AdvTree.Node>().SelectMany(g => g.Nodes.Cast<DevComponents.AdvTree.Node>()).First(n => n.Text == check).Checked = true;
-        Answer(() => form.GetType().GetMethod(button, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty }), answer);
+        Dialogs.Run(() => form.GetType().GetMethod(button, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty }), dialogs);
     }
 
     [Fact]
@@ -258,11 +240,11 @@ public class FamilyParameterTests
             Assert.Equal(new[] { "Data: Material Name", "Geometry: Depth", "Geometry: Width" }, Leaves(Tree(form, "tvt")));
             Assert.Equal(new[] { "Walls: Fire Rating", "Walls: Thickness" }, Leaves(Tree(form, "tvt3")));
 
-            Click(form, "btnImport_Click", Tree(form, "tvt3"), "Thickness");
+            Click(form, "btnImport_Click", Tree(form, "tvt3"), "Thickness", Accept());
             Assert.True(fm.get_Parameter("Thickness").IsShared);
             Click(form, "btnInstance_Click", Tree(form, "tvt"), "Width");
             Assert.True(fm.get_Parameter("Width").IsInstance);
-            Click(form, "butUpgrade_Click", Tree(form, "tvt"), "Width", "Chairs");
+            Click(form, "butUpgrade_Click", Tree(form, "tvt"), "Width", Accept("Chairs"));
             var width = fm.get_Parameter("Width");
             Assert.True(width.IsShared && width.IsInstance);
             Assert.Equal(new object[] { 1.0, 2.0 }, fm.Types.Cast<FamilyType>().Select(ty => ty.ParseParameter(width)));

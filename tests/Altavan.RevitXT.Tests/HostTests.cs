@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Xunit;
 
 public class HostTests
@@ -24,14 +26,16 @@ public class HostTests
         Assert.Contains("OnStartup Altavan.RevitXT.Startup: Failed", output);
     }
 
+    /// <summary>Every command of the shipped ribbon, run in the host runner, stops at its licence check (Msg.License).</summary>
     [Fact]
-    public void ModelessFilterCommand_StopsAtLicence()
+    public void Commands_StopAtLicence()
     {
-        var model = Path.Combine(Model.TempDir(), "model.json");
-        File.WriteAllText(model, Model.Json);
-        var output = Model.Host(Path.Combine(Model.Bin, "Altavan.RevitXT.addin"),
-            "open " + model + "\nrun Altavan.RevitXT.WPF.ModelessFilter.ModelessFilterCommand");
-        Assert.Contains("Result: Failed", output);
-        Assert.Contains("Message: No license for Fabrikam Revit Tools. Please contact your dealer.", output);
+        var commands = XDocument.Load(Path.Combine(Model.Bin, "Altavan.RevitTools.ribbon")).Descendants()
+            .Select(e => (string)e.Attribute("classname")).Where(c => c != null).Distinct().ToList();
+        var output = Model.Host(Path.Combine(Model.Bin, "Altavan.RevitXT.addin"), "open " + Path.Combine(Model.Bin, "views.json")
+            + string.Concat(commands.Select(c => "\nrun " + c)));
+        var results = output.Split('\n').Where(l => l.StartsWith("Result: ") || l.StartsWith("Message: ")).ToList();
+        Assert.Equal(Enumerable.Repeat(new[] { "Result: Failed", "Message: No license for Fabrikam Revit Tools. Please contact your dealer." }, commands.Count).SelectMany(r => r),
+            results.Select(l => l.TrimEnd('\r')));
     }
 }

@@ -20,8 +20,7 @@ using Color = System.Drawing.Color;
 /// <summary>The family import form and the settings form (no command opens them: built and opened as they are).</summary>
 public class ImportAndSettingsTests
 {
-    static ApplicationSettingsBase Settings => (ApplicationSettingsBase)typeof(Startup).Assembly
-        .GetType("Altavan.RevitXT.Properties.Settings").GetProperty("Default").GetValue(null);
+    static ApplicationSettingsBase Settings => Model.Settings;
     static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
     /// <summary>A family file of the Revit stand-in: its model and a red thumbnail after a header, in a compound file.</summary>
@@ -57,8 +56,9 @@ public class ImportAndSettingsTests
         return dir;
     }
 
-    /// <summary>Opens the import form on the folder inside a transaction, lets the test act, then clicks Import.</summary>
-    static void Import(Document doc, UIApplication ui, string dir, Action<ImportForm, AdvTree> act)
+    /// <summary>Opens the import form on the folder inside a transaction, lets the test act, then clicks Import, answering
+    /// the dialogs it opens with the steps.</summary>
+    static void Import(Document doc, UIApplication ui, string dir, Action<ImportForm, AdvTree> act, params Action<Form>[] dialogs)
     {
         Settings["LastSelectedPath"] = dir;
         Settings["ShowBackupFiles"] = false;
@@ -69,7 +69,7 @@ public class ImportAndSettingsTests
             t.Start();
             form.Show();
             act(form, Field<TreeViewToolbar>(form, "treeViewToolbar1").TreeView);
-            Field<Button>(form, "btnOK").PerformClick();
+            Dialogs.Run(() => Field<Button>(form, "btnOK").PerformClick(), dialogs);
             Assert.Equal(DialogResult.OK, form.DialogResult);
             t.Commit();
         }
@@ -84,17 +84,6 @@ public class ImportAndSettingsTests
     {
         var ui = Model.Open();
         var doc = ui.ActiveUIDocument.Document;
-        EventHandler pickType = null;
-        pickType = (s, e) =>
-        {
-            var symbolForm = System.Windows.Forms.Application.OpenForms.OfType<ImportSymbolForm>().FirstOrDefault();
-            if (symbolForm == null) return;
-            System.Windows.Forms.Application.Idle -= pickType;
-            var types = Field<CheckedListBox>(symbolForm, "lstTypes");
-            Assert.Equal(new[] { "panel : P1", "panel : P2" }, types.Items.Cast<string>());
-            types.SetItemChecked(1, true);
-            Field<Button>(symbolForm, "btnOK").PerformClick();
-        };
         Import(doc, ui, Library(), (form, tree) =>
         {
             var root = tree.Nodes.Single();
@@ -106,7 +95,12 @@ public class ImportAndSettingsTests
             list.Items[0].Checked = true;
             Assert.True(root.Nodes[0].Nodes[0].Checked);
             root.Nodes[1].Checked = true;
-            System.Windows.Forms.Application.Idle += pickType;
+        }, symbolForm =>
+        {
+            var types = Field<CheckedListBox>(Assert.IsType<ImportSymbolForm>(symbolForm), "lstTypes");
+            Assert.Equal(new[] { "panel : P1", "panel : P2" }, types.Items.Cast<string>());
+            types.SetItemChecked(1, true);
+            Field<Button>(symbolForm, "btnOK").PerformClick();
         });
         Assert.Equal(new[] { "Single-Flush: 0915 x 2134", "panel: P2", "Door: 900" }, Symbols(doc));
         Assert.Equal(2.5, new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Single(s => s.Name == "P2").LookupParameter("Width").AsDouble());
@@ -155,8 +149,7 @@ public class ImportAndSettingsTests
     [Fact]
     public void SettingsForm_ShowsTheSettings_AndSavesAChangeThatIsReadBack()
     {
-        Settings["UpdateValuesOnSave"] = false;
-        Settings["UiToggleTranspatencyModel"] = "";
+        Model.DefaultSettings();
         Settings.Save();
         using (var form = new SettingsForm())
         {
@@ -174,7 +167,7 @@ public class ImportAndSettingsTests
             Assert.True(Field<CheckBox>(form, "chkOnSave").Checked);
             Assert.Equal(30, Field<NumericUpDown>(form, "txtTransparency").Value);
         }
-        Settings["UpdateValuesOnSave"] = false;
+        Model.DefaultSettings();
         Settings.Save();
     }
 }

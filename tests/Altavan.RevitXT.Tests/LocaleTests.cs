@@ -10,8 +10,11 @@ public class LocaleTests
         Locale.Init(Path.Combine(Model.Bin, "Altavan.RevitXT.Language.xml"));
         Assert.Equal("Filter Tool", Locale._T("Filter"));
         Assert.Equal("No ribbon file found.", Locale._T("No ribbon file found."));
-        Locale.Init(Path.Combine(Model.TempDir(), "missing.xml"));
-        Assert.Equal("Filter", Locale._T("Filter"));
-        Locale.Init(Path.Combine(Model.Bin, "Altavan.RevitXT.Language.xml"));
+        try
+        {
+            Locale.Init(Path.Combine(Model.TempDir(), "missing.xml"));
+            Assert.Equal("Filter", Locale._T("Filter"));
+        }
+        finally { Locale.Init(Path.Combine(Model.Bin, "Altavan.RevitXT.Language.xml")); }
     }
 }

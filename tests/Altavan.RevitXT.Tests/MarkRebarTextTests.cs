@@ -31,11 +31,9 @@ public class MarkRebarTextTests : IDisposable
     readonly Document _doc;
     readonly Transaction _t;
 
-    public MarkRebarTextTests() : this(Json) { }
-
-    MarkRebarTextTests(string json)
+    public MarkRebarTextTests()
     {
-        _ui = Model.Open(json);
+        _ui = Model.Open(Json);
         _doc = _ui.ActiveUIDocument.Document;
         _t = new Transaction(_doc);
         _t.Start("Test");
@@ -80,9 +78,10 @@ public class MarkRebarTextTests : IDisposable
         Rebar rebar60 = (Rebar)_doc.GetElement(new ElementId(60)), rebar61 = (Rebar)_doc.GetElement(new ElementId(61));
         Assert.Equal(new[] { false, true, false }, new[] { rebar60.IsUnobscuredInView(_doc.ActiveView), rebar61.IsUnobscuredInView(_doc.ActiveView), rebar60.IsSolidInView((View3D)_doc.GetElement(new ElementId(12))) });
 
-        var in3D = new MarkRebarTextTests(Json.Replace("\"activeView\": 10", "\"activeView\": 12"));
-        Rebar(in3D._ui, "MakeSolid");
-        Assert.True(((Rebar)in3D._doc.GetElement(new ElementId(60))).IsSolidInView((View3D)in3D._doc.ActiveView));
+        var in3D = Model.Open(Json.Replace("\"activeView\": 10", "\"activeView\": 12"));
+        var doc3D = in3D.ActiveUIDocument.Document;
+        using (var t = new Transaction(doc3D)) { t.Start("Test"); Rebar(in3D, "MakeSolid"); t.Commit(); }
+        Assert.True(((Rebar)doc3D.GetElement(new ElementId(60))).IsSolidInView((View3D)doc3D.ActiveView));
     }
 
     [Fact]

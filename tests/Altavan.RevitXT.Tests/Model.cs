@@ -1,11 +1,21 @@
 using System;
+using System.Collections.Generic;
+using System.Configuration;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Windows.Forms;
+using Altavan.RevitXT;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using Xunit.Sdk;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+/// <summary>What the tests share: the models they open, the add-in's settings, the host runner.</summary>
 static class Model
 {
     public static string Bin => AppDomain.CurrentDomain.BaseDirectory;
@@ -29,13 +39,38 @@ static class Model
         return dir;
     }
 
-    public static UIApplication Open(string json = Json)
+    /// <summary>Opens the model in a new session, as a user starts one: the add-in's settings at their defaults (not what an
+    /// earlier test or run kept), the given elements selected.</summary>
+    public static UIApplication Open(string json = Json, params int[] selected)
     {
+        DefaultSettings();
         var file = Path.Combine(TempDir(), "model.json");
         File.WriteAllText(file, json);
         var ui = new UIApplication(new Autodesk.Revit.ApplicationServices.Application());
-        ui.OpenAndActivateDocument(file);
+        ui.OpenAndActivateDocument(file).Selection.SetElementIds(selected.Select(i => new ElementId(i)).ToList());
         return ui;
+    }
+
+    /// <summary>Names a new shared parameter file in the session, holding the given lines (Revit's text format).</summary>
+    public static void SharedParameters(UIApplication ui, params string[] lines)
+    {
+        var file = Path.Combine(TempDir(), "shared.txt");
+        File.WriteAllLines(file, lines);
+        ui.Application.SharedParametersFilename = file;
+    }
+
+    /// <summary>The add-in's user settings (Properties.Settings).</summary>
+    public static ApplicationSettingsBase Settings => SettingsOf("Altavan.RevitXT.Properties.Settings");
+
+    static ApplicationSettingsBase SettingsOf(string type) =>
+        (ApplicationSettingsBase)typeof(Startup).Assembly.GetType(type).GetProperty("Default").GetValue(null);
+
+    /// <summary>Every user setting of the add-in (its own and BELNETRO's) back at its default.</summary>
+    public static void DefaultSettings()
+    {
+        foreach (var settings in new[] { Settings, SettingsOf("Altavan.RevitXT.BELNETRO.Properties.Settings") })
+            foreach (SettingsProperty p in settings.Properties)
+                settings[p.Name] = new SettingsPropertyValue(p).PropertyValue;
     }
 
     /// <summary>Runs the host runner on a manifest with the given standard input; returns what it printed.</summary>
@@ -53,5 +88,67 @@ static class Model
             Assert.True(p.WaitForExit(60000), output);
             return output;
         }
+    }
+}
+
+/// <summary>The modal windows (message boxes, dialogs) that a test's action opens, answered so that none holds the test up.</summary>
+static class Dialogs
+{
+    /// <summary>How long a window may stay open unanswered before the test fails.</summary>
+    public static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+
+    static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
+    /// <summary>A window's title, labels and text fields (a message box keeps its message in a field).</summary>
+    static string Texts(Form f) => string.Join(" ", new[] { f.Text }.Concat(All(f).OfType<Label>().Select(l => l.Text))
+        .Concat(f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f) as string)));
+
+    /// <summary>
+    /// Runs the action, answering the modal windows it opens in turn: the first with the first step, the next with the
+    /// next; a window after the last step is closed. A step that finds its window not built yet (InvalidOperationException)
+    /// is tried again at the next tick. Returns each window's texts. A window left unanswered for <see cref="Timeout"/>, a
+    /// step that fails, or a step whose window never opened fails the test (the window is hidden, so the action goes on).
+    /// </summary>
+    public static List<string> Run(Action action, params Action<Form>[] steps)
+    {
+        var seen = new List<string>();
+        var queue = new Queue<Action<Form>>(steps);
+        var done = new HashSet<Form>();
+        Exception failure = null;
+        DateTime? waiting = null;
+        var timer = new Timer { Interval = 100 };
+        timer.Tick += delegate
+        {
+            var f = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible && !done.Contains(x));
+            if (f == null) { waiting = null; return; }
+            waiting = waiting ?? DateTime.Now;
+            var texts = Texts(f);
+            try
+            {
+                if (DateTime.Now - waiting > Timeout) throw new XunitException("Left open for " + Timeout.TotalSeconds + " s: " + texts);
+                if (queue.Count == 0) f.Close();
+                else
+                {
+                    try { queue.Peek()(f); }
+                    catch (InvalidOperationException) { return; }
+                    queue.Dequeue();
+                }
+            }
+            catch (Exception e)
+            {
+                failure = failure ?? e;
+                f.DialogResult = DialogResult.Cancel;
+                f.Hide();
+            }
+            seen.Add(texts);
+            done.Add(f);
+            waiting = null;
+        };
+        timer.Start();
+        try { action(); }
+        finally { timer.Dispose(); }
+        if (failure != null) ExceptionDispatchInfo.Capture(failure is TargetInvocationException && failure.InnerException != null ? failure.InnerException : failure).Throw();
+        Assert.True(queue.Count == 0, queue.Count + " window(s) to answer never opened; seen: " + string.Join(" | ", seen));
+        return seen;
     }
 }

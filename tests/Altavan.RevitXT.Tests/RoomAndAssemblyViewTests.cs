@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -30,13 +29,6 @@ public class RoomAndAssemblyViewTests
       { ""id"": 72, ""class"": ""RoofBase"", ""category"": ""OST_Roofs"", ""box"": [[0,0,-10],[8,4,-9]] } ] }";
 
     /// <summary>The form's controls, in the order they were added, inside its panels (not inside other controls).</summary>
-    /// <summary>The forms start from the settings' defaults, not from what an earlier run kept.</summary>
-    public RoomAndAssemblyViewTests()
-    {
-        var settings = (System.Configuration.ApplicationSettingsBase)typeof(Startup).Assembly.GetType("Altavan.RevitXT.Properties.Settings").GetProperty("Default").GetValue(null);
-        foreach (var name in new[] { "UiAssemblyViewCreateModel", "UiRoomViewsSettingsModel", "ViewDepthOverrideSettings" }) settings[name] = "";
-    }
-
     static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(x is Panel ? All(x) : new Control[0]));
     static T Get<T>(Form f, int i = 0) => All(f).OfType<T>().ElementAt(i);
     static void Click(Form f, string text) => All(f).OfType<Button>().Single(b => b.Text == text).PerformClick();
@@ -60,16 +52,6 @@ public class RoomAndAssemblyViewTests
 
     static List<Autodesk.Revit.DB.View> Views(Document doc, System.Func<Autodesk.Revit.DB.View, bool> which) =>
         new FilteredElementCollector(doc).OfType<Autodesk.Revit.DB.View>().Where(which).ToList();
-
-    [Fact]
-    public void Commands_StopAtLicence()
-    {
-        var model = Path.Combine(Model.TempDir(), "model.json");
-        System.IO.File.WriteAllText(model, Json);
-        var output = Model.Host(Path.Combine(Model.Bin, "Altavan.RevitXT.addin"), "open " + model + string.Concat(
-            new[] { "AssemblyViewCreateCommand", "RoomViewsCommand", "ViewDepthGrayscaleCommand" }.Select(c => "\nrun Altavan.RevitXT.View." + c)));
-        Assert.Equal(3, output.Split('\n').Count(l => l.StartsWith("Message: No license for")));
-    }
 
     [Fact]
     public void AssemblyViews_MadeAndPlacedOnSheetByAlignmentAndOffsets()

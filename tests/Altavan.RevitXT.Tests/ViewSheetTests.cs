@@ -12,7 +12,6 @@ using Autodesk.Revit.UI;
 using Xunit;
 using View = Autodesk.Revit.DB.View;
 using File = System.IO.File;
-using Application = System.Windows.Forms.Application;
 
 /// <summary>Part 4 behind the licence gate, on views.json: viewports aligned on a sheet, crop regions, the sheet manager,
 /// the section box editor and the view turned to a picked face.</summary>
@@ -28,47 +27,20 @@ public class ViewSheetTests
     /// <summary>Shows the form in an open transaction, runs the steps and commits; returns the message boxes shown meanwhile.</summary>
     static List<string> Use(UIApplication ui, Func<Form> make, Action<Form> steps)
     {
-        var seen = new List<string>();
-        var timer = new Timer { Interval = 100 };
-        timer.Tick += (s, e) =>
-        {
-            foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-            {
-                seen.Add(string.Join(" ", new[] { f.Text }.Concat(All(f).OfType<Label>().Select(l => l.Text)).Concat(f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f) as string))));
-                f.Close();
-            }
-        };
         using (var t = new MyTransaction(ui.ActiveUIDocument.Document))
         {
             t.Start("Try");
             var form = make();
             form.Show();
-            timer.Start();
-            steps(form);
-            timer.Stop();
+            var seen = Dialogs.Run(() => steps(form));
             form.Close();
             t.Commit();
+            return seen;
         }
-        return seen;
     }
 
-    static UIApplication Open(int activeView, params int[] selected)
-    {
-        var ui = Model.Open(Views.Replace("\"activeView\": 50", "\"activeView\": " + activeView));
-        ui.ActiveUIDocument.Selection.SetElementIds(selected.Select(i => new ElementId(i)).ToList());
-        return ui;
-    }
-
-    [Fact]
-    public void Commands_StopAtLicence()
-    {
-        var names = new[] { "AlignViewPortOnSheet", "BoundingBoxCropRegion", "DefineCropRegion2D", "DefineCropRegion3D", "MatchCropRegion",
-            "OrientViewToFace", "LinkedRoom", "SheetManager", "SheetViewSetEditor", "SectionBoxEditor" };
-        var output = Model.Host(Path.Combine(Model.Bin, "Altavan.RevitXT.addin"), "open " + Path.Combine(Model.Bin, "views.json") + "\n"
-            + string.Join("\n", names.Select(n => "run Altavan.RevitXT.View." + n + "Command")));
-        Assert.Equal(10, output.Split('\n').Count(l => l.StartsWith("Message: No license for")));
-    }
+    static UIApplication Open(int activeView, params int[] selected) =>
+        Model.Open(Views.Replace("\"activeView\": 50", "\"activeView\": " + activeView), selected);
 
     [Fact]
     public void AlignViewports_MovesTheSelectionToTheSheetEdge_KeepingTheirOffset()
@@ -211,8 +183,9 @@ public class ViewSheetTests
         var view = (View3D)ui.ActiveUIDocument.Document.ActiveView;
         Autodesk.Revit.UI.Selection.Selection.PickInput = prompt => "20 north";
         var args = new object[] { ui, null };
-        var result = typeof(Startup).Assembly.GetType("Altavan.RevitXT.View.OrientViewToFaceCommand").GetMethod("Orient", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args);
-        Autodesk.Revit.UI.Selection.Selection.PickInput = null;
+        object result;
+        try { result = typeof(Startup).Assembly.GetType("Altavan.RevitXT.View.OrientViewToFaceCommand").GetMethod("Orient", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args); }
+        finally { Autodesk.Revit.UI.Selection.Selection.PickInput = null; }
         Assert.Equal(Result.Succeeded, result);
         var o = view.GetOrientation();
         Assert.Equal(new[] { 2.0, 3, 0, 0, -1, 0, 0, 0, 1 }, new[] { o.EyePosition, o.ForwardDirection, o.UpDirection }.SelectMany(p => new[] { p.X, p.Y, p.Z }), new Tolerance());
