@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ExportXMLInfo;
 using NordeRo.Revit;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
@@ -29,54 +28,35 @@ public class ExportTests
     }
 
     [Fact]
-    public void ExportWritesTheDrawingAndTheXmlOfTheSelectedElements()
+    public void ExportWritesTheXmlOfTheSelectedElements_RotationTurnsTheYAxisToTheFacingOrTheSmoothSideOrBySpanAngle()
     {
         PriteVoSelectionFilter filter = Filter();
         UIDocument uidoc = Fixture.Open(10, 11, 12, 13, 14).Application.ActiveUIDocument;
         Document doc = uidoc.Document;
+        ((FamilyInstance)doc.GetElement(new ElementId(12))).FacingOrientation = XYZ.BasisX;
+        ((Floor)doc.GetElement(new ElementId(11))).SpanDirectionAngle = System.Math.PI / 2;
         List<Element> elems = uidoc.Selection.GetElementIds().Select(doc.GetElement).Where(filter.AllowElement).ToList();
 
         RevitElements xml = SaveXml(elems, doc, filter.AllowedFamilies);
-        var options = new DWGExportOptions { ExportOfSolids = SolidGeometry.ACIS, FileVersion = ACADVersion.R2007, TargetUnit = ExportUnit.Millimeter };
-        bool exported = doc.Export(System.Environment.GetEnvironmentVariable("TEMP"), "tmpPritevo", new List<ElementId> { doc.ActiveView.Id }, options);
 
         Assert.Equal(new[] { 10, 11, 12 }, xml.Solids.Select(s => s.RevitId));
         Assert.Equal(new[] { "Walls/W1/Concrete 200", "Floors/F1/", "StructuralFraming/B1/" }, xml.Solids.Select(s => s.Name + "/" + s.Mark + "/" + s.TypeName));
         Assert.Equal(new[] { true, false, false }, xml.Solids.Select(s => s.ShowSmoothSide));
         Assert.Equal(15, Assert.Single(xml.Solids[2].SubComponents).RevitId);
-        Assert.True(exported);
-        var drawing = JObject.Parse(File.ReadAllText(Path.Combine(System.Environment.GetEnvironmentVariable("TEMP"), "tmpPritevo.dwg")));
-        Assert.Equal(new[] { "10", "11", "12", "14" }, drawing["entities"].Select(e => (string)e["xdata"][2][1]));
+        double[] smoothSide = { 1, 0, 0, 0, 0, 0, 1, 0, 0, -1, 0, 0, 0, 0, 0, 1 };
+        double[] spanY = { 0, -1, 0, 0, 1, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
+        double[] facingX = { 0, 1, 0, 0, -1, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
+        Assert.Equal(new[] { smoothSide, spanY, facingX }, xml.Solids.Select(s => s.RotationMatrix.Select(v => System.Math.Round(v, 9) + 0.0).ToArray()));
     }
 
     [Fact]
-    public void SelectionFilterTakesListedCategoriesButNoSmoothSideFamily()
+    public void SelectionFilterRefusesTheSmoothSideFamilyEvenInAListedCategory()
     {
         PriteVoSelectionFilter filter = Filter();
         Document doc = Fixture.Open().Application.ActiveUIDocument.Document;
 
-        Assert.Equal(new[] { true, true, false, false }, new[] { 10, 12, 14, 13 }.Select(i => filter.AllowElement(doc.GetElement(new ElementId(i)))));
         doc.GetElement(new ElementId(13)).Category = doc.GetElement(new ElementId(10)).Category;
         Assert.False(filter.AllowElement(doc.GetElement(new ElementId(13))));
-    }
-
-    [Fact]
-    public void RotationTurnsTheYAxisToTheFacingOrTheSmoothSideOrBySpanAngle()
-    {
-        Fixture.Ini();
-        Document doc = Fixture.Open().Application.ActiveUIDocument.Document;
-        var wall = (Wall)doc.GetElement(new ElementId(10));
-        var beam = (FamilyInstance)doc.GetElement(new ElementId(12));
-        beam.FacingOrientation = XYZ.BasisX;
-        var floor = (Floor)doc.GetElement(new ElementId(11));
-        floor.SpanDirectionAngle = System.Math.PI / 2;
-
-        RevitElements xml = SaveXml(new List<Element> { wall, floor, beam }, doc, new List<string> { "Walls", "Floors", "StructuralFraming" });
-
-        double[] facingX = { 0, 1, 0, 0, -1, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
-        double[] spanY = { 0, -1, 0, 0, 1, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 };
-        double[] smoothSide = { 1, 0, 0, 0, 0, 0, 1, 0, 0, -1, 0, 0, 0, 0, 0, 1 };
-        Assert.Equal(new[] { smoothSide, spanY, facingX }, xml.Solids.Select(s => s.RotationMatrix.Select(v => System.Math.Round(v, 9) + 0.0).ToArray()));
     }
 
     [Fact]

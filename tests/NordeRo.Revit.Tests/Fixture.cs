@@ -41,15 +41,30 @@ static class Fixture
         return new ExternalCommandData(ui);
     }
 
-    /// <summary>Runs the action, closing each window it opens; returns "title: message" of each.</summary>
+    /// <summary>How long a window may stay open before the test fails.</summary>
+    static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+
+    /// <summary>Runs the action, closing each window it opens; returns "title: message" of each. A window that does not
+    /// close within <see cref="Timeout"/> is hidden (so the action goes on) and fails the test.</summary>
     public static List<string> Windows(Action action)
     {
         var seen = new List<string>();
+        var closed = new Dictionary<Form, DateTime>();
+        string stuck = null;
         var timer = new Timer { Interval = 100 };
         timer.Tick += delegate
         {
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
             {
+                if (closed.TryGetValue(f, out DateTime since))
+                {
+                    if (DateTime.Now - since < Timeout) continue;
+                    stuck = stuck ?? f.Text;
+                    f.DialogResult = DialogResult.Cancel;
+                    f.Hide();
+                    continue;
+                }
+                closed[f] = DateTime.Now;
                 object text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f);
                 seen.Add(f.Text + (text == null ? "" : ": " + text));
                 f.Close();
@@ -58,6 +73,7 @@ static class Fixture
         timer.Start();
         try { action(); }
         finally { timer.Dispose(); }
+        Assert.True(stuck == null, "Window left open for " + Timeout.TotalSeconds + " s: " + stuck);
         return seen;
     }
 }
