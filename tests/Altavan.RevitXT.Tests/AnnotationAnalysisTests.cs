@@ -8,6 +8,7 @@ using Altavan.RevitXT.Library;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using static Internals;
 using PickSelection = Autodesk.Revit.UI.Selection.Selection;
 
 /// <summary>Part 7, called from code as nothing opens it: dimensions by line and their edit, aligning texts, the material legend,
@@ -48,9 +49,6 @@ public class AnnotationAnalysisTests
       { ""id"": 95, ""class"": ""FamilyInstance"", ""category"": ""OST_StructuralFraming"", ""parameters"": { ""STRUCTURAL_CURVE_LENGTH"": 6.0, ""Real Length"": 0.0 } } ] }";
 
     static Assembly Addin => typeof(Startup).Assembly;
-    static object New(string type, params object[] args) => Activator.CreateInstance(Addin.GetType("Altavan.RevitXT." + type), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
-    static object Call(object o, string method, params object[] args) => o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, args);
-    static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
     /// <summary>Runs the action in a transaction with the user's picks answered in turn.</summary>
     static void Picking(Document doc, Action action, params string[] picks)

@@ -49,8 +49,7 @@ public class BIMQLTests : IDisposable
 
     Document Doc => _ui.ActiveUIDocument.Document;
     BIMQLForm Open() { var f = new BIMQLForm(_ui); f.Show(); return f; }
-    T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-    T Field<T>(string name) => Field<T>(_form, name);
+    T Field<T>(string name) => Internals.Field<T>(_form, name);
     void Click(string item) => Field<RadItem>(item).PerformClick();
     IWorkbook Book => Field<WorkbookView>("xlsInst").ActiveWorkbook;
     IWorksheet Sheet(string name) => Book.Worksheets.Cast<IWorksheet>().Single(s => s.Name == name);

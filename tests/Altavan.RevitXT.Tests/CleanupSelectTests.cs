@@ -11,6 +11,7 @@ using Altavan.RevitXT.Library.Data;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using static Internals;
 
 /// <summary>Behind the licence gate (part 6): the object style cleanup form, the cleanup controllers, the project cleanup
 /// store, rooms to floors, the selection controllers and the selection filter form.</summary>
@@ -46,10 +47,6 @@ public class CleanupSelectTests
         { ""id"": 910, ""name"": ""plan.dwg"" }, { ""id"": 911, ""name"": ""A-WALL"", ""parent"": 910 }, { ""id"": 912, ""name"": ""A-DOOR"", ""parent"": 910 } ] }";
 
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-    static object New(string type, params object[] args) => Activator.CreateInstance(typeof(Startup).Assembly.GetType("Altavan.RevitXT." + type), All, null, args, null);
-    static object Call(object o, string name, params object[] args) => o.GetType().GetMethods(All).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
-    static object Get(object o, string name) => o.GetType().GetProperty(name, All).GetValue(o);
-    static void Set(object o, string name, object value) => o.GetType().GetProperty(name, All).SetValue(o, value);
     static string[] Names(object list, string property) => ((System.Collections.IEnumerable)list).Cast<object>().Select(x => (string)Get(x, property)).ToArray();
 
     static (UIApplication, Document, Transaction) Open(params int[] selected) => Open(Json, selected);

@@ -11,6 +11,7 @@ using Altavan.RevitXT.Library.Extensions;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using static Internals;
 
 /// <summary>Part 10: family parameters in family documents, the family category update and calculated parameters.</summary>
 public class FamilyParameterTests
@@ -27,17 +28,6 @@ public class FamilyParameterTests
 
     /// <summary>The family model saved as a family file of the stand-in.</summary>
     static void Rfa(string path, string json) => Model.Open(json).ActiveUIDocument.Document.SaveAs(path);
-
-    static object New(string type, params object[] args) =>
-        Activator.CreateInstance(typeof(Startup).Assembly.GetType(type), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
-
-    static object Call(object target, string method, params object[] args)
-    {
-        var t = target as Type ?? target.GetType();
-        return t.GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target is Type ? null : target, args);
-    }
-
-    static void Set(object target, string property, object value) => target.GetType().GetProperty(property).SetValue(target, value);
 
     static string[] Names(Document doc) => doc.FamilyManager.GetParameters().Select(p => p.Definition.Name).ToArray();
 
@@ -57,7 +47,7 @@ public class FamilyParameterTests
             ""TypeList"": [ { ""FamilyName"": ""*"", ""TypeName"": ""Large"", ""ParameterValues"": [ { ""ParameterName"": ""Height"", ""ParameterValue"": ""600 mm"" } ] } ] }");
 
         var ui = Model.Open();
-        var controller = New("Altavan.RevitXT.BELNETRO.Controllers.UpdateFamilyCategoryController", ui);
+        var controller = New("BELNETRO.Controllers.UpdateFamilyCategoryController", ui);
         var model = controller.GetType().GetProperty("UiModel").GetValue(controller);
         Set(model, "FamilyPath", dir);
         Set(model, "UpdateOmniClassNumber", true);
@@ -90,7 +80,7 @@ public class FamilyParameterTests
         var ui = Model.Open();
         SharedFile(ui);
         var doc = ui.ActiveUIDocument.Document;
-        var controller = New("Altavan.RevitXT.BELNETRO.Controllers.DocumentParametersController", ui);
+        var controller = New("BELNETRO.Controllers.DocumentParametersController", ui);
         Call(controller, "FilterCategories", "walls");
         var categories = (List<CategoryData2>)controller.GetType().GetProperty("FilteredCategoryElements").GetValue(controller);
         Call(controller, "CheckedCategoryToSelected", categories.FindIndex(c => c.CategoryNameProperty == "Walls"));
@@ -171,7 +161,7 @@ public class FamilyParameterTests
     public void CalculatedParameter_FormulaOfTheChosenElements_IsEvaluatedAndWrittenToEach()
     {
         var ui = Model.Open(Project);
-        var definition = New("Altavan.RevitXT.BELNETRO.Models.UiCalculatedParameterDefinitionModel");
+        var definition = New("BELNETRO.Models.UiCalculatedParameterDefinitionModel");
         Set(definition, "Parameter", "Comments");
         Set(definition, "Formula", "Host([Fire Rating]) + ' ' + ToUpperCase([Mark])");
         Run(ui, (string)Call(definition, "GetJsonFormula"), (List<Element>)Call(definition, "Select", ui.ActiveUIDocument, BuiltInCategory.OST_Doors, "", ""));
@@ -233,7 +223,7 @@ public class FamilyParameterTests
         var doc = ui.ActiveUIDocument.Document;
         var fm = doc.FamilyManager;
         using (var t = new Transaction(doc))
-        using (var form = (Form)New("Altavan.RevitXT.BELNETRO.FamilyParameterForm", ui))
+        using (var form = (Form)New("BELNETRO.FamilyParameterForm", ui))
         {
             t.Start("Parameters");
             form.Show();

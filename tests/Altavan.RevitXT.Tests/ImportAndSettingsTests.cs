@@ -15,13 +15,13 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using DevComponents.AdvTree;
 using Xunit;
+using static Internals;
 using Color = System.Drawing.Color;
 
 /// <summary>The family import form and the settings form (no command opens them: built and opened as they are).</summary>
 public class ImportAndSettingsTests
 {
     static ApplicationSettingsBase Settings => Model.Settings;
-    static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
     /// <summary>A family file of the Revit stand-in: its model and a red thumbnail after a header, in a compound file.</summary>
     static void Rfa(string path, string types)

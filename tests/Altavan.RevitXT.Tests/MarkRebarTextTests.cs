@@ -8,6 +8,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Xunit;
+using static Internals;
 using PickSelection = Autodesk.Revit.UI.Selection.Selection;
 
 /// <summary>Behind the licence gate: rebar display, renumbering by pick, mark by room and upper case, as their commands run them.</summary>
@@ -41,11 +42,6 @@ public class MarkRebarTextTests : IDisposable
 
     public void Dispose() => PickSelection.PickInput = null;
 
-    static object New(string type, params object[] args) => Activator.CreateInstance(typeof(Startup).Assembly.GetType("Altavan.RevitXT." + type), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
-    static object Get(object o, string name) => o.GetType().GetProperty(name)?.GetValue(o) ?? o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-    static void Set(object o, string name, object value) => o.GetType().GetProperty(name).SetValue(o, value);
-    static object Enum(string type, string name) => System.Enum.Parse(typeof(Startup).Assembly.GetType("Altavan.RevitXT." + type), name);
-    static object Run(object o, string method, params object[] args) => o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(o, args);
     string Param(int id, BuiltInParameter bip) => _doc.GetElement(new ElementId(id)).get_Parameter(bip).AsString();
     void Select(params int[] ids) => _ui.ActiveUIDocument.Selection.SetElementIds(ids.Select(i => new ElementId(i)).ToList());
     static void Picks(params string[] answers) { var q = new Queue<string>(answers); PickSelection.PickInput = prompt => q.Count > 0 ? q.Dequeue() : null; }
@@ -55,7 +51,7 @@ public class MarkRebarTextTests : IDisposable
     {
         form.Show();
         fill(name => (Control)Get(form, name));
-        Run(form, "BtnOK_Click", null, EventArgs.Empty);
+        Call(form, "BtnOK_Click", null, EventArgs.Empty);
         var ok = form.DialogResult == DialogResult.OK;
         form.Close();
         return ok;
@@ -64,8 +60,8 @@ public class MarkRebarTextTests : IDisposable
     static void Rebar(UIApplication ui, string method)
     {
         var controller = New("Structure.Controllers.RebarVisibilityController", ui);
-        Set(controller, "Method", Enum("Structure.Controllers.VisibilityMethod", method));
-        Run(controller, "Execute");
+        Set(controller, "Method", EnumValue("Structure.Controllers.VisibilityMethod", method));
+        Call(controller, "Execute");
     }
 
     [Fact]
@@ -87,12 +83,12 @@ public class MarkRebarTextTests : IDisposable
     [Fact]
     public void MarkByPick_FormThenPicksInOrder_NumbersFromThePrefixedStart()
     {
-        var controller = New("Annotation.Controllers.MarkByPickController", _ui, Enum("Annotation.Models.RenumberMethodT", "Mark"));
+        var controller = New("Annotation.Controllers.MarkByPickController", _ui, EnumValue("Annotation.Models.RenumberMethodT", "Mark"));
         var form = (Form)New("Annotation.MarkByPickForm");
         Set(form, "Controller", controller);
         Assert.True(Ok(form, c => { c("txtPrefix").Text = "D-"; c("txtStart").Text = "9"; ((CheckBox)c("chkNumeric")).Checked = true; c("txtSuffix").Text = ""; }));
         Picks("40", "20", "41", "Escape");
-        Run(controller, "Execute");
+        Call(controller, "Execute");
         Assert.Equal(new[] { "D-9", "D-10", "W1" }, new[] { 40, 41, 20 }.Select(i => Param(i, BuiltInParameter.ALL_MODEL_MARK)));
         Assert.Equal("11", Get(Get(controller, "UiModel"), "InitialIndex"));
     }
@@ -100,17 +96,17 @@ public class MarkRebarTextTests : IDisposable
     [Fact]
     public void NumberGridByPick_LettersStayUnique_AndSwapWithTheHolder()
     {
-        var controller = New("Annotation.Controllers.MarkByPickController", _ui, Enum("Annotation.Models.RenumberMethodT", "Grid"));
+        var controller = New("Annotation.Controllers.MarkByPickController", _ui, EnumValue("Annotation.Models.RenumberMethodT", "Grid"));
         var model = Get(controller, "UiModel");
         Set(model, "Prefix", ""); Set(model, "Suffix", ""); Set(model, "NumericSequence", false); Set(model, "Increment", 1); Set(model, "SwapMark", true);
         Set(model, "InitialIndex", "A");
         Picks("40", "51", "50", "Escape");
-        Run(controller, "Execute");
+        Call(controller, "Execute");
         Assert.Equal(new[] { "B", "A", "C" }, new[] { 50, 51, 52 }.Select(i => Param(i, BuiltInParameter.DATUM_TEXT)));
 
         Set(model, "InitialIndex", "A");
         Picks("52");
-        Run(controller, "Execute");
+        Call(controller, "Execute");
         Assert.Equal(new[] { "B", "C", "A" }, new[] { 50, 51, 52 }.Select(i => Param(i, BuiltInParameter.DATUM_TEXT)));
     }
 
@@ -128,8 +124,8 @@ public class MarkRebarTextTests : IDisposable
             ((ComboBox)c("cmbRoom")).SelectedIndex = 0;
             ((ComboBox)c("cmbSort")).SelectedIndex = 1;
         }));
-        Run(controller, "ReadData");
-        Run(controller, "Execute");
+        Call(controller, "ReadData");
+        Call(controller, "Execute");
         Assert.Equal(new[] { "102-B", "102-A", "101-A" }, new[] { 40, 41, 42 }.Select(i => Param(i, BuiltInParameter.ALL_MODEL_MARK)));
     }
 
@@ -138,8 +134,8 @@ public class MarkRebarTextTests : IDisposable
     {
         Select(70, 20);
         var controller = New("Annotation.Controllers.ToUpperCaseController", _ui);
-        Set(controller, "Method", Enum("Annotation.Controllers.TextCaseE", "UpperCase"));
-        Run(controller, "Execute");
+        Set(controller, "Method", EnumValue("Annotation.Controllers.TextCaseE", "UpperCase"));
+        Call(controller, "Execute");
         Assert.Equal("BEAM 200x300mm, LOAD 2 kg", ((TextNote)_doc.GetElement(new ElementId(70))).Text);
     }
 }

@@ -152,3 +152,34 @@ static class Dialogs
         return seen;
     }
 }
+
+/// <summary>The add-in's internal types and private members, reached by name (the tests take them as the add-in's own code does).</summary>
+static class Internals
+{
+    const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+    /// <summary>A new instance of the add-in's type (its name after "Altavan.RevitXT.").</summary>
+    public static object New(string type, params object[] args) =>
+        Activator.CreateInstance(typeof(Startup).Assembly.GetType("Altavan.RevitXT." + type, true), All, null, args, null);
+
+    /// <summary>The value of the add-in's enum type (its name after "Altavan.RevitXT.").</summary>
+    public static object EnumValue(string type, string name) => Enum.Parse(typeof(Startup).Assembly.GetType("Altavan.RevitXT." + type, true), name);
+
+    /// <summary>Calls the method of that name and number of arguments, on the object or (given a type) the static one.</summary>
+    public static object Call(object target, string method, params object[] args)
+    {
+        var type = target as Type ?? target.GetType();
+        return type.GetMethods(All).First(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(target is Type ? null : target, args);
+    }
+
+    /// <summary>A property's value, else a field's.</summary>
+    public static object Get(object o, string name)
+    {
+        var property = o.GetType().GetProperty(name, All);
+        return property != null ? property.GetValue(o) : o.GetType().GetField(name, All).GetValue(o);
+    }
+
+    public static void Set(object o, string property, object value) => o.GetType().GetProperty(property, All).SetValue(o, value);
+
+    public static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, All).GetValue(o);
+}
