@@ -11,6 +11,7 @@ using Altavan.RevitXT.Library.Data;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using static Internals;
 
 /// <summary>Behind the licence gate (part 6): the object style cleanup form, the cleanup controllers, the project cleanup
 /// store, rooms to floors, the selection controllers and the selection filter form.</summary>
@@ -46,18 +47,13 @@ public class CleanupSelectTests
         { ""id"": 910, ""name"": ""plan.dwg"" }, { ""id"": 911, ""name"": ""A-WALL"", ""parent"": 910 }, { ""id"": 912, ""name"": ""A-DOOR"", ""parent"": 910 } ] }";
 
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-    static object New(string type, params object[] args) => Activator.CreateInstance(typeof(Startup).Assembly.GetType("Altavan.RevitXT." + type), All, null, args, null);
-    static object Call(object o, string name, params object[] args) => o.GetType().GetMethods(All).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
-    static object Get(object o, string name) => o.GetType().GetProperty(name, All).GetValue(o);
-    static void Set(object o, string name, object value) => o.GetType().GetProperty(name, All).SetValue(o, value);
     static string[] Names(object list, string property) => ((System.Collections.IEnumerable)list).Cast<object>().Select(x => (string)Get(x, property)).ToArray();
 
     static (UIApplication, Document, Transaction) Open(params int[] selected) => Open(Json, selected);
     static (UIApplication, Document, Transaction) Open(string json, params int[] selected)
     {
-        var ui = Model.Open(json);
+        var ui = Model.Open(json, selected);
         var doc = ui.ActiveUIDocument.Document;
-        ui.ActiveUIDocument.Selection.SetElementIds(selected.Select(i => new ElementId(i)).ToList());
         var t = new Transaction(doc);
         t.Start("Part 6");
         return (ui, doc, t);
@@ -217,16 +213,8 @@ public class CleanupSelectTests
         Assert.Equal(new[] { 22, 23 }, Selected(ui));
 
         ui.ActiveUIDocument.Selection.SetElementIds(new[] { new ElementId(23), new ElementId(40) });
-        EventHandler pick = null;
-        pick = (s, e) =>
-        {
-            var popup = Application.OpenForms.OfType<Altavan.Library.Popups.ProjectOrView>().FirstOrDefault();
-            if (popup == null) return;
-            Application.Idle -= pick;
-            popup.Controls.OfType<Button>().Single(b => b.Text == "Project").PerformClick();
-        };
-        Application.Idle += pick;
-        Call(New("Geometry.Controllers.SelectSimilarCategory", ui), "Execute");
+        Dialogs.Run(() => Call(New("Geometry.Controllers.SelectSimilarCategory", ui), "Execute"),
+            popup => Assert.IsType<Altavan.Library.Popups.ProjectOrView>(popup).Controls.OfType<Button>().Single(b => b.Text == "Project").PerformClick());
         Assert.Equal(new[] { 22, 23, 40, 41, 42 }, Selected(ui));
     }
 

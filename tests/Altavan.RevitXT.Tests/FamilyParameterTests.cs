@@ -11,6 +11,7 @@ using Altavan.RevitXT.Library.Extensions;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using static Internals;
 
 /// <summary>Part 10: family parameters in family documents, the family category update and calculated parameters.</summary>
 public class FamilyParameterTests
@@ -27,17 +28,6 @@ public class FamilyParameterTests
 
     /// <summary>The family model saved as a family file of the stand-in.</summary>
     static void Rfa(string path, string json) => Model.Open(json).ActiveUIDocument.Document.SaveAs(path);
-
-    static object New(string type, params object[] args) =>
-        Activator.CreateInstance(typeof(Startup).Assembly.GetType(type), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
-
-    static object Call(object target, string method, params object[] args)
-    {
-        var t = target as Type ?? target.GetType();
-        return t.GetMethod(method, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target is Type ? null : target, args);
-    }
-
-    static void Set(object target, string property, object value) => target.GetType().GetProperty(property).SetValue(target, value);
 
     static string[] Names(Document doc) => doc.FamilyManager.GetParameters().Select(p => p.Definition.Name).ToArray();
 
@@ -57,7 +47,7 @@ public class FamilyParameterTests
             ""TypeList"": [ { ""FamilyName"": ""*"", ""TypeName"": ""Large"", ""ParameterValues"": [ { ""ParameterName"": ""Height"", ""ParameterValue"": ""600 mm"" } ] } ] }");
 
         var ui = Model.Open();
-        var controller = New("Altavan.RevitXT.BELNETRO.Controllers.UpdateFamilyCategoryController", ui);
+        var controller = New("BELNETRO.Controllers.UpdateFamilyCategoryController", ui);
         var model = controller.GetType().GetProperty("UiModel").GetValue(controller);
         Set(model, "FamilyPath", dir);
         Set(model, "UpdateOmniClassNumber", true);
@@ -81,13 +71,8 @@ public class FamilyParameterTests
     }
 
     /// <summary>A shared parameter file of the session with Fire Rating (text) and Thickness (length) in group Walls.</summary>
-    static void SharedFile(UIApplication ui)
-    {
-        var file = Path.Combine(Model.TempDir(), "shared.txt");
-        File.WriteAllLines(file, new[] { "*GROUP\tID\tNAME", "GROUP\t1\tWalls", "*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE",
-            "PARAM\t" + Guid.NewGuid() + "\tFire Rating\tTEXT\t\t1\t1", "PARAM\t" + Guid.NewGuid() + "\tThickness\tLENGTH\t\t1\t1" });
-        ui.Application.SharedParametersFilename = file;
-    }
+    static void SharedFile(UIApplication ui) => Model.SharedParameters(ui, "*GROUP\tID\tNAME", "GROUP\t1\tWalls", "*PARAM\tGUID\tNAME\tDATATYPE\tDATACATEGORY\tGROUP\tVISIBLE",
+        "PARAM\t" + Guid.NewGuid() + "\tFire Rating\tTEXT\t\t1\t1", "PARAM\t" + Guid.NewGuid() + "\tThickness\tLENGTH\t\t1\t1");
 
     [Fact]
     public void DocumentParameters_BindTheCheckedSharedParametersToTheCheckedCategories()
@@ -95,7 +80,7 @@ public class FamilyParameterTests
         var ui = Model.Open();
         SharedFile(ui);
         var doc = ui.ActiveUIDocument.Document;
-        var controller = New("Altavan.RevitXT.BELNETRO.Controllers.DocumentParametersController", ui);
+        var controller = New("BELNETRO.Controllers.DocumentParametersController", ui);
         Call(controller, "FilterCategories", "walls");
         var categories = (List<CategoryData2>)controller.GetType().GetProperty("FilteredCategoryElements").GetValue(controller);
         Call(controller, "CheckedCategoryToSelected", categories.FindIndex(c => c.CategoryNameProperty == "Walls"));
@@ -176,7 +161,7 @@ public class FamilyParameterTests
     public void CalculatedParameter_FormulaOfTheChosenElements_IsEvaluatedAndWrittenToEach()
     {
         var ui = Model.Open(Project);
-        var definition = New("Altavan.RevitXT.BELNETRO.Models.UiCalculatedParameterDefinitionModel");
+        var definition = New("BELNETRO.Models.UiCalculatedParameterDefinitionModel");
         Set(definition, "Parameter", "Comments");
         Set(definition, "Formula", "Host([Fire Rating]) + ' ' + ToUpperCase([Mark])");
         Run(ui, (string)Call(definition, "GetJsonFormula"), (List<Element>)Call(definition, "Select", ui.ActiveUIDocument, BuiltInCategory.OST_Doors, "", ""));
@@ -185,7 +170,7 @@ public class FamilyParameterTests
     }
 
     [Fact]
-    public void CalculatedParameter_Functions_AndParameterLookup()
+    public void CalculatedParameter_Functions_AndParameterLookup_LengthsInTheProjectsUnits()
     {
         var ui = Model.Open(Project);
         Assert.Equal("2.5", Calc(ui, "Comments", "[Width]", 40));
@@ -199,37 +184,23 @@ public class FamilyParameterTests
         Assert.Equal(19.0, (double)Static("SumParameterValue"));
         Calc(ui, "Comments", "Count('Host')", 40, 41);
         Assert.Equal(2, ((System.Collections.IList)Static("CountElements")).Cast<object>().Select(c => (int)c.GetType().GetProperty("Count").GetValue(c)).Single());
+        Assert.Equal("3048", Calc(ui, "Comments", "ProjectElevation(10)", 20));
+        ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(50) });
+        Assert.Equal("914", Calc(ui, "Comments", "EleaFloorBelow()", 40));
         Calc(ui, "Comments", "Width(", 40);
         Assert.Equal(LogLevel.Warning, ((List<LogModel>)Static("Logs")).Single().Level);
     }
 
-    [Fact]
-    public void CalculatedParameter_LengthsComeInTheProjectsUnits()
+    /// <summary>Answers an InputBox with the text, another dialog with its accept button.</summary>
+    static Action<Form> Accept(string text = "") => f =>
     {
-        var ui = Model.Open(Project);
-        Assert.Equal("3048", Calc(ui, "Comments", "ProjectElevation(10)", 20));
-        ui.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { new ElementId(50) });
-        Assert.Equal("914", Calc(ui, "Comments", "EleaFloorBelow()", 40));
-    }
-
-    /// <summary>Runs the action, answering each dialog it opens: an InputBox with the text, another with its accept button.</summary>
-    static void Answer(Action action, string text)
-    {
-        var timer = new Timer { Interval = 100 };
-        timer.Tick += delegate
+        if (f is InputBox box)
         {
-            foreach (var f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                if (f is InputBox box)
-                {
-                    ((TextBox)box.Controls["txtInput"]).Text = text;
-                    ((Button)box.Controls["btnOK"]).PerformClick();
-                }
-                else ((Button)f.AcceptButton).PerformClick();
-        };
-        timer.Start();
-        try { action(); }
-        finally { timer.Dispose(); }
-    }
+            ((TextBox)box.Controls["txtInput"]).Text = text;
+            ((Button)box.Controls["btnOK"]).PerformClick();
+        }
+        else ((Button)f.AcceptButton).PerformClick();
+    };
 
     static DevComponents.AdvTree.AdvTree Tree(Form form, string field) =>
         ((Altavan.Library.Components.TreeViewToolbar)form.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).TreeView;
@@ -237,10 +208,11 @@ public class FamilyParameterTests
     static string[] Leaves(DevComponents.AdvTree.AdvTree tree) => tree.Nodes.Cast<DevComponents.AdvTree.Node>()
         .SelectMany(g => g.Nodes.Cast<DevComponents.AdvTree.Node>().Select(n => g.Text + ": " + n.Text)).ToArray();
 
-    static void Click(Form form, string button, DevComponents.AdvTree.AdvTree tree, string check, string answer = "")
+    /// <summary>Checks the node, clicks the button and answers the dialogs it opens with the steps.</summary>
+    static void Click(Form form, string button, DevComponents.AdvTree.AdvTree tree, string check, params Action<Form>[] dialogs)
     {
         tree.Nodes.Cast<DevComponents.AdvTree.Node>().SelectMany(g => g.Nodes.Cast<DevComponents.AdvTree.Node>()).First(n => n.Text == check).Checked = true;
-        Answer(() => form.GetType().GetMethod(button, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty }), answer);
+        Dialogs.Run(() => form.GetType().GetMethod(button, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty }), dialogs);
     }
 
     [Fact]
@@ -251,18 +223,18 @@ public class FamilyParameterTests
         var doc = ui.ActiveUIDocument.Document;
         var fm = doc.FamilyManager;
         using (var t = new Transaction(doc))
-        using (var form = (Form)New("Altavan.RevitXT.BELNETRO.FamilyParameterForm", ui))
+        using (var form = (Form)New("BELNETRO.FamilyParameterForm", ui))
         {
             t.Start("Parameters");
             form.Show();
             Assert.Equal(new[] { "Data: Material Name", "Geometry: Depth", "Geometry: Width" }, Leaves(Tree(form, "tvt")));
             Assert.Equal(new[] { "Walls: Fire Rating", "Walls: Thickness" }, Leaves(Tree(form, "tvt3")));
 
-            Click(form, "btnImport_Click", Tree(form, "tvt3"), "Thickness");
+            Click(form, "btnImport_Click", Tree(form, "tvt3"), "Thickness", Accept());
             Assert.True(fm.get_Parameter("Thickness").IsShared);
             Click(form, "btnInstance_Click", Tree(form, "tvt"), "Width");
             Assert.True(fm.get_Parameter("Width").IsInstance);
-            Click(form, "butUpgrade_Click", Tree(form, "tvt"), "Width", "Chairs");
+            Click(form, "butUpgrade_Click", Tree(form, "tvt"), "Width", Accept("Chairs"));
             var width = fm.get_Parameter("Width");
             Assert.True(width.IsShared && width.IsInstance);
             Assert.Equal(new object[] { 1.0, 2.0 }, fm.Types.Cast<FamilyType>().Select(ty => ty.ParseParameter(width)));
