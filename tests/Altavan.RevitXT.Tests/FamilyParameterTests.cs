@@ -29,7 +29,7 @@ public class FamilyParameterTests
     /// <summary>The family model saved as a family file of the stand-in.</summary>
     static void Rfa(string path, string json) => Model.Open(json).ActiveUIDocument.Document.SaveAs(path);
 
-    static string[] Names(Document doc) => doc.FamilyManager.GetParameters().Select(p => p.Definition.Name).ToArray();
+    static string[] Names(Document doc) => doc.FamilyManager.Parameters.Cast<FamilyParameter>().Select(p => p.Definition.Name).ToArray();
 
     static object Value(Document doc, string type, string parameter) =>
         doc.FamilyManager.Types.Cast<FamilyType>().First(t => t.Name == type).ParseParameter(doc.FamilyManager.get_Parameter(parameter));

@@ -53,7 +53,6 @@ namespace Autodesk.Revit.DB
     {
         readonly XYZ _mid;
         Arc(XYZ a, XYZ b, XYZ mid) : base(a, b) { _mid = mid; }
-        public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc) => new Arc(end0, end1, pointOnArc);
         public override IList<XYZ> Tessellate() => new List<XYZ> { GetEndPoint(0), _mid, GetEndPoint(1) };
         internal override Curve Moved(XYZ d) => new Arc(GetEndPoint(0) + d, GetEndPoint(1) + d, _mid + d);
     }
@@ -257,7 +256,7 @@ namespace Autodesk.Revit.DB
             CheckModifiable();
             AddElement(e, _elements.Count == 0 ? 1 : Math.Max(_elements.Keys.Max() + 1, 1));
             AddUndo(() => _elements.Remove(e.Id.IntegerValue));
-            MarkModified(e.Id);
+            MarkAdded(e.Id);
         }
 
         public ICollection<ElementId> Delete(ElementId id)
@@ -267,7 +266,7 @@ namespace Autodesk.Revit.DB
             if (!_elements.TryGetValue(id.IntegerValue, out e)) return DeleteSubcategory(id);
             _elements.Remove(id.IntegerValue);
             AddUndo(() => _elements[id.IntegerValue] = e);
-            MarkModified(id);
+            MarkDeleted(id);
             return new List<ElementId> { id };
         }
 
@@ -280,6 +279,7 @@ namespace Autodesk.Revit.DB
             var index = sub.Parent.Subs.IndexOf(sub);
             sub.Parent.Subs.Remove(sub);
             AddUndo(() => sub.Parent.Subs.Insert(index, sub));
+            MarkDeleted(id);
             return new List<ElementId> { id };
         }
 
