@@ -63,7 +63,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
     {
         public static DocumentCollection DocumentManager { get { return Core.Application.DocumentManager; } }
         public static object GetSystemVariable(string name) { return Core.Application.GetSystemVariable(name); }
-        public static void SetSystemVariable(string name, object value) { Core.Application.SetSystemVariable(name, value); }
         public static void UpdateScreen() { Core.Application.UpdateScreen(); }
 
         private static Interop.AcadApplication s_acadApplication;

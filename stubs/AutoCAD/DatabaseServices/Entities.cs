@@ -136,7 +136,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class Line : Curve
     {
         private Point3d m_start, m_end;
-        public Line() { }
         public Line(Point3d start, Point3d end) { m_start = start; m_end = end; }
         public Point3d StartPoint { get { return m_start; } set { Modify(); m_start = value; } }
         public Point3d EndPoint { get { return m_end; } set { Modify(); m_end = value; } }
@@ -147,8 +146,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override bool WorldDraw(WorldDraw wd) { return wd.Geometry.WorldLine(m_start, m_end); }
     }
 
-    public enum TextVerticalMode { TextBottom = 1, TextTop = 3 }
-    public enum TextHorizontalMode { TextLeft = 0, TextCenter = 1, TextRight = 2 }
+    public enum TextVerticalMode { TextTop = 3 }
+    public enum TextHorizontalMode { TextCenter = 1 }
 
     public class DBText : Entity
     {
@@ -262,7 +261,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public DynamicBlockReferencePropertyCollection DynamicBlockReferencePropertyCollection
         {
-            get { return new DynamicBlockReferencePropertyCollection(this, m_dynamic); }
+            get { return new DynamicBlockReferencePropertyCollection(m_dynamic); }
         }
 
         /// <summary>Position, then rotation about Z, then scale.</summary>
@@ -403,11 +402,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class DynamicBlockReferencePropertyCollection : IEnumerable, IDisposable
     {
         private readonly List<DynamicBlockReferenceProperty> m_items;
-        internal DynamicBlockReferencePropertyCollection(BlockReference owner, List<DynamicBlockReferenceProperty> items)
+        internal DynamicBlockReferencePropertyCollection(List<DynamicBlockReferenceProperty> items)
         {
             m_items = items;
         }
-        public int Count { get { return m_items.Count; } }
         public DynamicBlockReferenceProperty this[int index] { get { return m_items[index]; } }
         public IEnumerator GetEnumerator() { return m_items.ToList().GetEnumerator(); }
         public void Dispose() { }

@@ -109,7 +109,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
 
         internal bool IsLayout { get { return string.Equals(Name, ModelSpace, StringComparison.OrdinalIgnoreCase); } }
-        public bool IsDynamicBlock { get { return m_dynamic.Count > 0; } }
 
         /// <summary>The references to this block in its database that are not erased.</summary>
         public ObjectIdCollection GetBlockReferenceIds(bool directOnly, bool forceValidity)
