@@ -13,7 +13,8 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
     {
         private static readonly Dictionary<string, object> s_vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
         {
-            { "MENUNAME", "acad" }, { "ACADPREFIX", "" }, { "VIEWDIR", new Autodesk.AutoCAD.Geometry.Point3d(0, 0, 1) }
+            { "MENUNAME", "acad" }, { "ACADPREFIX", "" }, { "VIEWDIR", new Autodesk.AutoCAD.Geometry.Point3d(0, 0, 1) },
+            { "FILEDIA", 1 }, { "TRUSTEDPATHS", "" }
         };
 
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();

@@ -72,11 +72,6 @@ namespace Autodesk.AutoCAD.Interop
     public class AcadDocument : IAcadDocument
     {
         private readonly AcadApplication m_application;
-        private readonly Dictionary<string, object> m_variables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
-        {
-            { "FILEDIA", 1 },
-            { "TRUSTEDPATHS", "" },
-        };
 
         internal AcadDocument(AcadApplication application, string name)
         {
@@ -91,17 +86,15 @@ namespace Autodesk.AutoCAD.Interop
             m_application.ActiveDocument = this;
         }
 
+        /// <summary>The application's system variables (ApplicationServices.Core.Application keeps them).</summary>
         public object GetVariable(string Name)
         {
-            object value;
-            if (!m_variables.TryGetValue(Name, out value))
-                throw new ArgumentException("Unknown system variable " + Name);
-            return value;
+            return ApplicationServices.Core.Application.GetSystemVariable(Name);
         }
 
         public void SetVariable(string Name, object Value)
         {
-            m_variables[Name] = Value;
+            ApplicationServices.Core.Application.SetSystemVariable(Name, Value);
         }
 
         /// <summary>
