@@ -103,7 +103,7 @@ namespace melrorio_acad.Tests
             values.Add("Width", 800, true);
             xx_BlockReference.EditDynamicProperties(br, values);
 
-            Assert.Equal(800.0, Get<BlockReference>(br).DynamicBlockReferencePropertyCollection[0].Value);
+            Assert.Equal(800.0, Get<BlockReference>(br).DynamicBlockReferencePropertyCollection.Cast<DynamicBlockReferenceProperty>().Single().Value);
         }
 
         [Fact]
@@ -403,7 +403,7 @@ namespace melrorio_acad.Tests
             Assert.Equal("WALLS", vis.Layer);
             Assert.Equal(1, vis.Color);
             Assert.Equal("DASHED", vis.Linetype);
-            Assert.Equal(LineWeight.LineWeight025, vis.LineWeight);
+            Assert.Equal((LineWeight)25, vis.LineWeight);
             Assert.DoesNotContain("WALLS", File.ReadAllText(ini));
         }
     }

@@ -15,7 +15,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public enum FindFileHint { Default = 0 }
     public enum DwgVersion { Current = 33 }
     public enum DxfCode { Text = 1, ExtendedDataAsciiString = 1000, ExtendedDataRegAppName = 1001, ExtendedDataReal = 1040, ExtendedDataInteger16 = 1070 }
-    public enum LineWeight { ByLineWeightDefault = -3, ByBlock = -2, ByLayer = -1, LineWeight000 = 0, LineWeight018 = 18, LineWeight025 = 25, LineWeight030 = 30 }
+    public enum LineWeight { ByLineWeightDefault = -3, ByBlock = -2, ByLayer = -1, LineWeight000 = 0, LineWeight018 = 18, LineWeight030 = 30 }
 
     public struct SecurityParameters { }
 

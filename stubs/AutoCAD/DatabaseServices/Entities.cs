@@ -406,7 +406,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         {
             m_items = items;
         }
-        public DynamicBlockReferenceProperty this[int index] { get { return m_items[index]; } }
         public IEnumerator GetEnumerator() { return m_items.ToList().GetEnumerator(); }
         public void Dispose() { }
     }
