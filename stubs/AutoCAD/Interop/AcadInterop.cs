@@ -1,29 +1,34 @@
-// Stand-in for the AutoCAD COM automation types (Autodesk.AutoCAD.Interop): a plain in-memory
-// application holding its open drawings; no AutoCAD is started and nothing is registered with COM.
+// Stand-in for the AutoCAD COM automation types (Autodesk.AutoCAD.Interop): the automation face of the
+// in-memory application, its drawings those of ApplicationServices' document manager and its system
+// variables the application's; no AutoCAD is started and nothing is registered with COM.
 namespace Autodesk.AutoCAD.Interop
 {
     using System;
     using System.Collections;
     using System.Collections.Generic;
     using System.IO;
+    using System.Linq;
 
     public partial class AcadApplication
     {
-        private readonly AcadDocuments m_documents;
-
+        /// <summary>The application of the drawings the host has open; it starts with one open.</summary>
         public AcadApplication()
         {
-            m_documents = new AcadDocuments(this);
-            m_documents.Add("");
+            if (DocumentManager.MdiActiveDocument == null) DocumentManager.Add(null);
         }
+
+        private static ApplicationServices.DocumentCollection DocumentManager { get { return ApplicationServices.Core.Application.DocumentManager; } }
 
         public bool Visible { get; set; }
 
-        public AcadDocument ActiveDocument { get; set; }
+        public AcadDocument ActiveDocument
+        {
+            get { return new AcadDocument(DocumentManager.MdiActiveDocument); }
+        }
 
         public AcadDocuments Documents
         {
-            get { return m_documents; }
+            get { return new AcadDocuments(); }
         }
 
         /// <summary>
@@ -36,30 +41,22 @@ namespace Autodesk.AutoCAD.Interop
         }
     }
 
+    /// <summary>The drawings the host has open (ApplicationServices' document manager).</summary>
     public class AcadDocuments : IEnumerable
     {
-        private readonly AcadApplication m_application;
-        private readonly List<AcadDocument> m_documents = new List<AcadDocument>();
-
-        internal AcadDocuments(AcadApplication application)
-        {
-            m_application = application;
-        }
+        internal AcadDocuments() { }
 
         /// <summary>
-        /// Opens a new drawing and makes it the active one; the template is not read here.
+        /// Opens a new drawing on the template and makes it the active one.
         /// </summary>
         public AcadDocument Add(object Template)
         {
-            AcadDocument document = new AcadDocument(m_application, "Drawing" + (m_documents.Count + 1) + ".dwg");
-            m_documents.Add(document);
-            document.Activate();
-            return document;
+            return new AcadDocument(ApplicationServices.Core.Application.DocumentManager.Add(Template as string));
         }
 
         public IEnumerator GetEnumerator()
         {
-            return m_documents.GetEnumerator();
+            return ApplicationServices.Core.Application.DocumentManager.Cast<ApplicationServices.Document>().Select(d => new AcadDocument(d)).GetEnumerator();
         }
     }
 
@@ -71,19 +68,18 @@ namespace Autodesk.AutoCAD.Interop
 
     public class AcadDocument : IAcadDocument
     {
-        private readonly AcadApplication m_application;
+        private readonly ApplicationServices.Document m_document;
 
-        internal AcadDocument(AcadApplication application, string name)
+        internal AcadDocument(ApplicationServices.Document document)
         {
-            m_application = application;
-            Name = name;
+            m_document = document;
         }
 
-        public string Name { get; private set; }
+        public string Name { get { return m_document.Name; } }
 
         public void Activate()
         {
-            m_application.ActiveDocument = this;
+            ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument = m_document;
         }
 
         /// <summary>The application's system variables (ApplicationServices.Core.Application keeps them).</summary>
