@@ -13,7 +13,8 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
     {
         private static readonly Dictionary<string, object> s_vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
         {
-            { "MENUNAME", "acad" }, { "ACADPREFIX", "" }, { "VIEWDIR", new Autodesk.AutoCAD.Geometry.Point3d(0, 0, 1) }
+            { "MENUNAME", "acad" }, { "ACADPREFIX", "" }, { "VIEWDIR", new Autodesk.AutoCAD.Geometry.Point3d(0, 0, 1) },
+            { "FILEDIA", 1 }, { "TRUSTEDPATHS", "" }
         };
 
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
@@ -63,7 +64,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
     {
         public static DocumentCollection DocumentManager { get { return Core.Application.DocumentManager; } }
         public static object GetSystemVariable(string name) { return Core.Application.GetSystemVariable(name); }
-        public static void SetSystemVariable(string name, object value) { Core.Application.SetSystemVariable(name, value); }
         public static void UpdateScreen() { Core.Application.UpdateScreen(); }
 
         private static Interop.AcadApplication s_acadApplication;
