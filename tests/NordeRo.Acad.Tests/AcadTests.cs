@@ -94,17 +94,25 @@ public class AcadTests
 
     /// <summary>
     /// A first generation of the exported elements into the drawing, a new export with another mark,
-    /// then PriteVoUpdate's steps behind its licence check: the views are made again where they were
-    /// and the mark text follows the new export.
+    /// then PriteVoUpdate's steps behind its licence check: the views are made again where they were,
+    /// with and without the objects nearby and the frame, and the mark text follows the new export.
     /// </summary>
-    [Fact]
-    public void UpdateRegeneratesTheViewsInPlaceAndTheMarkTexts()
+    [Theory]
+    [InlineData(0, 0)]
+    [InlineData(1, 0)]
+    [InlineData(0, 1)]
+    [InlineData(1, 1)]
+    public void UpdateRegeneratesTheViewsInPlaceAndTheMarkTexts(int nearby, int frame)
     {
+        File.WriteAllText(IniPath, string.Format("ExportedFamilies=Walls,Floors\nExportObjectsNearby={0}\nDrawRectangle={1}\n", nearby, frame) + Shipped);
         Export("W7");
         RevitElements xml = test.Load(Path.Combine(m_temp, "tmpPritevo.xml"));
         List<ViewedObjects> first = Copied(xml, "Front,1,0;1;0", "Cut,0,1;0;0,50,1000");
         Utilities.GenerateViewSection(new Point3d(0, 0, 0), first, first[0].ObjectIds[0].Database, true);
         Working.SaveAs(Path.Combine(m_temp, "drawing.json"), false, DwgVersion.Current, new SecurityParameters());
+        List<Extents3d> sideBySide = Generated(20).Values.Select(v => Utilities.GetEntityExtents(v).Value).OrderBy(e => e.MinPoint.X).ToList();
+        // Side by side, each in its frame: the wall's views span the frames' widths at most.
+        Assert.InRange(sideBySide[1].MaxPoint.X - sideBySide[0].MinPoint.X, 0, first[0].ViewsAndSections.Sum(v => v.GetCalculatedPoints()[0].DistanceTo(v.GetCalculatedPoints()[1])));
         var before = Entities(Working).Where(e => !(e is DBText)).Select(e => e.GeometricExtents.MinPoint).OrderBy(p => p.X).ThenBy(p => p.Y).ToList();
         Assert.Equal(new[] { "", "", "F2", "W7" }, Entities(Working).OfType<DBText>().Select(t => t.TextString).OrderBy(t => t));
         Export("W8");
@@ -187,7 +195,7 @@ public class AcadTests
         bool rectangle = false;
         ObjectIdCollection made = Assert.Single(Utilities.GetViewStringObjectIdsFromRevitId(42, Working, ref margin, ref rectangle), kv => kv.Key == "Front,1,0;1;0").Value;
         Extents3d frame = Utilities.GetEntityExtents(made).Value;
-        Assert.Equal(new[] { 10, 20, 10 + 1200 * scale, 20 + 3200 * scale }, new[] { frame.MinPoint.X, frame.MinPoint.Y, frame.MaxPoint.X, frame.MaxPoint.Y }.Select(v => Math.Round(v, 6)));
+        Assert.Equal(new[] { 10 + 100 * scale, 20 + 100 * scale, 10 + 1300 * scale, 20 + 3300 * scale }, new[] { frame.MinPoint.X, frame.MinPoint.Y, frame.MaxPoint.X, frame.MaxPoint.Y }.Select(v => Math.Round(v, 6)));
         Assert.Equal(new[] { 100.0, 1 }, new[] { margin, rectangle ? 1 : 0 });
         Assert.Equal(new[] { "PV_Blocks", "PV_Hidden", "PV_Visible" }, made.Cast<ObjectId>().Select(i => ((Entity)Working.TransactionManager.StartTransaction().GetObject(i, OpenMode.ForRead)).Layer).Distinct().OrderBy(l => l));
     }

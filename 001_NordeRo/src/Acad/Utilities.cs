@@ -1278,10 +1278,11 @@ namespace NordeRo.Acad
 
         /// <summary>
         /// Draws one view or section of the objects, with the objects near them, into the working
-        /// drawing: scaled, with the lower left corner of its frame (the extents grown by the margin)
-        /// at drawPt, which then moves on by the frame's size in the model's units (the caller scales
+        /// drawing: scaled, in a frame (the extents grown by the margin), placed so that the lower left
+        /// of what it draws, blocks aside, is drawPt grown by the margin, as the update reads it back;
+        /// drawPt then moves on by the frame's size in the model's units (the caller scales
         /// the step, as it does the offsets). A view shows the lines seen
-        /// and hidden along its direction; a section the region where its plane cuts the solids and
+        /// and hidden along its direction; a section the region where its plane cuts the objects' solids and
         /// the lines beyond it up to its view depth. Lines are clipped to the frame. Each object made
         /// gets the element's "Revit" xdata and the view's "PriteVo" xdata (view string, margin,
         /// rectangle), which GetViewStringObjectIdsFromRevitId reads back.
@@ -1310,7 +1311,7 @@ namespace NordeRo.Acad
                 if (!string.IsNullOrEmpty(layer)) xx_Database.CreateLayer(layer);
             InitXData();
 
-            DBObjectCollection ents = new DBObjectCollection();
+            DBObjectCollection ents = new DBObjectCollection(), own = new DBObjectCollection();
             using (Transaction currentTrans = db.TransactionManager.StartTransaction())
             {
                 foreach (ObjectIdCollection coll in new[] { ids, nearbyIds })
@@ -1318,6 +1319,7 @@ namespace NordeRo.Acad
                     {
                         Entity ent = currentTrans.GetObject(oid, OpenMode.ForRead) as Entity;
                         if (ent != null) ents.Add(ent);
+                        if (ent != null && coll == ids) own.Add(ent);
                     }
                 currentTrans.Commit();
             }
@@ -1341,7 +1343,7 @@ namespace NordeRo.Acad
             {
                 Plane plane = new Plane(pts[0], view.Direction);
                 GetSectionLines(ents, plane, view.AbsoluteViewDepth, ref lines, ref hiddenLines);
-                Region region = GetSection(ents, plane);
+                Region region = GetSection(own, plane);
                 if (region != null) { region.TransformBy(toDrawing); made.Add(OnLayer(region, regionLayer)); }
             }
             else GetViewLines(ents, view.Direction, ref lines, ref hiddenLines);
@@ -1385,6 +1387,17 @@ namespace NordeRo.Acad
                 br.Rotation = mark.Item3;
                 br.ScaleFactors = new Scale3d(scale, scale, scale);
                 made.Add(OnLayer(br, blockLayer));
+            }
+
+            // The update finds the view again at the lower left of what it draws, blocks aside, less
+            // the margin: all is moved so that this is drawPt again.
+            DBObjectCollection measured = new DBObjectCollection();
+            foreach (Entity ent in made) if (!(ent is BlockReference)) measured.Add(ent);
+            Extents3d? drawn = GetEntityExtents(measured);
+            if (drawn.HasValue)
+            {
+                Matrix3d back = Matrix3d.Displacement(new Vector3d(drawPt.X + view.Margin * scale - drawn.Value.MinPoint.X, drawPt.Y + view.Margin * scale - drawn.Value.MinPoint.Y, 0));
+                foreach (Entity ent in made) ent.TransformBy(back);
             }
 
             ResultBuffer xdata = new ResultBuffer(
