@@ -148,6 +148,7 @@ public class AnnotationAnalysisTests
         using (var form = new Altavan.RevitXT.Annotation.MaterialLegendForm(ui, doc))
         {
             form.Show();
+            Assert.Equal("1 : 50", form.cmbScale.Text);
             var legend = Field<ListBox>(form, "lstLegend");
             Assert.Equal(new[] { "Cast concrete" }, legend.Items.Cast<object>().Select(i => i.ToString()));
             Picking(doc, () => Field<Button>(form, "btnOK").PerformClick());

@@ -239,6 +239,9 @@ public class FamilyParameterTests
             Assert.True(width.IsShared && width.IsInstance);
             Assert.Equal(new object[] { 1.0, 2.0 }, fm.Types.Cast<FamilyType>().Select(ty => ty.ParseParameter(width)));
             Assert.Contains("Identity Data: Thickness", Leaves(Tree(form, "tvt")));
+            // Remove with nothing checked: the names typed are regular expressions of the whole name.
+            Dialogs.Run(() => form.GetType().GetMethod("btnRemove_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty }), Accept("dep.*"));
+            Assert.Equal(new[] { "Material Name", "Thickness", "Width" }, Names(doc).OrderBy(n => n));
             t.Commit();
         }
     }

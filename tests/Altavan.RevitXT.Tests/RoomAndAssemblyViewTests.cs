@@ -67,6 +67,10 @@ public class RoomAndAssemblyViewTests
                 Assert.Equal("A1 metric: A1", Get<ComboBox>(f, 1).Text);
                 Get<ComboBox>(f, 3).SelectedIndex = alignment;
                 Get<TextBox>(f).Text = Get<TextBox>(f, 1).Text = offset;
+                // The fifth viewport looks in 3D; the model has none of the layout's view templates.
+                Get<ListBox>(f, 1).SelectedIndex = 4;
+                Get<ComboBox>(f, 2).SelectedIndex = 1;
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Get<ComboBox>(f, 2), new object[] { System.EventArgs.Empty });
                 Click(f, "Create");
                 var sheet = Views(doc, v => v is ViewSheet).Single();
                 var viewports = new FilteredElementCollector(doc, sheet.Id).OfType<Viewport>().ToList();

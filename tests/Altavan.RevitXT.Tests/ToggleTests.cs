@@ -29,26 +29,21 @@ public class ToggleTests
     }
 
     [Fact]
-    public void Toggle_HidesAndShowsItsCategories_SkippingUnknownOnes()
+    public void Toggle_HidesAndShowsItsCategories_SkippingUnknownOnesAndOnesTheViewCantHide()
     {
         var ui = Model.Open();
-        Assert.Equal(Result.Succeeded, Toggle(ui, false, out _, (BuiltInCategory)(-2001392), BuiltInCategory.OST_Walls));
+        Assert.Equal(Result.Succeeded, Toggle(ui, false, out _, (BuiltInCategory)(-2001392), BuiltInCategory.OST_ProjectInformation, BuiltInCategory.OST_Walls));
         Assert.Equal(new[] { "Doors" }, Shown(ui));
         Assert.Equal(Result.Succeeded, Toggle(ui, true, out _, BuiltInCategory.OST_Walls));
         Assert.Equal(new[] { "Doors", "Walls" }, Shown(ui));
     }
 
     [Fact]
-    public void Toggle_RefusesTemplateDrivenView_AndRollsBackOnError()
+    public void Toggle_RefusesTemplateDrivenView()
     {
         var ui = Model.Open(Model.Json.Replace("\"FloorPlan\",", "\"FloorPlan\", \"viewTemplateId\": 11,"));
         Assert.Equal(Result.Failed, Toggle(ui, false, out var message, BuiltInCategory.OST_Walls));
         Assert.Equal("Can not toggle category, since active view is driven by View Template.", message);
-        Assert.Equal(new[] { "Doors", "Walls" }, Shown(ui));
-
-        ui = Model.Open();
-        Assert.Equal(Result.Failed, Toggle(ui, false, out message, BuiltInCategory.OST_Walls, BuiltInCategory.OST_ProjectInformation));
-        Assert.Equal("This category cannot be hidden in the view.", message);
         Assert.Equal(new[] { "Doors", "Walls" }, Shown(ui));
     }
 

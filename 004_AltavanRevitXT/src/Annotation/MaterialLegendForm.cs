@@ -99,7 +99,7 @@ namespace Altavan.RevitXT.Annotation
             cmbView.DisplayMember = "Name";
             cmbView.SelectedIndexChanged += cmbView_SelectedIndexChanged;
             cmbView.SelectedIndex = 0;
-            cmbScale.Text = "1:" + _doc.ActiveView.Scale;
+            cmbScale.Text = "1 : " + _doc.ActiveView.Scale;
 
             txtHeaderText.Text = string.Format(Locale._T(
                     "{0}: Material Legend"), 

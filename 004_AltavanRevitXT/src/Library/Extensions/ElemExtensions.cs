@@ -59,10 +59,12 @@ namespace Altavan.RevitXT.Library.Extensions
         }
 
         /// <summary>
-        /// Shows or hides the category in the view, inside the open transaction, and redraws the active view.
+        /// Shows or hides the category in the view, inside the open transaction, and redraws the active view;
+        /// a category the view can't hide is left alone.
         /// </summary>
         public static void ToggleCategory(this View view, UIDocument uidoc, CategoryData2 category, bool visible)
         {
+            if (!view.CanCategoryBeHidden(category.CategoryObj.Id)) return;
             view.SetCategoryHidden(category.CategoryObj.Id, !visible);
             uidoc.RefreshActiveView();
         }

@@ -206,7 +206,10 @@ namespace Altavan.RevitXT.View.Controllers
         {
           var view3d = AssemblyViewUtils.Create3DOrthographic(Doc, ad.RvtElement.Id);
           view3d.Name = asvm.Name;
-          view3d.ApplyViewTemplateParameters(asvm.ViewTemplate[0]);
+          if (asvm.ViewTemplate.FirstOrDefault() != null)
+          {
+            view3d.ApplyViewTemplateParameters(asvm.ViewTemplate[0]);
+          }
           view3d.UpdateGraphics(Doc);
 
           if (view3d != null)

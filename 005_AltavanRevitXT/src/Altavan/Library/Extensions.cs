@@ -88,9 +88,9 @@ namespace Altavan.Library.Extensions
             return (s ?? "").Trim().IsEqualTo((other ?? "").Trim());
         }
 
-        /// <summary>Matches a pattern in which * stands for any text and ? for one character, ignoring case.</summary>
+        /// <summary>Matches a regular expression of the whole text, ignoring case.</summary>
         public static bool IsMatchingTo(this string s, string pattern) =>
-            Regex.IsMatch(s ?? "", "^" + Regex.Escape(pattern ?? "").Replace(@"\*", ".*").Replace(@"\?", ".") + "$", RegexOptions.IgnoreCase);
+            Regex.IsMatch(s ?? "", "^(?:" + pattern + ")$", RegexOptions.IgnoreCase);
 
         /// <summary>True, after telling the user, when the file exists and is read-only.</summary>
         public static bool IsFileReadOnlyMsg(this string path)
