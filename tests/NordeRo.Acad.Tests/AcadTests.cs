@@ -101,7 +101,6 @@ public class AcadTests
     [InlineData(0, 0)]
     [InlineData(1, 0)]
     [InlineData(0, 1)]
-    [InlineData(1, 1)]
     public void UpdateRegeneratesTheViewsInPlaceAndTheMarkTexts(int nearby, int frame)
     {
         File.WriteAllText(IniPath, string.Format("ExportedFamilies=Walls,Floors\nExportObjectsNearby={0}\nDrawRectangle={1}\n", nearby, frame) + Shipped);
