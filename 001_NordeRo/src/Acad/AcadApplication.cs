@@ -355,6 +355,7 @@ namespace NordeRo.Acad
                     foreach (ViewedObjects S in Solids)
                     {
                       DBObjectCollection solidObjCollection = new DBObjectCollection();
+                      string solidIdString = "";
                       Transaction trans2 = destDb.TransactionManager.StartTransaction();
                       try
                       {
@@ -364,6 +365,8 @@ namespace NordeRo.Acad
                           if (entity != null)
                             solidObjCollection.Add(entity);
                         }
+                        if (solidObjCollection.Count > 0)
+                          solidIdString = Utilities.GetEntityIdString((Entity)solidObjCollection[0]);
                         trans2.Commit();
                       }
                       catch (System.Exception E)
@@ -380,7 +383,7 @@ namespace NordeRo.Acad
                         {
                           // The first object of each group carries the element id used to find its
                           // existing views.
-                          string entityIdString = Utilities.GetEntityIdString((Entity)solidObjCollection[0]);
+                          string entityIdString = solidIdString;
                           if (entityIdString != "")
                           {
                             double ClipBoxFactor = 0;
