@@ -159,6 +159,7 @@ namespace NordeRo.Acad
         }
         catch (System.Exception)
         {
+          return false;
         }
         finally
         {
