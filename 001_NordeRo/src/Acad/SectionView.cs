@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Reflection;
 using System.ComponentModel;
 using System.Collections.Generic;
@@ -575,10 +576,10 @@ namespace NordeRo.Acad
                 // The name and type are comma separated, and the direction parts are separated by
                 // semicolons. Sections append depth percent and view depth, so readers must expect
                 // two layouts.
-                result = string.Format("{0},{1},{2};{3};{4}", Name, IsView ? "1" : "0", Direction.X, Direction.Y, Direction.Z);
+                result = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2};{3};{4}", Name, IsView ? "1" : "0", Direction.X, Direction.Y, Direction.Z);
                 if (IsSection)
                 {
-                    result += string.Format(",{0},{1}", Depth, AbsoluteViewDepth);
+                    result += string.Format(CultureInfo.InvariantCulture, ",{0},{1}", Depth, AbsoluteViewDepth);
                 }
                 return result;
             }

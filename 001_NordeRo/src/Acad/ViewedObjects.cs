@@ -61,7 +61,7 @@ namespace NordeRo.Acad
             ViewsAndSections.Add(view);
         }
 
-        private static double Number(string text) { return double.Parse(text, CultureInfo.CurrentCulture); }
+        private static double Number(string text) { return double.Parse(text, CultureInfo.InvariantCulture); }
 
         /// <summary>Shows or hides the objects, the objects near them and the outlines of their views.</summary>
         public void setVisibility(bool visible)
