@@ -280,6 +280,20 @@ public class AcadTests
             Assert.Equal("Front,Top,Section A," + added.Name, Names(walls));
             Assert.True(added.IsSection);
             Assert.True(added.Direction.IsCodirectionalTo(Vector3d.YAxis));
+
+            // Under a culture with a decimal comma, an isometric eye direction keeps its fractions in the records.
+            All(walls).OfType<melrorio.Acad.xx_ViewToolStrip>().Single().View = melrorio.Acad.xx_View.SE;
+            Field<System.Windows.Forms.Button>(walls, "buttonNewSection").PerformClick();
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("nl-BE");
+            try
+            {
+                Field<System.Windows.Forms.Button>(walls, "buttonNewSection").PerformClick();
+                var sections = All(walls).OfType<System.Windows.Forms.ListView>().Single().Items.Cast<System.Windows.Forms.ListViewItem>().Select(i => (NordeRo.Acad.SectionView)i.Tag).ToList();
+                Assert.Equal(sections[sections.Count - 2].Direction, sections[sections.Count - 1].Direction);
+                Assert.Equal(5, sections[sections.Count - 1].ViewString.Split(',').Length);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -78,7 +79,8 @@ public class TabPageUserControl : UserControl
             // A synthetic First event at value 0 shows the first component and fills the list.
             // OldValue is 0 as well, so the visibility switch is skipped and only the list is
             // built by hand.
-            hScrollBar1_Scroll(null, new ScrollEventArgs(ScrollEventType.First, 0));
+            if (m_viewedObjects.Count > 0)
+                hScrollBar1_Scroll(null, new ScrollEventArgs(ScrollEventType.First, 0));
 
             SectionViewList.SelectedIndexChanged += SectionViewList_SelectedIndexChanged;
             SectionViewPropertyGrid.PropertyValueChanged += SectionViewPropertyGrid_PropertyValueChanged;
@@ -470,7 +472,7 @@ public class TabPageUserControl : UserControl
                     var rev = s.Flipped;
                     s.Flipped = false;
                     buffer += string.Format
-                        ("{0},{1},{2};{3};{4},{5},{6},{7}",
+                        (CultureInfo.InvariantCulture, "{0},{1},{2};{3};{4},{5},{6},{7}",
                         s.Name, s.IsSection ? "0" : "1",
                         s.Direction.X, s.Direction.Y, s.Direction.Z,
                         s.Depth, s.AbsoluteViewDepth, 
@@ -817,7 +819,7 @@ public class TabPageUserControl : UserControl
         groupBox1.Text = string.Format("1/{0}", m_viewedObjects.Count);
         hScrollBar1.Minimum = 0;
         // With no components found, Maximum becomes -1 and the "1/0" caption is shown;
-        // hScrollBar1_Scroll then indexes an empty list.
+        // the constructor then skips hScrollBar1_Scroll.
         hScrollBar1.Maximum = m_viewedObjects.Count - 1;
         hScrollBar1.SmallChange = 1;
         hScrollBar1.LargeChange = 1;
@@ -1044,7 +1046,7 @@ public class TabPageUserControl : UserControl
         Autodesk.AutoCAD.Geometry.Vector3d vector = new Autodesk.AutoCAD.Geometry.Vector3d(0.0, 0.0, 1.0);
         vector = vector.TransformBy(m_previewCtrl.WorldToEyeTransform.Inverse());
 
-        buffer += string.Format(",{0};{1};{2},0,{3},0"
+        buffer += string.Format(CultureInfo.InvariantCulture, ",{0};{1};{2},0,{3},0"
           , vector.X, vector.Y, vector.Z
           , viewDepth != null ? viewDepth.Value
         : 1000);
