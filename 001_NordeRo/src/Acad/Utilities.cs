@@ -613,11 +613,11 @@ namespace NordeRo.Acad
                                         {
                                             Entity tmpconvert = curve.GetTransformedCopy(rot);
                                             // A curve is dropped only when its whole extent lies
-                                            // exactly at the depth plane, using exact floating
-                                            // point equality.
-                                            if (tmpconvert.GeometricExtents.MaxPoint.Z == kijkDiepte) // using geometric extents in order to make it work with annonated solids
+                                            // at the depth plane, within the global point
+                                            // tolerance.
+                                            if (Math.Abs(tmpconvert.GeometricExtents.MaxPoint.Z - kijkDiepte) <= Tolerance.Global.EqualPoint) // using geometric extents in order to make it work with annonated solids
                                             {
-                                                if (tmpconvert.GeometricExtents.MinPoint.Z == kijkDiepte) // using geometric extents in order to make it work with annonated solids
+                                                if (Math.Abs(tmpconvert.GeometricExtents.MinPoint.Z - kijkDiepte) <= Tolerance.Global.EqualPoint) // using geometric extents in order to make it work with annonated solids
                                                 {
                                                     if (i == 0) pLines.RemoveAt(j);
                                                     else pHiddenLines.RemoveAt(j);
@@ -699,9 +699,9 @@ namespace NordeRo.Acad
                                         if (curve != null)
                                         {
                                             Entity tmpconvert = curve.GetTransformedCopy(rot);
-                                            if (tmpconvert.GeometricExtents.MaxPoint.Z == kijkDiepte) // using geometric extents in order to make it work with annonated solids
+                                            if (Math.Abs(tmpconvert.GeometricExtents.MaxPoint.Z - kijkDiepte) <= Tolerance.Global.EqualPoint) // using geometric extents in order to make it work with annonated solids
                                             {
-                                                if (tmpconvert.GeometricExtents.MinPoint.Z == kijkDiepte) // using geometric extents in order to make it work with annonated solids
+                                                if (Math.Abs(tmpconvert.GeometricExtents.MinPoint.Z - kijkDiepte) <= Tolerance.Global.EqualPoint) // using geometric extents in order to make it work with annonated solids
                                                 {
                                                     if (i == 0) pLines.RemoveAt(j);
                                                     else pHiddenLines.RemoveAt(j);
@@ -1047,14 +1047,14 @@ namespace NordeRo.Acad
                         tmp.AddPoint(tmpmin_);
                         tmp.AddPoint(tmpmax_);
 
-                        // All eight corners are added, so that the box of the two mapped back
-                        // points also covers the corners of the rotated box.
-                        tmp.AddPoint(new Point3d(tmpmin_.X, tmpmax_.Y, tmpmin_.Z));
-                        tmp.AddPoint(new Point3d(tmpmin_.X, tmpmax_.Y, tmpmax_.Z));
-                        tmp.AddPoint(new Point3d(tmpmin_.X, tmpmin_.Y, tmpmax_.Z));
-                        tmp.AddPoint(new Point3d(tmpmax_.X, tmpmin_.Y, tmpmax_.Z));
-                        tmp.AddPoint(new Point3d(tmpmax_.X, tmpmin_.Y, tmpmin_.Z));
-                        tmp.AddPoint(new Point3d(tmpmax_.X, tmpmax_.Y, tmpmin_.Z));
+                        // All eight corners of the transformed box are mapped back and added, so
+                        // that the result also covers the corners of the rotated box.
+                        tmp.AddPoint(new Point3d(min_.X, max_.Y, min_.Z).TransformBy(transformation.Inverse()));
+                        tmp.AddPoint(new Point3d(min_.X, max_.Y, max_.Z).TransformBy(transformation.Inverse()));
+                        tmp.AddPoint(new Point3d(min_.X, min_.Y, max_.Z).TransformBy(transformation.Inverse()));
+                        tmp.AddPoint(new Point3d(max_.X, min_.Y, max_.Z).TransformBy(transformation.Inverse()));
+                        tmp.AddPoint(new Point3d(max_.X, min_.Y, min_.Z).TransformBy(transformation.Inverse()));
+                        tmp.AddPoint(new Point3d(max_.X, max_.Y, min_.Z).TransformBy(transformation.Inverse()));
 
                         result = tmp;
                     }
@@ -1954,10 +1954,10 @@ namespace NordeRo.Acad
                                         Curve cl = dbo as Curve;
                                         if (cl != null)
                                         {
-                                            // Parameter 0.5 is the midpoint only for curves whose
-                                            // parameter runs from 0 to 1; a piece is kept only if
+                                            // The point halfway between the start and end
+                                            // parameters is tested; a piece is kept only if
                                             // that point lies strictly inside the window.
-                                            Point3d mp = cl.GetPointAtParameter(0.5);
+                                            Point3d mp = cl.GetPointAtParameter((cl.StartParam + cl.EndParam) / 2);
                                             if ((mp.X > minX && mp.X < maxX
                                                 && mp.Y > minY && mp.Y < maxY))
                                             {

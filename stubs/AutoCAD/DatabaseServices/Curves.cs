@@ -29,6 +29,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         public Point3d GetPointAtParameter(double value) { return Start + (value / Direction.Length) * Direction; }
+        public double StartParam { get { return 0; } }
+        public double EndParam { get { return Direction.Length; } }
 
         /// <summary>The pieces between the points, which lie on the curve in order along it.</summary>
         public DBObjectCollection GetSplitCurves(Point3dCollection points)

@@ -43,10 +43,13 @@ namespace Autodesk.AutoCAD.Geometry
         internal Point2d Apply(Point2d p) { return new Point2d(p.X + m_dx, p.Y + m_dy); }
     }
 
-    /// <summary>Equality tolerances for points and vectors (not kept: nothing here compares with them).</summary>
+    /// <summary>Equality tolerances for points and vectors (only the point tolerance is kept: nothing here compares vectors).</summary>
     public struct Tolerance
     {
-        public Tolerance(double equalVector, double equalPoint) { }
+        public Tolerance(double equalVector, double equalPoint) { EqualPoint = equalPoint; }
+        public double EqualPoint { get; }
+        /// <summary>The drawing-wide default: points closer than 1e-10 are equal.</summary>
+        public static Tolerance Global { get { return new Tolerance(1e-12, 1e-10); } }
     }
 
     public struct Vector3d
