@@ -273,7 +273,7 @@ namespace NordeRo.Revit
                                 // An empty or missing template is passed as an empty string.
                                 ChooseProjectDialog chooseProjectDialog = new ChooseProjectDialog(acApp, string.IsNullOrEmpty(AcadTemplate) ? "" : AcadTemplate);
                                 chooseProjectDialog.ExportUnits = exportUnits;
-                                chooseProjectDialog.ShowDialog();
+                                DialogResult projectResult = chooseProjectDialog.ShowDialog();
                                 AcadTemplate = chooseProjectDialog.AcadTemplate;
                                 exportUnits = chooseProjectDialog.ExportUnits;
                                 // The ini is reopened so the chosen ExportUnits are written back,
@@ -284,6 +284,8 @@ namespace NordeRo.Revit
                                     ini.WriteInt("ExportUnits", (int)exportUnits);
                                     ini.Close();
                                 }
+                                if (projectResult == DialogResult.Cancel)
+                                    return;
                                 if (chooseProjectDialog.TemplateSelected && !string.IsNullOrEmpty(AcadTemplate))
                                 {
                                     if (File.Exists(AcadTemplate))
