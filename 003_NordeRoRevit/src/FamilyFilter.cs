@@ -15,9 +15,9 @@ namespace NordeRo.Revit
             List<Autodesk.Revit.DB.Element> retList = new List<Autodesk.Revit.DB.Element>();
             foreach (Autodesk.Revit.DB.Element el in refs)
             {
-                if (el != null)
+                if (el != null && el.Category != null)
                 {
-                    // Assumes every element has a category. A null category throws here. A custom
+                    // Elements without a category are skipped. A custom
                     // category id does not map to a named built-in value.
                     Autodesk.Revit.DB.BuiltInCategory cat = (Autodesk.Revit.DB.BuiltInCategory)el.Category.Id.IntegerValue;
                     if (cat != Autodesk.Revit.DB.BuiltInCategory.INVALID)
