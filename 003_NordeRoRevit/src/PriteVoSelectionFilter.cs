@@ -28,7 +28,7 @@ namespace NordeRo.Revit
             bool bolCheck = false;
             // The name exclusion is checked first, so a listed name is rejected even when its
             // category is allowed.
-            if (!m_smoothSideFamilyNames.Contains(element.Name))
+            if (!m_smoothSideFamilyNames.Contains(element.Name) && element.Category != null)
             {
                 string elementCategory = element.Category.Name;
                 BuiltInCategory value = (BuiltInCategory)element.Category.Id.IntegerValue;
