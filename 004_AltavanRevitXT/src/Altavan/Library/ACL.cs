@@ -8,7 +8,7 @@ namespace Altavan.Library
     [StructLayout(LayoutKind.Sequential)]
     public struct ACL
     {
-        public uint AclRevision;
+        public byte AclRevision;
         public byte Sbz1;
         public ushort AclSize;
         public ushort AceCount;
