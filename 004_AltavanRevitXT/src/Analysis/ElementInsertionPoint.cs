@@ -129,27 +129,27 @@ namespace Altavan.RevitXT.Analysis
                         //set y2 to the value of y
                         y2 = y;
 
-                        // For columns, z holds the top level elevation plus offset and z2 the
-                        // base, so the point written as the insertion point is the top. With top
-                        // at 12 and base at 0, length is 0 - 12 = -12. A missing level leaves its
+                        // For columns, z holds the base level elevation plus offset and z2 the
+                        // top, so the point written as the insertion point is the base. With top
+                        // at 12 and base at 0, length is 12 - 0 = 12. A missing level leaves its
                         // value at 0.
                         if(fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_StructuralColumns
                             || fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Columns)
                         {
-                            //set z to be the TopLevel, represented by level.relative elevation + level offset
+                            //set z2 to be the TopLevel, represented by level.relative elevation + level offset
                             Level levelTop = Selection.GetById(doc, fi.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM).AsElementId()) as Level;
 
                             if(levelTop != null)
                             {
-                                z = levelTop.GetRelativeElevation() + fi.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM).AsDouble();
+                                z2 = levelTop.GetRelativeElevation() + fi.get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_OFFSET_PARAM).AsDouble();
                             }
 
-                            //set z2 to be the BaseLevel, represented by level.relative elevation + level offset
+                            //set z to be the BaseLevel, represented by level.relative elevation + level offset
                             Level levelBase = Selection.GetById(doc, fi.get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM).AsElementId()) as Level;
 
                             if (levelBase != null)
                             {
-                                z2 = levelBase.GetRelativeElevation() + fi.get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM).AsDouble();
+                                z = levelBase.GetRelativeElevation() + fi.get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_OFFSET_PARAM).AsDouble();
                             }
 
                             //calculate the length
