@@ -46,7 +46,10 @@ public class AnnotationAnalysisTests
       { ""id"": 92, ""class"": ""FamilyInstance"", ""category"": ""OST_Windows"", ""typeId"": 91, ""location"": [2,10,1] },
       { ""id"": 93, ""class"": ""FamilyInstance"", ""category"": ""OST_Windows"", ""typeId"": 91, ""location"": [3,10,1] },
       { ""id"": 94, ""class"": ""FamilyInstance"", ""category"": ""OST_Windows"", ""typeId"": 91, ""location"": [6,10,1] },
-      { ""id"": 95, ""class"": ""FamilyInstance"", ""category"": ""OST_StructuralFraming"", ""parameters"": { ""STRUCTURAL_CURVE_LENGTH"": 6.0, ""Real Length"": 0.0 } } ] }";
+      { ""id"": 95, ""class"": ""FamilyInstance"", ""category"": ""OST_StructuralFraming"", ""parameters"": { ""STRUCTURAL_CURVE_LENGTH"": 6.0, ""Real Length"": 0.0 } },
+      { ""id"": 96, ""class"": ""FamilyInstance"", ""category"": ""OST_Columns"", ""location"": [1,1,0], ""parameters"": { ""FAMILY_BASE_LEVEL_PARAM"": { ""id"": 5 },
+        ""FAMILY_BASE_LEVEL_OFFSET_PARAM"": 0.0, ""FAMILY_TOP_LEVEL_PARAM"": { ""id"": 6 }, ""FAMILY_TOP_LEVEL_OFFSET_PARAM"": 0.0,
+        ""Real Length"": 0.0, ""X coordinate"": 0.0, ""Z coordinate"": 0.0, ""Z Top Coordinate"": 0.0 } } ] }";
 
     static Assembly Addin => typeof(Startup).Assembly;
 
@@ -219,5 +222,8 @@ public class AnnotationAnalysisTests
         var floor = doc.GetElement(new ElementId(23));
         Assert.Equal(new[] { 0.75, 11, 10.25 }, new[] { "Total Thickness", "Top Elevation", "Bottom Elevation" }.Select(n => floor.LookupParameter(n).AsDouble()));
         Assert.Equal(6.0, doc.GetElement(new ElementId(95)).LookupParameter("Real Length").AsDouble());
+        // A column from level 1 (0) to level 2 (10): its insertion point is at its base, its length positive.
+        var column = doc.GetElement(new ElementId(96));
+        Assert.Equal(new[] { 10.0, 0, 10 }, new[] { "Real Length", "Z coordinate", "Z Top Coordinate" }.Select(n => column.LookupParameter(n).AsDouble()));
     }
 }

@@ -95,7 +95,12 @@ namespace Altavan.RevitXT.Analysis
                     {
                         // Structural columns use their analytical model's curve length, not the
                         // level-based difference used for architectural columns.
-                        length = fi.GetAnalyticalModel().GetCurve().ApproximateLength;
+                        var analyticalModel = fi.GetAnalyticalModel();
+                        if(analyticalModel == null)
+                        {
+                            continue;
+                        }
+                        length = analyticalModel.GetCurve().ApproximateLength;
                         CreateAndSet(fi, ALTAVAN_Parameters.ALTAVAN_STRUCTURAL_COLUMN_LENGTH, length);
                     }
                     else if(fi.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Columns)
@@ -117,8 +122,8 @@ namespace Altavan.RevitXT.Analysis
                         }
 
                         //calculate the length
-                        length = z2 - z;
-                        // Top is z and base is z2, so a column from 0 to 12 stores -12. A missing
+                        length = z - z2;
+                        // Top is z and base is z2, so a column from 0 to 12 stores 12. A missing
                         // level counts as elevation 0.
                         CreateAndSet(fi, ALTAVAN_Parameters.ALTAVAN_ARCHITECTURAL_COLUMN_LENGTH, length);
                     }
