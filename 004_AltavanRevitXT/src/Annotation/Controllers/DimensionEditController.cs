@@ -68,6 +68,7 @@ namespace Altavan.RevitXT.Annotation.Controllers
 
             Options rvtOptionsSymbol = UiApp.Application.Create.NewGeometryOptions();
             rvtOptionsSymbol.DetailLevel = ViewDetailLevel.Fine;
+            rvtOptionsSymbol.ComputeReferences = true;
 
 
             // Enum GetHashCode returns the underlying value, so this compares integer category
