@@ -214,8 +214,8 @@ namespace Altavan.RevitXT.Annotation
 
             foreach (MaterialListViewItem item in lstLegend.Items)
             {
-                // Count is incremented even when CreateLegendItem returns early for a missing
-                // pattern, so only the very first call reuses the template in place.
+                // CreateLegendItem offsets the increment when it returns early for a missing
+                // pattern, so only the first created row reuses the template in place.
                 CreateLegendItem(item, ref legendItem, ref count, ref el, ref dx, ref dy, ref rowDistance,
                     item.Data.MaterialNameProperty + "_cut", true);
                 count++;
@@ -240,7 +240,7 @@ namespace Altavan.RevitXT.Annotation
             {
                 pattern = item.Data.Material.GetSurfacePattern();
             }
-            if (null == pattern) return;
+            if (null == pattern) { count--; return; }
 
             TextNote text = null;
             BoundingBoxXYZ legendItemBoundingBox = null;
@@ -316,7 +316,7 @@ namespace Altavan.RevitXT.Annotation
                     // with.
                     try
                     {
-                        frt.Color = item.Data.Material.CutPatternColor;
+                        frt.Color = createCutPattern ? item.Data.Material.CutPatternColor : item.Data.Material.SurfacePatternColor;
                     }
                     catch (Exception)
                     { }

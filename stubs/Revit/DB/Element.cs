@@ -205,8 +205,9 @@ namespace Autodesk.Revit.DB
     public class Phase : Element { }
     public class Material : Element
     {
-        /// <summary>Its "CutPatternColor" parameter (r + 256 g + 65536 b).</summary>
+        /// <summary>Its "CutPatternColor" and "SurfacePatternColor" parameters (r + 256 g + 65536 b).</summary>
         public Color CutPatternColor => ColorParameter("CutPatternColor");
+        public Color SurfacePatternColor => ColorParameter("SurfacePatternColor");
         public ElementId CutPatternId => IdParameter("CutPatternId");
         public ElementId SurfacePatternId => IdParameter("SurfacePatternId");
     }

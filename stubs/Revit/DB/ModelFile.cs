@@ -41,7 +41,7 @@
 // "Host" (id), a type's "Family Name", an element's "Workset" (integer), a nested instance's "SuperComponent" (id),
 // a view's "Assembly" (id of its assembly instance), a viewport's "ViewId", a material's "CutPatternId" and
 // "SurfacePatternId" (fill pattern ids), a room's or space's ROOM_NUMBER, a text note's "Text", "Width" and "Alignment",
-// a tag's "Leader" (1: with a leader), a colour ("Color", "CutPatternColor") as r + 256 g + 65536 b, a text type's
+// a tag's "Leader" (1: with a leader), a colour ("Color", "CutPatternColor", "SurfacePatternColor") as r + 256 g + 65536 b, a text type's
 // TEXT_SIZE and TEXT_FONT, a view's "Scale" (1:n),
 // a view type's (ViewFamilyType) "ViewFamily" (e.g. "Elevation"); a room's area (and ROOM_AREA) and outline are those of
 // its box. A view's box is its crop box; a title block type's box is the size of the sheets it is placed on. A sheet's
