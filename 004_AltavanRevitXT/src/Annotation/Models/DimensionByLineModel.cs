@@ -128,12 +128,13 @@ namespace Altavan.RevitXT.Annotation.Models
                                             }
 
                                             // The first source line is only remembered; on the
-                                            // second, the first one is added once. So Centerline
-                                            // can add the earlier line as well as the current one.
+                                            // second, the first one is added once, unless it is
+                                            // already present.
                                             if (isSource == true)
                                             {
                                                 if (lineSet == false && lastLine != null)
                                                 {
+                                                    if (references.Contains(lastLine.Reference) == false)
                                                     references.Add(lastLine.Reference);
                                                     lineSet = true;
                                                 }
