@@ -19,6 +19,11 @@ namespace Autodesk.Revit.DB
     public class ElementClassFilter : ElementFilter
     {
         public ElementClassFilter(Type t) : base(t.IsInstanceOfType) { }
+        public ElementClassFilter(Type t, bool inverted) : base(e => t.IsInstanceOfType(e) != inverted) { }
+    }
+    public class LogicalAndFilter : ElementFilter
+    {
+        public LogicalAndFilter(ElementFilter a, ElementFilter b) : base(e => a.Test(e) && b.Test(e)) { }
     }
     public class LogicalOrFilter : ElementFilter
     {

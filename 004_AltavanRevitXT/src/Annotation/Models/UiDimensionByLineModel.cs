@@ -95,7 +95,11 @@ namespace Altavan.RevitXT.Annotation.Models
                 elementFilters.Add(new ElementClassFilter(typeof(Grid)));
             }
 
-            // Both flags off gives an empty filter list passed to LogicalOrFilter.
+            // Both flags off gives a filter that no element can pass.
+            if (elementFilters.Count == 0)
+            {
+                return new LogicalAndFilter(new ElementClassFilter(typeof(Wall)), new ElementClassFilter(typeof(Wall), true));
+            }
             return new LogicalOrFilter(elementFilters);
         }
 
