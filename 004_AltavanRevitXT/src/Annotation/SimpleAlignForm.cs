@@ -156,7 +156,7 @@ namespace Altavan.RevitXT.Annotation
                 // Types are compared exactly, so subclasses of these types are skipped.
                 if (el.GetType() == typeof(TextNote) || 
                    (el.GetType() == typeof(TextElement) && el.GetParameterByName("Label") != null) ||
-                   (el.GetType() == typeof(Element) && el.GetTypeId().ToString() == "Autodesk.Revit.DB.Symbol") )
+                   (el.GetType() == typeof(Element) && _doc.GetElement(el.GetTypeId())?.GetType().ToString() == "Autodesk.Revit.DB.Symbol") )
                 {
                     // The box is reloaded for each element because each move is measured from that
                     // element's own edge.
