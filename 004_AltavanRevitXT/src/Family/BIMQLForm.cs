@@ -1547,7 +1547,7 @@ namespace Altavan.RevitXT.Family
             {
                 string scheduleName = sKeyValuePair.Value.Name;
                 var sch = sKeyValuePair.Value as ViewSchedule;
-                string sheetScheduleName = GetSheetName(scheduleName, "Schedule");
+                string sheetScheduleName = GetSheetName(scheduleName, _scheduleConst);
                 if (sh.Name.IsEqualTo(sheetScheduleName))
                 {
                     if (_controller.IsScheduleReadOnly(scheduleName))
@@ -1822,8 +1822,8 @@ namespace Altavan.RevitXT.Family
                                     }
                                     else if (sch1 == CellType.Text || sch1 == CellType.CombinedParameter & updateValues)
                                     {
-                                        sectionData.SetCellType(rowId, col, CellType.Text);
-                                        sectionData.SetCellText(rowId, col, txtValue);
+                                        sectionData.SetCellType(iRow, icol, CellType.Text);
+                                        sectionData.SetCellText(iRow, icol, txtValue);
                                         _controller.MarkCell(sh.Cells[rowId, col], Color.Green, true);
                                     }
                                     else if ((sch1 == CellType.ParameterText && p != null) & updateValues)
