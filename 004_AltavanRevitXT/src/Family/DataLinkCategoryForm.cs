@@ -421,7 +421,7 @@ namespace Altavan.RevitXT.Family
       var modelcatpipe = CategoryModel.GetModelCategoriesPiping();
       var annotcatpipe = CategoryModel.GetAnnotationCategoriesPiping();
       var modelcatelec = CategoryModel.GetModelCategoriesElectrical();
-      var annotcatelec = CategoryModel.GetAnnotationCategoriesPiping();
+      var annotcatelec = CategoryModel.GetAnnotationCategoriesElectrical();
       var vscategories = CategoryModel.GetDocumentationCategories();
       var vtcategories = CategoryModel.GetDocumentationTemplateCategories();
 
