@@ -756,22 +756,24 @@ namespace Altavan.RevitXT.Family
             // For example, "Door.rfa" becomes "Door".
             familyName = familyName.Substring(0, familyName.Length - ".rfa".Length);
 
-            StreamReader reader = new StreamReader(textPath);
-            // The first line is a header. Each later line contributes its first comma-separated
-            // field as a type name.
-            reader.ReadLine();
-            String line;
-            String[] list;
-            String symbolName;
-            while (!reader.EndOfStream)
+            using (StreamReader reader = new StreamReader(textPath))
             {
-                line = reader.ReadLine();
-                list = line.Split(',');
-                symbolName = list[0];
-                // revert escaping character
-                symbolName = symbolName.Replace("\"\"", "\"");
-                ImportFamilyData importData = new ImportFamilyData(familyName, familyPath, symbolName);
-                _families.Add(importData);
+                // The first line is a header. Each later line contributes its first comma-separated
+                // field as a type name.
+                reader.ReadLine();
+                String line;
+                String[] list;
+                String symbolName;
+                while (!reader.EndOfStream)
+                {
+                    line = reader.ReadLine();
+                    list = line.Split(',');
+                    symbolName = list[0];
+                    // revert escaping character
+                    symbolName = symbolName.Replace("\"\"", "\"");
+                    ImportFamilyData importData = new ImportFamilyData(familyName, familyPath, symbolName);
+                    _families.Add(importData);
+                }
             }
         }
 
