@@ -245,12 +245,12 @@ namespace Altavan.RevitXT.Library
             BuiltInParameterGroup.PG_GEOMETRY, true);
 
          /// <summary>
-         /// This architectural length entry passes OST_StructuralColumns, while the architectural
-         /// insertion entries above pass OST_Columns.
+         /// This architectural length entry passes OST_Columns, like the architectural
+         /// insertion entries above.
          /// </summary>
          public static ALTAVAN_Parameter ALTAVAN_ARCHITECTURAL_COLUMN_LENGTH = new ALTAVAN_Parameter("Real Length",
             Application.BimexParameterGroup,
-            ParameterType.Length, BuiltInCategory.OST_StructuralColumns,
+            ParameterType.Length, BuiltInCategory.OST_Columns,
             BuiltInParameterGroup.PG_GEOMETRY, true);
 
          public static ALTAVAN_Parameter ALTAVAN_STRUCTURAL_FRAMING_LENGTH = new ALTAVAN_Parameter("Real Length",
