@@ -75,7 +75,7 @@ namespace Altavan.RevitXT.Library.Data
             // is kept.
             foreach (var p in Material.GetVisibleParameters())
             {
-                if (p.Definition.Equals(BuiltInParameter.ALL_MODEL_DESCRIPTION))
+                if (p.Definition is InternalDefinition && ((InternalDefinition)p.Definition).BuiltInParameter == BuiltInParameter.ALL_MODEL_DESCRIPTION)
                 {
                     if (p.AsString() != null && p.AsString().Length > 0)
                     {
