@@ -172,34 +172,40 @@ namespace Altavan.RevitXT.Library.Extensions
 
             foreach (var solid in solids)
             {
-                // The solid's box is merged using only its Min and Max; its own transform is not
-                // applied.
+                // The solid's box is merged using its eight corners moved by its own transform.
                 BoundingBoxXYZ bb = solid.GetBoundingBox();
                 if (bb != null)
                 {
-                    if (bb.Min.X < minX)
+                    for (int i = 0; i < 8; i++)
                     {
-                        minX = bb.Min.X;
-                    }
-                    if (bb.Min.Y < minY)
-                    {
-                        minY = bb.Min.Y;
-                    }
-                    if (bb.Min.Z < minZ)
-                    {
-                        minZ = bb.Min.Z;
-                    }
-                    if (bb.Max.X > maxX)
-                    {
-                        maxX = bb.Max.X;
-                    }
-                    if (bb.Max.Y > maxY)
-                    {
-                        maxY = bb.Max.Y;
-                    }
-                    if (bb.Max.Z > maxZ)
-                    {
-                        maxZ = bb.Max.Z;
+                        XYZ p = bb.Transform.OfPoint(new XYZ(
+                            (i & 1) == 0 ? bb.Min.X : bb.Max.X,
+                            (i & 2) == 0 ? bb.Min.Y : bb.Max.Y,
+                            (i & 4) == 0 ? bb.Min.Z : bb.Max.Z));
+                        if (p.X < minX)
+                        {
+                            minX = p.X;
+                        }
+                        if (p.Y < minY)
+                        {
+                            minY = p.Y;
+                        }
+                        if (p.Z < minZ)
+                        {
+                            minZ = p.Z;
+                        }
+                        if (p.X > maxX)
+                        {
+                            maxX = p.X;
+                        }
+                        if (p.Y > maxY)
+                        {
+                            maxY = p.Y;
+                        }
+                        if (p.Z > maxZ)
+                        {
+                            maxZ = p.Z;
+                        }
                     }
                 }
             }
