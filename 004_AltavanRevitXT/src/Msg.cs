@@ -626,6 +626,8 @@ namespace Altavan.RevitXT
                 // "Altavan.RevitTools.ribbon".
                 Msg.SetAltavanLLC();
             }
+            _modules.Clear();
+            _modules.Add(_moduleID);
         }
         #endregion
 
