@@ -33,9 +33,17 @@ namespace Altavan.RevitXT.Structure
 
 				var view = uidoc.ActiveView;
 
-				// Always reads the element with id 140379; if it is not a rebar, nothing is drawn
+				// Reads the first rebar in the current selection; if none is selected, nothing is drawn
 				// and the empty transaction still commits.
-				var element = Selection.GetById(doc, new ElementId(140379));
+				Element element = null;
+				foreach (var id in uidoc.Selection.GetElementIds())
+				{
+					if (doc.GetElement(id) is Rebar)
+					{
+						element = doc.GetElement(id);
+						break;
+					}
+				}
 
 				if (element != null)
 				{
