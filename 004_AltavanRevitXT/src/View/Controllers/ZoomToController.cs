@@ -220,7 +220,7 @@ namespace Altavan.RevitXT.View.Controllers
                     BoundingBoxXYZ bxyz = item.GetBoundingBox(UiApp);
                     if (bxyz != null)
                     {
-                        var tform = bbox.Transform.Origin;
+                        var tform = bxyz.Transform.Origin;
                         minx = System.Math.Min(minx, bxyz.Min.X + tform.X);
                         miny = System.Math.Min(miny, bxyz.Min.Y + tform.Y);
                         minz = System.Math.Min(minz, bxyz.Min.Z + tform.Z);
