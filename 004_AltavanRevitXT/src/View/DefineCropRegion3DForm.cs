@@ -137,6 +137,11 @@ namespace Altavan.RevitXT.View
                 b = 9;
             }
 
+            if (_view == null)
+            {
+                return;
+            }
+
             BoundingBoxXYZ bounding = _view.CropBox;
 
             if (rbtnHRZ.Checked == false)
