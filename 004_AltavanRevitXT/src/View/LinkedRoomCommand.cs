@@ -56,13 +56,20 @@ namespace Altavan.RevitXT.View
               {
                 var elementCollector = new FilteredElementCollector(document);
                 var roomFilter = new ElementCategoryFilter(BuiltInCategory.OST_Rooms);
-                // Every element in the rooms category is cast to Room, and each run appends the
-                // suffix again, so two runs give " lnked lnked".
-                foreach (var elemet in elementCollector.WherePasses(roomFilter).ToElements())
+                using (var linkTransaction = document.Equals(doc) ? null : new Transaction(document, Msg.ProductName + ": Linked Room"))
                 {
-                  var room = elemet as Room;
-                  room.Name = room.Name + " lnked";
-                  dispMsg = dispMsg + "\n" + room.Number + " :: " + room.Name;
+                  if (linkTransaction != null)
+                    linkTransaction.Start();
+                  // Every element in the rooms category is cast to Room, and each run appends the
+                  // suffix again, so two runs give " lnked lnked".
+                  foreach (var elemet in elementCollector.WherePasses(roomFilter).ToElements())
+                  {
+                    var room = elemet as Room;
+                    room.Name = room.Name + " lnked";
+                    dispMsg = dispMsg + "\n" + room.Number + " :: " + room.Name;
+                  }
+                  if (linkTransaction != null)
+                    linkTransaction.Commit();
                 }
                 // One dialog per matched document, shown even when it has no rooms, in which case
                 // only the path and an empty list appear.
@@ -72,7 +79,7 @@ namespace Altavan.RevitXT.View
           }
 
           // The renames are made inside documents reached through the application, not only the
-          // active document, yet only this transaction is committed.
+          // active document; each other document gets its own transaction, committed above.
           transaction.Commit();
         }
         catch (Exception ex)
