@@ -17,9 +17,10 @@ namespace Altavan.RevitXT.View.Models
         /// <summary>
         /// Orientation of view
         /// </summary>
+        [JsonProperty]
         public AssemblyDetailViewOrientation Orientation
         {
-            // Neither property is marked JsonProperty, so opt-in serialization writes no
+            // Both properties are marked JsonProperty, so opt-in serialization writes the
             // orientation data for this model.
             get;
             set;
@@ -28,6 +29,7 @@ namespace Altavan.RevitXT.View.Models
         /// <summary>
         /// Orientation name of view
         /// </summary>
+        [JsonProperty]
         public string OrientationName
         {
             get;
