@@ -123,7 +123,7 @@ namespace Altavan.RevitXT.View.Models
             rvtBB = RvtElement.get_BoundingBox(null);
 
             // assign the transform to the BB
-            if (rvtTransform != null)
+            if (rvtTransform != null && rvtBB != null)
             {
                 // don't forget to put the link xform
                 rvtBB.Transform = rvtTransform;
