@@ -30,13 +30,13 @@ namespace Altavan.RevitXT.View
 			using (TransactionGroup transaction = new TransactionGroup(commandData.Application.ActiveUIDocument.Document)) {
 				transaction.Start("RefPlanesAndDimensionsOffCommand");
 
-				// Reference lines and dimensions are kept out of the bulk list. They are switched
+				// Reference planes and dimensions are kept out of the bulk list. They are switched
 				// separately by the last call.
 				Document doc = commandData.Application.ActiveUIDocument.Document;
-				// -2000712	OST_ReferenceLines
+				// -2000080	OST_CLines
 				// -2000260	OST_Dimensions
 				List<BuiltInCategory> cats_to_exclude = new List<BuiltInCategory>();
-				cats_to_exclude.Add( BuiltInCategory.OST_ReferenceLines);
+				cats_to_exclude.Add( BuiltInCategory.OST_CLines);
 				cats_to_exclude.Add( BuiltInCategory.OST_Dimensions);
 
 				//Get the categorys we want to toggle

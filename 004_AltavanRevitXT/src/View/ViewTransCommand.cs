@@ -280,9 +280,8 @@ namespace Altavan.RevitXT.View
 		/// </summary>
 		public UI.Result Execute(UI.ExternalCommandData commandData,
 			ref string message, ElementSet elements) {
-			// This pair uses OST_CLines. The RefPlanesAndDimensions commands use
-			// OST_ReferenceLines, a separate category, so one set of commands does not affect what
-			// the other switches.
+			// This pair uses OST_CLines, the reference planes' category, which
+			// RefPlanesAndDimensionsOff shows too.
 			return Toggle.ToggleBIC(commandData, ref message, elements, new BuiltInCategory[]
 			                        {
 			                        	BuiltInCategory.OST_CLines
