@@ -64,5 +64,10 @@ public class ModelessFilterTests : IDisposable
         doc.SaveAs(file);
         var view = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(file))["elements"].Single(e => (int)e["id"] == 10);
         Assert.Equal("{\"22\":[255,0,0]}", view["overrides"].ToString(Newtonsoft.Json.Formatting.None));
+
+        // After isolate and paint, unchecking the door takes it out of the selection.
+        door.Checked = false;
+        _ui.RaiseIdling();
+        Assert.Empty(_ui.ActiveUIDocument.Selection.GetElementIds());
     }
 }

@@ -165,7 +165,7 @@ namespace Altavan.RevitXT.WPF.ModelessFilter {
                 // cleared here.
                 if (node.BindingIndex >= 0) {
                     SelectionFilterData data = Controller.FilteredElements[node.BindingIndex];
-                    Controller.SelectedElements.AddRange(data.Elements);
+                    Controller.SelectedElements.AddRange(data.Elements.Where(el => !Controller.SelectedElements.Any(s => s.Id == el.Id)).ToList());
                 }
             }
         }
@@ -210,6 +210,7 @@ namespace Altavan.RevitXT.WPF.ModelessFilter {
 
             Int32 numItems = 0;
             tree.TALNENIX_NodeCounter(tree.TreeView.Nodes, out numItems);
+            this.CheckSelected(tree.TreeView.Nodes);
         }
 
         internal void FilterModelElements() {
@@ -251,8 +252,9 @@ namespace Altavan.RevitXT.WPF.ModelessFilter {
         /// </summary>
         private void TreeView_AfterCheck(object sender, AdvTreeCellEventArgs e) {
             // Check changes made by CheckSelected set _select and are ignored here, so syncing
-            // from the model never sends a new selection request.
-            if (!_select) {
+            // from the model never sends a new selection request. Group nodes, checked along with
+            // a bound node, leave the state BeforeCheck recorded for it.
+            if (!_select && e.Cell.Parent.BindingIndex >= 0) {
                 _check = true;
                 try {
                     Boolean hasBeenUpdated = false;
@@ -262,8 +264,10 @@ namespace Altavan.RevitXT.WPF.ModelessFilter {
                         foreach (Element element in data.Elements) {
                             Element t = Controller.SelectedElements.Where(s => s.Id == element.Id).FirstOrDefault();
                             if (t == null) {
-                                Controller.SelectedElements.Add(element);
-                                hasBeenUpdated = true;
+                                if (!_wasChecked) {
+                                    Controller.SelectedElements.Add(element);
+                                    hasBeenUpdated = true;
+                                }
                             } else {
                                 // Elements already in the selection are removed only when the node
                                 // was checked before this change. Checking a node never removes
@@ -310,6 +314,7 @@ namespace Altavan.RevitXT.WPF.ModelessFilter {
         /// </summary>
         private void CheckSelected(NodeCollection nodeCollection) {
             if (!_check) {
+                bool wasSelecting = _select;
                 _select = true;
                 try {
                     foreach (Node node in nodeCollection) {
@@ -322,20 +327,20 @@ namespace Altavan.RevitXT.WPF.ModelessFilter {
                                 node.Checked = false;
                             } else {
                                 SelectionFilterData data = Controller.FilteredElements[node.BindingIndex];
+                                bool anySelected = false;
                                 foreach (Element element in data.Elements) {
                                     Element t = Controller.SelectedElements.Where(s => s.Id == element.Id).FirstOrDefault();
                                     if (t != null) {
-                                        node.Checked = true;
-                                    } else {
-                                        node.Checked = false;
+                                        anySelected = true;
                                     }
                                 }
+                                node.Checked = anySelected;
                             }
                         }
                     }
                 }
                 finally {
-                    _select = false;
+                    _select = wasSelecting;
                 }
             }
         }
