@@ -13,7 +13,17 @@ namespace Altavan.RevitXT.BELNETRO.Controllers
 
         public List<MaterialsModel> Materials { get; set; }
 
-        internal Document Doc { get; set; }
+        private Document _doc;
+
+        internal Document Doc
+        {
+            get { return _doc; }
+            set
+            {
+                _doc = value;
+                CollectMaterials();
+            }
+        }
 
         /// <summary>
         /// Created on first access and reused afterwards, so every caller shares the same Materials
@@ -32,6 +42,11 @@ namespace Altavan.RevitXT.BELNETRO.Controllers
         }
 
         private MaterialController()
+        {
+            CollectMaterials();
+        }
+
+        private void CollectMaterials()
         {
             if (Doc != null)
             {
