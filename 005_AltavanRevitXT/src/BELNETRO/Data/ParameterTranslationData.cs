@@ -46,9 +46,9 @@ namespace Altavan.RevitXT.BELNETRO.Data
                 // ignored.
                 while (org.Length > 0)
                 {
-                    // Add throws on a repeated source name, which aborts loading with the lock
+                    // A repeated source name keeps the last translation read; the lock is
                     // still released by finally.
-                    _trans.Add(org, trans);
+                    _trans[org] = trans;
                     i++;
                     org = GetCellValue(wsh, i, 0);
                     trans = GetCellValue(wsh, i, 1);
