@@ -414,6 +414,7 @@ namespace Altavan.RevitXT.BELNETRO
                         // in the order.
                         List<ParameterData> rest = RevitXT.Library.Data.ParameterData.GetListOfParameters(this._doc);                 
 
+                        if (fpm.OrderFirstList != null)
                         foreach (var name in fpm.OrderFirstList)
                         {
                             var pd = rest.Where(p => p.ParameterName.IsEqualTo(name)).FirstOrDefault();
@@ -427,6 +428,7 @@ namespace Altavan.RevitXT.BELNETRO
 
                         var newOrderLast = new List<Autodesk.Revit.DB.FamilyParameter>(); // properties -> last
 
+                        if (fpm.OrderLastList != null)
                         foreach (var name in fpm.OrderLastList)
                         {
                             var pd = rest.Where(p => p.ParameterName.IsEqualTo(name)).FirstOrDefault();

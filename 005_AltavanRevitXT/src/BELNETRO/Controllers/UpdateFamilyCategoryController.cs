@@ -356,14 +356,15 @@ namespace Altavan.RevitXT.BELNETRO.Controllers
                                     // OrderLastList entries. For example, with first [B], last [A]
                                     // and "asc" applied to A, B, C, D, the result is B, C, D, A.
                                     List<FamilyParameter> reorderParams = new List<FamilyParameter>();
-                                    // The check passes when either list is set, but both lists are
-                                    // enumerated inside it.
+                                    // The check passes when either list is set; a missing list is
+                                    // skipped inside it.
                                     if (model.OrderFirstList != null || model.OrderLastList != null)
                                     {
                                         var params1 = ParameterData.GetListOfParameters(doc, true);
                                         // Each matched parameter is removed from params1 so it
                                         // appears only once in the reorder list. If the same name
                                         // appears in both lists, it stays in the first group.
+                                        if (model.OrderFirstList != null)
                                         foreach (string s in model.OrderFirstList)
                                         {
                                             ParameterData p = params1.Where(r => r.ParameterName.IsEqualTo(s)).FirstOrDefault();
@@ -375,6 +376,7 @@ namespace Altavan.RevitXT.BELNETRO.Controllers
                                         }
 
                                         List<FamilyParameter> lastOrder = new List<FamilyParameter>();
+                                        if (model.OrderLastList != null)
                                         foreach (string s in model.OrderLastList)
                                         {
                                             ParameterData p = params1.Where(r => r.ParameterName.IsEqualTo(s)).FirstOrDefault();
