@@ -1846,12 +1846,13 @@ namespace Altavan.RevitXT.BELNETRO.Models
                                     };
                                     var result = ex.Evaluate();
                                     // Only for system-family elements is the dispatch gated on
-                                    // ParametersEvaluated. A formula that touched no parameter and
-                                    // called no handled function, such as a bare constant, skips
-                                    // the sum, count, visibility and type branches. It falls
-                                    // through to the else branch, which writes the raw result
-                                    // straight into the target parameter.
-                                    if (ParametersEvaluated)
+                                    // ParametersEvaluated. A formula for a target parameter that
+                                    // touched no parameter and called no handled function, such as
+                                    // a bare constant, skips the sum, count, visibility and type
+                                    // branches. It falls through to the else branch, which writes
+                                    // the raw result straight into the target parameter. Keys
+                                    // without a target parameter are always dispatched.
+                                    if (ParametersEvaluated || p1 == null)
                                     {
                                         if (!isDuplicateParameter)
                                         {
