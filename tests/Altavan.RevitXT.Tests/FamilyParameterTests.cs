@@ -131,7 +131,8 @@ public class FamilyParameterTests
         ""parameters"": { ""Host"": { ""id"": 20 }, ""Width"": 2.5, ""Height"": 7.0, ""Mark"": ""D1"", ""Comments"": """", ""Total"": 0.0 } },
       { ""id"": 41, ""class"": ""FamilyInstance"", ""category"": ""OST_Doors"", ""typeId"": 31, ""location"": [3,0,13], ""box"": [[2,0,13],[3,1,20]],
         ""parameters"": { ""Host"": { ""id"": 20 }, ""Width"": 2.5, ""Height"": 7.0, ""Mark"": ""D2"", ""Comments"": """", ""Total"": 0.0 } },
-      { ""id"": 50, ""class"": ""Floor"", ""category"": ""OST_Floors"", ""box"": [[-5,-5,9],[15,15,10]] } ] }";
+      { ""id"": 50, ""class"": ""Floor"", ""category"": ""OST_Floors"", ""box"": [[-5,-5,9],[15,15,10]] },
+      { ""id"": 60, ""class"": ""ParameterFilterElement"", ""name"": ""First door"", ""parameters"": { ""Categories"": ""OST_Doors"", ""Rules"": ""Mark=D1;Total=0"" } } ] }";
 
     static readonly Type Calculated = typeof(Startup).Assembly.GetType("Altavan.RevitXT.BELNETRO.Models.CalculatedParameterModel");
 
@@ -167,6 +168,11 @@ public class FamilyParameterTests
         Run(ui, (string)Call(definition, "GetJsonFormula"), (List<Element>)Call(definition, "Select", ui.ActiveUIDocument, BuiltInCategory.OST_Doors, "", ""));
         var doc = ui.ActiveUIDocument.Document;
         Assert.Equal(new[] { "EI 60 D1", "EI 60 D2" }, new[] { 40, 41 }.Select(i => doc.GetElement(new ElementId(i)).LookupParameter("Comments").AsString()));
+
+        // A view filter chooses the elements that pass all its rules.
+        Set(definition, "SelectionOption", EnumValue("Library.UI.PropertySelectT", "ParameterFilter"));
+        var chosen = (List<Element>)Call(definition, "Select", ui.ActiveUIDocument, BuiltInCategory.OST_Doors, "First door", "");
+        Assert.Equal(new[] { 40 }, chosen.Select(e => e.Id.IntegerValue));
     }
 
     [Fact]

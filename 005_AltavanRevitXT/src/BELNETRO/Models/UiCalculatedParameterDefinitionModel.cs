@@ -94,15 +94,11 @@ namespace Altavan.RevitXT.BELNETRO.Models
                                 {
                                     foreach (Element element in Altavan.RevitXT.Library.Selection.GetFromModel(uidoc.Document, category.ToBuiltinCategory()))
                                     {
-                                        // An element is added once as soon as any rule passes, so
-                                        // the rules are combined with OR here.
-                                        foreach (FilterRule rule in filter.GetRules())
+                                        // An element is added once only when every rule passes, so
+                                        // the rules are combined with AND here.
+                                        if (filter.GetRules().Count > 0 && filter.GetRules().All(rule => rule.ElementPasses(element)))
                                         {
-                                            if (rule.ElementPasses(element))
-                                            {
-                                                returnElements.Add(element);
-                                                break;
-                                            }
+                                            returnElements.Add(element);
                                         }
                                         // A filter with no rules accepts every element of its
                                         // categories.
@@ -120,9 +116,12 @@ namespace Altavan.RevitXT.BELNETRO.Models
                     {
                         List<Element> returnElements = new List<Element>();
 
-                        // Unlike the parameter filter branch, the filter here is not checked for
-                        // null, so a missing name fails on the next line.
+                        // As in the parameter filter branch, a missing filter gives an empty list.
                         var filter = uidoc.Document.GetSelectionFilterElement(selectionFilterName);
+                        if (filter == null)
+                        {
+                            return returnElements;
+                        }
                         foreach(ElementId id in filter.GetElementIds())
                         {
                             // Ids that no longer resolve to elements are skipped.
