@@ -49,6 +49,7 @@ namespace Autodesk.Revit.DB
         public bool IsReadOnly { get; internal set; }
         /// <summary>A shared parameter: one a binding of a shared parameter file's definition gave the element.</summary>
         public bool IsShared { get; internal set; }
+        public Guid GUID { get; internal set; }
         public bool HasValue => _value != null;
         public StorageType StorageType { get; private set; } = StorageType.String;
 

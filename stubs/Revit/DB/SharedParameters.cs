@@ -118,6 +118,7 @@ namespace Autodesk.Revit.DB
                 var p = e.LookupParameter(d.Name);
                 p.Of(d.ParameterType);
                 p.IsShared = d is ExternalDefinition;
+                if (p.IsShared) p.GUID = ((ExternalDefinition)d).GUID;
                 p.Definition.ParameterGroup = group;
                 e.Touch();
             }

@@ -281,7 +281,9 @@ namespace Altavan.RevitXT.Library.Data
 			string guid = string.Empty;
 			if (this.IsShared)
 			{
-				guid = this.FamilyParameterObj.GUID.ToString();
+				guid = this.FamilyParameterObj != null
+					? this.FamilyParameterObj.GUID.ToString()
+					: this.ParameterObj.GUID.ToString();
 			}
 			return guid;
 		}
