@@ -113,10 +113,10 @@ namespace Altavan.RevitXT.Library
                         {
                         }
 
-                        // The tab name comes from the first file that is loaded. createTab is then
-                        // set to false when the tab already exists or when no name attribute is
-                        // given. After that first file, this block is skipped for the remaining
-                        // files, and all of them add their panels to the same tab.
+                        // The tab name comes from the root element of each file. createTab is
+                        // set to false when no name attribute is given. After that, this block is
+                        // skipped for the remaining files, and all of them add their panels to the
+                        // default tab.
                         if (createTab)
                         {
                             var xmlTabNodes = xmlConfig.SelectNodes("revitXTribbon");
@@ -129,7 +129,6 @@ namespace Altavan.RevitXT.Library
                             {
                                 // see if we have a tab by this name
                                 var revitTab = GetExistingTab(currentTabName);
-                                createTab = revitTab == null;
                                 if (revitTab == null)
                                 {
                                     // nope make one
@@ -539,8 +538,8 @@ namespace Altavan.RevitXT.Library
 
             // An empty or already used name is replaced by one built from the display text, with
             // dots changed to underscores. If "Tools" is taken, the names tried are "Tools_2",
-            // "Tools_3" and so on.
-            if (string.IsNullOrEmpty(name) || _names.Contains(name))
+            // "Tools_3" and so on. A name whose pull-down is already on a panel is kept for reuse.
+            if (string.IsNullOrEmpty(name) || (_names.Contains(name) && !(addToPanel && pullDowns.ContainsKey(name) && pullDowns[name] != null)))
             {
                 var i = 2;
                 var test = defaultText.Replace('.', '_');
