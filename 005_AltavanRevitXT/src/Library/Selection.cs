@@ -31,9 +31,9 @@ namespace Altavan.RevitXT.Library
             {
                 while (fec.MoveNext())
                 {
-                    // ChangeType with a target type that the element already has returns the
-                    // element itself; a null result is skipped.
-                    T elem = (T)Convert.ChangeType(fec.Current, typeof(T));
+                    // The element is cast to T, which also accepts subclasses of T; a null result
+                    // is skipped.
+                    T elem = (T)(object)fec.Current;
 
                     if (elem != null)
                     {
