@@ -118,10 +118,13 @@ namespace xx_AcadAssemblyResolve
                                                 }
                                                 
 
-                                                // Each redirect element replaces m_assResolve with a
-                                                // new instance, so only the last one read stays in
-                                                // effect and gets attached.
-                                                m_assResolve = new xx_AssemblyResolve(app_path, wcAssemblies);
+                                                // Each redirect element is added to the single
+                                                // m_assResolve instance, created when the first one
+                                                // is read, and that instance gets attached.
+                                                if (m_assResolve == null)
+                                                {
+                                                    m_assResolve = new xx_AssemblyResolve(app_path, wcAssemblies);
+                                                }
                                                 // oldVersion must parse as a Version or a range; a
                                                 // bad value throws out of Initialize.
                                                 m_assResolve.AddAssemblyRediction(dll_name, oldVersion, newVersion);
@@ -261,8 +264,8 @@ namespace xx_AcadAssemblyResolve
                     //Match for melrorio.dll, melrorio.resources.dll. xx_*. dlls
                     if (Regex.Match(assemblyName.Name, m_wcAssemblies, RegexOptions.IgnoreCase).Success)
                     {
-                        // Once a name has been loaded, later requests go to the standard load,
-                        // which can find it in the LoadFrom context, so the folders are not
+                        // Once a name has been loaded, later requests are answered from the
+                        // assemblies already in the AppDomain, so the folders are not
                         // scanned again.
                         if (!(m_loadedAssemblies.Contains(assemblyName.FullName)))
                         {
@@ -285,9 +288,19 @@ namespace xx_AcadAssemblyResolve
                         else
                         {
                             Trace.WriteLine(String.Format("melrorio_acad.CurrentDomain_AssemblyResolve: {0} already loaded, returning existing assembly", assemblyName));
-                            // A failure here reaches the outer catch and is shown to the user in a
-                            // message box.
-                            assembly = AppDomain.CurrentDomain.Load(args.Name);
+                            // An exact full-name match is preferred; otherwise a loaded assembly
+                            // with the same simple name is returned.
+                            foreach (Assembly loaded in AppDomain.CurrentDomain.GetAssemblies())
+                            {
+                                if (string.Equals(loaded.GetName().Name, assemblyName.Name, StringComparison.OrdinalIgnoreCase))
+                                {
+                                    assembly = loaded;
+                                    if (string.Equals(loaded.FullName, assemblyName.FullName, StringComparison.OrdinalIgnoreCase))
+                                    {
+                                        break;
+                                    }
+                                }
+                            }
                             Trace.WriteLine(String.Format("melrorio_acad.CurrentDomain_AssemblyResolve: existing assembly found: {0}", assembly != null));
                         }
                     }
