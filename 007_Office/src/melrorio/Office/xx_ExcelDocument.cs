@@ -88,9 +88,11 @@ namespace melrorio.Office {
     }
     #region IDisposable Members
     public void Dispose() {
-      // The application is only closed when a workbook is open.
+      // The workbook is closed first, then the application if one was started.
       if (m_excelWorkbook != null) {
         CloseWorkBook();
+      }
+      if (m_app != null) {
         Office.xx_ExcelUtil.CloseAppSafe((Microsoft.Office.Interop.Excel.Application)m_app);
         m_app = null;
       }
