@@ -1411,7 +1411,7 @@ namespace melrorio.Office {
                         Excel.Worksheet ws = o.ActiveSheet as Excel.Worksheet;
                         // The window whose active sheet belongs to this workbook is used for
                         // selections. Any window that shows no worksheet would make ws null here.
-                        if (Object.Equals(wb, ws.Parent)) {
+                        if ((ws != null) && Object.Equals(wb, ws.Parent)) {
                             window = o;
                             break;
                         }
