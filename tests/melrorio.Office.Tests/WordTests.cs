@@ -93,11 +93,11 @@ namespace melrorio.Office.Tests
 
             var doc = new xx_WordDocument();
             doc.Open(file);
-            doc.AppendTable("Items", dt, "Nr > 1", new[] { "<Nr>", "<name> (<NR>)" });
+            doc.AppendTable("Items", dt, "Nr DESC", new[] { "<Nr>", "<name> (<NR>)" });
             doc.SaveAs(output);
             doc.Close();
 
-            Assert.Equal(new[] { "List", "|Nr", "|Item", "|2", "|Nut (2)", "" }, Read(output));
+            Assert.Equal(new[] { "List", "|Nr", "|Item", "|2", "|Nut (2)", "|1", "|Bolt (1)", "" }, Read(output));
         }
     }
 }

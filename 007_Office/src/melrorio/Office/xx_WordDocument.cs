@@ -321,6 +321,7 @@ namespace melrorio.Office
 
                 foreach (Microsoft.Office.Interop.Word.Bookmark bookmark in bookmarks)
                 {
+                    word.Bookmark current = bookmark;
                     try
                     {
                         if (keywords.ContainsKey(bookmark.Name))
@@ -336,7 +337,7 @@ namespace melrorio.Office
 
                             // Setting Range.Text removes the bookmark, so add it again.
                             object bookmarkRange = newText;
-                            m_doc.Bookmarks.Add(bm.Name, ref bookmarkRange);
+                            current = m_doc.Bookmarks.Add(bm.Name, ref bookmarkRange);
 
                             validBookmarks.Add(bm.Name);
                         }
@@ -346,14 +347,14 @@ namespace melrorio.Office
                         if (clearUnusedKeywords)
                         {
                             // If bookmark not found, delete bookmark-text
-                            if (!string.IsNullOrEmpty(bookmark.Range.Text) && bookmark.Range.Text.StartsWith("<") && bookmark.Range.Text.EndsWith(">"))
+                            if (!string.IsNullOrEmpty(current.Range.Text) && current.Range.Text.StartsWith("<") && current.Range.Text.EndsWith(">"))
                             {
                                 // The range is captured before its text is cleared, so the
                                 // bookmark can be re-added at the same, now empty, position.
-                                object bookmarkRange = bookmark.Range;
-                                string bookmarkName = bookmark.Name;
+                                object bookmarkRange = current.Range;
+                                string bookmarkName = current.Name;
 
-                                bookmark.Range.Text = System.String.Empty;
+                                current.Range.Text = System.String.Empty;
 
                                 m_doc.Bookmarks.Add(bookmarkName, ref bookmarkRange);
                             }
@@ -361,7 +362,7 @@ namespace melrorio.Office
                     }
                     catch (Exception e)
                     {
-                        xx_Debug.Fail("Could not set bookmark '{0}'", 644475222, e, new object[] { bookmark.Name });
+                        xx_Debug.Fail("Could not set bookmark '{0}'", 644475222, e, new object[] { current.Name });
                     }
                 }
                 listTiming.Time("Replacing bookmark content");
@@ -427,7 +428,7 @@ namespace melrorio.Office
             {
                 // Expect ' REF  IC_LiefState \h '. Hint: 'IC_LiefState' must be no reserved keyword!
 
-                var regex = new Regex(@"REF\ (?<name>[A-Za-z0-9_]*)");
+                var regex = new Regex(@"REF\s+(?<name>[A-Za-z0-9_]*)");
                 var match = regex.Match(o.Code.Text);
                 if (match.Success)
                 {
@@ -499,8 +500,8 @@ namespace melrorio.Office
                 tmp.Columns.Add();
             }
 
-            // sort is passed to DataTable.Select as a filter expression, not as a sort order.
-            foreach (System.Data.DataRow r in dataTable.Select(sort))
+            // sort is passed to DataTable.Select as the sort order, with no filter.
+            foreach (System.Data.DataRow r in dataTable.Select(string.Empty, sort))
             {
                 xx_DataRow row = (xx_DataRow)r;
 
@@ -516,7 +517,7 @@ namespace melrorio.Office
                 }
                 tmp.Rows.Add(newRow);
             }
-            // The rows are already in final order, so no further filter is passed.
+            // The rows are already in final order, so no further sort is passed.
             AppendTable(bookmarkName, tmp, string.Empty);
         }
 
@@ -526,7 +527,7 @@ namespace melrorio.Office
 
             if (table != null)
             {
-                foreach (System.Data.DataRow row in dataTable.Select(sort))
+                foreach (System.Data.DataRow row in dataTable.Select(string.Empty, sort))
                 {
                     // Each source row adds one row at the end of the table and fills the last row,
                     // whose cell layout comes from the row above.
