@@ -189,7 +189,10 @@ namespace melrorio.Acad.CleanupComponents
                                                 // are erased even when permission was refused.
                                                 if (!preview)
                                                 {
-                                                    pline2.Erase(true);
+                                                    if (!pline2.IsErased)
+                                                    {
+                                                        pline2.Erase(true);
+                                                    }
                                                     pline3.Erase(true);
                                                 }
                                                 else
@@ -520,7 +523,10 @@ namespace melrorio.Acad.CleanupComponents
 
                                                         if (HasPermission(correction))
                                                         {
-                                                            ent.UpgradeOpen();
+                                                            if (!ent.IsWriteEnabled)
+                                                            {
+                                                                ent.UpgradeOpen();
+                                                            }
                                                             ent.RemoveVertexAt(index);
                                                         }
                                                         if (!preview)

@@ -193,8 +193,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public void Erase(bool erasing) { Modify(); m_erased = erasing; }
 
         /// <summary>Makes a read-opened object writable; its state is kept for roll-back.</summary>
-        public void UpgradeOpen() { Modify(); }
-        public void DowngradeOpen() { }
+        public void UpgradeOpen() { Modify(); IsWriteEnabled = true; }
+        public void DowngradeOpen() { IsWriteEnabled = false; }
+        public bool IsWriteEnabled { get; private set; }
 
         public void AddContext(ObjectContext context) { Modify(); if (!m_contexts.Contains(context.Name)) m_contexts.Add(context.Name); }
         public bool HasContext(ObjectContext context) { return m_contexts.Contains(context.Name); }
