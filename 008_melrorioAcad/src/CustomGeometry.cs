@@ -124,9 +124,9 @@ namespace melrorio.Acad
                     {
                         LayerTableRecord ltr = tr.GetObject(entity.LayerId, OpenMode.ForRead) as LayerTableRecord;
 
-                        // Frozen or hidden layers suppress drawing even when the entity itself is
-                        // visible.
-                        bDraw = bDraw && !ltr.IsFrozen && !ltr.IsHidden;
+                        // Frozen, switched-off or hidden layers suppress drawing even when the entity
+                        // itself is visible.
+                        bDraw = bDraw && !ltr.IsFrozen && !ltr.IsOff && !ltr.IsHidden;
 
                         tr.Commit();
                     }
@@ -272,6 +272,9 @@ namespace melrorio.Acad
             for (int iFace = 0; iFace < faces.Count; )
             {
                 int numFacePts = faces[iFace];
+                // A negative count marks a hole loop with that many indices.
+                bool bHole = numFacePts < 0;
+                numFacePts = Math.Abs(numFacePts);
 
                 Point3dCollection elemPoints = new Point3dCollection();
                 for (int i = 0; i < numFacePts; ++i)
@@ -282,9 +285,9 @@ namespace melrorio.Acad
                     elemPoints.Add(points[iPoint]);
                 }
                 // Each face is closed by repeating its first point so it is added as a filled
-                // closed outline; a face count of zero makes this line throw.
+                // closed outline (hole loops unfilled); a face count of zero makes this line throw.
                 elemPoints.Add(elemPoints[0]);
-                mParent.AddNewElement(elemPoints, true);
+                mParent.AddNewElement(elemPoints, !bHole);
 
                 // Moves past the last index of this face onto the next face's count.
                 ++iFace;

@@ -73,11 +73,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class LayerTableRecord : SymbolTableRecord
     {
-        private bool m_locked, m_frozen, m_hidden;
+        private bool m_locked, m_frozen, m_off, m_hidden;
         private short m_color = 7;
         private string m_linetype = "Continuous";
         public bool IsLocked { get { return m_locked; } set { Modify(); m_locked = value; } }
         public bool IsFrozen { get { return m_frozen; } set { Modify(); m_frozen = value; } }
+        public bool IsOff { get { return m_off; } set { Modify(); m_off = value; } }
         public bool IsHidden { get { return m_hidden; } set { Modify(); m_hidden = value; } }
         public short ColorIndex { get { return m_color; } set { Modify(); m_color = value; } }
         public string Linetype { get { return m_linetype; } set { Modify(); m_linetype = value; } }
