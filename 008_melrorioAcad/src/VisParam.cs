@@ -138,7 +138,7 @@ namespace melrorio.Acad
 
 
                     // A null result from the cast for a non-entity skips the copy and the commit.
-                    var entity = t.GetObject(objId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite) as Autodesk.AutoCAD.DatabaseServices.Entity;
+                    var entity = t.GetObject(objId, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForRead) as Autodesk.AutoCAD.DatabaseServices.Entity;
                     if (entity != null)
                     {
                         newVisParam.Layer = entity.Layer;
