@@ -206,11 +206,10 @@ namespace melrorio.Acad
                                     {
                                         foreach (BlockParameterPropertyDescriptor propertyDesc in blockParameter.PropertyDescription)
                                         {
-                                            // Only writable descriptors are mapped. Add throws on
-                                            // a duplicate key, so a parameter node with more than
-                                            // one writable descriptor raises here and ends the
-                                            // lookup.
-                                            if (propertyDesc.ReadOnly == false)
+                                            // Only writable descriptors are mapped. A parameter
+                                            // node with more than one writable descriptor keeps
+                                            // the name of its first one.
+                                            if (propertyDesc.ReadOnly == false && !nodeIdToParameterName.ContainsKey((uint)nodeId))
                                                 nodeIdToParameterName.Add((uint)nodeId, propertyDesc.PropertyName);
                                         }
                                     }
