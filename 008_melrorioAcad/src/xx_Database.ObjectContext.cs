@@ -119,7 +119,7 @@ namespace melrorio.Acad
                                 {
                                     BlockTableRecord btr = t.GetObject(bref.BlockTableRecord, OpenMode.ForWrite) as BlockTableRecord;
                                     if(btr != null)
-                                        btr.Annotative = AnnotativeStates.False;
+                                        btr.Annotative = AnnotativeStates.True;
                                         
                                     t.Commit();
                                 }
@@ -134,8 +134,8 @@ namespace melrorio.Acad
                             }    
                         }
 
-                        if (obj.Annotative != AnnotativeStates.False)
-                            obj.Annotative = AnnotativeStates.False;
+                        if (obj.Annotative != AnnotativeStates.True)
+                            obj.Annotative = AnnotativeStates.True;
                         // The requested scale is added before the others are removed, so the
                         // object keeps at least one scale throughout.
                         obj.AddContext(objCntxts.GetContext(scaleName));
