@@ -328,7 +328,7 @@ namespace melrorio.Acad
             {
                 Database db = blockRecordId.Database;
                 // The reference starts at the origin and is then moved, so the attribute
-                // transforms below use pt as the displacement.
+                // transforms below use the reference's block transform.
                 BlockReference bref = new BlockReference(new Point3d(), blockRecordId);
                 bref.Position = pt;
                 bref.Rotation = rotation;
@@ -354,10 +354,9 @@ namespace melrorio.Acad
                                 {
                                     AttributeReference attRef = new AttributeReference();
 
-                                    // Only a translation is applied, so attribute positions ignore
-                                    // the rotation; for example a definition at (1,0) placed at
-                                    // (10,5) ends at (11,5) whatever the rotation.
-                                    Matrix3d mx = Matrix3d.Displacement(pt.GetAsVector());
+                                    // The block transform of the reference is applied, so attribute
+                                    // positions follow its position and rotation.
+                                    Matrix3d mx = blkRef.BlockTransform;
                                     attRef.SetAttributeFromBlock( attDef, mx);
 
                                     attRef.Position = attDef.Position.TransformBy(mx);

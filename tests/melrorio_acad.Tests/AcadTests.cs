@@ -69,6 +69,11 @@ namespace melrorio_acad.Tests
             Assert.Contains(j["layers"], l => (string)l["name"] == "DOORLAYER");
             Assert.Equal((long)placed["id"], (long)j["groups"].Single(g => (string)g["name"] == "G1")["entities"][0]);
             Assert.Equal(group, xx_Database.GetGroup("G1"));
+
+            // Turned a quarter, the attribute turns with the block: 1 along x from the insertion point becomes 1 along y.
+            BlockReference turned = Get<BlockReference>(xx_Database.CreateBlockReference(btr, new Point3d(10, 5, 0), Math.PI / 2));
+            Point3d p = turned.AttributeCollection.Cast<ObjectId>().Select(Get<AttributeReference>).First(a => a.Tag == "NR").Position;
+            Assert.True(p.IsEqualTo(new Point3d(10, 6, 0)), p.ToString());
         }
 
         [Fact]
