@@ -35,7 +35,8 @@ namespace melrorio.Acad
 
                     case HatchStyle.Vertical:
                         Hatch.PatternScale = ScaleFactor;
-                        Hatch.SetHatchPattern(HatchPatternType.PreDefined, "DOTS");
+                        Hatch.PatternAngle = 90.0 * (System.Math.PI / 180.0); // 90 degrees
+                        Hatch.SetHatchPattern(HatchPatternType.PreDefined, "LINE");
                         break;
 
                     case HatchStyle.ForwardDiagonal:
