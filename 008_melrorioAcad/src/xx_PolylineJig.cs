@@ -91,7 +91,7 @@ namespace melrorio.Acad
             PromptPointResult ppr = prompts.AcquirePoint(this.m_jigOptions);
             // Returning NoChange when the cursor has not moved stops the preview from redrawing on
             // every sample.
-            if (this.m_tempPoint == ppr.Value) // nog steeds zelfde punt...
+            if (ppr.Status == PromptStatus.OK && this.m_tempPoint == ppr.Value) // nog steeds zelfde punt...
             {
                 m_continueDrag = true;
                 return SamplerStatus.NoChange;
@@ -113,15 +113,19 @@ namespace melrorio.Acad
                     pline.Closed = true;
                     m_continueDrag = false;
                     // The index is m_pts.Count, so the removed vertex is the trailing cursor
-                    // vertex. Undo therefore drops the rubber-band vertex and not the last
-                    // confirmed point.
+                    // vertex. Undo shortens m_pts first, so there it drops the last confirmed
+                    // point.
                     RemoveLastVertex();
-                    return SamplerStatus.OK;
+                    return SamplerStatus.NoChange;
                 }
 
                 if (ppr.StringResult == "Undo")
                 {
-                    RemoveLastVertex();
+                    if (this.m_pts.Count > 0)
+                    {
+                        this.m_pts.RemoveAt(this.m_pts.Count - 1);
+                        RemoveLastVertex();
+                    }
                     this.m_continueDrag = true;
                     return SamplerStatus.OK;
                 }
@@ -168,6 +172,7 @@ namespace melrorio.Acad
                     return SamplerStatus.OK;
                 }
             }
+            this.m_continueDrag = false;
             return SamplerStatus.Cancel;
         }
 

@@ -299,6 +299,7 @@ namespace Autodesk.AutoCAD.Geometry
         public int Count { get { return m_items.Count; } }
         public Point3d this[int index] { get { return m_items[index]; } }
         public int Add(Point3d p) { m_items.Add(p); return m_items.Count - 1; }
+        public void RemoveAt(int index) { m_items.RemoveAt(index); }
         public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
     }
 
