@@ -11,7 +11,7 @@ using Xunit;
 using static Internals;
 using PickSelection = Autodesk.Revit.UI.Selection.Selection;
 
-/// <summary>Part 7, called from code as nothing opens it: dimensions by line and their edit, aligning texts, the material legend,
+/// <summary>Called from code as nothing opens them: dimensions by line and their edit, aligning texts, the material legend,
 /// the room lighting report, the rooms form and the analysis values written on save.</summary>
 public class AnnotationAnalysisTests
 {
@@ -60,7 +60,7 @@ public class AnnotationAnalysisTests
         PickSelection.PickInput = prompt => queue.Count > 0 ? queue.Dequeue() : null;
         try
         {
-            using (var t = new MyTransaction(doc)) { t.Start("Part 7"); action(); t.Commit(); }
+            using (var t = new MyTransaction(doc)) { t.Start("Picks"); action(); t.Commit(); }
         }
         finally { PickSelection.PickInput = null; }
     }

@@ -13,7 +13,7 @@ using Autodesk.Revit.UI;
 using Xunit;
 using static Internals;
 
-/// <summary>Behind the licence gate (part 6): the object style cleanup form, the cleanup controllers, the project cleanup
+/// <summary>Behind the licence gate: the object style cleanup form, the cleanup controllers, the project cleanup
 /// store, rooms to floors, the selection controllers and the selection filter form.</summary>
 public class CleanupSelectTests
 {
@@ -55,7 +55,7 @@ public class CleanupSelectTests
         var ui = Model.Open(json, selected);
         var doc = ui.ActiveUIDocument.Document;
         var t = new Transaction(doc);
-        t.Start("Part 6");
+        t.Start("Cleanup");
         return (ui, doc, t);
     }
     static int[] Selected(UIApplication ui) => ui.ActiveUIDocument.Selection.GetElementIds().Select(i => i.IntegerValue).OrderBy(i => i).ToArray();

@@ -13,7 +13,7 @@ using Autodesk.Revit.UI;
 using Xunit;
 using static Internals;
 
-/// <summary>Part 10: family parameters in family documents, the family category update and calculated parameters.</summary>
+/// <summary>Family parameters in family documents, the family category update and calculated parameters.</summary>
 public class FamilyParameterTests
 {
     /// <summary>A chair family: two types; Width (type, length), Material Name (instance, text), Depth (a formula).</summary>

@@ -13,7 +13,7 @@ using Xunit;
 using View = Autodesk.Revit.DB.View;
 using File = System.IO.File;
 
-/// <summary>Part 4 behind the licence gate, on views.json: viewports aligned on a sheet, crop regions, the sheet manager,
+/// <summary>Behind the licence gate, on views.json: viewports aligned on a sheet, crop regions, the sheet manager,
 /// the section box editor and the view turned to a picked face.</summary>
 public class ViewSheetTests
 {
