@@ -408,20 +408,19 @@ namespace Altavan.RevitXT
         public static void SetPRITEVO()
         {
             _moduleID = Msg.PRITEVO_ID;
-            // Must match _3RDPARTY_ID_PRITEVO, or GetPartnerEnum picks the wrong branding.
-            _3rdPartyID = 1;
+            _3rdPartyID = Msg._3RDPARTY_ID_PRITEVO;
         }
 
         public static void SetJalnoTix()
         {
             _moduleID = Msg.MODULE_ID;
-            _3rdPartyID = 2;
+            _3rdPartyID = Msg._3RDPARTY_ID_JALNOTIX;
         }
 
         public static void SetGarverix()
         {
             _moduleID = Msg.MODULE_ID;
-            _3rdPartyID = 3;
+            _3rdPartyID = Msg._3RDPARTY_ID_GARVERIX;
         }
 
         /// <summary>
@@ -430,19 +429,19 @@ namespace Altavan.RevitXT
         public static void SetAltavanLLC()
         {
             _moduleID = Msg.MODULE_ID;
-            _3rdPartyID = 4;
+            _3rdPartyID = Msg._3RDPARTY_ID_CGSALLC;
         }
 
         public static void SetFenleno()
         {
             _moduleID = Msg.MODULE_ID;
-            _3rdPartyID = 5;
+            _3rdPartyID = Msg._3RDPARTY_ID_FENLENO;
         }
 
         public static void SetPpiGroup()
         {
             _moduleID = Msg.MODULE_ID;
-            _3rdPartyID = 9;
+            _3rdPartyID = Msg._3RDPARTY_ID_PPIGROUP;
         }
 
         public static void SetZenveLia()

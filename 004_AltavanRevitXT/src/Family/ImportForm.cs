@@ -132,7 +132,7 @@ namespace Altavan.RevitXT.Family
             splitPreview.Panel2Collapsed = true;
 
             string path;
-            if (Msg.BaseModuleID == 135)
+            if (Msg.BaseModuleID == Msg.PRITEVO_ID)
             {
                 path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\ExampleVendor\\ExampleModeler 2013\\";
             }
