@@ -355,7 +355,9 @@ namespace NordeRo.Acad
                     foreach (ViewedObjects S in Solids)
                     {
                       DBObjectCollection solidObjCollection = new DBObjectCollection();
-                      string solidIdString = "";
+                      // The first object of each group carries the element id used to find its
+                      // existing views; it is read while the transaction is open.
+                      string entityIdString = "";
                       Transaction trans2 = destDb.TransactionManager.StartTransaction();
                       try
                       {
@@ -366,7 +368,7 @@ namespace NordeRo.Acad
                             solidObjCollection.Add(entity);
                         }
                         if (solidObjCollection.Count > 0)
-                          solidIdString = Utilities.GetEntityIdString((Entity)solidObjCollection[0]);
+                          entityIdString = Utilities.GetEntityIdString((Entity)solidObjCollection[0]);
                         trans2.Commit();
                       }
                       catch (System.Exception E)
@@ -381,9 +383,6 @@ namespace NordeRo.Acad
                       {
                         if (solidObjCollection.Count > 0)
                         {
-                          // The first object of each group carries the element id used to find its
-                          // existing views.
-                          string entityIdString = solidIdString;
                           if (entityIdString != "")
                           {
                             double ClipBoxFactor = 0;
