@@ -139,6 +139,15 @@ public class AnnotationAnalysisTests
         }
         Assert.Equal(10 - 300 / 304.8, doc.GetElement(new ElementId(70)).get_BoundingBox(null).Max.Y, 9);
         Assert.Equal(10 - 300 / 304.8, doc.GetElement(new ElementId(71)).get_BoundingBox(null).Max.Y, 9);
+
+        // A room tag and an independent tag are of different kinds: nothing moves, and both keep their leaders.
+        var tags = Open(Json.Replace(@"""elements"": [", @"""elements"": [
+      { ""id"": 72, ""class"": ""RoomTag"", ""category"": ""OST_RoomTags"", ""ownerViewId"": 10, ""box"": [[1,6,0],[2,6.5,0]], ""parameters"": { ""Leader"": 1 } },
+      { ""id"": 73, ""class"": ""IndependentTag"", ""category"": ""OST_DoorTags"", ""ownerViewId"": 10, ""box"": [[3,7,0],[4,7.5,0]], ""parameters"": { ""Leader"": 1 } },"));
+        doc = tags.ActiveUIDocument.Document;
+        Picking(doc, () => Assert.True((bool)Call(New("Annotation.Controllers.InteractiveAlignController", tags), "DoAlign", left)), "72", "73");
+        Assert.True(((Autodesk.Revit.DB.Architecture.RoomTag)doc.GetElement(new ElementId(72))).HasLeader);
+        Assert.True(((IndependentTag)doc.GetElement(new ElementId(73))).HasLeader);
     }
 
     [Fact]

@@ -239,11 +239,11 @@ namespace Altavan.RevitXT.Annotation.Controllers
                                     origin, viewNormal, -angle1);
                             }
                         }
-                        
-                        // Reset leader
-                        SetLeader(rtg1, tg1, stg1, atg1, hasLeader1);
-                        SetLeader(rtg2, tg2, stg2, atg2, hasLeader2);
                     }
+
+                    // Reset leader
+                    SetLeader(rtg1, tg1, stg1, atg1, hasLeader1);
+                    SetLeader(rtg2, tg2, stg2, atg2, hasLeader2);
                     return true;
                 }
             }
