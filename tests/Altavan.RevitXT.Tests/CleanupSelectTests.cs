@@ -227,7 +227,7 @@ public class CleanupSelectTests
             T Field<T>(string name) => (T)typeof(SelectionFilterForm).GetField(name, All).GetValue(form);
             var grouping = Field<Telerik.WinControls.UI.RadDropDownList>("cmbSelection");
             grouping.SelectedIndex = grouping.Items.Count - 1;
-            Call(form, "UpdateProps");
+            Field<CheckBox>("chkShowCommon").Checked = true; // the two doors share one leaf: Mark is on all three elements
             var names = Field<Altavan.Library.Components.TelerikGroupedComboBox>("cmbName1");
             names.SelectedIndex = names.Items.Select(i => i.Text).ToList().IndexOf("Mark []");
             Assert.Equal(new[] { "D1", "D2", "W1" }, Field<Telerik.WinControls.UI.RadDropDownList>("cmbValue1").Items.Select(i => i.Text));

@@ -494,11 +494,11 @@ namespace Altavan.RevitXT.Geometry
          {
           if (typeNode.Checked)
           {
-           checkedNodes++;
            foreach (var element in _items[typeNode.BindingIndex].Elements)
            {
             if (element.GetObjectType() != null)
             {
+             checkedNodes++;
              var parameters =element.GetVisibleParameters();
              foreach (var p in parameters)
               comparisonList.Add(p);
@@ -514,9 +514,9 @@ namespace Altavan.RevitXT.Geometry
       }
      }
 
-     // A parameter is kept when its name occurs exactly as often as there are checked leaf nodes,
-     // or always when chkShowCommon is unchecked. For example, two checked leaves with one element
-     // each and a parameter on both give a count of 2, so it is kept.
+     // A parameter is kept when its name occurs exactly as often as there are elements in the
+     // checked leaf nodes, or always when chkShowCommon is unchecked. For example, two checked
+     // leaves with one and two elements and a parameter on all three give a count of 3, so it is kept.
      foreach (var grouping in comparisonList.GroupBy(p => p.Definition.Name))
      {
       if (grouping.Count() == checkedNodes ||
