@@ -53,8 +53,8 @@ namespace melrorio.Acad.CleanupComponents
           dialog.SetProgressMax(ids.Count);
           foreach (ObjectId id in ids)
           {
-            // The transaction is opened outside the try so that Commit still runs after an
-            // exception, keeping any changes made before the failure.
+            // Commit runs only when the whole explosion succeeded; after an exception the
+            // transaction is disposed uncommitted, so the entity stays as it was.
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
               try
@@ -102,14 +102,14 @@ namespace melrorio.Acad.CleanupComponents
                 // This step is inside the try, so an entity that throws does not advance the
                 // progress bar.
                 dialog.ProgressStep();
+
+                // Save changes
+                tr.Commit();
               }
               catch (System.Exception x)
               {
                 dialog.AddWarningInfo(this.Key + ": " + x.Message);
               }
-
-              // Save changes
-              tr.Commit();
             }
           }
         }
