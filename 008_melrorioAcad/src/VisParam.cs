@@ -129,7 +129,7 @@ namespace melrorio.Acad
             VisParam newVisParam = null;
 
             var t = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction();
-            newVisParam = new VisParam();
+            newVisParam = new VisParam(global::Module1.xx_param_create());
 
             if (t != null)
             {

@@ -175,6 +175,19 @@ namespace melrorio_acad.Tests
         }
 
         [Fact]
+        public void VisParam_FromEntity_keeps_the_entity_layer_colour_linetype_and_line_weight()
+        {
+            Open(@"{ ""entities"": [ {""id"":101,""class"":""Line"",""start"":[0,0,0],""end"":[5,0,0],""layer"":""WALLS"",""color"":3,""linetype"":""DASHED"",""lineweight"":25} ] }");
+            using (VisParam vis = VisParam.FromEntity(xx_EntityBase.AllEntities<IAcadEntity>()[0]))
+            {
+                Assert.Equal("WALLS", vis.Layer);
+                Assert.Equal(3, vis.Color);
+                Assert.Equal("DASHED", vis.Linetype);
+                Assert.Equal(25, vis.LineWeight);
+            }
+        }
+
+        [Fact]
         public void Start_then_debug_commands_show_trace_output_on_the_command_line_until_disabled()
         {
             Open("{}");
