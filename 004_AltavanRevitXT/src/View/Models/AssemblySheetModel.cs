@@ -10,8 +10,7 @@ using System.Reflection;
 namespace Altavan.RevitXT.View.Models
 {
     /// <summary>
-    /// Opt-in serialization saves only members marked JsonProperty, so Name is never written to or
-    /// read from the saved JSON.
+    /// Opt-in serialization saves only members marked JsonProperty.
     /// </summary>
     [System.Reflection.Obfuscation(Feature = "renaming", ApplyToMembers = true)]
     [JsonObject(MemberSerialization.OptIn)]
@@ -28,6 +27,7 @@ namespace Altavan.RevitXT.View.Models
         /// <summary>
         /// Name of viewsheet
         /// </summary>
+        [JsonProperty]
         public string Name
         {
             get;
@@ -87,7 +87,6 @@ namespace Altavan.RevitXT.View.Models
 
         public override string ToString()
         {
-            // This can return null for settings loaded from JSON, because Name is not saved.
             return Name;
         }
 

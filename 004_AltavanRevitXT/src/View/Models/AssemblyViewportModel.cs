@@ -11,8 +11,8 @@ using Newtonsoft.Json;
 namespace Altavan.RevitXT.View.Models
 {
     /// <summary>
-    /// Only members marked JsonProperty are saved. Name and the ViewTemplate list of Revit views
-    /// are not saved, but the ViewTemplateNames string is.
+    /// Only members marked JsonProperty are saved. The ViewTemplate list of Revit views is not
+    /// saved, but the ViewTemplateNames string is.
     /// </summary>
     [System.Reflection.Obfuscation(Feature = "renaming", ApplyToMembers = true)]
     [JsonObject(MemberSerialization.OptIn)]
@@ -28,6 +28,7 @@ namespace Altavan.RevitXT.View.Models
         /// <summary>
         /// Name of viewport
         /// </summary>
+        [JsonProperty]
         public string Name
         {
             get;
@@ -103,7 +104,6 @@ namespace Altavan.RevitXT.View.Models
 
         public override string ToString()
         {
-            // This can return null for viewports loaded from JSON, because Name is not saved.
             return Name;
         }
     }
