@@ -199,7 +199,7 @@ namespace melrorio.Office.Tests
         }
 
         [Fact]
-        public void CreateDoc_OverwriteQuestion_CancelKeepsTheDocumentAndYesReplacesIt()
+        public void CreateDoc_OverwriteQuestion_CancelAndNoKeepTheDocumentAndYesReplacesIt()
         {
             string template = MakeTemplate();
             string doc = Path.Combine(dir, "existing.xlsx");
@@ -215,6 +215,11 @@ namespace melrorio.Office.Tests
             Answer(DialogResult.Yes, () =>
                 xx_ExcelUtil.CreateDoc(template, null, doc, null, ref app, out wbTemplate, out wbDocument, out ws, true, true, false, false));
             using (var x = new XLWorkbook(doc)) Assert.Equal("Nr", x.Worksheet("Orders").Cell(1, 1).GetString());
+
+            using (var x = new XLWorkbook()) { x.AddWorksheet("Mine"); x.SaveAs(doc); }
+            Answer(DialogResult.No, () =>
+                xx_ExcelUtil.CreateDoc(template, null, doc, null, ref app, out wbTemplate, out wbDocument, out ws, true, true, false, false));
+            using (var x = new XLWorkbook(doc)) Assert.Equal("Mine", Assert.Single(x.Worksheets).Name);
         }
     }
 }

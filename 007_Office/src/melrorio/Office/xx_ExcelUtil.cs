@@ -173,14 +173,14 @@ namespace melrorio.Office {
                             Boolean isOk = false;
                             if (overwriteDocAsk == true) {
                                 DialogResult dr = MessageBox.Show(String.Format(xx_Translate.ExcelFileExists_AskOverwrite, documentFile), xx_GlobalInfo.ActiveInstance.ApplicationName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
-                                // Yes and No both delete the existing file. Only Cancel keeps it,
-                                // by aborting with an exception.
+                                // Yes deletes the existing file, No keeps and opens it, and Cancel
+                                // aborts with an exception.
                                 switch (dr) {
                                     case DialogResult.Yes:
                                         isOk = true;
                                         break;
                                     case DialogResult.No:
-                                        isOk = true;
+                                        isOk = false;
                                         break;
                                     case DialogResult.Cancel:
                                         throw new InvalidOperationException("Document file already exists, user aborted the operation");
