@@ -148,14 +148,13 @@ namespace melrorio.Acad
                                     if (selectedPline != null)
                                     {
                                         Polyline thisPline = this.Entity as Polyline;
-                                        // Vertices are inserted from index 0, ahead of any
-                                        // vertices already present, including the cursor vertex.
-                                        // With 2 picked points and a 4-vertex selection, the
-                                        // selection lands at indices 0-3 and the earlier vertices
-                                        // move to 4-6.
+                                        // Each vertex is inserted at index m_pts.Count, after the
+                                        // picked points and ahead of the cursor vertex, in the
+                                        // order it is added to m_pts. With 2 picked points and a
+                                        // 4-vertex selection, the selection lands at indices 2-5.
                                         for (int vertexIndex = 0; vertexIndex < selectedPline.NumberOfVertices; vertexIndex++)
                                         {
-                                            thisPline.AddVertexAt(vertexIndex, selectedPline.GetPoint2dAt(vertexIndex),
+                                            thisPline.AddVertexAt(this.m_pts.Count, selectedPline.GetPoint2dAt(vertexIndex),
                                             selectedPline.GetBulgeAt(vertexIndex), selectedPline.GetStartWidthAt(vertexIndex),
                                             selectedPline.GetEndWidthAt(vertexIndex));
                                             this.m_pts.Add(selectedPline.GetPoint3dAt(vertexIndex));

@@ -188,6 +188,19 @@ namespace melrorio_acad.Tests
         }
 
         [Fact]
+        public void PolylineJig_Select_adds_the_picked_polyline_after_the_points_picked_before()
+        {
+            Open(@"{ ""entities"": [ {""id"":101,""class"":""Polyline"",""points"":[[10,0],[10,10]]} ] }");
+            var jig = new xx_PolylineJig(Matrix3d.Identity) { UseSelectKeyword = true };
+            Editor.Input = new StringReader("0,0\n5,0\nSelect\n101\n");
+            jig.Run();
+            Editor.Input = Console.In;
+            var pline = (Polyline)jig.GetEntity();
+            Assert.Equal(new[] { "0,0", "5,0", "10,0", "10,10" },
+                Enumerable.Range(0, 4).Select(i => pline.GetPoint2dAt(i).X + "," + pline.GetPoint2dAt(i).Y));
+        }
+
+        [Fact]
         public void Start_then_debug_commands_show_trace_output_on_the_command_line_until_disabled()
         {
             Open("{}");
