@@ -28,14 +28,6 @@ public static unsafe class Module1
         *s_empty = '\0';
     }
 
-    /// <summary>New parameters in a block of 32 bytes: no texts, colour and line weight 0.</summary>
-    public static IntPtr xx_param_create()
-    {
-        var p = (xx_VisParam*)Marshal.AllocHGlobal(32).ToPointer();
-        *p = new xx_VisParam();
-        return new IntPtr(p);
-    }
-
     /// <summary>Frees the texts the parameters own; the block itself is freed by delete.</summary>
     public static void xx_param_destroy(xx_VisParam* p)
     {

@@ -129,7 +129,10 @@ namespace melrorio.Acad
             VisParam newVisParam = null;
 
             var t = Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction();
-            newVisParam = new VisParam(global::Module1.xx_param_create());
+            // A zeroed block of the size xx_delete frees: no texts, colour and line weight 0.
+            System.IntPtr pParam = Marshal.AllocHGlobal(32);
+            Marshal.Copy(new byte[32], 0, pParam, 32);
+            newVisParam = new VisParam(pParam);
 
             if (t != null)
             {
